@@ -1,0 +1,9 @@
+using System;
+
+namespace AIReadBuffer.Utility
+{
+    public class InfoTextChangedEventArgs : EventArgs
+    {
+        public string InfoText { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DIReadContinuous.Utility
+{  
+    internal class ModulePropertyChangedEventArgs
+    {
+        public PropertyType ChangedProperty { get; set; }
+    }
+}

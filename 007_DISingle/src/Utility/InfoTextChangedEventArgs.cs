@@ -1,0 +1,9 @@
+namespace DISingle.Utility
+{
+    using System;
+
+    public class InfoTextChangedEventArgs : EventArgs
+    {
+        public string InfoText { get; set; }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Cards.Path;
+using static PELRERIO.Cards.ADQ_CDI_TCU;
+
+namespace PELRERIO.Cards.ADQ_CDI_TCU_Components
+{
+    public class ADQ_CDI_TCU_EXT3 : ADQ_CDI_TCU_Extension
+	{
+		public ADQ_CDI_TCU_EXT3(I2CPath path, List<ItemHeader> data, ADQ_CDI_TCU_1_3 aDQ_CDI_TCU) : base(path, data, aDQ_CDI_TCU)
+		{
+		}
+
+		private enum EXT3Functions
+		{
+			F68_TERMINATE_AB = 68,
+			F69_TERMINATE_CD = 69,
+			F65_TERMINATE_EF = 65,
+			F75_TERMINATE_G = 75,
+			F70_TOGGLE_A_MX1_8 = 70,
+			F71_TOGGLE_B_MX1_8 = 71,
+			F67_TOGGLE_C_MX1_8 = 67,
+			F66_TOGGLE_D_MX1_8 = 66,
+			F64_TOGGLE_E_MX1_8 = 64,
+			F74_TOGGLE_F_MX1_8 = 74,
+			F76_TOGGLE_G_MX1_8 = 76,
+			F31_TOGGLE_FUSE_UBAT = 31,
+			F38_TOGGLE_R1_UBAT = 38,
+			F28_TOGGLE_R2_MX1_8 = 28,
+			F39_TOGGLE_R3_MX1_8 = 39,
+			F26_TOGGLE_R4_MX1_8 = 26,
+			F29_TOGGLE_R5_MX1_8 = 29,
+			F30_TOGGLE_R6_MX1_8 = 30,
+			F27_TOGGLE_R7_MX1_8 = 27,
+			F45_TOGGLE_R8_MX1_8 = 45,
+			F81_TOGGLE_R9_MX1_8 = 81,
+			F80_TOGGLE_R10_MX1_8 = 80,
+			F41_TOGGLE_R80_MX1_8 = 41,
+			F42_MIC_TO_GND = 42,
+			F43_MIC_INT_TO_GND = 43,
+			F79_TOGGLE_RES_SP = 79,
+			F78_TOGGLE_STD3_1_2 = 78,
+			F77_TOGGLE_STD3_3 = 77,
+			F83_TOGGLE_R52_STD3_1 = 83
+		}
+
+		public override FunctionState GetFunctionState(int functionID)
+		{
+			return Enum.IsDefined(typeof(EXT3Functions), functionID)
+				? FunctionState.Switch
+				: FunctionState.Missing;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Contract for an addressable byte store with first address, size, save and load.
+ */
+namespace PELRERIO.Cards.Components
+{
+    public interface IStorage
+    {
+        uint FirstAddress();
+        uint Size();
+        void Save(uint address, byte[] data);
+        void Load(uint address, uint bytesToRead, out byte[] data);
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * The two bus addresses of ADQ_SCU_ADJ's EEPROM and relay device.
+ */
+namespace PELRERIO.Cards.Constants
+{
+    static class ADQ_SCU_ADJ_Adresses
+    {
+        public const byte EEPROM = 0x50;
+
+        public const byte RELAYS = 0x60;
+    }
+}

@@ -1,0 +1,112 @@
+using PELRERIO.Data.ModuleItems;
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace PELRERIO.Cards.Constants.Structures
+{
+    // Data structure for 4-X
+    // Contains all information for one 4-X
+    // Gains and offsets for each channel
+    // Serialized to plain text XML file and Used to generate byte stream
+    // forwarded to the DLL via TestCenterComm-DLL
+    // See Data Structure specification GALLETEC_4 for details
+    public class GALLETEC_4 : ItemHeader
+    {
+        // StructGALLETEC_4
+        public StructGALLETEC_4 Data;
+
+        public static CalibrationData Default_CalibrationData()
+        {
+            CalibrationData cd = new CalibrationData();
+
+            cd.corrFactorDACSlope = 1.0;
+            cd.corrFactorDACIntercept = 0.0;
+            cd.corrFactorINASlope = 1.0;
+            cd.corrFactorINAIntercept = 0.0;
+            cd.corrFactorVoltageSlope = 1.0;
+            cd.corrFactorVoltageIntercept = 0.0;
+            
+            return cd;
+        }
+
+        internal GALLETEC_4()
+        {
+            Init();
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_4));
+        }
+
+        internal GALLETEC_4(byte[] data)
+            : base(data)
+        {
+            Init();
+            data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
+            Data = FromBytes<StructGALLETEC_4>(data);
+        }
+
+        internal override byte[] GetBytes()
+        {
+            return base.GetBytes().Concat(GetBytes(Data)).ToArray();
+        }
+
+        public override string ToString()
+        {
+            return base.ToString() + Environment.NewLine + string.Format("Version: {0}", Data.version);
+        }
+        #region PRIVATE_FUNCTIONS
+
+        private void Init()
+        {
+            Data = new StructGALLETEC_4();
+            
+            Header.type = ItemType.GALLETEC_4;
+
+        }
+        #endregion
+
+        public struct StructGALLETEC_4
+        {
+            public GALLETEC_4X.Galletec4XBoardVersion version;
+
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public CalibrationData[] factoryCalibrationData;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public CalibrationData[] user1CalibrationData;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public CalibrationData[] user2CalibrationData;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public CalibrationData[] user3CalibrationData;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public CalibrationData[] user4CalibrationData;
+
+            // dateFactory
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public byte[] byteArrDateFactory;
+            public string dateFactory { get { return Encoding.ASCII.GetString(byteArrDateFactory); } set { byteArrDateFactory = Encoding.ASCII.GetBytes(value); } }
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public byte[] byteArrDateUser1;
+            public string dateUser1 { get { return Encoding.ASCII.GetString(byteArrDateUser1); } set { byteArrDateUser1 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public byte[] byteArrDateUser2;
+            public string dateUser2 { get { return Encoding.ASCII.GetString(byteArrDateUser2); } set { byteArrDateUser2 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public byte[] byteArrDateUser3;
+            public string dateUser3 { get { return Encoding.ASCII.GetString(byteArrDateUser3); } set { byteArrDateUser3 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+            public byte[] byteArrDateUser4;
+            public string dateUser4 { get { return Encoding.ASCII.GetString(byteArrDateUser4); } set { byteArrDateUser4 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+        }
+
+        public struct CalibrationData
+        {
+            public double corrFactorDACSlope;
+            public double corrFactorDACIntercept;
+            public double corrFactorINASlope;
+            public double corrFactorINAIntercept;
+            public double corrFactorVoltageSlope;
+            public double corrFactorVoltageIntercept;
+        }
+    }
+}

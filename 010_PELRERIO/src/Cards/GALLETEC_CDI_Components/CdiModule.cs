@@ -1,0 +1,39 @@
+using PELRERIO.Cards.Modules;
+using PELRERIO.Cards.Path;
+using System;
+
+namespace PELRERIO.Cards.GALLETEC_CDI_Components
+{
+    internal abstract class CdiModule
+    {
+        internal abstract void SetConfiguration();
+
+        internal abstract void ResetCdiModule();
+
+        public Interface_I2CModule I2CModule
+        {
+            get;
+        }
+
+        public I2CPath I2CPath
+        {
+            get;
+        }
+
+        public CdiModule(Interface_I2CModule i2CModule, I2CPath i2CPath)
+        {
+            I2CModule = i2CModule ?? throw new ArgumentNullException("i2CModule");
+            I2CPath = i2CPath ?? throw new ArgumentNullException("i2CPath");
+        }
+
+        public void EnterCDI()
+        {
+            I2CPath.Enter();
+        }
+
+        public void LeaveCDI()
+        {
+            I2CPath.Leave();
+        }
+    }
+}

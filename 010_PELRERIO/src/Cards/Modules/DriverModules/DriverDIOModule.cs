@@ -1,0 +1,219 @@
+using System;
+using PELRERIO.Cards.Exceptions;
+using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities.DebugManager;
+
+namespace PELRERIO.Cards.Modules.DriverModules
+{
+    internal sealed class DriverDIOModule : DIOModule
+    {
+        internal DriverDIOModule(ADQBoard board, uint moduleIndex)
+            : base(board, moduleIndex)
+        {
+        }
+
+        protected override ADQGeneralModuleInfo InitializeInfo()
+        {
+            ADQDIOModuleInfo info = ADQDIOModuleInfo.Default();
+            ADQGeneralModuleInfo basicInfo = Module.GetModuleInfo(BoardIndex, ModuleIndex, ref info);
+
+            PortWidthBits = info.PortWidthBits;
+            IsIsolated = info.IsOptoIsolated;
+            IsTTL = info.IsTTL;
+
+            return basicInfo;
+        }
+
+        public override void WriteSingle(uint value)
+        {
+            uint ret = ADQDriver.adqWriteSingle(BoardIndex, ModuleIndex, value);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void WriteContinuousStart(
+            uint[] values,
+            uint numValues,
+            uint notifyAfterValues,
+            out uint numValuesWritten,
+            ADQDriver.adqWriteContinuousCallback callback,
+            IntPtr userContext)
+        {
+            uint ret = ADQDriver.adqWriteContinuousStart(
+                BoardIndex,
+                ModuleIndex,
+                numValues,
+                values,
+                bytesPerValue: 1,
+                isPacked: false,
+                notifyAfterValues: notifyAfterValues,
+                numValuesWritten: out numValuesWritten,
+                callback: callback,
+                userContext: userContext);
+
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void WriteContinuousStatus(
+            out uint numValuesAcceptable,
+            out bool moduleRunning)
+        {
+            uint ret = ADQDriver.adqWriteContinuousStatus(
+                            BoardIndex,
+                            ModuleIndex,
+                            waitForIdle: false,
+                            numValuesAcceptable: out numValuesAcceptable,
+                            moduleRunning: out moduleRunning);
+
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void WriteContinuous(uint[] values, uint numValues, out uint numValuesWritten)
+        {
+            uint ret = ADQDriver.adqWriteContinuous(
+                BoardIndex,
+                ModuleIndex,
+                numValues,
+                values,
+                bytesPerValue: 1,
+                isPacked: false,
+                out numValuesWritten);
+
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void ReadSingle(out uint value)
+        {
+            uint ret = ADQDriver.adqReadSingle(BoardIndex, ModuleIndex, out value);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void ReadBuffer(uint numValsRequired, uint[] values, out uint numValsReturned)
+        {
+            uint ret = ADQDriver.adqReadBuffer(BoardIndex, ModuleIndex, numValsRequired, values, out numValsReturned);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void ReadContinuousStart(
+            uint notifyAfterValues,
+            ulong stopAfterValues,
+            ADQDriver.adqReadContinuousCallback callback,
+            IntPtr userContext)
+        {
+
+            uint ret = ADQDriver.adqReadContinuousStart(BoardIndex, ModuleIndex, notifyAfterValues, stopAfterValues,
+                    callback, userContext);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void ReadContinuous(uint numValsRequired, uint[] values, bool waitForData, out uint numValsReturned)
+        {
+            uint ret = ADQDriver.adqReadContinuous(BoardIndex, ModuleIndex, numValsRequired, values, waitForData,
+                out numValsReturned);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void ReadContinuousStatus(bool waitForIdle, out uint numValsAvailable, out bool running)
+        {
+            uint ret = ADQDriver.adqReadContinuousStatus(BoardIndex, ModuleIndex, waitForIdle,
+                    out numValsAvailable, out running);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void GetFilterPicoseconds(out ulong filterPicoseconds)
+        {
+            uint ret = ADQDriver.adqDIOGetFilterPicoseconds(BoardIndex, ModuleIndex, out filterPicoseconds);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void SetFilterPicoseconds(ulong filterPicoseconds)
+        {
+            uint ret = ADQDriver.adqDIOSetFilterPicoseconds(BoardIndex, ModuleIndex, filterPicoseconds);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void SetDirectionToInput()
+        {
+            uint ret = ADQDriver.adqDIOSetDirection(BoardIndex, ModuleIndex, 0x40000u);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void SetDirectionToOutput()
+        {
+            uint ret = ADQDriver.adqDIOSetDirection(BoardIndex, ModuleIndex, 0x40001u);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void GetDirection(out uint direction)
+        {
+            uint ret = ADQDriver.adqDIOGetDirection(BoardIndex, ModuleIndex, out direction);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void SetFrequency(double nominalFrequency, out double actualFrequency)
+        {
+            uint ret = ADQDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void Reset()
+        {
+            DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
+            uint ret = ADQDriver.adqResetModule(BoardIndex, ModuleIndex);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, "adq3Module", BoardIndex, ModuleIndex);
+        }
+
+        public override void Stop()
+        {
+            uint ret = ADQDriver.adqStop(BoardIndex, ModuleIndex);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void GetBoardSynchronStartInfo(
+            ref ADQBoardSynchronStartInfo boardSynchronStartInfo)
+        {
+            uint ret = ADQDriver.adqGetBoardSynchronStartInfo(
+                BoardIndex,
+                ref boardSynchronStartInfo);
+
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void ConfigBoardSynchronStart(
+            uint groupIndex,
+            uint moduleMap)
+        {
+            uint ret = ADQDriver.adqConfigBoardSynchronStart(
+                BoardIndex,
+                groupIndex,
+                moduleMap);
+
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void BoardSynchronStart(uint groupIndex)
+        {
+            uint ret = ADQDriver.adqBoardSynchronStart(BoardIndex, groupIndex);
+            if (ret != ADQDriver.ADQ_EOK)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using PELRERIO.Cards.Components;
+using PELRERIO.Cards.Constants.Structures.IDCounter;
+using System;
+using PELRERIO.Utilities;
+using PELRERIO.WPF_Components.Models;
+using PELRERIO.WPF_Components.Models.IDCounter;
+
+namespace PELRERIO.WPF_Components.Commands.IDCounter
+{
+    public class IDCounterDecrementCommand : Command
+    {
+
+
+        private readonly MainModel mainModel;
+        private readonly IDCounterSingleModel iDCounterSingleModel;
+
+        private readonly IDCounterComponent iDCounterComponent;
+
+        public IDCounterDecrementCommand(MainModel mainModel, IDCounterSingleModel iDCounterSingleModel, IDCounterComponent iDCounterComponent)
+        {
+            this.mainModel = mainModel;
+            this.iDCounterSingleModel = iDCounterSingleModel;
+            this.iDCounterComponent = iDCounterComponent;
+        }
+
+        public override bool CanExecute(object parameter)
+        {
+            return mainModel.CurrentState == MainModel.State.Idle;
+        }
+
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                iDCounterComponent.DecrementCounter(iDCounterSingleModel.ID.ID, iDCounterSingleModel.CounterIndex, out var counter);
+
+                iDCounterSingleModel.CounterValue = counter;
+            }
+            catch (Exception e)
+            {
+
+                mainModel.AddInfo(ExceptionToString.Message(e));
+            }
+        }
+    }
+
+}

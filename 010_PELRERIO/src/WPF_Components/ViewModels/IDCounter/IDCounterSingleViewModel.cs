@@ -1,0 +1,30 @@
+/*
+ * Binds one counter of a shared IDCounterModel to a view. It builds an IDCounterSingleModel for
+ * the given counter index, starting at 0. It then builds three commands, decrement, increment and
+ * set, that all share that single model, the main model and the IDCounterComponent, so a value
+ * changed by one command is the value the others see.
+ */
+using PELRERIO.Cards.Components;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Commands.IDCounter;
+using PELRERIO.WPF_Components.Models;
+using PELRERIO.WPF_Components.Models.IDCounter;
+using System.Windows.Input;
+
+namespace PELRERIO.WPF_Components.ViewModels.IDCounter
+{
+    public class IDCounterSingleViewModel
+    {
+        public IDCounterSingleModel IDCounterSingleModel { get; set; }
+        public ICommand IDCounterDecrementCommand { get; }
+        public ICommand IDCounterSetCounterCommand { get; }
+        public ICommand IDCounterIncrementCommand { get; }
+        public IDCounterSingleViewModel(MainModel mainModel, IDCounterModel id, uint counterIndex, IDCounterComponent iDCounterComponent)
+        {
+            IDCounterSingleModel = new IDCounterSingleModel(id, counterIndex, 0);
+            IDCounterDecrementCommand = new IDCounterDecrementCommand(mainModel, IDCounterSingleModel, iDCounterComponent);
+            IDCounterIncrementCommand = new IDCounterIncrementCommand(mainModel, IDCounterSingleModel, iDCounterComponent);
+            IDCounterSetCounterCommand = new IDCounterSetCounterCommand(mainModel, IDCounterSingleModel, iDCounterComponent);
+        }
+    }
+}

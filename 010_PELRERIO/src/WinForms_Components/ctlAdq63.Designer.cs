@@ -1,0 +1,253 @@
+namespace PELRERIO.WinForms_Components
+{
+    partial class ctlAdq63
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.label1 = new System.Windows.Forms.Label();
+            this.rbBus0I2C = new System.Windows.Forms.RadioButton();
+            this.rbBus0AdqLink = new System.Windows.Forms.RadioButton();
+            this.cbBus0Pullup = new System.Windows.Forms.CheckBox();
+            this.cbBus1Pullup = new System.Windows.Forms.CheckBox();
+            this.rbBus1AdqLink = new System.Windows.Forms.RadioButton();
+            this.rbBus1I2C = new System.Windows.Forms.RadioButton();
+            this.label2 = new System.Windows.Forms.Label();
+            this.cbBus2Pullup = new System.Windows.Forms.CheckBox();
+            this.rbBus2AdqLink = new System.Windows.Forms.RadioButton();
+            this.rbBus2I2C = new System.Windows.Forms.RadioButton();
+            this.label3 = new System.Windows.Forms.Label();
+            this.gbBus0 = new System.Windows.Forms.GroupBox();
+            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.groupBox2 = new System.Windows.Forms.GroupBox();
+            this.gbBus0.SuspendLayout();
+            this.groupBox1.SuspendLayout();
+            this.groupBox2.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(6, 10);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(34, 13);
+            this.label1.TabIndex = 0;
+            this.label1.Text = "Bus 0";
+            // 
+            // rbBus0I2C
+            // 
+            this.rbBus0I2C.AutoSize = true;
+            this.rbBus0I2C.Location = new System.Drawing.Point(76, 8);
+            this.rbBus0I2C.Name = "rbBus0I2C";
+            this.rbBus0I2C.Size = new System.Drawing.Size(41, 17);
+            this.rbBus0I2C.TabIndex = 1;
+            this.rbBus0I2C.TabStop = true;
+            this.rbBus0I2C.Text = "I2C";
+            this.rbBus0I2C.UseVisualStyleBackColor = true;
+            this.rbBus0I2C.CheckedChanged += new System.EventHandler(this.rbBus0I2C_CheckedChanged);
+            // 
+            // rbBus0AdqLink
+            // 
+            this.rbBus0AdqLink.AutoSize = true;
+            this.rbBus0AdqLink.Location = new System.Drawing.Point(123, 8);
+            this.rbBus0AdqLink.Name = "rbBus0AdqLink";
+            this.rbBus0AdqLink.Size = new System.Drawing.Size(75, 17);
+            this.rbBus0AdqLink.TabIndex = 2;
+            this.rbBus0AdqLink.TabStop = true;
+            this.rbBus0AdqLink.Text = "ADQ-LINK";
+            this.rbBus0AdqLink.UseVisualStyleBackColor = true;
+            // 
+            // cbBus0Pullup
+            // 
+            this.cbBus0Pullup.AutoSize = true;
+            this.cbBus0Pullup.Location = new System.Drawing.Point(214, 9);
+            this.cbBus0Pullup.Name = "cbBus0Pullup";
+            this.cbBus0Pullup.Size = new System.Drawing.Size(71, 17);
+            this.cbBus0Pullup.TabIndex = 3;
+            this.cbBus0Pullup.Text = "set pullup";
+            this.cbBus0Pullup.UseVisualStyleBackColor = true;
+            this.cbBus0Pullup.CheckedChanged += new System.EventHandler(this.cbBus0Pullup_CheckedChanged);
+            // 
+            // cbBus1Pullup
+            // 
+            this.cbBus1Pullup.AutoSize = true;
+            this.cbBus1Pullup.Location = new System.Drawing.Point(214, 13);
+            this.cbBus1Pullup.Name = "cbBus1Pullup";
+            this.cbBus1Pullup.Size = new System.Drawing.Size(71, 17);
+            this.cbBus1Pullup.TabIndex = 7;
+            this.cbBus1Pullup.Text = "set pullup";
+            this.cbBus1Pullup.UseVisualStyleBackColor = true;
+            this.cbBus1Pullup.CheckedChanged += new System.EventHandler(this.cbBus1Pullup_CheckedChanged);
+            // 
+            // rbBus1AdqLink
+            // 
+            this.rbBus1AdqLink.AutoSize = true;
+            this.rbBus1AdqLink.Location = new System.Drawing.Point(123, 12);
+            this.rbBus1AdqLink.Name = "rbBus1AdqLink";
+            this.rbBus1AdqLink.Size = new System.Drawing.Size(75, 17);
+            this.rbBus1AdqLink.TabIndex = 6;
+            this.rbBus1AdqLink.TabStop = true;
+            this.rbBus1AdqLink.Text = "ADQ-LINK";
+            this.rbBus1AdqLink.UseVisualStyleBackColor = true;
+            // 
+            // rbBus1I2C
+            // 
+            this.rbBus1I2C.AutoSize = true;
+            this.rbBus1I2C.Location = new System.Drawing.Point(76, 12);
+            this.rbBus1I2C.Name = "rbBus1I2C";
+            this.rbBus1I2C.Size = new System.Drawing.Size(41, 17);
+            this.rbBus1I2C.TabIndex = 5;
+            this.rbBus1I2C.TabStop = true;
+            this.rbBus1I2C.Text = "I2C";
+            this.rbBus1I2C.UseVisualStyleBackColor = true;
+            this.rbBus1I2C.CheckedChanged += new System.EventHandler(this.rbBus1I2C_CheckedChanged);
+            // 
+            // label2
+            // 
+            this.label2.AutoSize = true;
+            this.label2.Location = new System.Drawing.Point(6, 14);
+            this.label2.Name = "label2";
+            this.label2.Size = new System.Drawing.Size(34, 13);
+            this.label2.TabIndex = 4;
+            this.label2.Text = "Bus 1";
+            // 
+            // cbBus2Pullup
+            // 
+            this.cbBus2Pullup.AutoSize = true;
+            this.cbBus2Pullup.Location = new System.Drawing.Point(214, 12);
+            this.cbBus2Pullup.Name = "cbBus2Pullup";
+            this.cbBus2Pullup.Size = new System.Drawing.Size(71, 17);
+            this.cbBus2Pullup.TabIndex = 11;
+            this.cbBus2Pullup.Text = "set pullup";
+            this.cbBus2Pullup.UseVisualStyleBackColor = true;
+            this.cbBus2Pullup.CheckedChanged += new System.EventHandler(this.cbBus2Pullup_CheckedChanged);
+            // 
+            // rbBus2AdqLink
+            // 
+            this.rbBus2AdqLink.AutoSize = true;
+            this.rbBus2AdqLink.Location = new System.Drawing.Point(123, 11);
+            this.rbBus2AdqLink.Name = "rbBus2AdqLink";
+            this.rbBus2AdqLink.Size = new System.Drawing.Size(75, 17);
+            this.rbBus2AdqLink.TabIndex = 10;
+            this.rbBus2AdqLink.TabStop = true;
+            this.rbBus2AdqLink.Text = "ADQ-LINK";
+            this.rbBus2AdqLink.UseVisualStyleBackColor = true;
+            // 
+            // rbBus2I2C
+            // 
+            this.rbBus2I2C.AutoSize = true;
+            this.rbBus2I2C.Location = new System.Drawing.Point(76, 11);
+            this.rbBus2I2C.Name = "rbBus2I2C";
+            this.rbBus2I2C.Size = new System.Drawing.Size(41, 17);
+            this.rbBus2I2C.TabIndex = 9;
+            this.rbBus2I2C.TabStop = true;
+            this.rbBus2I2C.Text = "I2C";
+            this.rbBus2I2C.UseVisualStyleBackColor = true;
+            this.rbBus2I2C.CheckedChanged += new System.EventHandler(this.rbBus2I2C_CheckedChanged);
+            // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(6, 13);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(34, 13);
+            this.label3.TabIndex = 8;
+            this.label3.Text = "Bus 2";
+            // 
+            // gbBus0
+            // 
+            this.gbBus0.Controls.Add(this.cbBus0Pullup);
+            this.gbBus0.Controls.Add(this.label1);
+            this.gbBus0.Controls.Add(this.rbBus0I2C);
+            this.gbBus0.Controls.Add(this.rbBus0AdqLink);
+            this.gbBus0.Location = new System.Drawing.Point(12, 11);
+            this.gbBus0.Name = "gbBus0";
+            this.gbBus0.Size = new System.Drawing.Size(301, 35);
+            this.gbBus0.TabIndex = 12;
+            this.gbBus0.TabStop = false;
+            // 
+            // groupBox1
+            // 
+            this.groupBox1.Controls.Add(this.rbBus1AdqLink);
+            this.groupBox1.Controls.Add(this.label2);
+            this.groupBox1.Controls.Add(this.rbBus1I2C);
+            this.groupBox1.Controls.Add(this.cbBus1Pullup);
+            this.groupBox1.Location = new System.Drawing.Point(12, 45);
+            this.groupBox1.Name = "groupBox1";
+            this.groupBox1.Size = new System.Drawing.Size(301, 35);
+            this.groupBox1.TabIndex = 13;
+            this.groupBox1.TabStop = false;
+            // 
+            // groupBox2
+            // 
+            this.groupBox2.Controls.Add(this.cbBus2Pullup);
+            this.groupBox2.Controls.Add(this.label3);
+            this.groupBox2.Controls.Add(this.rbBus2I2C);
+            this.groupBox2.Controls.Add(this.rbBus2AdqLink);
+            this.groupBox2.Location = new System.Drawing.Point(12, 82);
+            this.groupBox2.Name = "groupBox2";
+            this.groupBox2.Size = new System.Drawing.Size(301, 35);
+            this.groupBox2.TabIndex = 14;
+            this.groupBox2.TabStop = false;
+            // 
+            // ctlAdq63
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.groupBox2);
+            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.gbBus0);
+            this.Name = "ctlAdq63";
+            this.Size = new System.Drawing.Size(329, 134);
+            this.gbBus0.ResumeLayout(false);
+            this.gbBus0.PerformLayout();
+            this.groupBox1.ResumeLayout(false);
+            this.groupBox1.PerformLayout();
+            this.groupBox2.ResumeLayout(false);
+            this.groupBox2.PerformLayout();
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.RadioButton rbBus0I2C;
+        private System.Windows.Forms.RadioButton rbBus0AdqLink;
+        private System.Windows.Forms.CheckBox cbBus0Pullup;
+        private System.Windows.Forms.CheckBox cbBus1Pullup;
+        private System.Windows.Forms.RadioButton rbBus1AdqLink;
+        private System.Windows.Forms.RadioButton rbBus1I2C;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.CheckBox cbBus2Pullup;
+        private System.Windows.Forms.RadioButton rbBus2AdqLink;
+        private System.Windows.Forms.RadioButton rbBus2I2C;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.GroupBox gbBus0;
+        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox groupBox2;
+    }
+}

@@ -1,0 +1,45 @@
+using I2CBoardApplication.Models;
+using PELRERIO.Cards;
+using PELRERIO.Cards.Constants;
+using PELRERIO.Utilities;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Models;
+
+namespace I2CBoardApplication.Commands
+{
+    /// <summary>
+    /// INA Single read
+    /// </summary>
+    public class ADQ_4X_SingleReadCommand : Command
+    {
+        private readonly MainModel mainModel;
+        private readonly ADQ_4X aDQ_4X;
+        private readonly ADQ_4X_ChannelModel aDQ_4X_ChannelModel;
+
+        public ADQ_4X_SingleReadCommand(MainModel mainModel, ADQ_4X aDQ_4X, ADQ_4X_ChannelModel aDQ_4X_ChannelModel)
+        {
+            this.mainModel = mainModel;
+            this.aDQ_4X = aDQ_4X;
+            this.aDQ_4X_ChannelModel = aDQ_4X_ChannelModel;
+        }
+
+        public override bool CanExecute(object parameter)
+        {
+            return mainModel.CurrentState == MainModel.State.Default;
+        }
+
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FactoryCalibration);
+                aDQ_4X_ChannelModel.Current = ampValue.ToString();
+                aDQ_4X_ChannelModel.Voltage = voltValue.ToString();
+            }
+            catch (System.Exception exception)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(exception));
+            }
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using PELRERIO.Cards;
+using PELRERIO.Utilities;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Models;
+using PELRERIO.WPF_Components.ViewModels;
+using PELRERIO.WPF_Components.Views;
+using I2CBoardApplication.Models;
+using System;
+using System.Windows;
+
+namespace I2CBoardApplication.Commands
+{
+    #region Using
+
+    #endregion
+
+    /// <summary>
+    /// Class ADQ_61_ReadDOCommand.
+    /// </summary>
+    /// <seealso cref="Command" />
+    public class ADQ_61_ReadDOCommand : Command
+    {
+        #region Readonly declarations
+
+        /// <summary>
+        /// The main model
+        /// </summary>
+        private readonly MainModel mainModel;
+        /// <summary>
+        /// The ADQ 61 model
+        /// </summary>
+        private readonly ADQ_61_Model aDQ_61_Model;
+
+        #endregion Readonly declarations
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ADQ_61_ReadDOCommand"/> class.
+        /// </summary>
+        /// <param name="mainModel">The main model.</param>
+        /// <param name="aDQ_61_Model">The ADQ61 model.</param>
+        public ADQ_61_ReadDOCommand(MainModel mainModel, ADQ_61_Model aDQ_61_Model)
+        {
+            this.mainModel = mainModel;
+            this.aDQ_61_Model = aDQ_61_Model;
+        }
+
+        /// <summary>
+        /// Defines the method that determines whether the command can execute in its current state.
+        /// </summary>
+        /// <param name="parameter">Data used by the command. If the command does not require data to be passed, this object can be set to null.</param>
+        /// <returns>
+        ///   <see langword="true" /> if this command can be executed; otherwise, <see langword="false" />.
+        /// </returns>
+        /// <inheritdoc />
+        public override bool CanExecute(object parameter) => this.mainModel.CurrentState == MainModel.State.Connected;
+
+        /// <summary>
+        /// Defines the method to be called when the command is invoked.
+        /// </summary>
+        /// <param name="parameter">Data used by the command. If the command does not require data to be passed, this object can be set to null.</param>
+        /// <inheritdoc />
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                this.aDQ_61_Model.ADQ_61.ReadDO(out byte valueDO);
+
+                this.aDQ_61_Model.ValueDO = valueDO;
+            }
+            catch (Exception exception)
+            {
+                this.mainModel.AddInfo(ExceptionToString.Message(exception));
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using PELRERIO.Cards;
+using PELRERIO.Cards.Constants;
+using PELRERIO.Utilities;
+using PELRERIO.WPF_Components.Models;
+using I2CBoardApplication.Models;
+using System;
+
+namespace I2CBoardApplication.Commands
+{
+    public class ADQ_LB_UCM_SetLoadRelayCommand : PELRERIO.WPF_Components.Commands.Command
+    {
+        private readonly MainModel mainModel;
+        private readonly LoadBox_I2CDevice loadBoxDevice;
+        private readonly uint module;
+        private readonly ADQ_LB_UCM_ChannelModel channelModel;
+        private readonly GlobalEnums.RelayValue relayValue;
+
+        public ADQ_LB_UCM_SetLoadRelayCommand(MainModel mainModel, LoadBox_I2CDevice loadBoxDevice, uint module, ADQ_LB_UCM_ChannelModel channelModel)
+        {
+            this.mainModel = mainModel;
+            this.loadBoxDevice = loadBoxDevice;
+            this.module = module;
+            this.channelModel = channelModel;
+        }
+
+        public override bool CanExecute(object parameter)
+        {
+            return mainModel.CurrentState == MainModel.State.Default;
+        }
+
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                loadBoxDevice.SetLoadRelay(module, channelModel.Channel, channelModel.RelayValueLoad);
+            }
+            catch (Exception exception)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(exception));
+            }
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using PELRERIO.Cards;
+using PELRERIO.Circuits.Chips.LM75A;
+using PELRERIO.Utilities;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Models;
+using PELRERIO.WPF_Components.ViewModels;
+using PELRERIO.WPF_Components.Views;
+using I2CBoardApplication.Models;
+using System;
+using System.Windows;
+
+namespace I2CBoardApplication.Commands
+{
+    public class ADQ_SCU_BB_GetLM75ACommand : GetLM75ACommand
+    {
+        #region Readonly declarations
+
+        /// <summary>
+        /// The main model
+        /// </summary>
+        private readonly MainModel mainModel;
+        /// <summary>
+        /// The ADQ SCU BB
+        /// </summary>
+        private readonly ADQ_SCU_BB aDQ_SCU_BB;
+
+        #endregion Readonly declarations
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ADQ_SCU_BB_GetLM75ACommand"/> class.
+        /// </summary>
+        /// <param name="mainModel">The main model.</param>
+        /// <param name="aDQ_SCU_BB">The ADQ SCU BB.</param>
+#pragma warning disable CS1573 // El parámetro 'lM75AModel' no tiene ninguna etiqueta param correspondiente en el comentario XML (pero se han encontrado otros parámetros)
+        public ADQ_SCU_BB_GetLM75ACommand(MainModel mainModel, ADQ_SCU_BB aDQ_SCU_BB, LM75AModel lM75AModel) : base(lM75AModel)
+#pragma warning restore CS1573 // El parámetro 'lM75AModel' no tiene ninguna etiqueta param correspondiente en el comentario XML (pero se han encontrado otros parámetros)
+        {
+            this.mainModel = mainModel;
+            this.aDQ_SCU_BB = aDQ_SCU_BB;
+        }
+
+        /// <summary>
+        /// Defines the method that determines whether the command can execute in its current state.
+        /// </summary>
+        /// <param name="parameter">Data used by the command. If the command does not require data to be passed, this object can be set to null.</param>
+        /// <returns>
+        ///   <see langword="true" /> if this command can be executed; otherwise, <see langword="false" />.
+        /// </returns>
+        /// <inheritdoc />
+        public override bool CanExecute(object parameter) => this.mainModel.CurrentState == MainModel.State.Connected;
+
+        /// <summary>
+        /// Defines the method to be called when the command is invoked.
+        /// </summary>
+        /// <param name="parameter">Data used by the command. If the command does not require data to be passed, this object can be set to null.</param>
+        /// <inheritdoc />
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                this.aDQ_SCU_BB.GetHysteresisTemperature(out double hysteresisTemperature);
+                this.aDQ_SCU_BB.GetOverTemperatureShutdown(out double overTemperatureShutdown);
+                this.aDQ_SCU_BB.GetPolarityOverTemperatureShutdown(out LM75A.PolarityOvertemperatureShutdown polarityOvertemperatureShutdown);
+
+                this.lM75AModel.HysteresisTemperature = hysteresisTemperature;
+                this.lM75AModel.OverTemperature       = overTemperatureShutdown;
+                this.lM75AModel.Polarity              = polarityOvertemperatureShutdown;
+            }
+            catch (Exception exception)
+            {
+                this.mainModel.AddInfo(ExceptionToString.Message(exception));
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+
+using PELRERIO.Cards;
+using PELRERIO.Utilities;
+using I2CBoardApplication.Models;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Models;
+
+
+namespace I2CBoardApplication.Commands
+{
+    public class ADQ_SCU_BB_SetHeadphoneToChannelCommand : Command
+    {
+        private readonly MainModel mainModel;
+
+        private readonly ADQ_SCU_BB aDQ_SCU_BB;
+
+        private readonly ADQ_SCU_BB_HeadphoneModel aDQ_SCU_BB_HeadphoneModel;
+
+        public ADQ_SCU_BB_SetHeadphoneToChannelCommand(MainModel mainModel, ADQ_SCU_BB aDQ_SCU_BB, ADQ_SCU_BB_HeadphoneModel aDQ_SCU_BB_HeadphoneModel)
+        {
+            this.mainModel = mainModel;
+            this.aDQ_SCU_BB = aDQ_SCU_BB;
+            this.aDQ_SCU_BB_HeadphoneModel = aDQ_SCU_BB_HeadphoneModel;
+        }
+
+        #region CanExecute
+        public override bool CanExecute(object parameter)
+        {
+            return mainModel.CurrentState == MainModel.State.Idle;
+        }
+
+        #endregion
+
+        #region Execute
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                aDQ_SCU_BB.SetHeadphoneToChannel((ADQ_SCU_BB.AIChannel)aDQ_SCU_BB_HeadphoneModel.SelectedAIChannelLeft.EnumValue,
+                    (ADQ_SCU_BB.AIChannel)aDQ_SCU_BB_HeadphoneModel.SelectedAIChannelRight.EnumValue);
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
+
+            return;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using PELRERIO.Cards;
+using PELRERIO.Circuits.Chips.MCP960X;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Models;
+using I2CBoardApplication.Models;
+
+namespace I2CBoardApplication.Commands
+{
+    public class CDI_Temp_GetConfigCommand : Command
+    {
+        private readonly MainModel mainModel;
+        private readonly MCP960XModel mCP960XModel;
+        private readonly ADQ_CDI_BB aDQ_CDI_BB;
+        public event EventHandler CanExecuteChanged;
+
+        public CDI_Temp_GetConfigCommand(MainModel mainModel, 
+                                         MCP960XModel mCP960XModel, 
+                                         ADQ_CDI_BB aDQ_CDI_BB)
+        {
+            this.mainModel = mainModel;
+            this.mCP960XModel = mCP960XModel;
+            this.aDQ_CDI_BB = aDQ_CDI_BB;
+        }
+
+        public override bool CanExecute(object parameter)
+        {
+            return mainModel.CurrentState == MainModel.State.IDLE;
+        }
+
+        public override void Execute(object parameter)
+        {
+            mCP960XModel.EnterPath();
+            aDQ_CDI_BB.GetTemperatureConfig(mCP960XModel.Dut, out MCP960X.ThermoCoupleType tcType, out MCP960X.FilterCoefficient filterCoefficient, out MCP960X.ADCMeasurementResolution adcResolution);
+            mCP960XModel.TCType = tcType;
+            mCP960XModel.FilterCoefficient = filterCoefficient;
+            mCP960XModel.ADCMeasurementResolution = adcResolution;
+            mCP960XModel.LeavePath();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using PELRERIO.Cards;
+using PELRERIO.Circuits.Chips.INA226;
+using PELRERIO.Utilities;
+using PELRERIO.WPF_Components.Commands;
+using PELRERIO.WPF_Components.Models;
+using I2CBoardApplication.Models.GALLETEC_SCU_TS_Models;
+using System;
+
+
+namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
+{
+    class GALLETEC_SCU_TS_ReadINAVoltage : Command
+    {
+        private readonly MainModel mainModel;
+        private readonly GALLETEC_SCU_TS galleTec_SCU_TS;
+        private readonly GALLETEC_SCU_TS_Model model;
+
+        public GALLETEC_SCU_TS_ReadINAVoltage(MainModel mainModel, GALLETEC_SCU_TS galleTec_SCU_TS, GALLETEC_SCU_TS_Model model)
+        {
+            this.mainModel = mainModel;
+            this.galleTec_SCU_TS = galleTec_SCU_TS;
+            this.model = model;
+        }
+
+        public override bool CanExecute(object parameter)
+        {
+            return mainModel.CurrentState == MainModel.State.Connected;
+        }
+
+        public override void Execute(object parameter)
+        {
+            try
+            {
+                GALLETEC_SCU_TS.INA_Selection ina_selection = GALLETEC_SCU_TS.INAFromString((string)parameter);
+
+                galleTec_SCU_TS.ReadVoltage(ina_selection, out double voltage);
+
+                if (ina_selection == GALLETEC_SCU_TS.INA_Selection.PMIC_5V)
+                {
+                    model.Voltage5V = voltage;
+                }
+                else if (ina_selection == GALLETEC_SCU_TS.INA_Selection.PMIC_12V)
+                {
+                    model.Voltage12V = voltage;
+                }
+            }
+            catch (Exception e)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(e));
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace I2CBoardApplication.Interfaces
+{
+    public interface ISync
+    {
+        void Sync();
+    }
+}

@@ -1,0 +1,104 @@
+using PELRERIO.Cards;
+using PELRERIO.Cards.Constants;
+using PELRERIO.WPF_Components.Models;
+using I2CBoardApplication.ViewModels;
+using System.Collections.Generic;
+using static PELRERIO.Cards.ADQ_LB_UCM;
+
+namespace I2CBoardApplication.Models
+{
+    public class ADQ_LB_EXT1_ModuleModel : NotifyPropertyChanged
+    {
+        public uint Module { get; private set; }
+        public double[] Voltage { get; set; }
+
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel0 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel1 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel2 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel3 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel4 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel5 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel6 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel7 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel8 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel9 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel10 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel11 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel12 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel13 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel14 { get; }
+        public ADQ_LB_EXT1_ChannelViewModel ADQ_LB_EXT1_ChannelViewModel15 { get; }
+
+        public ChannelCustom CustomRelays 
+        {
+            set 
+            { 
+                for (int i = 0; i < 16; i++)
+                {
+                    if (value.HasFlag(aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.Channel))
+                    {
+                        aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.RelayValueCustom = GlobalEnums.RelayValue.OFF;
+                    }
+                    else
+                    {
+                        aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.RelayValueCustom = GlobalEnums.RelayValue.ON;
+                    }
+                }
+            } 
+        }
+
+        List<ADQ_LB_EXT1_ChannelViewModel> aDQ_LB_EXT1_ChannelViewModels = new List<ADQ_LB_EXT1_ChannelViewModel>();
+        public ADQ_LB_EXT1_ModuleModel(MainModel mainModel, ADQ_LB_UCM aDQ_LB_UCM)
+        {
+            Module = aDQ_LB_UCM.FIXED_MODULE_SLOT;
+
+            ADQ_LB_EXT1_ChannelViewModel0 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM0);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel0);
+
+            ADQ_LB_EXT1_ChannelViewModel1 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM1);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel1);
+
+            ADQ_LB_EXT1_ChannelViewModel2 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM2);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel2);
+
+            ADQ_LB_EXT1_ChannelViewModel3 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM3);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel3);
+
+            ADQ_LB_EXT1_ChannelViewModel4 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM4);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel4);
+
+            ADQ_LB_EXT1_ChannelViewModel5 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM5);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel5);
+
+            ADQ_LB_EXT1_ChannelViewModel6 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM6);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel6);
+
+            ADQ_LB_EXT1_ChannelViewModel7 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM7);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel7);
+
+            ADQ_LB_EXT1_ChannelViewModel8 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM8);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel8);
+
+            ADQ_LB_EXT1_ChannelViewModel9 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM9);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel9);
+
+            ADQ_LB_EXT1_ChannelViewModel10 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM10);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel10);
+
+            ADQ_LB_EXT1_ChannelViewModel11 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM11);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel11);
+
+            ADQ_LB_EXT1_ChannelViewModel12 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM12);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel12);
+
+            ADQ_LB_EXT1_ChannelViewModel13 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM13);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel13);
+
+            ADQ_LB_EXT1_ChannelViewModel14 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM14);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel14);
+
+            ADQ_LB_EXT1_ChannelViewModel15 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM15);
+            aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel15);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace I2CBoardApplication.Models
+{
+    public class BoardTreeModel
+    {
+        public BoardTreeModel()
+        {
+        }
+    }
+}

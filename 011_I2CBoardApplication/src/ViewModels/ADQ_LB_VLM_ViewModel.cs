@@ -1,0 +1,38 @@
+/*
+ * Creates the variable load module model for one module and reads the resistor values right away,
+ * if the read command allows it.
+ */
+using PELRERIO.Cards;
+using PELRERIO.WPF_Components.Models;
+using I2CBoardApplication.Commands;
+using I2CBoardApplication.Models;
+
+using System.Windows.Input;
+
+namespace I2CBoardApplication.ViewModels
+{
+    public class ADQ_LB_VLM_ViewModel
+    {
+        public ADQ_LB_VLM_Model ADQ_LB_VLM_Model { get; }
+        public ICommand GetResistorValuesCommand { get; private set; }
+
+
+
+        public ADQ_LB_VLM_ViewModel(
+            MainModel mainModel,
+            ADQ_LB_VariableLoad_ChannelModel[] arrChannelModels,
+            ADQ_LB_BB aDQ_LB_BB,
+            uint module)
+        {
+            ADQ_LB_VLM_Model = new ADQ_LB_VLM_Model(mainModel, aDQ_LB_BB, arrChannelModels, module);
+
+            // The read command receives the same arrChannelModels array that was passed to the
+            // module model. If CanExecute returns false, no values are read during construction.
+            GetResistorValuesCommand = new ADQ_LB_BB_GetResistorValuesCommand(mainModel, aDQ_LB_BB, arrChannelModels);
+            if (GetResistorValuesCommand.CanExecute(null))
+            {
+                GetResistorValuesCommand.Execute(null);
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows.Input;
+using PELRERIO.Cards;
+using PELRERIO.WPF_Components.Models;
+using I2CBoardApplication.Commands;
+using I2CBoardApplication.Models;
+
+namespace I2CBoardApplication.ViewModels
+{
+    public class ADQ_SCU_BB_LC_ViewModel
+    {
+        public ADQ_SCU_BB_LC_Model ADQ_SCU_BB_LC_Model { get; private set; }
+        public ICommand OpenADQ_SCU_BB_LCSignatureCommand { get; }
+        public ICommand CopyCalData_FromADQ300ToSCU_Command { get; }
+        public ICommand CopyCalData_FromADQ300ToXmlFile_Command { get; }
+        public ICommand CopyCalData_FromSCUToADQ300_Command { get; }
+        public ICommand CopyCalData_FromXmlFileToADQ300_Command { get; }
+
+        public ADQ_SCU_BB_LC_ViewModel(MainModel mainModel, ADQ_SCU_BB_LC aDQ_SCU_BB_LC)
+        {
+            ADQ_SCU_BB_LC_Model = new ADQ_SCU_BB_LC_Model(mainModel, aDQ_SCU_BB_LC);
+            OpenADQ_SCU_BB_LCSignatureCommand = new ADQ_SCU_BB_LC_OpenSignatureCommand(mainModel, aDQ_SCU_BB_LC);
+            CopyCalData_FromADQ300ToSCU_Command = new ADQ_SCU_BB_CopyCalData_FromADQ300ToSCU_Command(mainModel, aDQ_SCU_BB_LC);
+            CopyCalData_FromADQ300ToXmlFile_Command = new ADQ_SCU_BB_CopyCalData_FromADQ300ToXmlFile_Command(mainModel, aDQ_SCU_BB_LC);
+            CopyCalData_FromSCUToADQ300_Command = new ADQ_SCU_BB_CopyCalData_FromSCUToADQ300_Command(mainModel, aDQ_SCU_BB_LC);
+            CopyCalData_FromXmlFileToADQ300_Command = new ADQ_SCU_BB_CopyCalData_FromXmlFileToADQ300_Command(mainModel, aDQ_SCU_BB_LC);
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+
+namespace PELRERIO.Devices.Boards
+{
+    public sealed class AdqErrors
+    {
+
+        // ADQ_ERROR value mask:
+
+        public const UInt32 ADQ_ERROR_TYPE_MASK = 0xF0000000;
+
+        // Return values that indicates various types of errors:
+
+        public const UInt32 ADQ_ERROR_TYPE_FATAL = 0x80000000;
+        public const UInt32 ADQ_ERROR_TYPE_ERROR = 0x40000000;
+        public const UInt32 ADQ_ERROR_TYPE_WARNING = 0x20000000;
+        public const UInt32 ADQ_ERROR_TYPE_HINT = 0x10000000;
+        public const UInt32 ADQ_ERROR_TYPE_SUCCESS = 0x00000000;
+
+        public const UInt32 ADQ_ERROR_INTERNAL_INFORMATION = 0x02000000;
+        public const UInt32 ADQ_ERROR_MORE_INFORMATION = 0x01000000;
+
+        public const UInt32 ADQ_ERROR_PARAMETER_MASK = 0x000F0000;
+        public const UInt32 ADQ_ERROR_PARAMETER_NONE = 0x00000000;
+        public const UInt32 ADQ_ERROR_PARAMETER_1 = 0x00010000;
+        public const UInt32 ADQ_ERROR_PARAMETER_2 = 0x00020000;
+        public const UInt32 ADQ_ERROR_PARAMETER_3 = 0x00030000;
+        public const UInt32 ADQ_ERROR_PARAMETER_4 = 0x00040000;
+        public const UInt32 ADQ_ERROR_PARAMETER_5 = 0x00050000;
+        public const UInt32 ADQ_ERROR_PARAMETER_6 = 0x00060000;
+        public const UInt32 ADQ_ERROR_PARAMETER_7 = 0x00070000;
+        public const UInt32 ADQ_ERROR_PARAMETER_8 = 0x00080000;
+        public const UInt32 ADQ_ERROR_PARAMETER_9 = 0x00090000;
+        public const UInt32 ADQ_ERROR_PARAMETER_10 = 0x000A0000;
+        public const UInt32 ADQ_ERROR_PARAMETER_11 = 0x000B0000;
+
+        // Return values that commonly are used:
+
+        public const UInt32 ADQ_ERROR_NONE = 0x00000000;
+        public const UInt32 ADQ_ERROR_INTERNAL = 0x00000001;
+        public const UInt32 ADQ_ERROR_INVALID_PARAMETER = 0x00000002;
+        public const UInt32 ADQ_ERROR_NO_DEVICES = 0x00000003;
+        public const UInt32 ADQ_ERROR_ALREADY_OPEN = 0x00000004;
+        public const UInt32 ADQ_ERROR_NOT_OPEN = 0x00000005;
+        public const UInt32 ADQ_ERROR_INVALID_BOARD_INDEX = 0x00000006;
+        public const UInt32 ADQ_ERROR_CANNOT_OPEN_BOARD = 0x00000007;
+        public const UInt32 ADQ_ERROR_INVALID_MODULE_INDEX = 0x00000008;
+        public const UInt32 ADQ_ERROR_UNKNOWN_SYSTEM_QUERY = 0x00000009;
+        public const UInt32 ADQ_ERROR_BUFFER_TOO_SMALL = 0x0000000A;
+        public const UInt32 ADQ_ERROR_UNSUPPORTED = 0x0000000B;
+        public const UInt32 ADQ_ERROR_IRQ_ALREADY_ENABLED = 0x0000000C;
+        public const UInt32 ADQ_ERROR_IRQ_NOT_ENABLED = 0x0000000D;
+        public const UInt32 ADQ_ERROR_TIMEOUT = 0x0000000E;
+        public const UInt32 ADQ_ERROR_MODULE_BUSY = 0x0000000F;
+        public const UInt32 ADQ_ERROR_KERNEL_BUFFER_OVERFLOW = 0x00000010;
+
+        public const UInt32 ADQ_ERROR_AI_INVALID_CHANNEL_INDEX = 0x00000011;
+
+        public const UInt32 ADQ_ERROR_AI_INVALID_RANGE_INDEX = 0x00000012;
+
+        public const UInt32 ADQ_RANGE_INDETERMINATE = 0xFFFFFFFF;
+
+        public const UInt32 ADQ_ERROR_AI_INVALID_FRAME_LENGTH = 0x00000013;
+
+        public const UInt32 ADQ_ERROR_WRITE_OP_NOT_RUNNING = 0x00000014;
+
+        public const UInt32 ADQ_ERROR_KERNEL_BUFFER_UNDERFLOW = 0x00000015;
+
+        public const UInt32 ADQ_ERROR_STRUCTURE_SIZE_OR_ID_FALSE = 0x00000016;
+        public const UInt32 ADQ_ERROR_STRUCTURE_ID_FALSE = 0x00000017;
+
+        public const UInt32 ADQ_ERROR_NETWORK_COMMUNICATION = 0x00000018;
+
+        public const UInt32 ADQ_ERROR_NETWORK_TIMEOUT = 0x00000019;
+
+        public const UInt32 ADQ_ERROR_FREQUENCY_INVALID = 0x0000001A;
+
+        public const UInt32 ADQ_ERROR_SYNCHRON_START_INVALID_GROUP_INDEX = 0x0000001B;
+
+        public const UInt32 ADQ_ERROR_SYNCHRON_START_INVALID_MODULES = 0x0000001C;
+        public const UInt32 ADQ_ERROR_SYNCHRON_START_TOO_MANY_MODULES = 0x0000001D;
+
+        public const UInt32 ADQ_ERROR_INVALID_HW_TRIGGER_START_RISING_EDGE = 0x0000001E;
+        public const UInt32 ADQ_ERROR_INVALID_HW_TRIGGER_START_FALLING_EDGE = 0x0000001F;
+        public const UInt32 ADQ_ERROR_INVALID_HW_TRIGGER_STOP_RISING_EDGE = 0x00000020;
+        public const UInt32 ADQ_ERROR_INVALID_HW_TRIGGER_STOP_FALLING_EDGE = 0x00000021;
+        public const UInt32 ADQ_ERROR_HW_TRIGGER_CHANNEL_LIST_PER_TRIGGER_NOT_SUPPORTED = 0x00000022;
+        public const UInt32 ADQ_ERROR_HW_TRIGGER_REARM_REQUIRES_START_AND_STOP_TRIGGER = 0x00000023;
+
+        public const UInt32 ADQ_ERROR_COUNTER_NOT_ENABLED = 0x00000024;
+        public const UInt32 ADQ_ERROR_COUNTER_8254_NULL_COUNT = 0x00000025;
+
+        public const UInt32 ADQ_ERROR_MODULE_HAS_NO_CLOCK = 0x00000026;
+
+        public const UInt32 ADQ_ERROR_MODULE_IS_NOT_AN_INPUT_MODULE = 0x00000027;
+
+        public const UInt32 ADQ_ERROR_FREQUENCY_NOT_SET = 0x00000028;
+
+        public const UInt32 ADQ_ERROR_ACQUISITION_NOT_RUNNING_AND_NO_DATA_AVAILABLE = 0x00000029;
+
+        public const UInt32 ADQ_ERROR_READ_REQUEST_PENDING = 0x0000002A;
+
+        public const UInt32 ADQ_ERROR_MODULE_IS_NOT_AN_OUTPUT_MODULE = 0x0000002B;
+
+        public const UInt32 ADQ_ERROR_OUTPUT_NOT_RUNNING = 0x0000002C;
+
+        public const UInt32 ADQ_ERROR_WRITE_REQUEST_PENDING = 0x0000002D;
+
+        public const UInt32 ADQ_ERROR_NOT_PRECISE = 0x0000002E;
+
+        public const UInt32 ADQ_ERROR_MODULE_IS_NOT_AN_INTERRUPT_SOURCE = 0x0000002F;
+
+        public const UInt32 ADQ_ERROR_INVALID_CALIBRATION_ID = 0x00000030;
+
+        public const UInt32 ADQ_ERROR_TOO_MUCH_DATA_REQUESTED = 0x00000031;
+
+        public const UInt32 ADQ_ERROR_TOO_MUCH_DATA_SENT = 0x00000032;
+
+        public const UInt32 ADQ_ERROR_DEVICE = 0x00000033;
+
+        public const UInt32 ADQ_ERROR_PWM_ENABLE_REQUEST_PENDING = 0x00000034;
+
+        public const UInt32 ADQ_ERROR_IRQ_WAIT_REQUEST_PENDING = 0x00000035;
+
+        public const UInt32 ADQ_ERROR_INVALID_AVERAGING_FACTOR = 0x00000036;
+
+        public const UInt32 ADQ_ERROR_AVERAGING_FACTOR_TOO_LARGE_FOR_SAMPLING_FREQUENCY = 0x00000037;
+
+        public const UInt32 ADQ_ERROR_STARTING_THREAD = 0x00000038;
+
+        public const UInt32 ADQ_ERROR_I2C_RESERVED_ADDRESS = 0x00000039;
+
+    }
+
+}
