@@ -4,6 +4,8 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
+using System.Drawing;
+using System.IO;
 using AIReadInterval.CYNOTEC;
 using AIReadInterval.Utility;
 
@@ -696,6 +698,69 @@ namespace AIReadInterval
             EnableFftUi(false);
         }
 
+        private void CbNoSwitchBackAfterAutoRangeChange_CheckedChanged(object sender, EventArgs e)
+        {
+            _noSwitchBackAfterAutoRangeChange = cbNoSwitchBackAfterAutoRangeChange.Checked;
+        }
+
+        private void CoBoxFftChart_Changed(object sender, EventArgs e)
+        {
+            _updateFftChartNeeded = true;
+        }
+
+        private ChartImageFormat GetImageFormat(int filterIndex)
+        {
+            switch (filterIndex)
+            {
+                case 2: return ChartImageFormat.Gif;
+                case 3: return ChartImageFormat.Bmp;
+                case 4: return ChartImageFormat.Tiff;
+                case 5: return ChartImageFormat.Jpeg;
+                default: return ChartImageFormat.Png;
+            }
+        }
+
+        private void TsMenuItemSaveGraphic_Click(object sender, EventArgs e)
+        {
+            saveFileDialog1.FileName = GetInfoTextFileName(_selectedAiModule, ".png");
+            saveFileDialog1.InitialDirectory = _imgInitialDirectory;
+            saveFileDialog1.Filter = "PNG files (*.png)|*.png|Gif files (*.gif)|*.gif|BMP files (*.bmp)|*.bmp|Tiff files (*.tif)|*.tif|Jpeg files (*.jpg)|*.jpg";
+            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            {
+                _imgInitialDirectory = Path.GetDirectoryName(saveFileDialog1.FileName);
+                ((Chart)contextMnuStripChart.SourceControl).SaveImage(saveFileDialog1.FileName, GetImageFormat(saveFileDialog1.FilterIndex));
+            }
+        }
+
+        private void TsMnuItemCopyToClipboard_Click(object sender, EventArgs e)
+        {
+            using (var imageStream = new MemoryStream())
+            {
+                ((Chart)contextMnuStripChart.SourceControl).SaveImage(imageStream, ChartImageFormat.Png);
+                Clipboard.SetImage(new Bitmap(imageStream));
+            }
+        }
+
+        private void BtnSelectCsvFolder_Click(object sender, EventArgs e)
+        {
+            folderBrowserDialog1.SelectedPath = _csvFilesFolder;
+            if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+            {
+                _csvFilesFolder = folderBrowserDialog1.SelectedPath;
+                textBoxCsvFileFolder.Text = _csvFilesFolder;
+            }
+        }
+
+        private void BtnSaveInfo_Click(object sender, EventArgs e)
+        {
+            saveFileDialog1.FileName = GetInfoTextFileName(_selectedAiModule, ".txt");
+            saveFileDialog1.Filter = "Text files (*.txt)|*.txt";
+            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            {
+                File.WriteAllText(saveFileDialog1.FileName, textBoxInfo.Text);
+            }
+        }
+
         #endregion
 
         #region Methods
@@ -728,6 +793,28 @@ namespace AIReadInterval
             coBoxWindowFunction.Items.Add(new StringValueItem<uint>(_txtFftWindowHarrisNutall, 5));
             coBoxWindowFunction.Items.Add(new StringValueItem<uint>(_txtFftWindowBlackmanHarris7, 6));
             coBoxWindowFunction.SelectedIndex = 0;
+        }
+
+        private void InitCalculatedValuesComboBox()
+        {
+            string[] texts = { _txtAverageValues, _txtRmsValues, _txtMinValues, _txtMaxValues, _txtPeek2PeekValues, _txtMainFrequencies,
+                _txtFrequencyProportions, _txtThdValues, _txtThdrNValues, _txtThdfNValues, _txtRmsSpectrum, _txtMainFrequCoh,
+                _txtFrequPropCoh, _txtThdValuesCoh, _txtThdrNValuesCoh, _txtThdfNValuesCoh, _txtRmsSpectrumCoh };
+            coBoxCalculatedType.Items.Clear();
+            for (int i = 0; i < texts.Length; i++)
+            {
+                coBoxCalculatedType.Items.Add(new StringValueItem<SignalValuesType>(texts[i], (SignalValuesType)i));
+            }
+            coBoxCalculatedType.SelectedIndex = 0;
+        }
+
+        private void StopReading()
+        {
+            timerPause.Stop();
+            _isIntervalReading = false;
+            SetProgressBarStyle(false);
+            EnableUI(true);
+            btnStartStop.Text = "Start";
         }
 
         #endregion

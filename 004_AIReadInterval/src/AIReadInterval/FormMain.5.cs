@@ -1,4 +1,3 @@
-using ADQ;
 using AIReadInterval.CYNOTEC;
 using AIReadInterval.Utility;
 using System.Drawing.Drawing2D;

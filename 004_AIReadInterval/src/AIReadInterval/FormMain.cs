@@ -391,8 +391,8 @@ namespace AIReadInterval
         private void InitCsvFilesFolder()
         {
             // Personal = MyDocuments
-            _csvFilesFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal)
-                + "\\AIReadInterval";
+            _csvFilesFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
+                "AIReadInterval");
             textBoxCsvFileFolder.Text = _csvFilesFolder;
         }
 

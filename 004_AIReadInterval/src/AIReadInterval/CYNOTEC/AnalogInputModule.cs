@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CYNOTEC.Boards;
-using static CYNOTEC.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using AIReadInterval.Utility;
 using System.Runtime.InteropServices;
 
@@ -250,7 +250,7 @@ namespace AIReadInterval.CYNOTEC
             }
             SetChannelListAndFrequency();
             SampleTime = 1.0 / _actualSampleFrequency;
-            AdqError = AdqCommon.AdqNoError;
+            AdqError = AdqErrors.ADQ_ERROR_NONE;
 
             uint totalNumberOfValues = NumberOfFrames * FrameLength;
             if (Frames == null || Frames.Length != totalNumberOfValues)
@@ -292,7 +292,7 @@ namespace AIReadInterval.CYNOTEC
         {
             uint adqError = AdqDriver.adqAISetChannelListAndFrequency(BoardIndex, ModuleIndex, _channelList, NumberOfChannels,
                 DesiredSampleFrequency, out _actualSampleFrequency);
-            if (adqError != AdqCommon.AdqNoError)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqAISetChannelListAndFrequency", adqError);
                 throw new ApplicationException("An error occured on calling adqAISetChannelListAndFrequency.");
@@ -331,7 +331,7 @@ namespace AIReadInterval.CYNOTEC
                 {
                     uint adqError = AdqDriver.adqAIGetChannelHardwareRange(BoardIndex, ModuleIndex, (uint)i, out uint hwRangeIndex);
 
-                    if (adqError != AdqCommon.AdqNoError)
+                    if (adqError != AdqErrors.ADQ_ERROR_NONE)
                     {
                         gcHandle.Free();
                         return;
@@ -371,7 +371,7 @@ namespace AIReadInterval.CYNOTEC
             gcHandle.Free();
 
 
-            CalculatePhysicalFrames(1.0);
+            CalculatePhysicalFrames(scuGain);
         }
 
         /// <summary>
@@ -427,7 +427,7 @@ namespace AIReadInterval.CYNOTEC
         public uint Reset()
         {
             uint adqError = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (adqError != AdqCommon.AdqNoError)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqResetModule", adqError);
             }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using AIReadInterval.Utility;
-using CYNOTEC.Boards;
+using PELRERIO.Devices.Boards;
 
 namespace AIReadInterval.CYNOTEC
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using PELRERIO.Utilities;
+using PELRERIO.Devices.Boards;
 
 namespace AIReadInterval.CYNOTEC
 {
@@ -426,7 +427,7 @@ namespace AIReadInterval.CYNOTEC
                     _aiModule.NumberOfFramesRead, range.DigitalMin, range.DigitalMax, range.PhysicalMin, range.PhysicalMax,
                     frequSpectrum, out _frequencyStep, SpectrumSize, windowFunction, _overlap);
 
-                if (error != AdqCommon.AdqNoError)
+                if (error != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqUtilityFrequencySpectrum", error);
                 }
@@ -445,7 +446,7 @@ namespace AIReadInterval.CYNOTEC
                     _aiModule.NumberOfFramesRead, range.DigitalMin, range.DigitalMax, range.PhysicalMin, range.PhysicalMax,
                     frequSpectrum, out _frequencyStepCoherent, SpectrumSize, windowFunction, _overlap);
 
-                if (error != AdqCommon.AdqNoError)
+                if (error != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqUtilityFrequencySpectrumCoherentSampling", error);
                 }
@@ -468,7 +469,7 @@ namespace AIReadInterval.CYNOTEC
                     frequSpectrum, FrequencyStep, SpectrumSize, _frequencyIgnoreBelow, _frequencyIgnoreAbove,
                     out double mainFrequency, out double frequProportion, out double thd, out double thdrPlusN,
                     out double thdfPlusN, out double rmsValue);
-                if (error != AdqCommon.AdqNoError)
+                if (error != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqUtilityCalculateCharacteristicValuesFromFrequencySpectrum", error);
                 }
@@ -499,7 +500,7 @@ namespace AIReadInterval.CYNOTEC
                     frequSpectrum, FrequencyStepCoherent, SpectrumSize, _frequencyIgnoreBelow, _frequencyIgnoreAbove,
                     out double mainFrequency, out double frequProportion, out double thd, out double thdrPlusN,
                     out double thdfPlusN, out double rmsValue);
-                if (error != AdqCommon.AdqNoError)
+                if (error != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqUtilityCalculateCharacteristicValuesFromFrequencySpectrum", error);
                 }
@@ -530,7 +531,7 @@ namespace AIReadInterval.CYNOTEC
                 for (int j = 1; j < frequSpectrum.Length; j++)
                 {
                     uint error = AdqUtility.adqUtilityConvertLinearTodBu(_dBuRelativeSize, frequSpectrum[j], out dbuSpectrum[j]);
-                    if (error != AdqCommon.AdqNoError)
+                    if (error != AdqErrors.ADQ_ERROR_NONE)
                     {
                         SetFunctionErrorInfo("adqUtilityConvertLinearTodBu", error);
                     }
@@ -554,7 +555,7 @@ namespace AIReadInterval.CYNOTEC
                 for (int j = 1; j < frequSpectrum.Length; j++)
                 {
                     uint error = AdqUtility.adqUtilityConvertLinearTodBu(_dBuRelativeSize, frequSpectrum[j], out dbuSpectrum[j]);
-                    if (error != AdqCommon.AdqNoError)
+                    if (error != AdqErrors.ADQ_ERROR_NONE)
                     {
                         SetFunctionErrorInfo("adqUtilityConvertLinearTodBu", error);
                     }
@@ -578,7 +579,7 @@ namespace AIReadInterval.CYNOTEC
 
                 uint error = AdqUtility.adqUtilityCalculateRMSValue(_aiModule.Frames, (uint)i, FrameLength, _aiModule.NumberOfFramesRead,
                     range.DigitalMin, range.DigitalMax, range.PhysicalMin, range.PhysicalMax, out double rmsResult);
-                if (error != AdqCommon.AdqNoError)
+                if (error != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqUtilityCalculateRMSValue", error);
                 }
@@ -588,7 +589,7 @@ namespace AIReadInterval.CYNOTEC
                 error = AdqUtility.adqUtilityCalculateMinMaxAverageAndP2PValue(_aiModule.Frames, (uint)i, FrameLength, _aiModule.NumberOfFramesRead,
                     range.DigitalMin, range.DigitalMax, range.PhysicalMin, range.PhysicalMax, out double resultMin, out double resultMax,
                     out double resultAvg, out double resultP2P);
-                if (error != AdqCommon.AdqNoError)
+                if (error != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqUtilityCalculateMinMaxAverageAndP2PValue", error);
                 }
