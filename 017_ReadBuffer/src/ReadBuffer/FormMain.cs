@@ -7,6 +7,7 @@
  * a chart and, if the box is checked, as text. _isModuleBusy marks a running acquisition and
  * decides both what the Start/Stop button does and whether closing the form needs confirmation.
  */
+using PELRERIO.Devices.Boards;
 using ReadBuffer.CYNOTEC;
 using ReadBuffer.Utility;
 using System;
@@ -467,7 +468,7 @@ namespace ReadBuffer
           uint adqError = ConfigureModule(_selectedAdqModule);
           // When configuration returns an error code, the method returns quietly; the UI is still
           // enabled and the button still reads "Start".
-          if (adqError != AdqConstants.ADQ_EOK)
+          if (adqError != AdqErrors.ADQ_ERROR_NONE)
           {
             return;
           }
@@ -479,7 +480,7 @@ namespace ReadBuffer
           // The buffer is prepared and the error code reset before the worker starts. The worker
           // only fills the buffer and sets AdqError, and the completion handler checks that code.
           _selectedAdqModule.InitValueBuffer();
-          _selectedAdqModule.AdqError = AdqConstants.ADQ_EOK;
+          _selectedAdqModule.AdqError = AdqErrors.ADQ_ERROR_NONE;
           // The module goes to the worker as its argument, so DoWork never reads form fields.
           backgroundWorker1.RunWorkerAsync(_selectedAdqModule);
         }
@@ -499,7 +500,7 @@ namespace ReadBuffer
       // The sample frequency is set first. An error there skips the type-specific configuration
       // and is returned as it is.
       uint adqError = adqModule.SetSampleFrequency();
-      if (adqError != AdqConstants.ADQ_EOK)
+      if (adqError != AdqErrors.ADQ_ERROR_NONE)
       {
         return adqError;
       }
@@ -1162,7 +1163,7 @@ namespace ReadBuffer
 
       // Values are drawn only when the read reported success; otherwise the error code is written
       // out under the read function's name.
-      if (adqModule.AdqError == AdqConstants.ADQ_EOK)
+      if (adqModule.AdqError == AdqErrors.ADQ_ERROR_NONE)
       {
         DisplayValues(adqModule);
       }
