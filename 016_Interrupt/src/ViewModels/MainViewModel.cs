@@ -33,6 +33,7 @@ namespace Interrupt.ViewModels
             _moduleLocator.InitModuleLocator();
             _irqWaitTimeoutText = AdqCommon.DefaultIrqWaitTimeoutMilliseconds.ToString();
             InitViewModels();
+            SelectedModule = IrqModules.Count > 0 ? IrqModules[0] : null;
         }
 
         private void InitCommands()
@@ -132,6 +133,7 @@ namespace Interrupt.ViewModels
                     {
                         _irqWaitTimeoutText = AdqCommon.DefaultIrqWaitTimeoutMilliseconds.ToString();
                     }
+                    _errorInfo.Remove("IrqWaitTimeoutText");
                     StatusIrqCount = 0;
                     StatusTriggerValue = 0;
                     NotifyPropertyChanged("SelectedModule");

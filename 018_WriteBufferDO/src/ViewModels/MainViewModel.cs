@@ -100,6 +100,7 @@ namespace WriteBufferDO.ViewModels
             // that getter reads the locator's module list.
             _moduleLocator = new ModuleLocator(MainViewModel_PropertyChanged);
             _moduleLocator.InitModuleLocator();
+            SelectedModule = DigitalModules.Count > 0 ? DigitalModules[0] : null;
             RaisePropertyChanged(nameof(CanSelectModule));
             InitDispatcherTimer();
         }
@@ -123,6 +124,7 @@ namespace WriteBufferDO.ViewModels
                 new CountUpValueGenerator(),
                 new RandomValueGenerator()
             };
+            _selectedValueGenerator = ValueGenerators[0];
         }
 
         private void InitCommands()
