@@ -238,7 +238,7 @@ namespace AIReadInterval
             this.label25 = new Label { Text = "Sine frequency [Hz]:", Location = new Point(8, 79), AutoSize = true };
             this.textBoxSineSignalFrequency = new TextBox { Text = "1000", Location = new Point(150, 76), Size = new Size(220, 20) };
             this.label23 = new Label { Text = "Ignore below [Hz]:", Location = new Point(8, 106), AutoSize = true };
-            this.textBoxFrequIgnoreBelow = new TextBox { Text = "10", Location = new Point(150, 103), Size = new Size(220, 20) };
+            this.textBoxFrequIgnoreBelow = new TextBox { Text = "1", Location = new Point(150, 103), Size = new Size(220, 20) };
             this.label24 = new Label { Text = "Ignore above [Hz] (0 = none):", Location = new Point(8, 133), AutoSize = true };
             this.textBoxFrequIgnoreAbove = new TextBox { Text = "0", Location = new Point(150, 130), Size = new Size(220, 20) };
             this.groupBox3.Controls.AddRange(new Control[] { this.label22, this.coBoxWindowFunction, this.label21, this.textBoxOverlap,
