@@ -13,7 +13,7 @@
 using PELRERIO.Cards.ADQ_4X_Components;
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;

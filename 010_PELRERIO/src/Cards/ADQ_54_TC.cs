@@ -1,7 +1,7 @@
 using System;
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Constants.Structures;
-using PELRERIO.Cards.Interfaces;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.MCP960X;
@@ -18,7 +18,7 @@ namespace PELRERIO.Cards
         private readonly MCP960X mCP960X_1;
         private readonly MCP960X mCP960X_2;
         private readonly MCP960X mCP960X_3;
-        public ADQ_54_TC(Interface_I2CModule i2CModule, I2CPath i2CPath)
+        public ADQ_54_TC(II2CModule i2CModule, I2CPath i2CPath)
         { 
             this.i2CModule = i2CModule ?? throw new System.ArgumentNullException("i2CModule");
 

@@ -1,4 +1,5 @@
 using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Cards.Modules.Interfaces;
 using System.Collections.Generic;
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Path;
@@ -16,7 +17,7 @@ namespace PELRERIO.Cards
         private readonly I2CPath i2CPath = null;
         private CYBC9520A cYBC9520A;
         private Eeprom eeprom;
-        public ADQ_61(Interface_I2CModule i2CModule, I2CPath i2CPath, List<ItemHeader> data)
+        public ADQ_61(II2CModule i2CModule, I2CPath i2CPath, List<ItemHeader> data)
         {
             this.i2CModule = i2CModule ?? throw new System.ArgumentNullException("i2CModule");
 

@@ -5,11 +5,11 @@ namespace PELRERIO.Cards
     using PELRERIO.Cards.Constants;
     using PELRERIO.Cards.Constants.Structures;
     using PELRERIO.Cards.Modules;
+    using PELRERIO.Cards.Modules.Interfaces;
     using PELRERIO.Cards.Path;
     using PELRERIO.Circuits.Chips.INA226;
     using PELRERIO.Circuits.Chips.LM75A;
     using PELRERIO.Circuits.Chips.MCP960X;
-    using PELRERIO.Circuits.Chips.MCP960X.Measurement;
     using PELRERIO.Circuits.Chips.PCA9698;
     using System;
     using System.Collections.Generic;
@@ -74,7 +74,7 @@ namespace PELRERIO.Cards
         /// <param name="i2CAddressMuxer">I2C muxer address used to access the "Capteur de températue" base board.</param>
         /// <param name="data">The item headers needed to identify this instance.</param>
         /// <param name="i2CPath">I2C path used to communicate with this device.</param>
-        public ADQ_CDI_BB(Interface_I2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
+        public ADQ_CDI_BB(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
         {
             this.data = data;
 
@@ -379,15 +379,15 @@ namespace PELRERIO.Cards
 
             if (enableAlert == true)
             {
-                chip.ConvertAnalogToDigital(temperature, 0.0625, out short temp);
-                chip.ConvertAnalogToDigital(hysteresis, 1, out short hyst);
+                MCP960X.ConvertAnalogToDigital(temperature, 0.0625, out short temp);
+                MCP960X.ConvertAnalogToDigital(hysteresis, 1, out short hyst);
                 chip.SetAlertConfig(alertChannel, temp, hyst, tempDir, false, true);
             }
             else
             {
                 chip.GetAlertConfig(alertChannel, out short temp, out short hyst, out tempDir, out bool _, out bool _);
-                chip.ConvertDigitalToAnalog(temp, out double tempAnalog, MCP960X.TemperatureType.Hot);
-                chip.ConvertDigitalToAnalog(hyst, out double hystAnalog, MCP960X.TemperatureType.Hot);
+                MCP960X.ConvertDigitalToAnalog(temp, out double tempAnalog, MCP960X.TemperatureType.Hot);
+                MCP960X.ConvertDigitalToAnalog(hyst, out double hystAnalog, MCP960X.TemperatureType.Hot);
                 chip.SetAlertConfig(alertChannel, (short)tempAnalog, (short)hystAnalog, tempDir, false, false);
                 chip.SetAlertConfig(alertChannel, -200, 0, MCP960X.TemperatureDirection.Falling, false, false);
             }

@@ -13,6 +13,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using PELRERIO.Circuits.Chips.INA226;
 using PELRERIO.Circuits.Chips.LM75A;
 using PELRERIO.Circuits.Chips.MCP960X;
 using PELRERIO.Circuits.Chips.PCA9698;
@@ -1315,6 +1316,29 @@ namespace PELRERIO.Cards
             {
                 throw new ArgumentException("channel");
             }
+        }
+
+        /// <summary>
+        ///     Gets the INA chip configuration.
+        /// </summary>
+        public void GetPowerINAConfiguration(out INA226.AveragingMode averagingMode,
+            out INA226.ConversionTime shuntConversionTime,
+            out INA226.ConversionTime busConversionTime)
+        {
+            GetINAConfiguration(AIChannel.Power, out GlobalEnums.INAAveragingMode averaging, out GlobalEnums.INA226ConversionTime shunt, out GlobalEnums.INA226ConversionTime bus, out _);
+            averagingMode = (INA226.AveragingMode)averaging;
+            shuntConversionTime = (INA226.ConversionTime)shunt;
+            busConversionTime = (INA226.ConversionTime)bus;
+        }
+
+        /// <summary>
+        ///     Configuration of the Power INA; the software averaging stays as it is.
+        /// </summary>
+        public void SetPowerINAConfiguration(INA226.AveragingMode averagingMode,
+            INA226.ConversionTime shuntConversionTime, INA226.ConversionTime busConversionTime)
+        {
+            SetINAConfiguration(AIChannel.Power, (GlobalEnums.INAAveragingMode)averagingMode, (GlobalEnums.INA226ConversionTime)shuntConversionTime,
+                (GlobalEnums.INA226ConversionTime)busConversionTime, swaModes[(int)AIChannel.Power]);
         }
 
         //! Gets the voltage of the power supply.

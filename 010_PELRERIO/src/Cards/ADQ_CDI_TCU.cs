@@ -10,13 +10,11 @@
  * block.
  */
 using PELRERIO.Cards.Components;
-using PELRERIO.Cards.Components.CalibrationSolutions;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.INA226;
-using PELRERIO.Circuits.I2C;
 using PELRERIO.Utilities;
 using System;
 using System.Collections.Generic;
@@ -101,7 +99,7 @@ namespace PELRERIO.Cards
         /// </summary>
         public enum FunctionState
         {
-            DISABLED = 0, ENABLED = 1
+            DISABLED = 0, ENABLED = 1, UNACTIVE = 2, Missing = 3, Switch = 4
         }
 
         /// <summary>

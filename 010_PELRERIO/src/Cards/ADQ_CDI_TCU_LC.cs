@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Constants.Structures;
-using PELRERIO.Cards.Interfaces;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Utilities;
@@ -57,7 +56,7 @@ namespace PELRERIO.Cards {
             // This empty instance only supplies Header.size, the length of the stored record.
             ADQ_TCU tCU = new ADQ_TCU();
             dt = default(DateTime);
-            calData = CalibrationData.Default();
+            calData = ADQ_TCU.Default_CalibrationData();
             if (calibrationId == GlobalEnums.CalibrationId.NONE) {
                 return;
             }

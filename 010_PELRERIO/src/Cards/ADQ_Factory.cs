@@ -25,9 +25,7 @@ using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.Exceptions;
 using PELRERIO.Circuits.Chips.PCA9546A;
 using PELRERIO.Devices.Boards;
-using PELRERIO.Devices.Links;
 using PELRERIO.Properties;
-using PELRERIO.Symbols;
 using PELRERIO.Utilities;
 
 using Microsoft.Win32;
@@ -1023,9 +1021,9 @@ namespace PELRERIO.Cards
           // ADQ22 setting, and every other board gets the 5 ms default. A board with ID 0xA340
           // gets the first, one with 0x7122 the second.
           if (board.DeviceID >= 0xA331 && board.DeviceID <= 0xA348)
-            Modules.Add(new DriverI2CModule(board, moduleIndex, Settings.Default.threadSleepI2CCommandsADQ300));
+            Modules.Add(new DriverI2CModule(board, moduleIndex, Properties.Settings.Default.threadSleepI2CCommandsADQ300));
           else if (board.DeviceID == 0x7022 || board.DeviceID == 0x7122 || board.DeviceID == 0x7222)
-            Modules.Add(new DriverI2CModule(board, moduleIndex, Settings.Default.threadSleepI2CCommandsADQ22));
+            Modules.Add(new DriverI2CModule(board, moduleIndex, Properties.Settings.Default.threadSleepI2CCommandsADQ22));
           else
             Modules.Add(new DriverI2CModule(board, moduleIndex, DEFAULT_DRIVER_I2C_WAIT_TIME));
           break;
@@ -1062,6 +1060,10 @@ namespace PELRERIO.Cards
           // Counter modules are built through the CNTRModule.FromInfo factory rather than a
           // constructor.
           Modules.Add(CNTRModule.FromInfo(board, moduleIndex));
+          break;
+        case I2SOModule.TypeConst:
+          DebugManager.Debug.InfoWriteLine("Found I2SO module.", "New ADQ module");
+          Modules.Add(new I2SOModule(board, moduleIndex));
           break;
         default:
           // Unknown types are logged and skipped, so the module indices present in Modules can
@@ -1460,7 +1462,7 @@ namespace PELRERIO.Cards
         newI2CPath.InsertFront(i2CPath);
         newI2CPath.RemoveLast();
         // The product-family string from the signature selects the class and the typed list; after
-        // the switch the object is also added to I2CDevices.
+        // the switch the object, if one was built, is also added to I2CDevices.
         switch (factorySignature.Signature.StringProductFamily)
         {
           case "ADQ-SCU-BB":
@@ -1576,8 +1578,8 @@ namespace PELRERIO.Cards
             // Shared case for two names: the SCU name gets the sixteen-isolated variant and the 31
             // name the eight-relay variant.
             var boardVersion = factorySignature.Signature.StringProductFamily == "ADQ-SCU-RB-16/8"
-              ? ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountSixteenIsolated
-              : ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountEight;
+              ? ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountSixteenAndEightForSCU
+              : ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountSixteenAndEight;
             device = new ADQ_31_RB_X(i2CModule, newI2CPath, i2CAddressMuxer,
               boardVersion, data);
             ADQ_31_RB_Xes.Add((ADQ_31_RB_X)device);
@@ -1714,7 +1716,8 @@ namespace PELRERIO.Cards
             DebugManager.Debug.WarningWriteLine(string.Format("Found unknown I2C board. Product name: {0}", factorySignature.Signature.StringProductFamily));
             break;
         }
-        I2CDevices.Add(device);
+        if (device != null)
+          I2CDevices.Add(device);
         // For SCU-BB and SCU-BB-LC boards, matched by exact type, the full path is stored on the
         // device and then, when a mux callback was given, it runs with the device so connected
         // switches can be added to it.

@@ -5,7 +5,7 @@ using PELRERIO.Utilities;
 using System;
 using System.Collections.Generic;
 using static PELRERIO.Circuits.Chips.PCA9698.PCA9698;
-using static PELRERIO.Circuits.Chips.TMUX7209.TMUX7209;
+using PELRERIO.Circuits.Chips.TMUX7209;
 using static PELRERIO.Circuits.Chips.TMUX7209.TMUX7209_PCA9698;
 
 namespace PELRERIO.Cards

@@ -1,4 +1,5 @@
 using System;
+using PELRERIO.Cards.Modules.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -687,10 +688,6 @@ namespace PELRERIO.Cards
         private double _analogOutputGainHigh;
         #endregion
         #region PROPERTIES
-        /// <summary>
-        /// Read-only factory signature.
-        /// </summary>
-        public StructFactorySignature FactorySignature { get; private set; }
         #endregion
         #region METHODS
         #region PUBLIC METHODS
@@ -759,7 +756,7 @@ namespace PELRERIO.Cards
         /// </param>
         /// <param name="data"></param>
         /// <param name="i2CPath">Optional I2C path.</param>
-        public ADQ_SCU_BB(Interface_I2CModule i2CModule, List<ItemHeader> data, I2CPath i2CPath = null)
+        public ADQ_SCU_BB(II2CModule i2CModule, List<ItemHeader> data, I2CPath i2CPath = null)
         {
             this.data = data;
             foreach (ItemHeader item in this.data)

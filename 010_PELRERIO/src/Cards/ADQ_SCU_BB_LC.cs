@@ -8,14 +8,12 @@
  * path.
  */
 using PELRERIO.Cards.Components;
-using PELRERIO.Cards.Constants.CommonConstants;
-using PELRERIO.Cards.Constants.GlobalStructs;
+using static PELRERIO.Cards.Constants.GlobalStructs;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.LM75A;
-using PELRERIO.Circuits.Chips.Power_Monitor.PCA9546A;
-using PELRERIO.Circuits.Chips.Transistors;
+using PELRERIO.Circuits.Chips.PCA9546A;
 using PELRERIO.Utilities;
 using System;
 using System.Collections.Generic;

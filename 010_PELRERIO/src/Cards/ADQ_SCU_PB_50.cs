@@ -16,7 +16,7 @@ using PELRERIO.Cards.Path;
 using System;
 using System.ComponentModel;
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.GlobalStructs;
+using static PELRERIO.Cards.Constants.GlobalStructs;
 using System.Collections.Generic;
 using PELRERIO.Cards.Constants.Structures;
 using static PELRERIO.Cards.Constants.Structures.ItemHeader;
@@ -84,7 +84,7 @@ namespace PELRERIO.Cards
                 }
             }
             pathBoard = new I2CPath(i2CModule);
-            pathBoard.InsertLast(i2CAddressMuxer, channel: 1, i2CPathAddressType: 0);
+            pathBoard.InsertLast(i2CAddressMuxer, 1, 0);
             pathBoard.InsertFront(i2CPath);
             eeprom = new Eeprom(i2CModule, 0x50, pathBoard);
             pcf8574 = new PCF8574(i2CModule, 0x39);

@@ -1,4 +1,5 @@
 using System;
+using PELRERIO.Cards.Modules.Interfaces;
 using System.Collections.Generic;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.INA226;
@@ -6,7 +7,7 @@ using PELRERIO.Circuits.Chips.PCA9698;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.GlobalStructs;
+using static PELRERIO.Cards.Constants.GlobalStructs;
 using PELRERIO.Cards.Components;
 using PELRERIO.Utilities;
 using System.ComponentModel;
@@ -146,7 +147,7 @@ namespace PELRERIO.Cards
         /// <param name="i2CAddressMuxer">I2C Address Mux</param>
         /// <param name="version">Board Version </param>
         /// <param name="data">List of Structures previous read from the Eeprom</param>
-        public ADQ_SCU_PB_50_Rev2(Interface_I2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, AdqSCUPb50Rev2BoardVersion version, List<ItemHeader> data)
+        public ADQ_SCU_PB_50_Rev2(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, AdqSCUPb50Rev2BoardVersion version, List<ItemHeader> data)
         {
             Version = version;
             this.i2CModule = i2CModule;

@@ -1,4 +1,5 @@
 using System;
+using PELRERIO.Cards.Modules.Interfaces;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using PELRERIO.Cards;
@@ -13,7 +14,7 @@ using PELRERIO.Utilities;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_CDI_AB : I2CDevice
+    public class ADQ_CDI_AB : I2CDevice
     {
         #region "Enum"
         public enum ChannelGroup : uint
@@ -39,15 +40,15 @@ namespace PELRERIO.Cards
         private I2CPath pathBase;
         private Eeprom eeprom;
 
-        private GALLETEC_AB.CalibrationData _factoryCalData;
-        private GALLETEC_AB.CalibrationData _user1CalData;
-        private GALLETEC_AB.CalibrationData _user2CalData;
-        private GALLETEC_AB.CalibrationData _user3CalData;
-        private GALLETEC_AB.CalibrationData _user4CalData;
+        private ADQ_AB.CalibrationData _factoryCalData;
+        private ADQ_AB.CalibrationData _user1CalData;
+        private ADQ_AB.CalibrationData _user2CalData;
+        private ADQ_AB.CalibrationData _user3CalData;
+        private ADQ_AB.CalibrationData _user4CalData;
         #endregion
 
         #region "Constructor"
-        public GALLETEC_CDI_AB(Interface_I2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
+        public ADQ_CDI_AB(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
         {
             // Attach to parent bus path (if any).
             this.I2CPath = i2CPath;
@@ -267,12 +268,12 @@ namespace PELRERIO.Cards
                 this.i2CModule.Release();
             }
         }
-        public void GetCalibrationData(out GALLETEC_AB.CalibrationData calData, out DateTime dt, CalibrationId calibrationId = CalibrationId.FACTORY)
+        public void GetCalibrationData(out ADQ_AB.CalibrationData calData, out DateTime dt, CalibrationId calibrationId = CalibrationId.FACTORY)
         {
-            var size = Marshal.SizeOf(typeof(GALLETEC_AB.StructGALLETEC_AB));
-            GALLETEC_AB data = new GALLETEC_AB();
+            var size = Marshal.SizeOf(typeof(ADQ_AB.StructADQ_AB));
+            ADQ_AB data = new ADQ_AB();
             dt = default;
-            calData = GALLETEC_AB.Default_CalibrationData();
+            calData = ADQ_AB.Default_CalibrationData();
 
             if (calibrationId == CalibrationId.NONE)
             {
@@ -282,7 +283,7 @@ namespace PELRERIO.Cards
             try
             {
                 ReadEeprom(16321, data.Header.size, out byte[] buffer);
-                data = new GALLETEC_AB(buffer);
+                data = new ADQ_AB(buffer);
                 switch (calibrationId)
                 {
                     case CalibrationId.FACTORY:
@@ -320,11 +321,11 @@ namespace PELRERIO.Cards
         {
             GetCalibrationData(out _, out dt, CalibrationId.FACTORY);
         }
-        public void SetCalibrationData(GALLETEC_AB.CalibrationData calData, CalibrationId calibrationId)
+        public void SetCalibrationData(ADQ_AB.CalibrationData calData, CalibrationId calibrationId)
         {
-            GALLETEC_AB data = new GALLETEC_AB();
+            ADQ_AB data = new ADQ_AB();
             ReadEeprom(16321, data.Header.size, out byte[] buffer);
-            data = new GALLETEC_AB(buffer);
+            data = new ADQ_AB(buffer);
 
             switch (calibrationId)
             {
@@ -472,9 +473,9 @@ namespace PELRERIO.Cards
                 PCA9698.OutConfig.Output);
             LeaveAB();
 
-            GALLETEC_AB data = new GALLETEC_AB();
+            ADQ_AB data = new ADQ_AB();
             ReadEeprom(16321, data.Header.size, out byte[] buffer);
-            data = new GALLETEC_AB(buffer);
+            data = new ADQ_AB(buffer);
 
             _factoryCalData = data.Data.factoryCalibrationData;
             _user1CalData = data.Data.user1CalibrationData;

@@ -12,7 +12,7 @@ using PELRERIO.Utilities;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_CDI_PB : I2CDevice
+    public class ADQ_CDI_PB : I2CDevice
     {
         private static readonly Dictionary<DIFilterTime, Tuple<byte, byte>> FILTER_BIT_ASSIGNMENT = new Dictionary<DIFilterTime, Tuple<byte, byte>>()
         {
@@ -60,7 +60,7 @@ namespace PELRERIO.Cards
         private readonly Eeprom _eeprom;
         private readonly PCA9698 _fortyBitChip;
         private readonly Dictionary<PowerChannel, INA228> _iNA228s;
-        private Dictionary<GlobalEnums.CalibrationId, GALLETEC_CDI_PB_Data> _calibrationData = new Dictionary<GlobalEnums.CalibrationId, GALLETEC_CDI_PB_Data>();
+        private Dictionary<GlobalEnums.CalibrationId, ADQ_CDI_PB_Data> _calibrationData = new Dictionary<GlobalEnums.CalibrationId, ADQ_CDI_PB_Data>();
         private readonly Dictionary<PowerChannel, double> _resistorsValues = new Dictionary<PowerChannel, double>();
         private readonly Dictionary<PowerChannel, GlobalEnums.INASoftwareAveragingMode> _softwareAVGMode = new Dictionary<PowerChannel, GlobalEnums.INASoftwareAveragingMode>() { { PowerChannel.CH01, GlobalEnums.INASoftwareAveragingMode.SWA1 }, { PowerChannel.CH02, GlobalEnums.INASoftwareAveragingMode.SWA1 }, { PowerChannel.CH03, GlobalEnums.INASoftwareAveragingMode.SWA1 }, { PowerChannel.CH04, GlobalEnums.INASoftwareAveragingMode.SWA1 } };
         private readonly I2CPath _pathINAs;
@@ -68,7 +68,7 @@ namespace PELRERIO.Cards
 
         // i2CPath = I2C path from LAN-Stream to I2C-Master endpoint
         // i2CAddressMuxer = address of I2c Muxer for this CDI board
-        public GALLETEC_CDI_PB(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
+        public ADQ_CDI_PB(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
         {
             this.data = data;
 
@@ -78,14 +78,14 @@ namespace PELRERIO.Cards
                 {
                     FactorySignature = ((FactorySignature)header).Signature;
                 }
-                else if (header.Header.type == ItemHeader.ItemType.GALLETEC_CDI_PB_Data)
+                else if (header.Header.type == ItemHeader.ItemType.ADQ_CDI_PB_Data)
                 {
-                    GALLETEC_CDI_PB_Data calibData = (GALLETEC_CDI_PB_Data)header;
+                    ADQ_CDI_PB_Data calibData = (ADQ_CDI_PB_Data)header;
                     _calibrationData.Add(calibData.Data.CalibrationId, calibData);
                 }
-                else if (header.Header.type == ItemHeader.ItemType.GALLETEC_CDI_PB_Resistors)
+                else if (header.Header.type == ItemHeader.ItemType.ADQ_CDI_PB_Resistors)
                 {
-                    GALLETEC_CDI_PB_Resistors calibData = header as GALLETEC_CDI_PB_Resistors;
+                    ADQ_CDI_PB_Resistors calibData = header as ADQ_CDI_PB_Resistors;
                     UpdateResistorValues(calibData.Data.Values);
                 }
             }
@@ -162,7 +162,7 @@ namespace PELRERIO.Cards
         #region Calibration
         public override void GetFactoryCalibrationDate(out DateTime date)
         {
-            if (!_calibrationData.TryGetValue(GlobalEnums.CalibrationId.FACTORY, out GALLETEC_CDI_PB_Data calibData))
+            if (!_calibrationData.TryGetValue(GlobalEnums.CalibrationId.FACTORY, out ADQ_CDI_PB_Data calibData))
             {
                 date = new DateTime();
             }
@@ -176,21 +176,21 @@ namespace PELRERIO.Cards
             }
         }
 
-        public void GetCalibrationValues(PowerChannel channel, GlobalEnums.CalibrationId calibrationId, out GALLETEC_Calibration_MXT voltageCalibration, out GALLETEC_Calibration_MXT currentR0Calibration, out GALLETEC_Calibration_MXT currentR1Calibration)
+        public void GetCalibrationValues(PowerChannel channel, GlobalEnums.CalibrationId calibrationId, out ADQ_Calibration_MXT voltageCalibration, out ADQ_Calibration_MXT currentR0Calibration, out ADQ_Calibration_MXT currentR1Calibration)
         {
             int index = PowerChannelToInt(channel);
-            GALLETEC_CDI_PB_Data.CalibrationData calData = GetCalibrationData(calibrationId);
+            ADQ_CDI_PB_Data.CalibrationData calData = GetCalibrationData(calibrationId);
 
             voltageCalibration = calData.VoltageCalibration[index];
             currentR0Calibration = calData.CurrentRange0Calibration[index];
             currentR1Calibration = calData.CurrentRange1Calibration[index];
         }
 
-        public GALLETEC_CDI_PB_Data.CalibrationData GetCalibrationData(GlobalEnums.CalibrationId calibrationId)
+        public ADQ_CDI_PB_Data.CalibrationData GetCalibrationData(GlobalEnums.CalibrationId calibrationId)
         {
             if (calibrationId == GlobalEnums.CalibrationId.NONE)
             {
-                return GALLETEC_CDI_PB_Data.CalibrationData.Default();
+                return ADQ_CDI_PB_Data.CalibrationData.Default();
             }
 
             if (!_calibrationData.ContainsKey(calibrationId))
@@ -201,7 +201,7 @@ namespace PELRERIO.Cards
             return _calibrationData[calibrationId].Data;
         }
 
-        public void SetCalibration(GlobalEnums.CalibrationId calibrationId, GALLETEC_CDI_PB_Data.CalibrationData calData)
+        public void SetCalibration(GlobalEnums.CalibrationId calibrationId, ADQ_CDI_PB_Data.CalibrationData calData)
         {
             if (calibrationId == GlobalEnums.CalibrationId.FACTORY)
             {
@@ -211,7 +211,7 @@ namespace PELRERIO.Cards
             SetCalibrationInternal(calibrationId, calData);
         }
 
-        internal void SetCalibrationInternal(GlobalEnums.CalibrationId calibrationId, GALLETEC_CDI_PB_Data.CalibrationData calData)
+        internal void SetCalibrationInternal(GlobalEnums.CalibrationId calibrationId, ADQ_CDI_PB_Data.CalibrationData calData)
         {
             if (calibrationId == GlobalEnums.CalibrationId.NONE)
             {
@@ -225,14 +225,14 @@ namespace PELRERIO.Cards
 
                 calData.Date = DateTime.Today.ToString("yyyyMMdd");
                 calData.CalibrationId = calibrationId;
-                GALLETEC_CDI_PB_Data data = new GALLETEC_CDI_PB_Data() { Data = calData };
+                ADQ_CDI_PB_Data data = new ADQ_CDI_PB_Data() { Data = calData };
 
                 bool saved = false;
                 foreach (ItemHeader item in list)
                 {
-                    if (item.Header.type != ItemHeader.ItemType.GALLETEC_CDI_PB_Data) continue;
+                    if (item.Header.type != ItemHeader.ItemType.ADQ_CDI_PB_Data) continue;
 
-                    GALLETEC_CDI_PB_Data currData = (GALLETEC_CDI_PB_Data)item;
+                    ADQ_CDI_PB_Data currData = (ADQ_CDI_PB_Data)item;
                     if (currData.Data.CalibrationId != calibrationId) continue;
 
                     saved = true;
@@ -304,14 +304,14 @@ namespace PELRERIO.Cards
         {
             _eeprom.LoadData(out List<ItemHeader> list);
 
-            GALLETEC_CDI_PB_Resistors data = new GALLETEC_CDI_PB_Resistors() { Data = new GALLETEC_CDI_PB_Resistors.ADQCDIPBResistorValues() { Values = values } };
+            ADQ_CDI_PB_Resistors data = new ADQ_CDI_PB_Resistors() { Data = new ADQ_CDI_PB_Resistors.ADQCDIPBResistorValues() { Values = values } };
 
             bool saved = false;
             foreach (ItemHeader item in list)
             {
-                if (item.Header.type != ItemHeader.ItemType.GALLETEC_CDI_PB_Resistors) continue;
+                if (item.Header.type != ItemHeader.ItemType.ADQ_CDI_PB_Resistors) continue;
 
-                GALLETEC_CDI_PB_Resistors currData = (GALLETEC_CDI_PB_Resistors)item;
+                ADQ_CDI_PB_Resistors currData = (ADQ_CDI_PB_Resistors)item;
 
                 saved = true;
 
@@ -370,12 +370,12 @@ namespace PELRERIO.Cards
             double readValue = ReadINAShuntVoltage(channel, range);
 
             int index = PowerChannelToInt(channel);
-            GALLETEC_CDI_PB_Data.CalibrationData calData = GetCalibrationData(calibrationId);
+            ADQ_CDI_PB_Data.CalibrationData calData = GetCalibrationData(calibrationId);
 
             double resistorValue = _resistorsValues[channel];
 
             double currentCoefficient;
-            GALLETEC_Calibration_MXT calibration;
+            ADQ_Calibration_MXT calibration;
             if (range == GlobalEnums.INA228DiffRange.HIGH)
             {
                 currentCoefficient = 312.5 * 0.000000001 / resistorValue; // LSB 312,5 nV, datasheet p.24
@@ -531,7 +531,7 @@ namespace PELRERIO.Cards
                     value = ReadDO();
                     break;
                 default:
-                    throw new NotSupportedException("Port type 'DigitalPortType.DIO' is NotSupportedException supported by the function 'GALLETEC_CDI_PB.GetDigitalPorts()'!");
+                    throw new NotSupportedException("Port type 'DigitalPortType.DIO' is NotSupportedException supported by the function 'ADQ_CDI_PB.GetDigitalPorts()'!");
             }
         }
 

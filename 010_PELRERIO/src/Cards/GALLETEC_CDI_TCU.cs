@@ -1,7 +1,7 @@
 using PELRERIO.Cards.Components;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Constants.Structures;
-using PELRERIO.Cards.Metrology;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using INA226 = PELRERIO.Circuits.Chips.INA226;
@@ -135,23 +135,23 @@ namespace PELRERIO.Cards
 
         // Factory Calibration Data
 
-        private Constants.Structures.GALLETEC_TCU.CalibrationData _factoryCalData;
+        private Constants.Structures.ADQ_TCU.CalibrationData _factoryCalData;
 
         // User 1 Calibration Data
 
-        private Constants.Structures.GALLETEC_TCU.CalibrationData _user1CalData;
+        private Constants.Structures.ADQ_TCU.CalibrationData _user1CalData;
 
         // User 2 Calibration Data
 
-        private Constants.Structures.GALLETEC_TCU.CalibrationData _user2CalData;
+        private Constants.Structures.ADQ_TCU.CalibrationData _user2CalData;
 
         // User 3 Calibration Data
 
-        private Constants.Structures.GALLETEC_TCU.CalibrationData _user3CalData;
+        private Constants.Structures.ADQ_TCU.CalibrationData _user3CalData;
 
         // User 4 Calibration Data
 
-        private Constants.Structures.GALLETEC_TCU.CalibrationData _user4CalData;
+        private Constants.Structures.ADQ_TCU.CalibrationData _user4CalData;
 
         public string[][][] ChipPortBitsText;
         public bool[][][] ChipPortBitsEnabled;
@@ -166,7 +166,7 @@ namespace PELRERIO.Cards
         /// <param name="i2CModule"></param>
         /// <param name="i2CAddressMuxer"></param>
         /// <param name="i2CPath"></param>
-        public GALLETEC_CDI_TCU(Interface_I2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
+        public GALLETEC_CDI_TCU(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
         {
             // IC2Path
             this.I2CPath = i2CPath;
@@ -233,17 +233,17 @@ namespace PELRERIO.Cards
         /// <param name="calData"></param>
         /// <param name="dateTime"></param>
         /// <param name="calibrationId"></param>
-        public void GetCalibrationData(out Constants.Structures.GALLETEC_TCU.CalibrationData calData, out DateTime dateTime, Constants.GlobalEnums.CalibrationId calibrationId = Constants.GlobalEnums.CalibrationId.FACTORY)
+        public void GetCalibrationData(out Constants.Structures.ADQ_TCU.CalibrationData calData, out DateTime dateTime, Constants.GlobalEnums.CalibrationId calibrationId = Constants.GlobalEnums.CalibrationId.FACTORY)
         {
 
             // Obtain fixed size for structure
-            int size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(GALLETEC_TCU.StructGALLETEC_TCU));
+            int size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(ADQ_TCU.StructADQ_TCU));
 
             // Create empty structure
-            GALLETEC_TCU galletec_TCU = new GALLETEC_TCU();
+            ADQ_TCU galletec_TCU = new ADQ_TCU();
 
             dateTime = new DateTime();
-            calData = Constants.Structures.GALLETEC_TCU.Default_CalibrationData();
+            calData = Constants.Structures.ADQ_TCU.Default_CalibrationData();
 
             if (calibrationId == Constants.GlobalEnums.CalibrationId.NONE)
             {
@@ -260,7 +260,7 @@ namespace PELRERIO.Cards
                 ReadEeprom(16321, galletec_TCU.Header.size, out b);
 
                 // Create object/structure
-                galletec_TCU = new GALLETEC_TCU(b);
+                galletec_TCU = new ADQ_TCU(b);
 
                 switch (calibrationId)
                 {
@@ -301,11 +301,11 @@ namespace PELRERIO.Cards
         /// </summary>
         /// <param name="calData"></param>
         /// <param name="calibrationId"></param>
-        public void SetCalibrationData(Constants.Structures.GALLETEC_TCU.CalibrationData calData, Constants.GlobalEnums.CalibrationId calibrationId)
+        public void SetCalibrationData(Constants.Structures.ADQ_TCU.CalibrationData calData, Constants.GlobalEnums.CalibrationId calibrationId)
         {
 
             // Create empty structure
-            GALLETEC_TCU galletec_TCU = new GALLETEC_TCU();
+            ADQ_TCU galletec_TCU = new ADQ_TCU();
 
             // Byte array
             byte[] b;
@@ -314,7 +314,7 @@ namespace PELRERIO.Cards
             ReadEeprom(16321, galletec_TCU.Header.size, out b);
 
             // Create object/structure
-            galletec_TCU = new GALLETEC_TCU(b);
+            galletec_TCU = new ADQ_TCU(b);
 
             switch (calibrationId)
             {
@@ -364,7 +364,7 @@ namespace PELRERIO.Cards
         /// <param name="dt"></param>
         public override void GetFactoryCalibrationDate(out System.DateTime dt)
         {
-            GetCalibrationData(out Constants.Structures.GALLETEC_TCU.CalibrationData calData, out dt, Constants.GlobalEnums.CalibrationId.FACTORY);
+            GetCalibrationData(out Constants.Structures.ADQ_TCU.CalibrationData calData, out dt, Constants.GlobalEnums.CalibrationId.FACTORY);
         }
         #endregion
 
@@ -505,7 +505,7 @@ namespace PELRERIO.Cards
                 this.I2CPath.Leave();
 
                 // Correction calculation
-                GetCalibrationData(out Constants.Structures.GALLETEC_TCU.CalibrationData calibrationData, out _, calibrationId);
+                GetCalibrationData(out Constants.Structures.ADQ_TCU.CalibrationData calibrationData, out _, calibrationId);
                 switch (inaChip)
                 {
                     case INAChip.Chip_0_U6:
@@ -539,7 +539,7 @@ namespace PELRERIO.Cards
                 this.I2CPath.Leave();
 
                 // Correction calculation
-                GetCalibrationData(out Constants.Structures.GALLETEC_TCU.CalibrationData calibrationData, out _, calibrationId);
+                GetCalibrationData(out Constants.Structures.ADQ_TCU.CalibrationData calibrationData, out _, calibrationId);
                 switch (inaChip)
                 {
                     case INAChip.Chip_0_U6:

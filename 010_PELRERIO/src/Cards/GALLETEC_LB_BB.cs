@@ -31,7 +31,7 @@ namespace PELRERIO.Cards
     /// lock of their own, so each public entry point acquires i2CModule before calling them and
     /// releases it in a finally block.
     /// </summary>
-    public class GALLETEC_LB_BB : LoadBox_I2CDevice
+    public class ADQ_LB_BB : LoadBox_I2CDevice
     {
         // used chips
         private PCA9698 pca9698_1;
@@ -95,7 +95,7 @@ namespace PELRERIO.Cards
         /// board. Its GetPhysicalID and GetID back this class's CheckConnectedModules,
         /// GetPhysicalID and GetID.
         /// </summary>
-        private GALLETEC_LB_BM_Rev2_Module[] LB_BM_Rev2_Modules;
+        private ADQ_LB_BM_Rev2_Module[] LB_BM_Rev2_Modules;
         /// <summary>
         /// Reference voltage passed to each module's GetID. It defaults to 12.0 and is read on
         /// every GetID call, so a change applies from the next call on.
@@ -444,16 +444,16 @@ namespace PELRERIO.Cards
         /// turn a ChannelLB set into ports and, in GetActiveChannels, to turn line states back into
         /// channels.
         /// </summary>
-        private static readonly Dictionary<GALLETEC_LB_UCM.ChannelLB, MxPort> RefRelaysMapping = new Dictionary<GALLETEC_LB_UCM.ChannelLB, MxPort>
+        private static readonly Dictionary<ADQ_LB_UCM.ChannelLB, MxPort> RefRelaysMapping = new Dictionary<ADQ_LB_UCM.ChannelLB, MxPort>
         {
-            {GALLETEC_LB_UCM.ChannelLB._001, MxPort.Mx_FTR0 },
-            {GALLETEC_LB_UCM.ChannelLB._002, MxPort.Mx_FTR1 },
-            {GALLETEC_LB_UCM.ChannelLB._003, MxPort.Mx_FTR2 },
-            {GALLETEC_LB_UCM.ChannelLB._004, MxPort.Mx_FTR3 },
-            {GALLETEC_LB_UCM.ChannelLB._005, MxPort.Mx_FTR4 },
-            {GALLETEC_LB_UCM.ChannelLB._006, MxPort.Mx_FTR5 },
-            {GALLETEC_LB_UCM.ChannelLB._007, MxPort.Mx_FTR6 },
-            {GALLETEC_LB_UCM.ChannelLB._008, MxPort.Mx_FTR7 },
+            {ADQ_LB_UCM.ChannelLB.C0, MxPort.Mx_FTR0 },
+            {ADQ_LB_UCM.ChannelLB.C1, MxPort.Mx_FTR1 },
+            {ADQ_LB_UCM.ChannelLB.C2, MxPort.Mx_FTR2 },
+            {ADQ_LB_UCM.ChannelLB.C3, MxPort.Mx_FTR3 },
+            {ADQ_LB_UCM.ChannelLB.C4, MxPort.Mx_FTR4 },
+            {ADQ_LB_UCM.ChannelLB.C5, MxPort.Mx_FTR5 },
+            {ADQ_LB_UCM.ChannelLB.C6, MxPort.Mx_FTR6 },
+            {ADQ_LB_UCM.ChannelLB.C7, MxPort.Mx_FTR7 },
         };
 
         /// <summary>
@@ -462,16 +462,16 @@ namespace PELRERIO.Cards
         /// K2 and K6 resistor codes in GetBMxPortFromVLMResistorValue, so on a VLM position the
         /// load-relay state and the resistor setting share bits.
         /// </summary>
-        private static readonly Dictionary<GALLETEC_LB_UCM.ChannelLB, MxPort> LoadRelaysMapping = new Dictionary<GALLETEC_LB_UCM.ChannelLB, MxPort>
+        private static readonly Dictionary<ADQ_LB_UCM.ChannelLB, MxPort> LoadRelaysMapping = new Dictionary<ADQ_LB_UCM.ChannelLB, MxPort>
         {
-            {GALLETEC_LB_UCM.ChannelLB._001, MxPort.Mx_FINDER3 },
-            {GALLETEC_LB_UCM.ChannelLB._002, MxPort.Mx_FINDER2 },
-            {GALLETEC_LB_UCM.ChannelLB._003, MxPort.Mx_FINDER1 },
-            {GALLETEC_LB_UCM.ChannelLB._004, MxPort.Mx_FINDER0 },
-            {GALLETEC_LB_UCM.ChannelLB._005, MxPort.Mx_FINDER7 },
-            {GALLETEC_LB_UCM.ChannelLB._006, MxPort.Mx_FINDER6 },
-            {GALLETEC_LB_UCM.ChannelLB._007, MxPort.Mx_FINDER5 },
-            {GALLETEC_LB_UCM.ChannelLB._008, MxPort.Mx_FINDER4 },
+            {ADQ_LB_UCM.ChannelLB.C0, MxPort.Mx_FINDER3 },
+            {ADQ_LB_UCM.ChannelLB.C1, MxPort.Mx_FINDER2 },
+            {ADQ_LB_UCM.ChannelLB.C2, MxPort.Mx_FINDER1 },
+            {ADQ_LB_UCM.ChannelLB.C3, MxPort.Mx_FINDER0 },
+            {ADQ_LB_UCM.ChannelLB.C4, MxPort.Mx_FINDER7 },
+            {ADQ_LB_UCM.ChannelLB.C5, MxPort.Mx_FINDER6 },
+            {ADQ_LB_UCM.ChannelLB.C6, MxPort.Mx_FINDER5 },
+            {ADQ_LB_UCM.ChannelLB.C7, MxPort.Mx_FINDER4 },
         };
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace PELRERIO.Cards
         /// and a null path means a fresh I2CPath on i2CModule. No bus lock is taken during
         /// construction.
         /// </summary>
-        public GALLETEC_LB_BB(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
+        public ADQ_LB_BB(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
         {
             if (i2CPath == null)
             {
@@ -553,10 +553,10 @@ namespace PELRERIO.Cards
 
             // Detection runs once per position, right after that module object exists and before
             // setConfiguration touches the expanders. Each result stays in BMOccupancy.
-            this.LB_BM_Rev2_Modules = new GALLETEC_LB_BM_Rev2_Module[6];
+            this.LB_BM_Rev2_Modules = new ADQ_LB_BM_Rev2_Module[6];
             for (uint i = 0; i < this.LB_BM_Rev2_Modules.Length; i++)
             {
-                this.LB_BM_Rev2_Modules[i] = new GALLETEC_LB_BM_Rev2_Module(this.pathINAChips, i, this);
+                this.LB_BM_Rev2_Modules[i] = new ADQ_LB_BM_Rev2_Module(this.pathINAChips, i, this);
                 this.CheckConnectedModules(i);
             }
 
@@ -568,7 +568,7 @@ namespace PELRERIO.Cards
         /// Reads every line of the module and reports, as a ChannelLB set, the reference channels
         /// whose FTR bit is set. Example: FTR0 and FTR2 high give _001 | _003.
         /// </summary>
-        public override void GetRefRelay(uint module, out GALLETEC_LB_UCM.ChannelLB channel)
+        public override void GetRefRelay(uint module, out ADQ_LB_UCM.ChannelLB channel)
         {
             try
             {
@@ -588,7 +588,7 @@ namespace PELRERIO.Cards
         /// expander. Any relayValue other than On counts as off, and channels not in channel keep
         /// their state.
         /// </summary>
-        public override void SetRefRelay(uint module, GALLETEC_LB_UCM.ChannelLB channel, GlobalEnums.RelayValue relayValue)
+        public override void SetRefRelay(uint module, ADQ_LB_UCM.ChannelLB channel, GlobalEnums.RelayValue relayValue)
         {
             try
             {
@@ -632,7 +632,7 @@ namespace PELRERIO.Cards
         /// Same as GetRefRelay but over the FINDER lines; because the mapping is reversed, a high
         /// Mx_FINDER0 reports _004.
         /// </summary>
-        public override void GetLoadRelay(uint module, out GALLETEC_LB_UCM.ChannelLB channel)
+        public override void GetLoadRelay(uint module, out ADQ_LB_UCM.ChannelLB channel)
         {
             try
             {
@@ -650,7 +650,7 @@ namespace PELRERIO.Cards
         /// Load-relay counterpart of SetRefRelay. On a VLM position these FINDER lines also hold
         /// the K2 and K6 resistor codes, so switching them changes the resistor setting.
         /// </summary>
-        public override void SetLoadRelay(uint module, GALLETEC_LB_UCM.ChannelLB channel, GlobalEnums.RelayValue relayValue)
+        public override void SetLoadRelay(uint module, ADQ_LB_UCM.ChannelLB channel, GlobalEnums.RelayValue relayValue)
         {
             try
             {
@@ -1681,9 +1681,9 @@ namespace PELRERIO.Cards
         /// ORs together the channels whose mapped line reads true. Lines missing from values are
         /// skipped, so a masked read that lacks them reports those channels as off.
         /// </summary>
-        private GALLETEC_LB_UCM.ChannelLB GetActiveChannels(Dictionary<MxPort, bool> values, Dictionary<GALLETEC_LB_UCM.ChannelLB, MxPort> mapping)
+        private ADQ_LB_UCM.ChannelLB GetActiveChannels(Dictionary<MxPort, bool> values, Dictionary<ADQ_LB_UCM.ChannelLB, MxPort> mapping)
         {
-            GALLETEC_LB_UCM.ChannelLB ret = GALLETEC_LB_UCM.ChannelLB.None;
+            ADQ_LB_UCM.ChannelLB ret = ADQ_LB_UCM.ChannelLB.None;
             foreach (var pair in mapping)
             {
                 bool value;
@@ -1700,7 +1700,7 @@ namespace PELRERIO.Cards
         /// Builds the combined MxPort for every channel contained in channel, so SetBMPort switches
         /// all their lines together.
         /// </summary>
-        private MxPort PortFromChannels(GALLETEC_LB_UCM.ChannelLB channel, Dictionary<GALLETEC_LB_UCM.ChannelLB, MxPort> mapping)
+        private MxPort PortFromChannels(ADQ_LB_UCM.ChannelLB channel, Dictionary<ADQ_LB_UCM.ChannelLB, MxPort> mapping)
         {
             MxPort ret = MxPort.None;
 

@@ -8,16 +8,16 @@ using System.Collections.Generic;
 
 namespace PELRERIO.Cards
 {
-	public class GALLETEC_LB_BB_UCM_TA : I2CDevice
+	public class ADQ_LB_BB_UCM_TA : I2CDevice
 	{
 		private readonly I2CPath pathINAs;
 		private readonly I2CPath pathEEPROM;
-		private readonly GALLETEC_UCM_X ucm;
+		private readonly ADQ_UCM_X ucm;
 
 		private INA226 ina226_1;
 		private INA226 ina226_2;
 
-		public GALLETEC_LB_BB_UCM_TA(
+		public ADQ_LB_BB_UCM_TA(
 			II2CModule i2CModule,
 			I2CPath i2CPath,
 			byte i2CAddressMuxer,
@@ -26,7 +26,7 @@ namespace PELRERIO.Cards
 			this.i2CModule = i2CModule;
 			this.data = data;
 
-			this.ucm = new GALLETEC_UCM_X(i2CModule, i2CPath, i2CAddressMuxer, GALLETEC_UCM_X.GalletecUCMXBoardVersion.FortyIOs, this.data);
+			this.ucm = new ADQ_UCM_X(i2CModule, i2CPath, i2CAddressMuxer, ADQ_UCM_X.AdqUCMXBoardVersion.FortyIOs, this.data);
 
 			foreach (ItemHeader header in this.data)
 			{

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_LB_BM_Rev2_Module
+    public class ADQ_LB_BM_Rev2_Module
     {
         /// <summary>
         /// Half-width of the match window around each ID key, in scaled volts. The smallest gap
@@ -20,11 +20,11 @@ namespace PELRERIO.Cards
         /// </summary>
         private const double TOLERANCE = 0.325;
         private readonly PELRERIO.Cards.Path.I2CPath pathINAChips;
-        private readonly GALLETEC_LB_BB galleTec_LB_BB;
+        private readonly ADQ_LB_BB galleTec_LB_BB;
         public uint Module { get; private set; }
         PELRERIO.Circuits.Chips.INA226.INA226 ina_C0_C3;
         PELRERIO.Circuits.Chips.INA226.INA226 ina_C4_C7;
-        public GALLETEC_LB_BM_Rev2_Module(PELRERIO.Cards.Path.I2CPath pathINAChips, uint module, GALLETEC_LB_BB galleTec_LB_BB)
+        public ADQ_LB_BM_Rev2_Module(PELRERIO.Cards.Path.I2CPath pathINAChips, uint module, ADQ_LB_BB galleTec_LB_BB)
         {
             this.galleTec_LB_BB = galleTec_LB_BB;
             Module = module;
@@ -96,7 +96,7 @@ namespace PELRERIO.Cards
                 }
             }
         }
-        public void GetPorts(out GALLETEC_LB_UCM.ChannelLB bitsPortRef, out GALLETEC_LB_UCM.ChannelLB bitsPortLoad)
+        public void GetPorts(out ADQ_LB_UCM.ChannelLB bitsPortRef, out ADQ_LB_UCM.ChannelLB bitsPortLoad)
         {
             galleTec_LB_BB.GetRefRelay(Module, out bitsPortRef);
             galleTec_LB_BB.GetLoadRelay(Module, out bitsPortLoad);
@@ -105,28 +105,28 @@ namespace PELRERIO.Cards
         /// Both masks get the same relay value, and the reference relays are written before the
         /// load relays.
         /// </summary>
-        public void SetPorts(GALLETEC_LB_UCM.ChannelLB bitsPortRef, GALLETEC_LB_UCM.ChannelLB bitsPortLoad, PELRERIO.Cards.Constants.GlobalEnums.RelayValue relayValue)
+        public void SetPorts(ADQ_LB_UCM.ChannelLB bitsPortRef, ADQ_LB_UCM.ChannelLB bitsPortLoad, PELRERIO.Cards.Constants.GlobalEnums.RelayValue relayValue)
         {
             galleTec_LB_BB.SetRefRelay(Module, bitsPortRef, relayValue);
             galleTec_LB_BB.SetLoadRelay(Module, bitsPortLoad, relayValue);
         }
 
-        public void GetRefRelay(out GALLETEC_LB_UCM.ChannelLB channel)
+        public void GetRefRelay(out ADQ_LB_UCM.ChannelLB channel)
         {
             galleTec_LB_BB.GetRefRelay(Module, out channel);
         }
 
-        public void SetRefRelay(GALLETEC_LB_UCM.ChannelLB channel, PELRERIO.Cards.Constants.GlobalEnums.RelayValue relayValue)
+        public void SetRefRelay(ADQ_LB_UCM.ChannelLB channel, PELRERIO.Cards.Constants.GlobalEnums.RelayValue relayValue)
         {
             galleTec_LB_BB.SetRefRelay(Module, channel, relayValue);
         }
 
-        public void GetLoadRelay(out GALLETEC_LB_UCM.ChannelLB channel)
+        public void GetLoadRelay(out ADQ_LB_UCM.ChannelLB channel)
         {
             galleTec_LB_BB.GetLoadRelay(Module, out channel);
         }
 
-        public void SetLoadRelay(GALLETEC_LB_UCM.ChannelLB channel, PELRERIO.Cards.Constants.GlobalEnums.RelayValue relayValue)
+        public void SetLoadRelay(ADQ_LB_UCM.ChannelLB channel, PELRERIO.Cards.Constants.GlobalEnums.RelayValue relayValue)
         {
             galleTec_LB_BB.SetLoadRelay(Module, channel, relayValue);
         }
@@ -170,26 +170,26 @@ namespace PELRERIO.Cards
         /// unset flags keep their value. For example, C1 | C3 with pattern[1] = 5 and pattern[3] =
         /// 0 changes bits 5 and 0.
         /// </summary>
-        private byte SetBitsInByte(GALLETEC_LB_UCM.ChannelLB channel, byte currentValue, byte[] pattern, bool setBitOn)
+        private byte SetBitsInByte(ADQ_LB_UCM.ChannelLB channel, byte currentValue, byte[] pattern, bool setBitOn)
         {
             if (!(pattern.Length == 8))
                 throw new System.ArgumentException("pattern");
 
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C0))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C0))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[0], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C1))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C1))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[1], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C2))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C2))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[2], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C3))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C3))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[3], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C4))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C4))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[4], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C5))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C5))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[5], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C6))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C6))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[6], setBitOn);
-            if (channel.HasFlag(GALLETEC_LB_UCM.ChannelLB.C7))
+            if (channel.HasFlag(ADQ_LB_UCM.ChannelLB.C7))
                 currentValue = PELRERIO.Utilities.BitOperations.SetBit(currentValue, pattern[7], setBitOn);
             return currentValue;
         }

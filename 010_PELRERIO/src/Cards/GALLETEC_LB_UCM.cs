@@ -7,9 +7,9 @@
  * A 16-bit custom port packs a module's reference relays into the low byte and its load relays
  * into the high byte.
  */
-using PELRERIO.Cards.GALLETEC_LB_UCM_Components;
+using PELRERIO.Cards.ADQ_LB_UCM_Components;
 using PELRERIO.Cards.Modules.Interfaces;
-using PELRERIO.Cards.Module;
+using PELRERIO.Cards.Modules;
 using PELRERIO.Utilities;
 using System;
 using System.ComponentModel;
@@ -21,7 +21,7 @@ using PELRERIO.Circuits.Chips.INA226;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_LB_UCM : LoadBox_I2CDevice
+    public class ADQ_LB_UCM : LoadBox_I2CDevice
     {
         /// <summary>
         /// Sixteen single-bit channels. GetCustomPort and SetCustomPort use bits 0 to 7 for one
@@ -107,21 +107,21 @@ namespace PELRERIO.Cards
         public LB_Type Type { get; set; }
 
         public uint FIXED_MODULE_SLOT = 4;
-        public double GALLETEC_LB_EXT1_ID_VOLTAGE = 11.25;
+        public double ADQ_LB_EXT1_ID_VOLTAGE = 11.25;
 
-        private GALLETEC_UCM_X galleTec_UCM_X_A;
-        private GALLETEC_UCM_X galleTec_UCM_X_B_INA;
+        private ADQ_UCM_X galleTec_UCM_X_A;
+        private ADQ_UCM_X galleTec_UCM_X_B_INA;
         /// <summary>
         /// Indexed by module number 0 to 4; GetModule rejects any number above 4.
         /// </summary>
-        GALLETEC_LB_BM_Module[] galleTec_LB_BM_Modules = new GALLETEC_LB_BM_Module[5];
+        ADQ_LB_BM_Module[] galleTec_LB_BM_Modules = new ADQ_LB_BM_Module[5];
 
-        public GALLETEC_UCM_X GALLETEC_UCM_X_A { get { return galleTec_UCM_X_A; } }
+        public ADQ_UCM_X ADQ_UCM_X_A { get { return galleTec_UCM_X_A; } }
 
-        public GALLETEC_UCM_X GALLETEC_UCM_X_B { get { return galleTec_UCM_X_B_INA; } }
+        public ADQ_UCM_X ADQ_UCM_X_B { get { return galleTec_UCM_X_B_INA; } }
 
         private Path.I2CPath pathINAChips;
-        public GALLETEC_LB_UCM(GALLETEC_UCM_X galleTec_UCM_X_1, GALLETEC_UCM_X galleTec_UCM_X_2)
+        public ADQ_LB_UCM(ADQ_UCM_X galleTec_UCM_X_1, ADQ_UCM_X galleTec_UCM_X_2)
         {
             DebugManager.Debug.InfoWriteLine("GALLETEC LB UCM constructor.", "Function call");
             // Both boards must share one I2C module, and that module becomes this device's module.
@@ -206,7 +206,7 @@ namespace PELRERIO.Cards
             pathINAChips.Enter();
             for (uint i = 0; i <= 0x4; i++)
             {
-                galleTec_LB_BM_Modules[i] = new GALLETEC_LB_BM_Module(galleTec_UCM_X_A, galleTec_UCM_X_B_INA, pathINAChips, i);
+                galleTec_LB_BM_Modules[i] = new ADQ_LB_BM_Module(galleTec_UCM_X_A, galleTec_UCM_X_B_INA, pathINAChips, i);
                 galleTec_LB_BM_Modules[i].SetConfiguration();
             }
             pathINAChips.Leave();
@@ -312,7 +312,7 @@ namespace PELRERIO.Cards
             this.GetReferenceVoltage(out voltage, 0x4C, pathINAChips);
         }
 
-        private GALLETEC_LB_BM_Module GetModule(uint module)
+        private ADQ_LB_BM_Module GetModule(uint module)
         {
             if (module > 4)
             {

@@ -8,7 +8,7 @@ using PELRERIO.Circuits.Chips.PCA9698;
 
 namespace PELRERIO.Cards
 {
-    public abstract class GALLETEC_MCS_7102Base : I2CDevice
+    public abstract class ADQ_MCS_7102Base : I2CDevice
     {
         const byte PCA9698_ADDR = (byte)0x27;
 
@@ -20,7 +20,7 @@ namespace PELRERIO.Cards
         private protected readonly PCA9698 _40BitChip;
         private protected readonly HD3SS6126_40BitChip _switcher;
 
-        public GALLETEC_MCS_7102Base(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
+        public ADQ_MCS_7102Base(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
         {
             this.data = data;
             FactorySignature = ItemDataUtility.GetFactorySignature(data);

@@ -8,12 +8,12 @@ using PELRERIO.Circuits.Chips.PCA9698;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_MCS_7102hmtd_Link : GALLETEC_MCS_7102Base
+    public class ADQ_MCS_7102hmtd_Link : ADQ_MCS_7102Base
     {
         public enum SwitchPosition { TO_SINK0, TO_SINK1 };
         const PCA9698.Pin LED_PIN = PCA9698.Pin.IO0_0;
 
-        public GALLETEC_MCS_7102hmtd_Link(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data) :
+        public ADQ_MCS_7102hmtd_Link(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data) :
             base(i2CModule, i2CPath, i2CAddressMuxer, data)
         {
         }

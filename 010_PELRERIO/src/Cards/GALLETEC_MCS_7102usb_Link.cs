@@ -11,7 +11,7 @@ using PELRERIO.Circuits.Chips.PCA9698;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_MCS_7102usb_Link : GALLETEC_MCS_7102Base
+    public class ADQ_MCS_7102usb_Link : ADQ_MCS_7102Base
     {
         public enum SwitchPosition { TO_USB0, TO_USB1, OFF }
         public enum Port { USB0, USB1 }
@@ -36,7 +36,7 @@ namespace PELRERIO.Cards
 
         private readonly Dictionary<Port, INA228> _inas = new Dictionary<Port, INA228>();
 
-        public GALLETEC_MCS_7102usb_Link(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data) :
+        public ADQ_MCS_7102usb_Link(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data) :
             base(i2CModule, i2CPath, i2CAddressMuxer, data)
         {
             _inas.Add(Port.USB0, new INA228(i2CModule, INA228_USB0_ADDR));
@@ -369,7 +369,7 @@ namespace PELRERIO.Cards
             double shuntVoltage = ReadINAShuntVoltage(port, range);
             GetCalibrationData(out var calData, profile);
             double adcValue;
-            GALLETEC_Calibration_MXT calibration;
+            ADQ_Calibration_MXT calibration;
             if (range == GlobalEnums.INA228DiffRange.HIGH)
             {
                 adcValue = shuntVoltage * 0.0000390625; //39.1µV LSB

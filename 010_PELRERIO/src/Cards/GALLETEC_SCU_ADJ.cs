@@ -8,7 +8,7 @@
  */
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Constants.Structures;
-using PELRERIO.Cards.Module;
+using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Circuits.Chips.PCA9546A;
 using PELRERIO.Circuits.Chips.PCA9698;
@@ -19,7 +19,7 @@ using System.ComponentModel;
 
 namespace PELRERIO.Cards
 {
-    public class GALLETEC_SCU_ADJ : I2CDevice
+    public class ADQ_SCU_ADJ : I2CDevice
     {
         public enum POLARITY
         {
@@ -70,7 +70,7 @@ namespace PELRERIO.Cards
         private int BIT_SINK = 7;
         private int BIT_POLARITY = 0;
 
-        public GALLETEC_SCU_ADJ(II2CModule i2CModule, PELRERIO.Cards.Path.I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
+        public ADQ_SCU_ADJ(II2CModule i2CModule, PELRERIO.Cards.Path.I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
         {
             DebugManager.Debug.InfoWriteLine("GALLETEC SCU ADJ constructor.", "Function call");
             I2CAddress = i2CAddressMuxer;
@@ -307,12 +307,12 @@ namespace PELRERIO.Cards
 
         public void SetVoltageData(double[] voltageData)
         {
-            GALLETEC_SCU_Voltages galletec_SCU_Voltages = new GALLETEC_SCU_Voltages();
+            ADQ_SCU_Voltages galletec_SCU_Voltages = new ADQ_SCU_Voltages();
             // The existing record is read and parsed first, so fields other than the voltages and
             // date are written back as they were. The default instance only supplies the number of
             // bytes to read.
             ReadEeprom(0x3FC1, galletec_SCU_Voltages.Header.size, out byte[] data);
-            galletec_SCU_Voltages = new GALLETEC_SCU_Voltages(data);
+            galletec_SCU_Voltages = new ADQ_SCU_Voltages(data);
             galletec_SCU_Voltages.Data.voltageData = voltageData;
             // Today's date is stored as an eight-character year-month-day string, the format that
             // GetVoltageData parses back.
@@ -322,9 +322,9 @@ namespace PELRERIO.Cards
 
         public void GetVoltageData(out double[] voltageData, out DateTime dt)
         {
-            GALLETEC_SCU_Voltages galletec_SCU_Voltages = new GALLETEC_SCU_Voltages();
+            ADQ_SCU_Voltages galletec_SCU_Voltages = new ADQ_SCU_Voltages();
             ReadEeprom(0x3FC1, galletec_SCU_Voltages.Header.size, out byte[] data);
-            galletec_SCU_Voltages = new GALLETEC_SCU_Voltages(data);
+            galletec_SCU_Voltages = new ADQ_SCU_Voltages(data);
             voltageData = galletec_SCU_Voltages.Data.voltageData;
             try
             {

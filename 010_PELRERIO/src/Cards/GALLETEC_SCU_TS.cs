@@ -9,7 +9,7 @@ using static PELRERIO.Circuits.Chips.INA226.INA226;
 
 namespace PELRERIO.Cards
 {
-	public class GALLETEC_SCU_TS : I2CDevice
+	public class ADQ_SCU_TS : I2CDevice
 	{
 		INA226 iNA226_5V;
 		INA226 iNA226_12V;
@@ -35,7 +35,7 @@ namespace PELRERIO.Cards
 			throw new System.ArgumentException(s + " is not a valid INA_Selection!");
 		}
 
-		public GALLETEC_SCU_TS(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
+		public ADQ_SCU_TS(II2CModule i2CModule, I2CPath i2CPath, byte i2CAddressMuxer, List<ItemHeader> data)
 		{
 			this.i2CModule = i2CModule;
 			this.data = data;

@@ -13,7 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.GlobalStructs;
+using static PELRERIO.Cards.Constants.GlobalStructs;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Modules;
@@ -23,11 +23,11 @@ using PELRERIO.Circuits.Chips.PCA9698;
 using PELRERIO.Circuits.Chips.DS28CM00;
 using PELRERIO.Circuits.Chips.PCA9546A;
 using PELRERIO.Circuits.Chips.LM75A;
-using PELRERIO.Exceptions.CardExceptions;
+using PELRERIO.Cards.Exceptions;
 using PELRERIO.Utilities;
-using PELRERIO.Utilities.DebugManager;
+using static PELRERIO.Utilities.DebugManager;
 
-using static PELRERIO.Cards.Constants.Structures.GALLETEC_UCM_00_A;
+using static PELRERIO.Cards.Constants.Structures.ADQ_UCM_00_A;
 
 namespace PELRERIO.Cards
 {
@@ -36,7 +36,7 @@ namespace PELRERIO.Cards
     /// FactorySignature members. Version decides which ports exist and which operations throw
     /// NotSupportedException.
     /// </summary>
-    public class GALLETEC_UCM_X : I2CDevice
+    public class ADQ_UCM_X : I2CDevice
     {
         #region Public emumerations
 
@@ -47,7 +47,7 @@ namespace PELRERIO.Cards
         /// ports One to Three, SixteenOutputsAndTwentyFourInputs ports Three and Four, and FortyIOs
         /// none.
         /// </summary>
-        public enum GalletecUCMXBoardVersion
+        public enum AdqUCMXBoardVersion
         {
             [Description("GALLETEC UCM 40")] FortyOutputs,
             [Description("GALLETEC UCM 24/16")] TwentyfourOutputsAndSixteenInputs,
@@ -128,7 +128,7 @@ namespace PELRERIO.Cards
         /// <summary>
         /// Set once in the constructor. Every port and serial-number method switches on it.
         /// </summary>
-        public GalletecUCMXBoardVersion Version { get; private set; }
+        public AdqUCMXBoardVersion Version { get; private set; }
 
         #endregion
 
@@ -140,11 +140,11 @@ namespace PELRERIO.Cards
         /// The multiplexer address must be appended to the path before the Eeprom is created with
         /// that path.
         /// </summary>
-        public GALLETEC_UCM_X(
+        public ADQ_UCM_X(
             II2CModule i2CModule,
             I2CPath i2CPath,
             byte i2CAddressMuxer,
-            GalletecUCMXBoardVersion version,
+            AdqUCMXBoardVersion version,
             List<ItemHeader> data
             )
         {
@@ -193,7 +193,7 @@ namespace PELRERIO.Cards
             // Worked cases: revision 1 with FortyOutputs gives 0x4F. Revision 1 with
             // SixteenOutputsAndTwentyFourInputs gives 0x48. Any revision other than 1 gives 0x48
             // for every variant.
-            byte lM75AI2CAddress = (FactorySignature.majorRevisionNumber == 1 && Version != GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs) ? (byte)0x4F : (byte)0x48;
+            byte lM75AI2CAddress = (FactorySignature.majorRevisionNumber == 1 && Version != AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs) ? (byte)0x4F : (byte)0x48;
 
             lM75A = new LM75A(i2CModule, lM75AI2CAddress);
 
@@ -208,7 +208,7 @@ namespace PELRERIO.Cards
             switch (Version)
             {
                 // All five ports become outputs with Source structure.
-                case GalletecUCMXBoardVersion.FortyOutputs:
+                case AdqUCMXBoardVersion.FortyOutputs:
                     pCA9698.SetOutConfig(
                         PCA9698.OutConfig.Output,
                         PCA9698.OutConfig.Output,
@@ -228,7 +228,7 @@ namespace PELRERIO.Cards
                     break;
                 // Ports Zero and Four stay inputs, and One to Three become Source outputs. SetPort
                 // later refuses Zero and Four for this variant.
-                case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
                     pCA9698.SetOutConfig(
                         PCA9698.OutConfig.Input,
                         PCA9698.OutConfig.Output,
@@ -248,7 +248,7 @@ namespace PELRERIO.Cards
                     break;
                 // All five ports become inputs and no structure is written. The later port methods
                 // still accept writes to any port for this variant.
-                case GalletecUCMXBoardVersion.FortyIOs:
+                case AdqUCMXBoardVersion.FortyIOs:
                     pCA9698.SetOutConfig(
                         PCA9698.OutConfig.Input,
                         PCA9698.OutConfig.Input,
@@ -269,11 +269,11 @@ namespace PELRERIO.Cards
 
                 // No expander setup. These variants never reach pCA9698 afterwards, because every
                 // port method throws for them first.
-                case GalletecUCMXBoardVersion.SerialNumber:
-                case GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers:
+                case AdqUCMXBoardVersion.SerialNumber:
+                case AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers:
                     break;
                 // Ports Zero to Two become inputs, and Three and Four become Source outputs.
-                case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                     pCA9698.SetOutConfig(
                            PCA9698.OutConfig.Input,
                            PCA9698.OutConfig.Input,
@@ -299,7 +299,7 @@ namespace PELRERIO.Cards
             // Decides whether the board has a serial-number chip. For example, FortyOutputs at
             // revision 1 gets none, FortyOutputs at revision 2 gets one, and SerialNumber gets one
             // at any revision.
-            if ((Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs) || (FactorySignature.majorRevisionNumber >= 2))
+            if ((Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs) || (FactorySignature.majorRevisionNumber >= 2))
             {
                 // Selects multiplexer setting 2 before the chip at 0x50 behind it is created.
                 pCA9546A.Set(2); //UCM 00 serial number device
@@ -331,7 +331,7 @@ namespace PELRERIO.Cards
                 {
                     // Each branch enters and leaves the path again around its writes, nested
                     // inside the Enter made above the switch.
-                    case GalletecUCMXBoardVersion.FortyOutputs:
+                    case AdqUCMXBoardVersion.FortyOutputs:
                         i2CPath.Enter();
                         // All five ports are outputs on this variant, so one SetPorts call clears
                         // them together.
@@ -346,7 +346,7 @@ namespace PELRERIO.Cards
                         break;
                     // Only One to Three are cleared, because Zero and Four are inputs on this
                     // variant.
-                    case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                    case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
                         i2CPath.Enter();
                         pCA9698.SetPort(PCA9698.Port.One, 0x00);
                         pCA9698.SetPort(PCA9698.Port.Two, 0x00);
@@ -355,7 +355,7 @@ namespace PELRERIO.Cards
                         break;
                     // All five ports are written here, although the constructor configured them as
                     // inputs.
-                    case GalletecUCMXBoardVersion.FortyIOs:
+                    case AdqUCMXBoardVersion.FortyIOs:
                         i2CPath.Enter();
                         pCA9698.SetPort(PCA9698.Port.Zero, 0x00);
                         pCA9698.SetPort(PCA9698.Port.One, 0x00);
@@ -365,14 +365,14 @@ namespace PELRERIO.Cards
                         i2CPath.Leave();
                         break;
                     // Only Three and Four are cleared, the output ports of this variant.
-                    case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                    case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                         i2CPath.Enter();
                         pCA9698.SetPort(PCA9698.Port.Three, 0x00);
                         pCA9698.SetPort(PCA9698.Port.Four, 0x00);
                         i2CPath.Leave();
                         break;
-                    case GalletecUCMXBoardVersion.SerialNumber:
-                    case GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers:
+                    case AdqUCMXBoardVersion.SerialNumber:
+                    case AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers:
                         break;
                     default:
                         throw new NotImplementedException("Unknown version: " + Version.GetDescription());
@@ -390,7 +390,7 @@ namespace PELRERIO.Cards
         /// module is held, whereas the constructor takes FactorySignature from the data list.
         /// </summary>
         [Obsolete("Use StructFactorySignature")]
-        public void ReadFactorySignature(out FactorySignature factorySignature)
+        public void ReadFactorySignature(out Constants.GlobalStructs.FactorySignature factorySignature)
         {
             try
             {
@@ -423,7 +423,7 @@ namespace PELRERIO.Cards
             }
 
             // The serial-number variants have no expander setup, so they fail here before Acquire.
-            if (Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException("This board dose not support changing the output structure.");
             }
@@ -437,7 +437,7 @@ namespace PELRERIO.Cards
                     // For FortyOutputs, and likewise FortyIOs below, the five port checks are
                     // separate ifs. A port value matching none of them writes nothing and returns
                     // normally.
-                    case GalletecUCMXBoardVersion.FortyOutputs:
+                    case AdqUCMXBoardVersion.FortyOutputs:
                         if (port == Circuits.Chips.PCA9698.PCA9698.Port.Zero)
                         {
                             i2CPath.Enter();
@@ -547,7 +547,7 @@ namespace PELRERIO.Cards
                     // Only One to Three may change on this variant. Zero and Four fall into the
                     // else branch and throw after Acquire, and the finally block still releases
                     // the module.
-                    case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                    case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
                         if (port == Circuits.Chips.PCA9698.PCA9698.Port.One)
                         {
                             i2CPath.Enter();
@@ -617,7 +617,7 @@ namespace PELRERIO.Cards
                     // Handled the same way as FortyOutputs, although the constructor made every
                     // port an input. Calling with the default Output direction switches the chosen
                     // port to an output.
-                    case GalletecUCMXBoardVersion.FortyIOs:
+                    case AdqUCMXBoardVersion.FortyIOs:
                         if (port == Circuits.Chips.PCA9698.PCA9698.Port.Zero)
                         {
                             i2CPath.Enter();
@@ -725,7 +725,7 @@ namespace PELRERIO.Cards
 
                         break;
                     // Only Three and Four may change on this variant. Any other port throws.
-                    case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                    case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                         if (port == Circuits.Chips.PCA9698.PCA9698.Port.Three)
                         {
                             i2CPath.Enter();
@@ -800,7 +800,7 @@ namespace PELRERIO.Cards
             osc4 = PCA9698.OutStructureConfig.DoNothing;
 
             // Variants without expander setup fail before the bus is taken.
-            if (Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException("This board dose not support any output structure.");
             }
@@ -813,10 +813,10 @@ namespace PELRERIO.Cards
                 // Version value outside the named enum members.
                 switch (Version)
                 {
-                    case GalletecUCMXBoardVersion.FortyOutputs:
-                    case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
-                    case GalletecUCMXBoardVersion.FortyIOs:
-                    case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                    case AdqUCMXBoardVersion.FortyOutputs:
+                    case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                    case AdqUCMXBoardVersion.FortyIOs:
+                    case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                         i2CPath.Enter();
                         pCA9698.GetOutStructureConfig(out osc0, out osc1, out osc2, out osc3, out osc4);
                         i2CPath.Leave();
@@ -850,7 +850,7 @@ namespace PELRERIO.Cards
             oc4 = PCA9698.OutConfig.DoNothing;
 
             // Rejected before Acquire, so nothing on the bus is touched for serial-number boards.
-            if (Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException("This board dose not support any output structure.");
             }
@@ -861,10 +861,10 @@ namespace PELRERIO.Cards
 
                 switch (Version)
                 {
-                    case GalletecUCMXBoardVersion.FortyOutputs:
-                    case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
-                    case GalletecUCMXBoardVersion.FortyIOs:
-                    case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                    case AdqUCMXBoardVersion.FortyOutputs:
+                    case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                    case AdqUCMXBoardVersion.FortyIOs:
+                    case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                         i2CPath.Enter();
                         pCA9698.GetOutConfig(out oc0, out oc1, out oc2, out oc3, out oc4);
                         i2CPath.Leave();
@@ -887,7 +887,7 @@ namespace PELRERIO.Cards
         /// </summary>
         public void SetPort(PCA9698.Port port, byte portValue)
         {
-            if (Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException("This board dose not support any port settings.");
             }
@@ -898,10 +898,10 @@ namespace PELRERIO.Cards
 
                 switch (Version)
                 {
-                    case GalletecUCMXBoardVersion.FortyOutputs:
-                    case GalletecUCMXBoardVersion.FortyIOs:
+                    case AdqUCMXBoardVersion.FortyOutputs:
+                    case AdqUCMXBoardVersion.FortyIOs:
                         break;
-                    case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                    case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
                         if (port == Circuits.Chips.PCA9698.PCA9698.Port.Zero ||
                             port == Circuits.Chips.PCA9698.PCA9698.Port.Four
                             )
@@ -911,7 +911,7 @@ namespace PELRERIO.Cards
                             );
                         }
                         break;
-                    case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                    case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                         if (port == Circuits.Chips.PCA9698.PCA9698.Port.Zero ||
                             port == Circuits.Chips.PCA9698.PCA9698.Port.One ||
                             port == Circuits.Chips.PCA9698.PCA9698.Port.Two
@@ -951,7 +951,7 @@ namespace PELRERIO.Cards
             out byte portFour
             )
         {
-            if (Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException("This board dose not support any port settings.");
             }
@@ -983,7 +983,7 @@ namespace PELRERIO.Cards
             byte portFour
             )
         {
-            if (Version == GalletecUCMXBoardVersion.SerialNumber || Version == GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version == AdqUCMXBoardVersion.SerialNumber || Version == AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException("This board dose not support any port settings.");
             }
@@ -998,8 +998,8 @@ namespace PELRERIO.Cards
                 {
                     // All five are written for FortyIOs too, even though the constructor set them
                     // as inputs.
-                    case GalletecUCMXBoardVersion.FortyOutputs:
-                    case GalletecUCMXBoardVersion.FortyIOs:
+                    case AdqUCMXBoardVersion.FortyOutputs:
+                    case AdqUCMXBoardVersion.FortyIOs:
                         pCA9698.SetPort(PCA9698.Port.Zero, portZero);
                         pCA9698.SetPort(PCA9698.Port.One, portOne);
                         pCA9698.SetPort(PCA9698.Port.Two, portTwo);
@@ -1007,12 +1007,12 @@ namespace PELRERIO.Cards
                         pCA9698.SetPort(PCA9698.Port.Four, portFour);
                         break;
                     // portZero and portFour are dropped, because those ports are inputs here.
-                    case GalletecUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
+                    case AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
                         pCA9698.SetPort(PCA9698.Port.One, portOne);
                         pCA9698.SetPort(PCA9698.Port.Two, portTwo);
                         pCA9698.SetPort(PCA9698.Port.Three, portThree);
                         break;
-                    case GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
+                    case AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
                         pCA9698.SetPort(PCA9698.Port.Three, portThree);
                         pCA9698.SetPort(PCA9698.Port.Four, portFour);
                         break;
@@ -1168,8 +1168,8 @@ namespace PELRERIO.Cards
         /// </summary>
         public void GetUniqueSerialNumber(out ulong serialNumber)
         {
-            if (Version != GalletecUCMXBoardVersion.SerialNumber &&
-                Version != GalletecUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs &&
+            if (Version != AdqUCMXBoardVersion.SerialNumber &&
+                Version != AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs &&
                 FactorySignature.majorRevisionNumber == 1)
             {
                 throw new NotSupportedException("This board has no hard coded serial number !");
@@ -1195,7 +1195,7 @@ namespace PELRERIO.Cards
 
         /// <summary>
         /// Reads the serial numbers behind multiplexer settings 2, 4 and 8 and compares each with
-        /// the matching field of the GALLETEC_UCM_00_A item in the data list. The three numbers
+        /// the matching field of the ADQ_UCM_00_A item in the data list. The three numbers
         /// read are returned whether or not they match, and each flag tells whether its pair is
         /// exactly equal.
         /// </summary>
@@ -1206,7 +1206,7 @@ namespace PELRERIO.Cards
             out ulong portEight,
             out bool isPortEightValid)
         {
-            if (Version != GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version != AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException(
                     "This function is only supported by the GALLETEC UCM 00 A board.");
@@ -1251,8 +1251,8 @@ namespace PELRERIO.Cards
                 StructADQUCM00A data_A;
                 try
                 {
-                    data_A = ((GALLETEC_UCM_00_A)ItemDataUtility.GetDataElement(data,
-                        ItemHeader.ItemType.GALLETEC_UCM_00_A)).URNSerialNumbers;
+                    data_A = ((ADQ_UCM_00_A)ItemDataUtility.GetDataElement(data,
+                        ItemHeader.ItemType.ADQ_UCM_00_A)).URNSerialNumbers;
                 }
                 catch (Exception ex)
                 {
@@ -1287,13 +1287,13 @@ namespace PELRERIO.Cards
 
         /// <summary>
         /// Stores new URN serial numbers both in the Eeprom and in the data list. If a fresh Eeprom
-        /// load contains a GALLETEC_UCM_00_A item, it is overwritten by its hash and replaced in
+        /// load contains a ADQ_UCM_00_A item, it is overwritten by its hash and replaced in
         /// the list. If none exists, a new item is saved and appended. In both cases an IDCounter
         /// item is saved afterwards.
         /// </summary>
         public void SetURNSerialNumbers(StructADQUCM00A structADQUCM00A)
         {
-            if (Version != GalletecUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
+            if (Version != AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 throw new NotSupportedException(
                     "This function is only supported by the GALLETEC UCM 00 A board.");
@@ -1310,13 +1310,13 @@ namespace PELRERIO.Cards
                     // passed to OverrideUserData is the one currently stored on the chip.
                     eeprom.LoadData(out datBakup);
 
-                    GALLETEC_UCM_00_A newUCMData = new GALLETEC_UCM_00_A();
+                    ADQ_UCM_00_A newUCMData = new ADQ_UCM_00_A();
                     newUCMData.URNSerialNumbers = structADQUCM00A;
 
                     bool headerFound = false;
                     foreach (ItemHeader item in datBakup)
                     {
-                        if(item.Header.type == ItemHeader.ItemType.GALLETEC_UCM_00_A)
+                        if(item.Header.type == ItemHeader.ItemType.ADQ_UCM_00_A)
                         {
                             eeprom.OverrideUserData(newUCMData, item.Header.UintHash);
                             // Removes every list entry carrying the old hash before adding the new
@@ -1338,7 +1338,7 @@ namespace PELRERIO.Cards
                         data.Add(newUCMData);
                     }
 
-                    // Runs on both paths, after the GALLETEC_UCM_00_A item has been written.
+                    // Runs on both paths, after the ADQ_UCM_00_A item has been written.
                     eeprom.SaveData(new List<ItemHeader> { new IDCounter() });
                 }
                 catch (Exception ex)

@@ -10,11 +10,10 @@
 #region Using directives
 
 using PELRERIO.Cards.Components;
-using PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules;
-using PELRERIO.Circuits.Chips.CAV24C256;
-using PELRERIO.Devices.AdqDriverInternal;
+using PELRERIO.Devices;
 using System;
 using System.Collections.Generic;
 

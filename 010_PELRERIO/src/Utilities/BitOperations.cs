@@ -14,7 +14,7 @@ namespace PELRERIO.Utilities
     {
         #region Public Methods
 
-        public static byte SetBit(byte data, uint index, bool value)
+        public static byte SetBit(this byte data, uint index, bool value)
         {
             if (index > 7)
                 throw new ArgumentException("Index is to big.");
@@ -29,7 +29,7 @@ namespace PELRERIO.Utilities
             return data;
         }
 
-        public static short SetBit(short data, uint index, bool value)
+        public static short SetBit(this short data, uint index, bool value)
         {
             if (index > 15)
                 throw new ArgumentException("Index is to big.");
@@ -44,7 +44,7 @@ namespace PELRERIO.Utilities
             return data;
         }
 
-        public static int SetBit(int data, uint index, bool value)
+        public static int SetBit(this int data, uint index, bool value)
         {
             if (index > 31)
                 throw new ArgumentException("Index is to big.");
@@ -57,7 +57,7 @@ namespace PELRERIO.Utilities
             return data;
         }
 
-        public static long SetBit(long data, uint index, bool value)
+        public static long SetBit(this long data, uint index, bool value)
         {
             if (index > 63)
                 throw new ArgumentException("Index is to big.");
@@ -70,7 +70,7 @@ namespace PELRERIO.Utilities
             return data;
         }
 
-        public static bool GetBit(byte data, uint index)
+        public static bool GetBit(this byte data, uint index)
         {
             if (index > 7)
                 throw new ArgumentException("Index is to big.");
@@ -78,7 +78,7 @@ namespace PELRERIO.Utilities
             return (data & (1 << (int)index)) > 0;
         }
 
-        public static bool GetBit(short data, uint index)
+        public static bool GetBit(this short data, uint index)
         {
             if (index > 15)
                 throw new ArgumentException("Index is to big.");
@@ -88,7 +88,7 @@ namespace PELRERIO.Utilities
             return (data & (1 << (int)index)) > 0;
         }
 
-        public static bool GetBit(int data, uint index)
+        public static bool GetBit(this int data, uint index)
         {
             if (index > 31)
                 throw new ArgumentException("Index is to big.");
@@ -98,7 +98,7 @@ namespace PELRERIO.Utilities
             return (data & (1 << (int)index)) != 0;
         }
 
-        public static bool GetBit(long data, uint index)
+        public static bool GetBit(this long data, uint index)
         {
             if (index > 63)
                 throw new ArgumentException("Index is to big.");
@@ -134,7 +134,7 @@ namespace PELRERIO.Utilities
             return count;
         }
 
-        public static bool[] ToBoolArray(byte data)
+        public static bool[] ToBoolArray(this byte data)
         {
             bool[] tmp = new bool[8];
 
@@ -145,7 +145,7 @@ namespace PELRERIO.Utilities
             return tmp;
         }
 
-        public static string ByteArrayToString(byte[] data)
+        public static string ByteArrayToString(this byte[] data)
         {
             string tmp = string.Empty;
 

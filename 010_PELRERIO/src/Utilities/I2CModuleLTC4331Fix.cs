@@ -7,7 +7,6 @@
  * first call raises priority and begins a critical region and thread affinity, which only the
  * second call ends.
  */
-using DebugManager;
 using System;
 using System.Diagnostics;
 using System.Text;
@@ -129,7 +128,7 @@ namespace PELRERIO.Utilities
                 lastI2CWaitTime = (int)(LTC4332_MaxOffset - currentTime);
                 if (!UseOptimizedWaitTime)
                     lastI2CWaitTime = LTC4333_Sleep;
-                Debug.VerboseWriteLine($"FIX LTC4331: Wait: {lastI2CWaitTime}ms", "Sleep");
+                DebugManager.Debug.VerboseWriteLine($"FIX LTC4331: Wait: {lastI2CWaitTime}ms", "Sleep");
                 Thread.Sleep(lastI2CWaitTime);
                 LTC4331_TotalWaitTime += lastI2CWaitTime;
                 LTC4331_WaitCount++;

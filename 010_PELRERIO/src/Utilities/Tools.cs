@@ -10,7 +10,7 @@ using System.Diagnostics;
 using System.Text.RegularExpressions;
 
 using PELRERIO;
-using PELRERIO.Cards.Modules.AnalogRange;
+using static PELRERIO.Cards.Modules.AnalogRange;
 using PELRERIO.Cards.Constants;
 using System.Globalization;
 

@@ -75,6 +75,15 @@ namespace PELRERIO.mcp_dll
         public const int M_E_ERR_COPY_RX_DATA_FAILED = -410;
         public const int M_E_ERR_NO_EFFECT = -411; //Specific to C# implementation
 
+        /// <summary>
+        /// Results of the managed device look-up: success, or a serial number that could not be read.
+        /// </summary>
+        public enum MCP2221_Error
+        {
+            SUCCESS = M_E_NO_ERR,
+            SN_READ_FAILURE = -1001,
+        }
+
         #region dll-native-imports
         /// <summary>
         /// Private because the native side writes into a raw char buffer; callers go through
@@ -367,5 +376,18 @@ namespace PELRERIO.mcp_dll
                 default: return "Not a valid MCP Error: " + error;
             }
         }
+    }
+
+    /// <summary>
+    /// The status codes the I2C modules compare with, on the values of the native calls.
+    /// NL_CANCELLED (a cancelled transfer) has no native code of its own.
+    /// </summary>
+    internal enum mcpStatusCode
+    {
+        SUCCESS = MCP2221.M_E_NO_ERR,
+        E_I2C_TIMEOUT = MCP2221.M_E_ERR_I2C_TIMEOUT,
+        E_INVALID_HANDLE = MCP2221.M_E_ERR_INVALID_HANDLE,
+        NL_CANCELLED = -1002,
+        NL_DEVICE_NOT_FOUND = MCP2221.M_E_ERR_DEVICE_NOT_FOUND,
     }
 }

@@ -1,4 +1,5 @@
 using PELRERIO.Cards.Modules;
+using PELRERIO.Cards.Modules.Interfaces;
 using INA226 = PELRERIO.Circuits.Chips.INA226;
 using System;
 using PELRERIO.Cards.Constants;
@@ -55,7 +56,7 @@ namespace PELRERIO.Cards.ADQ_4X_Components
         private double corrFactor_VoltageIntercept;
         private double corrFactor_VoltageSlope = 1;
 
-        public Adq40Channel(uint channelIndex, Interface_I2CModule i2CModule, double voltageFactor = 0.004)
+        public Adq40Channel(uint channelIndex, II2CModule i2CModule, double voltageFactor = 0.004)
         {
             this.voltageFactor = voltageFactor;
             I2CModule = i2CModule;
@@ -71,7 +72,7 @@ namespace PELRERIO.Cards.ADQ_4X_Components
         }
 
         public uint ChannelIndex { get; private set; }
-        private Interface_I2CModule I2CModule { get; }
+        private II2CModule I2CModule { get; }
 
         public GlobalEnums.RelayValue GetMainRelay(byte portByte)
         {

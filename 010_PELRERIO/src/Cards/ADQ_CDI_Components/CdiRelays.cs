@@ -1,7 +1,7 @@
 using System.Linq;
-using ADQ_CDI_BB;
+using static PELRERIO.Cards.ADQ_CDI_BB;
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Interfaces;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.PCA9698;
@@ -13,7 +13,7 @@ namespace PELRERIO.Cards.ADQ_CDI_Components
     {
         private PCA9698 pCA9698_Relays;
 
-        public CdiRelays(Interface_I2CModule i2CModule, I2CPath i2CPath, PCA9698 pCA9698_Relays) : base(i2CModule, i2CPath)
+        public CdiRelays(II2CModule i2CModule, I2CPath i2CPath, PCA9698 pCA9698_Relays) : base(i2CModule, i2CPath)
         {
             this.pCA9698_Relays = pCA9698_Relays;
         }

@@ -1,5 +1,5 @@
-using ADQ_CDI_BB;
-using PELRERIO.Cards.Interfaces;
+using static PELRERIO.Cards.ADQ_CDI_BB;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.MCP960X;
@@ -8,9 +8,9 @@ namespace PELRERIO.Cards.ADQ_CDI_Components
 {
     internal class CdiTemperature : CdiModule
     {
-        Interface_I2CModule i2cModule;
+        II2CModule i2cModule;
         I2CPath i2cPath;
-        public CdiTemperature(Interface_I2CModule i2cModule, I2CPath i2cPath): base(i2cModule,i2cPath)
+        public CdiTemperature(II2CModule i2cModule, I2CPath i2cPath): base(i2cModule,i2cPath)
         {
             this.i2cModule = i2cModule;
             this.i2cPath = I2CPath;
@@ -48,8 +48,8 @@ namespace PELRERIO.Cards.ADQ_CDI_Components
             alertSet1 = DutMCP.IsAlertSharp(MCP960X.Alerts.Alert1);
             alertSet2 = DutMCP.IsAlertSharp(MCP960X.Alerts.Alert2);
             alertSet3 = DutMCP.IsAlertSharp(MCP960X.Alerts.Alert3);
-            DutMCP.ConvertDigitalToAnalog(rawHot, out tempHot, MCP960X.TemperatureType.Hot);
-            DutMCP.ConvertDigitalToAnalog(rawCold, out tempCold, MCP960X.TemperatureType.Cold);
+            MCP960X.ConvertDigitalToAnalog(rawHot, out tempHot, MCP960X.TemperatureType.Hot);
+            MCP960X.ConvertDigitalToAnalog(rawCold, out tempCold, MCP960X.TemperatureType.Cold);
 
             i2cPath.Leave();
         }

@@ -1,4 +1,4 @@
-using PELRERIO.Cards.Interfaces;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.DS1374;
@@ -7,7 +7,7 @@ namespace PELRERIO.Cards.ADQ_CDI_Components
 {
     internal class CdiWatchdog : CdiModule
     {
-        public CdiWatchdog(Interface_I2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
+        public CdiWatchdog(II2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
         {
             DS1374Chip = new DS1374(i2CModule, 0x68);
         }

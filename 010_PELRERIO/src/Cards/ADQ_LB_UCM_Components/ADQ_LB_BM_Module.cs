@@ -11,7 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
-using PELRERIO.Cards.ADQ_UCM_X;
+using static PELRERIO.Cards.ADQ_UCM_X;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.INA226;
@@ -119,8 +119,8 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
         /// </summary>
         public INA226 iNA226_channel_zero_to_three;
 		public INA226 iNA226_channel_four_to_seven;
-		private readonly ADQ_UCM_X.ADQ_UCM_X aDQ_UCM_X_A;
-		private readonly ADQ_UCM_X.ADQ_UCM_X aDQ_UCM_X_B;
+		private readonly ADQ_UCM_X aDQ_UCM_X_A;
+		private readonly ADQ_UCM_X aDQ_UCM_X_B;
 		/// <summary>
 		/// Entered before and left after the two bus-voltage reads in GetPhysicalID.
 		/// </summary>
@@ -147,7 +147,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 		/// <param name="aDQ_UCM_X_B"> The adq_ucm_x_chip family, where Pb, Pc are connnected with J20 & J32 </param>
 		/// <param name="pathINAChips"> i2c path of using ina226 chips </param>
 		/// <param name="module"> The module will be created, will effect how to interpter the reference voltage and the load</param>
-		public ADQ_LB_BM_Module(ADQ_UCM_X.ADQ_UCM_X aDQ_UCM_X_A, ADQ_UCM_X.ADQ_UCM_X aDQ_UCM_X_B, I2CPath pathINAChips, uint module)
+		public ADQ_LB_BM_Module(ADQ_UCM_X aDQ_UCM_X_A, ADQ_UCM_X aDQ_UCM_X_B, I2CPath pathINAChips, uint module)
 		{
 			// Reference port is 4 − module and load port is module, so module 2 uses Port.Two on
 			// both objects.

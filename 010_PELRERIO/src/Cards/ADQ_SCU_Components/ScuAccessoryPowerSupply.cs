@@ -11,7 +11,7 @@ using PELRERIO.Circuits.Chips.PCA9698;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Path;
-using ADQ_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using PELRERIO.Utilities;
 namespace PELRERIO.Cards.ADQ_SCU_Components
 {

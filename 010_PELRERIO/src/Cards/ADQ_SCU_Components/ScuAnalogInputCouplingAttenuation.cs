@@ -10,7 +10,7 @@
 namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     using PELRERIO.Circuits.Chips.PCA9698;
-    using ADQ_SCU_BB;
+    using static PELRERIO.Cards.ADQ_SCU_BB;
     using PELRERIO.Utilities;
     using PELRERIO.Cards.Path;
     using PELRERIO.Cards.Modules.Interfaces;

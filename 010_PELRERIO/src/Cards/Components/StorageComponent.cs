@@ -210,6 +210,9 @@ namespace PELRERIO.Cards.Components
                         case Structures.ItemHeader.ItemType.ADQ_4X_MUX_GroupID:
                             itemHeader = new Structures.ADQ_4X_MUX_GroupId(bytes);
                             break;
+                        case Structures.ItemHeader.ItemType.INA228Calibration:
+                            itemHeader = new Structures.INA228Calibration(bytes);
+                            break;
                         default:
                             Utilities.DebugManager.Debug.WarningWriteLine($"Found unknown or uninitialized item header: {itemHeader.Header.type}.");
                             break;

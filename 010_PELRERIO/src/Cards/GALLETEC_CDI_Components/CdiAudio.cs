@@ -1,11 +1,12 @@
 using PELRERIO.Cards.Modules;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_Components
+namespace PELRERIO.Cards.ADQ_CDI_Components
 {
     internal class CdiAudio : CdiModule
     {
-        public CdiAudio(Interface_I2CModule i2CModule, I2CPath i2CPath) :base(i2CModule, i2CPath)
+        public CdiAudio(II2CModule i2CModule, I2CPath i2CPath) :base(i2CModule, i2CPath)
         {
         }
 

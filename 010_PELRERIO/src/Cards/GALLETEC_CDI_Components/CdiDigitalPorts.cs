@@ -1,9 +1,10 @@
-using GALLETEC_CDI_BB;
+using static PELRERIO.Cards.ADQ_CDI_BB;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.PCA9698;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_Components
+namespace PELRERIO.Cards.ADQ_CDI_Components
 {
     internal class CdiDigitalPorts : CdiModule
     {
@@ -13,7 +14,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_Components
 
         private PCA9698 pCA9698_DIO;
 
-        public CdiDigitalPorts(Interface_I2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
+        public CdiDigitalPorts(II2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
         {
             pCA9698_DO = new PCA9698(i2CModule, 89);
             pCA9698_DI = new PCA9698(i2CModule, 90);

@@ -1,14 +1,15 @@
-using GALLETEC_CDI_BB;
+using static PELRERIO.Cards.ADQ_CDI_BB;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.INA226;
 using PELRERIO.Circuits.Chips.PCA9698;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_Components
+namespace PELRERIO.Cards.ADQ_CDI_Components
 {
     internal class CdiINA : CdiModule
     {
-        private Interface_I2CModule i2CModule;
+        private II2CModule i2CModule;
         private I2CPath i2CPath;
 
         private PCA9698 pCA9698_Relays_PowerINA;
@@ -30,7 +31,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_Components
         private INA226 ina_UDUT3_1;
         private INA226 ina_UDUT3_2;
 
-        public CdiINA(Interface_I2CModule i2CModule, I2CPath i2CPath, PCA9698 pCA9698_Relays)
+        public CdiINA(II2CModule i2CModule, I2CPath i2CPath, PCA9698 pCA9698_Relays)
             : base(i2CModule, i2CPath)
         {
             pCA9698_Relays_PowerINA = pCA9698_Relays;

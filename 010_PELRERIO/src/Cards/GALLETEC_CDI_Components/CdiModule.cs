@@ -1,8 +1,9 @@
 using PELRERIO.Cards.Modules;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using System;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_Components
+namespace PELRERIO.Cards.ADQ_CDI_Components
 {
     internal abstract class CdiModule
     {
@@ -10,7 +11,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_Components
 
         internal abstract void ResetCdiModule();
 
-        public Interface_I2CModule I2CModule
+        public II2CModule I2CModule
         {
             get;
         }
@@ -20,7 +21,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_Components
             get;
         }
 
-        public CdiModule(Interface_I2CModule i2CModule, I2CPath i2CPath)
+        public CdiModule(II2CModule i2CModule, I2CPath i2CPath)
         {
             I2CModule = i2CModule ?? throw new ArgumentNullException("i2CModule");
             I2CPath = i2CPath ?? throw new ArgumentNullException("i2CPath");

@@ -2,7 +2,7 @@ using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Circuits.Chips.INA226;
 using PELRERIO.Cards.Path;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_Rev2_Components
+namespace PELRERIO.Cards.ADQ_CDI_Rev2_Components
 {
     internal class CdiMonitorINA : CdiModule
     {

@@ -9,11 +9,11 @@ using PELRERIO.Circuits.Chips.INA228;
 using static PELRERIO.Cards.Constants.GlobalEnums;
 using PELRERIO.Utilities;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
+namespace PELRERIO.Cards.ADQ_CDI_TCU_Components
 {
-    public class GALLETEC_CDI_TCU_1_3 : GALLETEC_CDI_TCU
+    public class ADQ_CDI_TCU_1_3 : ADQ_CDI_TCU
     {
-        public readonly GALLETEC_CDI_TCU_Extension Extension;
+        public readonly ADQ_CDI_TCU_Extension Extension;
 
         private enum TCUFunction
         {
@@ -58,9 +58,9 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         }
 
         private readonly Dictionary<INAChip, INA228> ina228s = new Dictionary<INAChip, INA228>();
-        protected readonly Dictionary<CalibrationId, GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData> calibrationProfiles = new Dictionary<CalibrationId, GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData>();
+        protected readonly Dictionary<CalibrationId, ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData> calibrationProfiles = new Dictionary<CalibrationId, ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData>();
 
-        public GALLETEC_CDI_TCU_1_3(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
+        public ADQ_CDI_TCU_1_3(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
             : base(i2CModule, i2CAddressMuxer, data, i2CPath)
         {
             // Set Calibration values for the module.
@@ -68,8 +68,8 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             {
                 switch (card.Header.type)
                 {
-                    case ItemHeader.ItemType.GALLETEC_TCU_Calibration:
-                        AddCalibrationProfile((GALLETEC_CDI_TCU_Calibration)card);
+                    case ItemHeader.ItemType.ADQ_TCU_Calibration:
+                        AddCalibrationProfile((ADQ_CDI_TCU_Calibration)card);
                         break;
 
                     default:
@@ -112,7 +112,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         /// <param name="dt">Return calibration date</param>
         public override void GetFactoryCalibrationDate(out DateTime dt)
         {
-            GetCalibrationData(out GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
+            GetCalibrationData(out ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
                 CalibrationId.FACTORY);
 
             dt = Tools.calculateDateTimeFrom8CharDateString(calData.Date);
@@ -122,9 +122,9 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         ///     Add calibration profile
         /// </summary>
         /// <param name="entry">Data to add</param>
-        private void AddCalibrationProfile(GALLETEC_CDI_TCU_Calibration entry)
+        private void AddCalibrationProfile(ADQ_CDI_TCU_Calibration entry)
         {
-            GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData = entry.Data;
+            ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData = entry.Data;
 
             if (calData.CalibrationId != CalibrationId.NONE)
             {
@@ -132,12 +132,12 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             }
         }
 
-        public void GetCalibrationData(out GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
+        public void GetCalibrationData(out ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
             CalibrationId profile = CalibrationId.FACTORY)
         {
             if (profile == CalibrationId.NONE)
             {
-                calData = new GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData(CalibrationId.NONE, new DateTime());
+                calData = new ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData(CalibrationId.NONE, new DateTime());
             }
             else
             {
@@ -150,20 +150,20 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             }
         }
 
-        public void GetCalibrationData(out GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData, out DateTime dt,
+        public void GetCalibrationData(out ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData, out DateTime dt,
             CalibrationId profile = CalibrationId.FACTORY)
         {
             GetCalibrationData(out calData, profile);
             dt = Tools.calculateDateTimeFrom8CharDateString(calData.Date);
         }
 
-        public void SetCalibrationData(GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
+        public void SetCalibrationData(ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
             CalibrationId calibrationId)
         {
             SetCalibrationDataInternal(calData, calibrationId);
         }
 
-        internal void SetCalibrationDataInternal(GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
+        internal void SetCalibrationDataInternal(ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData,
             CalibrationId calibrationId)
         {
             if (calibrationId == CalibrationId.NONE)
@@ -175,7 +175,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             calData.CalibrationId = calibrationId;
             calData.Date = DateTime.Today.ToString("yyyyMMdd");
 
-            GALLETEC_CDI_TCU_Calibration v10n = new GALLETEC_CDI_TCU_Calibration {Data = calData};
+            ADQ_CDI_TCU_Calibration v10n = new ADQ_CDI_TCU_Calibration {Data = calData};
 
             try
             {
@@ -188,11 +188,11 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
 
                 foreach (var item in header)
                 {
-                    if (item.Header.type != ItemHeader.ItemType.GALLETEC_TCU_Calibration)
+                    if (item.Header.type != ItemHeader.ItemType.ADQ_TCU_Calibration)
                         continue;
-                    if (!(item is GALLETEC_CDI_TCU_Calibration))
+                    if (!(item is ADQ_CDI_TCU_Calibration))
                         continue;
-                    if (((GALLETEC_CDI_TCU_Calibration)item).Data.CalibrationId != calibrationId)
+                    if (((ADQ_CDI_TCU_Calibration)item).Data.CalibrationId != calibrationId)
                         continue;
 
                     // Found it!
@@ -240,7 +240,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             }
         }
 
-        private GALLETEC_CDI_TCU_Extension FindExtension(I2CPath path)
+        private ADQ_CDI_TCU_Extension FindExtension(I2CPath path)
         {
             List<ItemHeader> data;
             try
@@ -275,11 +275,11 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             switch (signature.Signature.StringProductFamily)
             {
                 case "GALLETEC-CDI-TCU/1-EXT1":
-                    return new GALLETEC_CDI_TCU_EXT1(path, data, this);
+                    return new ADQ_CDI_TCU_EXT1(path, data, this);
                 case "GALLETEC-CDI-TCU/1-EXT2":
-                    return new GALLETEC_CDI_TCU_EXT2(path, data, this);
+                    return new ADQ_CDI_TCU_EXT2(path, data, this);
                 case "GALLETEC-CDI-TCU/1-EXT3":
-                    return new GALLETEC_CDI_TCU_EXT3(path, data, this);
+                    return new ADQ_CDI_TCU_EXT3(path, data, this);
                 default:
                     return null;
             }
@@ -392,7 +392,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             double inaBusVoltage = ReadINABusVoltage(inaChip);
             double uV = inaBusVoltage * 0.0001953125;
 
-            GetCalibrationData(out GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData, calibrationId);
+            GetCalibrationData(out ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData, calibrationId);
 
             switch (inaChip)
             {
@@ -412,7 +412,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             double inaShuntVoltage = ReadINAShuntVoltage(inaChip);
             double uV = inaShuntVoltage * 0.00017361111111111112;
 
-            GetCalibrationData(out GALLETEC_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData, calibrationId);
+            GetCalibrationData(out ADQ_CDI_TCU_Calibration.CDI_TCU_1_3_CalibrationData calData, calibrationId);
 
             switch (inaChip)
             {

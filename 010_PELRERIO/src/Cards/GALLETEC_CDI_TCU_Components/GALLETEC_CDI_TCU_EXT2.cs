@@ -1,5 +1,5 @@
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.INA226;
@@ -7,10 +7,10 @@ using PELRERIO.Utilities;
 using System;
 using System.Collections.Generic;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
+namespace PELRERIO.Cards.ADQ_CDI_TCU_Components
 {
 
-    public class GALLETEC_CDI_TCU_EXT2 : GALLETEC_CDI_TCU_Extension
+    public class ADQ_CDI_TCU_EXT2 : ADQ_CDI_TCU_Extension
     {
         private enum EXT2Functions
         {
@@ -38,7 +38,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             F80_TOGGLE_R10_MX1_8  = 80
         };
 
-        public GALLETEC_CDI_TCU_EXT2(I2CPath path, List<ItemHeader> data, GALLETEC_CDI_TCU_1_3 galleTec_CDI_TCU)
+        public ADQ_CDI_TCU_EXT2(I2CPath path, List<ItemHeader> data, ADQ_CDI_TCU_1_3 galleTec_CDI_TCU)
             : base(path, data, galleTec_CDI_TCU)
         {
 
@@ -49,11 +49,11 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         /// </summary>
         /// <param name="functionID">Register value of the function checked</param>
         /// <returns>Function status</returns>
-        public override GALLETEC_CDI_TCU.FunctionState GetFunctionState(int functionID)
+        public override ADQ_CDI_TCU.FunctionState GetFunctionState(int functionID)
         {
             if (Enum.IsDefined(typeof(EXT2Functions), functionID))
-                return GALLETEC_CDI_TCU.FunctionState.ENABLED;
-            return GALLETEC_CDI_TCU.FunctionState.DISABLED;
+                return ADQ_CDI_TCU.FunctionState.ENABLED;
+            return ADQ_CDI_TCU.FunctionState.DISABLED;
         }
     }
 }

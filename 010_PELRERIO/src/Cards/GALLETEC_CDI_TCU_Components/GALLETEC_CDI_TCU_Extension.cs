@@ -3,13 +3,13 @@ using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Path;
 using System.Collections.Generic;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
+namespace PELRERIO.Cards.ADQ_CDI_TCU_Components
 {
-    public abstract class GALLETEC_CDI_TCU_Extension : I2CDevice
+    public abstract class ADQ_CDI_TCU_Extension : I2CDevice
     {
-        protected readonly GALLETEC_CDI_TCU_1_3 tcu;
+        protected readonly ADQ_CDI_TCU_1_3 tcu;
 
-        public GALLETEC_CDI_TCU_Extension(I2CPath path, List<ItemHeader> data, GALLETEC_CDI_TCU_1_3 tcu)
+        public ADQ_CDI_TCU_Extension(I2CPath path, List<ItemHeader> data, ADQ_CDI_TCU_1_3 tcu)
         {
             I2CPath = path;
             this.data = data;
@@ -22,6 +22,6 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         /// </summary>
         /// <param name="functionID">Register value of the function checked</param>
         /// <returns>Function status</returns>
-        public abstract GALLETEC_CDI_TCU.FunctionState GetFunctionState(int functionID);
+        public abstract ADQ_CDI_TCU.FunctionState GetFunctionState(int functionID);
     }
 }

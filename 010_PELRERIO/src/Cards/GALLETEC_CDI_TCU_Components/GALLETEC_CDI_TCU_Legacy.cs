@@ -1,25 +1,23 @@
-using PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Modules.Interfaces;
-using PELRERIO.Circuits.Chips.I2CMux;
 using PELRERIO.Circuits.Chips.INA226;
-using PELRERIO.Circuits.Chips.PCA9555;
 using PELRERIO.Cards.Path;
 using PELRERIO.Utilities;
 using System;
 using System.Collections.Generic;
 
-namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
+namespace PELRERIO.Cards.ADQ_CDI_TCU_Components
 {
-    public class GALLETEC_CDI_TCU_Legacy : GALLETEC_CDI_TCU
+    public class ADQ_CDI_TCU_Legacy : ADQ_CDI_TCU
     {
         struct CalibrationProfile
         {
-            public GALLETEC_TCU.CalibrationData Data;
+            public ADQ_TCU.CalibrationData Data;
             public string DateOfCalibration;
 
-            public CalibrationProfile(GALLETEC_TCU.CalibrationData data, string dateOfCalibration)
+            public CalibrationProfile(ADQ_TCU.CalibrationData data, string dateOfCalibration)
             {
                 Data = data;
                 DateOfCalibration = dateOfCalibration;
@@ -30,18 +28,18 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
 
         readonly Dictionary<CalibrationId, CalibrationProfile> calibrationProfiles;
 
-        public GALLETEC_CDI_TCU_Legacy(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null) : base(i2CModule, i2CAddressMuxer, data, i2CPath)
+        public ADQ_CDI_TCU_Legacy(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null) : base(i2CModule, i2CAddressMuxer, data, i2CPath)
         {
 
             ina226s = new Dictionary<INAChip, INA226>();
             calibrationProfiles = new Dictionary<CalibrationId, CalibrationProfile>()
             {
-                {CalibrationId.NONE, new CalibrationProfile(GALLETEC_TCU.CalibrationData.Default(), new DateTime().ToString("yyyyMMdd"))},
-                {CalibrationId.FACTORY, new CalibrationProfile(GALLETEC_TCU.CalibrationData.Default(), new DateTime().ToString("yyyyMMdd"))},
-                {CalibrationId.USER_1, new CalibrationProfile(GALLETEC_TCU.CalibrationData.Default(), new DateTime().ToString("yyyyMMdd"))},
-                {CalibrationId.USER_2, new CalibrationProfile(GALLETEC_TCU.CalibrationData.Default(), new DateTime().ToString("yyyyMMdd"))},
-                {CalibrationId.USER_3, new CalibrationProfile(GALLETEC_TCU.CalibrationData.Default(), new DateTime().ToString("yyyyMMdd"))},
-                {CalibrationId.USER_4, new CalibrationProfile(GALLETEC_TCU.CalibrationData.Default(), new DateTime().ToString("yyyyMMdd"))}
+                {CalibrationId.NONE, new CalibrationProfile(ADQ_TCU.Default_CalibrationData(), new DateTime().ToString("yyyyMMdd"))},
+                {CalibrationId.FACTORY, new CalibrationProfile(ADQ_TCU.Default_CalibrationData(), new DateTime().ToString("yyyyMMdd"))},
+                {CalibrationId.USER_1, new CalibrationProfile(ADQ_TCU.Default_CalibrationData(), new DateTime().ToString("yyyyMMdd"))},
+                {CalibrationId.USER_2, new CalibrationProfile(ADQ_TCU.Default_CalibrationData(), new DateTime().ToString("yyyyMMdd"))},
+                {CalibrationId.USER_3, new CalibrationProfile(ADQ_TCU.Default_CalibrationData(), new DateTime().ToString("yyyyMMdd"))},
+                {CalibrationId.USER_4, new CalibrationProfile(ADQ_TCU.Default_CalibrationData(), new DateTime().ToString("yyyyMMdd"))}
             };
             ina226s.Add(INAChip.Chip_0_U6, new INA226(i2CModule, 0x41));
             ina226s.Add(INAChip.Chip_1_U10, new INA226(i2CModule, 0x44));
@@ -59,7 +57,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         /// <param name="dt">Factory calibration date</param>
         public override void GetFactoryCalibrationDate(out DateTime dt)
         {
-            GetCalibrationData(out GALLETEC_TCU.CalibrationData _, out dt, CalibrationId.FACTORY);
+            GetCalibrationData(out ADQ_TCU.CalibrationData _, out dt, CalibrationId.FACTORY);
         }
 
         # region Get/Set calibration data
@@ -68,9 +66,9 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         {
             try
             {
-                GALLETEC_TCU galletec_tcu = new GALLETEC_TCU();
+                ADQ_TCU galletec_tcu = new ADQ_TCU();
                 eeprom.Read(0x3FC1, galletec_tcu.Header.size, out byte[] tcuBytes);
-                galletec_tcu = new GALLETEC_TCU(tcuBytes);
+                galletec_tcu = new ADQ_TCU(tcuBytes);
                 calibrationProfiles[CalibrationId.FACTORY] = new CalibrationProfile (galletec_tcu.Data.factoryCalibrationData, galletec_tcu.Data.dateFactory);
                 calibrationProfiles[CalibrationId.USER_1] = new CalibrationProfile (galletec_tcu.Data.user1CalibrationData, galletec_tcu.Data.dateUser1);
                 calibrationProfiles[CalibrationId.USER_2] = new CalibrationProfile (galletec_tcu.Data.user2CalibrationData, galletec_tcu.Data.dateUser2);
@@ -83,11 +81,11 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
             }
         }
 
-        public void GetCalibrationData(out GALLETEC_TCU.CalibrationData calData, out DateTime dateTime, CalibrationId calibrationId = CalibrationId.FACTORY)
+        public void GetCalibrationData(out ADQ_TCU.CalibrationData calData, out DateTime dateTime, CalibrationId calibrationId = CalibrationId.FACTORY)
         {
             if (calibrationId == CalibrationId.NONE)
             {
-                calData = GALLETEC_TCU.CalibrationData.Default();
+                calData = ADQ_TCU.Default_CalibrationData();
                 dateTime = new DateTime();
             }
             else
@@ -98,15 +96,15 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
         }
 
 
-        public void SetCalibrationData(GALLETEC_TCU.CalibrationData calData, CalibrationId calibrationId)
+        public void SetCalibrationData(ADQ_TCU.CalibrationData calData, CalibrationId calibrationId)
         {
             if (calibrationId == CalibrationId.NONE)
                 return;
             try
             {
-                GALLETEC_TCU galletec_tcu = new GALLETEC_TCU();
+                ADQ_TCU galletec_tcu = new ADQ_TCU();
                 ReadEeprom(0x3FC1, galletec_tcu.Header.size, out byte[] tcuBytes);
-                galletec_tcu = new GALLETEC_TCU(tcuBytes);
+                galletec_tcu = new ADQ_TCU(tcuBytes);
                 string strDateTime = DateTime.Today.ToString("yyyyMMdd");
                 switch (calibrationId)
                 {
@@ -268,7 +266,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
                 voltageValue = voltageValue / numOfIterations;
                 I2CPath.Leave();
 
-                GetCalibrationData(out GALLETEC_TCU.CalibrationData calData, out DateTime _, calibrationId);
+                GetCalibrationData(out ADQ_TCU.CalibrationData calData, out DateTime _, calibrationId);
                 switch (inaChip)
                 {
                     case INAChip.Chip_0_U6:
@@ -311,7 +309,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_TCU_Components
                 voltageValue = voltageValue / numOfIterations;
                 I2CPath.Leave();
 
-                GetCalibrationData(out GALLETEC_TCU.CalibrationData calData, out DateTime _, calibrationId);
+                GetCalibrationData(out ADQ_TCU.CalibrationData calData, out DateTime _, calibrationId);
                 switch (inaChip)
                 {
                     case INAChip.Chip_0_U6:

@@ -9,12 +9,12 @@
  * keeps the other as it was.
  */
 using System;
-using GALLETEC_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.PCA9698;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     internal class ScuAnalogInputGainFilter : ScuModule
     {

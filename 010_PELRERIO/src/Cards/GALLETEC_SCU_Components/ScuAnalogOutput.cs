@@ -1,4 +1,5 @@
-using GALLETEC_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
+using PELRERIO.Cards.Modules.Interfaces;
 using System.Linq;
 using PELRERIO.Circuits.Chips.PCA9698;
 using PELRERIO.Utilities;
@@ -6,14 +7,14 @@ using PELRERIO.Cards.Path;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Constants;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     internal class ScuAnalogOutput : ScuModule
     {
         private readonly PCA9698 pCA9698AoEnable;
         private readonly PCA9698 pCA9698AoMuteSingleOrDiffVccOrAOGainOrAOToAI;
 
-        public ScuAnalogOutput(Interface_I2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
+        public ScuAnalogOutput(II2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
         {
             pCA9698AoEnable = new PCA9698(i2CModule, 18);
             pCA9698AoMuteSingleOrDiffVccOrAOGainOrAOToAI = new PCA9698(i2CModule, 19);

@@ -8,7 +8,7 @@
  * relay byte. Getting reads the relay byte first and only then reads the chosen module's muxer,
  * with every public call wrapped in EnterSCU and LeaveSCU.
  */
-using GALLETEC_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.PCA9698;
@@ -16,7 +16,7 @@ using PELRERIO.Circuits.Chips.PCF8574;
 using PELRERIO.Utilities;
 using System;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     /// <summary>
     /// Class to encapsulate the <see cref="ScuHeadphoneChannels"/>
@@ -24,27 +24,27 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
     internal class ScuHeadphoneChannels : ScuModule
     {
         /// <summary>
-        /// The <see cref="PCF8574"/> for <see cref="PELRERIO.Cards.GALLETEC_SCU_BB.GALLETEC_SCU"/> Ai module 4.
+        /// The <see cref="PCF8574"/> for <see cref="PELRERIO.Cards.ADQ_SCU_BB.ADQ_SCU"/> Ai module 4.
         /// </summary>
         private PCF8574 pCF8574Ai4;
 
         /// <summary>
-        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.GALLETEC_SCU_BB.GALLETEC_SCU"/> Ai module 5.
+        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.ADQ_SCU_BB.ADQ_SCU"/> Ai module 5.
         /// </summary>
         private PCA9698 pCA9698Ai5;
 
         /// <summary>
-        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.GALLETEC_SCU_BB.GALLETEC_SCU"/> Ai module 6.
+        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.ADQ_SCU_BB.ADQ_SCU"/> Ai module 6.
         /// </summary>
         private PCA9698 pCA9698Ai6;
 
         /// <summary>
-        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.GALLETEC_SCU_BB.GALLETEC_SCU"/> Ai module 7.
+        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.ADQ_SCU_BB.ADQ_SCU"/> Ai module 7.
         /// </summary>
         private PCA9698 pCA9698Ai7;
 
         /// <summary>
-        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.GALLETEC_SCU_BB.GALLETEC_SCU"/> relay.
+        /// The <see cref="PCA9698"/> for <see cref="PELRERIO.Cards.ADQ_SCU_BB.ADQ_SCU"/> relay.
         /// </summary>
         private PCA9698 pCA9698RelayLeftRight;
 
@@ -52,7 +52,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// Initializes a new instance of the <see cref="ScuHeadphoneChannels"/> class.
         /// </summary>
         /// <param name="i2CModule">The <see cref="II2CModule"/></param>
-        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.</param>
+        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.</param>
         public ScuHeadphoneChannels(II2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
         {
             //Create chips
@@ -126,7 +126,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// All needed instructions to set a specific <see cref="AIChannel"/> in an <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// All needed instructions to set a specific <see cref="AIChannel"/> in an <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// </summary>
         internal override void SetConfiguration()
         {
@@ -179,7 +179,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// Resets <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.<br/>
+        /// Resets <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.<br/>
         /// Sets all <see cref="AIChannel"/> to <see cref="AIChannel.None"/>.
         /// </summary>
         internal override void ResetScuModule()

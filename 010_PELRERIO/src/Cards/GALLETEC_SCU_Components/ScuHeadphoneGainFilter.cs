@@ -6,12 +6,12 @@
  * setting is kept. Getting reads a port and undoes the bit reversal. Every public call is wrapped
  * in EnterSCU and LeaveSCU.
  */
-using GALLETEC_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.PCA9698;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     /// <summary>
     /// Class to encapsulate the <see cref="ScuHeadphoneGainFilter"/>
@@ -19,7 +19,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
     internal class ScuHeadphoneGainFilter : ScuModule
     {
         /// <summary>
-        /// The <see cref="PCA9698"/> for <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> headphone gain and filter
+        /// The <see cref="PCA9698"/> for <see cref="ADQ_SCU_BB.ADQ_SCU"/> headphone gain and filter
         /// </summary>
         private PCA9698 pCA9698;
 
@@ -27,7 +27,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// Initializes a new instance of the <see cref="ScuHeadphoneGainFilter"/> class.
         /// </summary>
         /// <param name="i2CModule">The <see cref="II2CModule"/>.</param>
-        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.</param>
+        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.</param>
         public ScuHeadphoneGainFilter(II2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
         {
             //Create chips
@@ -98,7 +98,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// All needed instructions to set a specific <see cref="Filter"/> and <see cref="Gain"/> in an <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// All needed instructions to set a specific <see cref="Filter"/> and <see cref="Gain"/> in an <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// </summary>
         internal override void SetConfiguration()
         {
@@ -120,7 +120,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// Resets <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// Resets <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// Sets the <see cref="Filter"/> to <see cref="Filter.FMute"/>.<br/>
         /// Sets the <see cref="Gain"/> to <see cref="Gain.G0Dot0dB"/>.
         /// </summary>

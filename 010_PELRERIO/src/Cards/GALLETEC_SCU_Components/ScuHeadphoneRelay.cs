@@ -5,14 +5,14 @@
  * clears a bit, On sets it, and any other value leaves it unchanged. Every public call is wrapped
  * in EnterSCU and LeaveSCU.
  */
-using GALLETEC_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.PCA9698;
 using PELRERIO.Utilities;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     /// <summary>
     /// Class to encapsulate the <see cref="ScuHeadphoneRelay"/>
@@ -20,7 +20,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
     internal class ScuHeadphoneRelay : ScuModule
     {
         /// <summary>
-        /// The <see cref="PCA9698"/> for <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> headphone relay
+        /// The <see cref="PCA9698"/> for <see cref="ADQ_SCU_BB.ADQ_SCU"/> headphone relay
         /// </summary>
         private PCA9698 pCA9698;
 
@@ -28,7 +28,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// Initializes a new instance of the <see cref="ScuHeadphoneRelay"/> class.
         /// </summary>
         /// <param name="i2CModule">The <see cref="II2CModule"/></param>
-        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.</param>
+        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.</param>
         public ScuHeadphoneRelay(II2CModule i2CModule, I2CPath i2CPath) : base(i2CModule, i2CPath)
         {
             // This chip object is separate from the relay chip used by ScuHeadphoneChannels,
@@ -108,7 +108,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// Resets <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// Resets <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// Sets the <see cref="GlobalEnums.RelayValue"/> to <see cref="GlobalEnums.RelayValue.Off"/>.
         /// </summary>
         internal override void ResetScuModule()
@@ -119,7 +119,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// All needed instructions to set a specific <see cref="GlobalEnums.RelayValue"/> in an <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// All needed instructions to set a specific <see cref="GlobalEnums.RelayValue"/> in an <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// </summary>
         internal override void SetConfiguration()
         {

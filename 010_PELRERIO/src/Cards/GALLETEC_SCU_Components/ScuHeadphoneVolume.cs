@@ -6,7 +6,7 @@ using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.MAX9723;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     /// <summary>
     /// Class to encapsulate the <see cref="ScuHeadphoneVolume"/>
@@ -14,7 +14,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
     internal class ScuHeadphoneVolume : ScuModule
     {
         /// <summary>
-        /// The <see cref="MAX9723"/> for <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> headphone volume
+        /// The <see cref="MAX9723"/> for <see cref="ADQ_SCU_BB.ADQ_SCU"/> headphone volume
         /// </summary>
         private MAX9723 mAX9723;
 
@@ -22,7 +22,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// Initializes a new instance of the <see cref="ScuHeadphoneVolume"/> class.
         /// </summary>
         /// <param name="i2CModule">The <see cref="II2CModule"/>.</param>
-        /// <param name="path">The <see cref="I2CPath"/> path to enter the <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.</param>
+        /// <param name="path">The <see cref="I2CPath"/> path to enter the <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.</param>
         public ScuHeadphoneVolume(II2CModule i2CModule, I2CPath path) : base(i2CModule, path)
         {
             // I2CModule is the base property, which the base constructor has already set to
@@ -46,7 +46,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// Resets <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// Resets <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// Sets the <see cref="MAX9723.Volume"/> to <see cref="MAX9723.Volume.Mute"/>.
         /// </summary>
         internal override void ResetScuModule()
@@ -57,7 +57,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// All needed instructions to set a specific <see cref="MAX9723.Volume"/> and bass setting in an <see cref="GALLETEC_SCU_BB.AnalogMuxerHeadphone"/>.
+        /// All needed instructions to set a specific <see cref="MAX9723.Volume"/> and bass setting in an <see cref="ADQ_SCU_BB.AnalogMuxerHeadphone"/>.
         /// </summary>
         internal override void SetConfiguration()
         {

@@ -8,7 +8,7 @@ using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using System;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     /// <summary>
     /// Class to encapsulate all headphone chips and headphone settings.
@@ -28,7 +28,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// Initializes a new instance of the <see cref="ScuModule"/> class.
         /// </summary>
         /// <param name="i2CModule">The <see cref="II2CModule"/>.</param>
-        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.</param>
+        /// <param name="i2CPath">The <see cref="I2CPath"/> path to enter the <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.</param>
         public ScuModule(II2CModule i2CModule, I2CPath i2CPath)
         {
             // Both arguments are checked in the constructor, so an instance never holds a null
@@ -48,7 +48,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         internal abstract void ResetScuModule();
 
         /// <summary>
-        /// Enters the <see cref="I2CPath"/> of an <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.
+        /// Enters the <see cref="I2CPath"/> of an <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.
         /// </summary>
         public void EnterSCU()
         {
@@ -58,7 +58,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         }
 
         /// <summary>
-        /// Leaves the <see cref="I2CPath"/> of an <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.
+        /// Leaves the <see cref="I2CPath"/> of an <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.
         /// </summary>
         public void LeaveSCU()
         {

@@ -8,7 +8,7 @@ using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
 using PELRERIO.Circuits.Chips.LM75A;
 
-namespace PELRERIO.Cards.GALLETEC_SCU_Components
+namespace PELRERIO.Cards.ADQ_SCU_Components
 {
     /// <summary>
     /// Class to encapsulate the <see cref="ScuTemperature"/>.
@@ -16,7 +16,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
     internal class ScuTemperature : ScuModule
     {
         /// <summary>
-        /// The <see cref="LM75A"/> for <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> temperature sensor.
+        /// The <see cref="LM75A"/> for <see cref="ADQ_SCU_BB.ADQ_SCU"/> temperature sensor.
         /// </summary>
         private LM75A tempSensor;
 
@@ -24,7 +24,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// Initializes a new instance of the <see cref="ScuTemperature"/> class.
         /// </summary>
         /// <param name="i2CModule">The <see cref="II2CModule"/>.</param>
-        /// <param name="path">The <see cref="I2CPath"/> path to enter the <see cref="GALLETEC_SCU_BB.GALLETEC_SCU"/> card.</param>
+        /// <param name="path">The <see cref="I2CPath"/> path to enter the <see cref="ADQ_SCU_BB.ADQ_SCU"/> card.</param>
         public ScuTemperature(II2CModule i2CModule, I2CPath path) : base(i2CModule, path)
         {
             // The sensor object shares the i2CModule given to the base constructor.
@@ -132,7 +132,7 @@ namespace PELRERIO.Cards.GALLETEC_SCU_Components
         /// </summary>
         internal override void SetConfiguration()
         {
-            // GALLETEC_SCU has no temperature config
+            // ADQ_SCU has no temperature config
         }
     }
 }

@@ -9,7 +9,8 @@
 using System;
 using System.Text;
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 
 namespace PELRERIO.Cards.Modules
 {

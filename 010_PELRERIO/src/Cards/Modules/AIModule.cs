@@ -23,6 +23,8 @@ namespace PELRERIO.Cards.Modules
     /// </summary>
     public sealed class AIModule : Module
     {
+        public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_AI;
+
         #region Properties
 
         /// <summary>
@@ -46,6 +48,10 @@ namespace PELRERIO.Cards.Modules
         ///     only use the first element of this array.
         /// </summary>
         public AnalogRange.AnalogRangeInfo[] AnalogRanges { get; private set; }
+
+        public GlobalEnums.ANALOG_RANGE Range { get; private set; }
+
+        public uint DigitalMax { get; private set; } = 262143;
 
         /// <summary>
         /// Always eight lists, one per channel index 0–7, whatever NumberOfChannels is, because the
@@ -135,6 +141,7 @@ namespace PELRERIO.Cards.Modules
         public void AISetChannelAndRange(int channel, GlobalEnums.ANALOG_RANGE range)
         {
             // The enum value is used directly as the range index.
+            Range = range;
             AISetChannelAndRange(channel, (uint)range);
         }
 
@@ -147,7 +154,7 @@ namespace PELRERIO.Cards.Modules
         {
             // The signed channel number is cast to uint before it reaches the driver.
             var status = AdqDriver.adqAISetChannelAndRange(BoardIndex, ModuleIndex, (uint)channel, range_index);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -209,7 +216,7 @@ namespace PELRERIO.Cards.Modules
             var status = AdqDriver.adqAISetChannelListAndFrequency(BoardIndex, ModuleIndex, channels, NumberOfChannels,
                                                                    samplingRate,
                                                                    out actSamplingRate);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -222,7 +229,7 @@ namespace PELRERIO.Cards.Modules
             // Reports the range the hardware currently uses for the channel.
             var status = AdqDriver.adqAIGetChannelHardwareRange(BoardIndex, ModuleIndex, channelIndex,
                                                                 out rangeIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -235,7 +242,7 @@ namespace PELRERIO.Cards.Modules
         {
             // Applies the range to the hardware for that channel.
             var status = AdqDriver.adqAISetChannelHardwareRange(BoardIndex, ModuleIndex, channelIndex, rangeIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         #endregion
@@ -251,7 +258,7 @@ namespace PELRERIO.Cards.Modules
             // The array length is passed as the value count, so the caller sizes the array to the
             // number of values wanted; a null array throws before the driver is called.
             var status = AdqDriver.adqAIReadSingle(BoardIndex, ModuleIndex, (uint)frame.Length, frame);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -272,7 +279,7 @@ namespace PELRERIO.Cards.Modules
             // of 0 throws DivideByZeroException.
             uint n_frames = (uint)frames.Length / lenFrame;
             var status = AdqDriver.adqAIReadBuffer(BoardIndex, ModuleIndex, lenFrame, n_frames, frames, out numFramesReturned);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -283,7 +290,7 @@ namespace PELRERIO.Cards.Modules
         {
             
             var status = AdqDriver.adqAIReadContinuousStart(BoardIndex, ModuleIndex, notifyAfterFrames, stopAfterFrames, callback, userContext);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -303,7 +310,7 @@ namespace PELRERIO.Cards.Modules
             // division-by-zero case for lenFrame 0.
             uint n_frames = (uint)frames.Length / lenFrame;
             var status = AdqDriver.adqAIReadContinuous(BoardIndex, ModuleIndex, lenFrame, n_frames, frames, waitForData, out numFramesReturned);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -317,7 +324,7 @@ namespace PELRERIO.Cards.Modules
         {
             // With waitForIdle true, the call blocks until the acquisition completes.
             var status = AdqDriver.adqAIReadContinuousStatus(BoardIndex, ModuleIndex, waitForIdle, out numFramesAvailable, out running);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         #endregion
@@ -335,7 +342,7 @@ namespace PELRERIO.Cards.Modules
             var status = AdqDriver.adqAnalogGetSelectedCalibration(BoardIndex, ModuleIndex, out uint id);
             calibrationId = (GlobalEnums.CalibrationId)id;
 
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -347,7 +354,7 @@ namespace PELRERIO.Cards.Modules
         {
             // The enum value is passed to the driver as its numeric id.
             var status = AdqDriver.adqAnalogSelectCalibration(BoardIndex, ModuleIndex, (uint)calibrationId);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -360,7 +367,7 @@ namespace PELRERIO.Cards.Modules
             var status = AdqDriver.adqAnalogSetTemporaryCalibration(BoardIndex, ModuleIndex, channelIndex, rangeIndex,
                                                                     nominalPhysicalValue1, actualPhysicalValue1,
                                                                     nominalPhysicalValue2, actualPhysicalValue2);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -369,7 +376,7 @@ namespace PELRERIO.Cards.Modules
         public void AISetCalibrationZero(uint channelIndex, uint rangeIndex)
         {
             var status = AdqDriver.adqAISetCalibrationZero(BoardIndex, ModuleIndex, channelIndex, rangeIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -378,7 +385,7 @@ namespace PELRERIO.Cards.Modules
         public void AnalogGetNumberOfUserCalibrations(out uint numUserCalibrations)
         {
             var status = AdqDriver.adqAnalogGetNumberOfUserCalibrations(BoardIndex, ModuleIndex, out numUserCalibrations);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -387,7 +394,7 @@ namespace PELRERIO.Cards.Modules
         public void AnalogGetCalibrationFactorAndConstant(uint channelIndex, uint rangeIndex, uint calibrationId, out double calibrationFactor, out double calibrationConstant)
         {
             var status = AdqDriver.adqAnalogGetCalibrationFactorAndConstant(BoardIndex, ModuleIndex, channelIndex, rangeIndex, calibrationId, out calibrationFactor, out calibrationConstant);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
         #endregion
 
@@ -400,7 +407,7 @@ namespace PELRERIO.Cards.Modules
         public void SetFrequency(double nominalFrequency, out double actualFrequency)
         {
             var status = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -409,7 +416,7 @@ namespace PELRERIO.Cards.Modules
         public void ReadWithAdditionalInformation(uint informationID)
         {
             var status = AdqDriver.adqReadWithAdditionalInformation(BoardIndex, ModuleIndex, informationID);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -432,7 +439,7 @@ namespace PELRERIO.Cards.Modules
             // Returns both the transferred-value count and the timestamp in microseconds from a
             // single driver call.
             var status = AdqDriver.adqGetNumberOfValuesTransferred(BoardIndex, ModuleIndex, out numberOfValuesTransferred,  out timestampMicroseconds);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -444,7 +451,7 @@ namespace PELRERIO.Cards.Modules
         {
             // The factor applies only to the given channel.
             var status = AdqDriver.adqAISetChannelAveragingFactor(BoardIndex, ModuleIndex, channelIndex, averagingFactor);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -458,7 +465,7 @@ namespace PELRERIO.Cards.Modules
         {
             // Applies one hardware averaging factor to the module.
             var status = AdqDriver.adqAISetHardwareAveragingFactor(BoardIndex, ModuleIndex, hardwareAveragingFactor);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -469,7 +476,7 @@ namespace PELRERIO.Cards.Modules
         {
             // The query is made per board; the module index appears only in the exception.
             var status = AdqDriver.adqGetBoardSynchronStartInfo(BoardIndex, ref boardSynchronStartInfo);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -482,7 +489,7 @@ namespace PELRERIO.Cards.Modules
             // Arms the board-level group with the given module bit mask; this module's own index
             // is not part of the call.
             var status = AdqDriver.adqConfigBoardSynchronStart(BoardIndex, groupIndex, moduleMap);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -494,7 +501,7 @@ namespace PELRERIO.Cards.Modules
         {
             // Starts every armed module in the group on this board, not only this module.
             var status = AdqDriver.adqBoardSynchronStart(BoardIndex, groupIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -514,7 +521,7 @@ namespace PELRERIO.Cards.Modules
             // Passes 0 as the stop frame count and no user context; the callback is the only
             // consumer of the data.
             var status = AdqDriver.adqAIReadContinuousStart(BoardIndex, ModuleIndex, numFramesNotify, 0, delCbFunc, System.IntPtr.Zero);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -553,11 +560,11 @@ namespace PELRERIO.Cards.Modules
             // The channel and range must be selected first, because the single read that follows
             // reads from that selection.
             var status = AdqDriver.adqAISetChannelAndRange(BoardIndex, ModuleIndex, (uint)channel, (uint)range);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
 
             // Returns one raw value from the channel and range just selected.
             status = AdqDriver.adqReadSingle(BoardIndex, ModuleIndex, out value);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         #endregion
@@ -574,7 +581,7 @@ namespace PELRERIO.Cards.Modules
             Utilities.DebugManager.Debug.InfoWriteLine($"Reset module: {Name}");
 
             var status = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(status, "adq3Module", BoardIndex, ModuleIndex);
         }
 
@@ -587,7 +594,7 @@ namespace PELRERIO.Cards.Modules
         {
             // A non-OK status from the stop call becomes an AdqDriverException.
             var status = AdqDriver.adqStop(BoardIndex, ModuleIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
         #endregion

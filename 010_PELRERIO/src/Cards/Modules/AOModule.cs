@@ -12,13 +12,16 @@ using System;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Exceptions;
 using PELRERIO.Cards.Modules.Interfaces;
-using PELRERIO.Devices.Boards.AdqDriver;
-using PELRERIO.Utilities.DebugManager;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities;
 
 namespace PELRERIO.Cards.Modules
 {
 	public sealed class AOModule : Module
 	{
+		public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_AO;
+
 		/// <summary>
 		/// Filled only by InitializeInfo, so it stays null until that method has run; element i
 		/// holds the range whose index is i.

@@ -5,7 +5,7 @@
  * every derived value is computed in one place.
  */
 using PELRERIO.Devices.Boards;
-using PELRERIO.Devices.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqDriver;
 
 namespace PELRERIO.Cards.Modules
 {

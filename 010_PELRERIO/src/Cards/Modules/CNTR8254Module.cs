@@ -6,7 +6,8 @@
  * memory whose size the driver reports.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 using System.Collections.Generic;
 
@@ -51,7 +52,7 @@ namespace PELRERIO.Cards.Modules
             }
 
             var ret = AdqDriver.adqCNTRConfig(BoardIndex, ModuleIndex, (uint) clockSource, (uint) counterMode, startValue);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -84,7 +85,7 @@ namespace PELRERIO.Cards.Modules
             // success or failure.
             System.Runtime.InteropServices.Marshal.FreeHGlobal(ptrConfig);
 
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
     }

@@ -5,7 +5,8 @@
  * calls the driver and frees the memory. Any non-success result is raised as AdqDriverException.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 using System.Collections.Generic;
 
@@ -65,7 +66,7 @@ namespace PELRERIO.Cards.Modules
             // Freed before the result check, so a failing driver call still releases the block.
             System.Runtime.InteropServices.Marshal.FreeHGlobal(ptrConfig);
 
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 

@@ -8,8 +8,9 @@
  * AdqDriverException.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
-using PELRERIO.Utilities.DebugManager;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,8 @@ namespace PELRERIO.Cards.Modules
 {
     public class CNTRModule : Module
     {
+        public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_CNTR;
+
 
         /// <summary>
         /// Tested as bit masks through HasFlag, so a module's supported set is a single ClockSource
@@ -58,7 +61,7 @@ namespace PELRERIO.Cards.Modules
 
             switch ((CounterType)cntrInfo.CounterType)
             {
-                case CounterType.TYPE_8254: return new CNTRCountdown32BitModule(board, moduleIndex); 
+                case CounterType.TYPE_8254: return new CNTR8254Module(board, moduleIndex);
                 case CounterType.TYPE_CNTDWN_32: return new CNTRCountdown32BitModule(board, moduleIndex);
                 // Unknown counter types fall back to this base class, which still offers enable,
                 // disable, frequency and read calls but no Configure.
@@ -108,21 +111,21 @@ namespace PELRERIO.Cards.Modules
             // actualFrequency receives the rate the driver reports having set, which can differ
             // from nominalFrequency.
             var ret = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public void Enable()
         {
             var ret = AdqDriver.adqCNTREnable(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public void Disable()
         {
             var ret = AdqDriver.adqCNTRDisable(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -131,7 +134,7 @@ namespace PELRERIO.Cards.Modules
             // The value is returned only after the driver reports success; otherwise the exception
             // carries the result code.
             var ret = AdqDriver.adqReadSingle(BoardIndex, ModuleIndex, out uint value);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
             return value;
         }
@@ -141,14 +144,14 @@ namespace PELRERIO.Cards.Modules
             // Logged before the driver call, so the attempt is recorded even when the reset fails.
             DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
             var ret = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, "adq3Module", BoardIndex, ModuleIndex);
         }
 
         public override void Stop()
         {
             var ret = AdqDriver.adqStop(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
     }

@@ -1,5 +1,6 @@
 using System;
-using PELRERIO.Devices.AdqDriverInternal;
+using PELRERIO.Devices;
+using PELRERIO.Cards.Exceptions;
 using PELRERIO.Devices.Boards;
 using static PELRERIO.Devices.Boards.AdqDriver;
 
@@ -19,6 +20,25 @@ namespace PELRERIO.Cards.Modules
         internal CounterModule(ADQBoard board, uint moduleIndex) : base(board, moduleIndex) { }
 
         #endregion
+
+        protected override ADQGeneralModuleInfo InitializeInfo()
+        {
+            return GetModuleInfo(BoardIndex, ModuleIndex);
+        }
+
+        public override void Reset()
+        {
+            var ret = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
+
+        public override void Stop()
+        {
+            var ret = AdqDriver.adqStop(BoardIndex, ModuleIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+        }
 
         #region Data Conversion
 

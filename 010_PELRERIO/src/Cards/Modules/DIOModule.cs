@@ -6,12 +6,15 @@
  */
 using System;
 using PELRERIO.Cards.Modules.Interfaces;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 
 namespace PELRERIO.Cards.Modules
 {
 	public abstract class DIOModule : Module, IDIModule, IDOModule
 	{
+		public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_DIO;
+
 		public UInt32 PortWidthBits
 		{
 			get;

@@ -5,17 +5,18 @@
  * must supply. The mutex name goes straight to Module.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Cards.Modules.Exceptions;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Devices.Boards;
-using PELRERIO.Devices.Boards.AdqDriver;
-using PELRERIO.Utilities.DebugManager;
+using static PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities;
 using System;
 
 namespace PELRERIO.Cards.Modules
 {
     public abstract class DOModule : Module, IDOModule
     {
+        public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_DO;
+
         public uint PortWidthBits { get; protected set; }
         public bool IsIsolated { get; protected set; }
         public bool IsTTL { get; protected set; }

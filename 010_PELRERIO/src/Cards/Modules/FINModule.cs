@@ -4,13 +4,16 @@
  * Any non-success result becomes AdqDriverException.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
-using PELRERIO.Utilities.DebugManager;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities;
 
 namespace PELRERIO.Cards.Modules
 {
     public sealed class FINModule : Module
     {
+        public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_FIN;
+
         /// <summary>
         /// Milliseconds passed to the driver on every FINRead call as its wait limit.
         /// </summary>
@@ -30,7 +33,7 @@ namespace PELRERIO.Cards.Modules
             // Both out values are set by the driver call; they are only meaningful when no
             // exception follows.
             var ret = AdqDriver.adqFINRead(BoardIndex, ModuleIndex, out frequency, out onTime, TIMEOUT_MS);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -39,14 +42,14 @@ namespace PELRERIO.Cards.Modules
             // Logged before the driver call, so the attempt is recorded even when the reset fails.
             DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
             var ret = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, "adq3Module", BoardIndex, ModuleIndex);
         }
 
         public override void Stop()
         {
             var ret = AdqDriver.adqStop(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
     }

@@ -6,7 +6,8 @@
  * triggering off again. Both throw AdqDriverException when the driver status is nonzero.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 
 namespace PELRERIO.Cards.Modules
 {

@@ -4,12 +4,15 @@
  */
 using System;
 using PELRERIO.Cards.Modules.Interfaces;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 
 namespace PELRERIO.Cards.Modules
 {
 	public abstract class I2CModule : Module, II2CModule
 	{
+		public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_I2C;
+
 		public uint SpeedBitsPerSecond
 		{
 			get;

@@ -7,13 +7,16 @@
  * AdqDriverException.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
-using PELRERIO.Utilities.DebugManager;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities;
 
 namespace PELRERIO.Cards.Modules
 {
     public sealed class I2SOModule : Module
     {
+        public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_I2SO;
+
         internal I2SOModule(ADQBoard board, uint moduleIndex) : base(board, moduleIndex, null)
         {
         }
@@ -30,7 +33,7 @@ namespace PELRERIO.Cards.Modules
         protected void WriteContinuousStatus(out uint numValuesAcceptable, out bool moduleRunning)
         {
             var ret = AdqDriver.adqWriteContinuousStatus(BoardIndex, ModuleIndex, false, out numValuesAcceptable, out moduleRunning);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -54,14 +57,14 @@ namespace PELRERIO.Cards.Modules
                                rightSignalFrequency,
                                rightAmplitude,
                                out actualOutputFrequency);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         protected void I2SOSineStart()
         {
             var ret = AdqDriver.adqI2SOSineStart(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -72,14 +75,14 @@ namespace PELRERIO.Cards.Modules
         protected void I2SPSineModify(double leftSignalFrequency, double leftAmplitude, double rightSignalFrequency, double rightAmplitude)
         {
             var ret = AdqDriver.adqI2SOSineModify(BoardIndex, ModuleIndex, leftSignalFrequency, leftAmplitude, rightSignalFrequency, rightAmplitude);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         protected void I2SOSineStop()
         {
             var ret = AdqDriver.adqI2SOSineStop(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -88,14 +91,14 @@ namespace PELRERIO.Cards.Modules
             // Logged before the driver call, so the attempt is recorded even when the reset fails.
             DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
             var ret = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, "adq3Module", BoardIndex, ModuleIndex);
         }
 
         public override void Stop()
         {
             var ret = AdqDriver.adqStop(BoardIndex, ModuleIndex);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -106,7 +109,7 @@ namespace PELRERIO.Cards.Modules
         public void SetFrequency(double nominalFrequency, out double actualFrequency)
         {
             var ret = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
-            if (ret != (uint)ADQResult.ST_SUCCESS)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
     }

@@ -5,7 +5,8 @@
  * event carries the interrupt count and trigger value. Several events can fire for one interrupt,
  * always in the same order, and the driver's error code goes back unchanged.
  */
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 
 namespace PELRERIO.Cards.Modules

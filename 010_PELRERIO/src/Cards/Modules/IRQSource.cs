@@ -8,7 +8,8 @@
  * capability properties report.
  */
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 
 namespace PELRERIO.Cards.Modules

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
 using static PELRERIO.Devices.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqConstants;
 
 namespace PELRERIO.Cards.Modules
 {
@@ -33,6 +34,10 @@ namespace PELRERIO.Cards.Modules
         /// Mutex for Acquire and Release implementation.
         /// </summary>
         protected Mutex mutex;
+
+        private const string SEMAPHORE_STRING_FORMATE = "CYNOTEC B: {0} M {1}";
+
+        private Semaphore semaphore;
         #endregion
         #region Properties
         /// <summary>
@@ -252,6 +257,7 @@ namespace PELRERIO.Cards.Modules
             // mutex. It is created with initiallyOwned false, so nobody holds it until Acquire. A
             // caller-supplied name lets a subclass choose which modules share the lock.
             mutex = new Mutex(false, mutex_name ?? string.Format(DEFAULT_MUTEX_STRING_FORMAT, board.BoardIndex, moduleIndex));
+            semaphore = new Semaphore(1, 1, string.Format(SEMAPHORE_STRING_FORMATE, board.BoardIndex, moduleIndex));
 
             // InitializeInfo is a virtual call made from this base constructor, so it runs before
             // the subclass constructor body. Fields the subclass assigns there, such as an I2C
@@ -327,6 +333,25 @@ namespace PELRERIO.Cards.Modules
             // wait on a Mutex again without blocking, but each such wait needs its own Release.
             mutex.ReleaseMutex();
         }
+
+        public void AcquireAsync()
+        {
+            semaphore.WaitOne();
+        }
+
+        public void ReleaseAsync()
+        {
+            semaphore.Release();
+        }
+
+        public void SetFrequency(double nominalFrequency, out double actualFrequency)
+        {
+            uint ret = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
+            {
+                throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
+            }
+        }
         /// <summary>
         /// Tries to gets the Trigger Information of a module.
         /// </summary>
@@ -342,7 +367,7 @@ namespace PELRERIO.Cards.Modules
                 // Only a return code equal to ADQ_EOK counts as having a hardware trigger; any
                 // other code gives false.
                 uint return_code = adqGetHWTriggerInfo(BoardIndex, ModuleIndex, ref hwt_info);
-                return return_code == ADQ_EOK;
+                return return_code == AdqErrors.ADQ_ERROR_NONE;
             }
             catch (Exception)
             {
@@ -417,7 +442,7 @@ namespace PELRERIO.Cards.Modules
             Marshal.FreeHGlobal(p_OutBuffer);
             // Any code other than ADQ_EOK becomes an AdqDriverException naming the driver call and
             // both indices.
-            if (return_code != ADQ_EOK)
+            if (return_code != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(return_code, nameof(adqGetModuleInfo), board_index, module_index);
             }
@@ -437,7 +462,7 @@ namespace PELRERIO.Cards.Modules
             ADQGeneralModuleInfo info = new ADQGeneralModuleInfo(ADQ_MODULE_TYPE_DO);
             //Module Info
             uint return_code = adqGetModuleInfo(board_index, module_index, ref info, 0, IntPtr.Zero, out _);
-            if (return_code != ADQ_EOK)
+            if (return_code != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(return_code, nameof(adqGetModuleInfo), board_index, module_index);
             }
@@ -490,7 +515,7 @@ namespace PELRERIO.Cards.Modules
             ADQBoardPCIInfo pciData = ADQBoardPCIInfo.Default();
             uint return_code = adqGetBoardPCIInfo(boardIndex, ref pciData);
 
-            if (return_code != ADQ_EOK)
+            if (return_code != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(return_code, nameof(adqGetBoardPCIInfo), boardIndex);
             }

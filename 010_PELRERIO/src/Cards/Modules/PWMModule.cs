@@ -19,6 +19,8 @@ namespace PELRERIO.Cards.Modules
     /// </summary>
     public sealed class PWMModule : Module
     {
+        public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_PWM;
+
         #region Properties
 
         /// <summary>
@@ -82,7 +84,7 @@ namespace PELRERIO.Cards.Modules
             // previous value.
             var status =
                 AdqDriver.adqPWMGetMaximumFrequency(BoardIndex, ModuleIndex, out var maxFrequency);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
 
             // The driver fills the actual frequency and pulse width it achieved, which can differ
             // from the nominal values passed in.
@@ -91,7 +93,7 @@ namespace PELRERIO.Cards.Modules
                                             out actualFrequency, out actualPulseWidth);
             // The exception is thrown before IsConfigured is set, so a failed configuration never
             // marks the module as configured.
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
 
             // The module is configured
             IsConfigured = true;
@@ -113,7 +115,7 @@ namespace PELRERIO.Cards.Modules
             var status =
                 AdqDriver.adqPWMGetMaximumFrequency(BoardIndex, ModuleIndex, out var maxFrequency);
             // The maximum frequency is needed here for the range checks that follow.
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
 
             // Frequencies above the maximum are rejected; the message reports the maximum in kHz.
             if (frequency > maxFrequency)
@@ -138,7 +140,7 @@ namespace PELRERIO.Cards.Modules
             // this overload.
             status = AdqDriver.adqPWMConfig(BoardIndex, ModuleIndex, frequency, squarePulseWidth, invert, hardwareTrigger,
                                             out var actualFrequency, out var actualPulseWidth);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
 
             // The module is configured
             IsConfigured = true;
@@ -156,7 +158,7 @@ namespace PELRERIO.Cards.Modules
         {
             // Changes only the frequency and leaves IsConfigured untouched.
             var status = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -179,7 +181,7 @@ namespace PELRERIO.Cards.Modules
             // The wait value goes unchanged to the driver, including uint.MaxValue for an
             // indefinite trigger delay.
             var status = AdqDriver.adqPWMEnable(BoardIndex, ModuleIndex, waitTrigger);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         /// <summary>
@@ -190,7 +192,7 @@ namespace PELRERIO.Cards.Modules
             // Disabling does not clear IsConfigured, so Start can be called again without
             // reconfiguring.
             var status = AdqDriver.adqPWMDisable(BoardIndex, ModuleIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
+            if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
 
         #endregion
@@ -208,7 +210,7 @@ namespace PELRERIO.Cards.Modules
 
             // This failure uses the exception overload that also takes the "adq3Module" label.
             var status = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (status != (uint)ADQStatus.ADQ_STATUS_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(status, "adq3Module", BoardIndex, ModuleIndex);
         }
 

@@ -102,7 +102,7 @@ namespace PELRERIO.Cards.Path
 			}
 		}
 
-		public void InsertLast(byte address, byte enter, byte leave)
+		public void InsertLast(byte address, byte enter, byte leave = 0)
 		{
 			// The new element uses this path's module, so all hops talk through it.
 			this.pathElements.Add(new I2CPathElement(this.i2CModule, address, enter, leave));

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using PELRERIO.Utilities;
 using static PELRERIO.Cards.ADQ_CDI_TCU;
-using static PELRERIO.Cards.ADQ_CDI_TCU_1_3;
+using static PELRERIO.Cards.ADQ_CDI_TCU_Components.ADQ_CDI_TCU_1_3;
 
 namespace PELRERIO.Cards.Constants.Structures
 {

@@ -28,6 +28,10 @@ namespace PELRERIO.Cards.Constants.Structures
             Unknown = 0,
             [System.ComponentModel.Description("LB Controller")]
             ADQ_LB_UCM_Controller = 1,
+            [System.ComponentModel.Description("SCU LC BB TA A Controller")]
+            ADQ_SCU_LC_BB_TA_A_Controller = 2,
+            [System.ComponentModel.Description("SCU LC BB TA B Controller")]
+            ADQ_SCU_LC_BB_TA_B_Controller = 3,
         }
 
         /// <summary>

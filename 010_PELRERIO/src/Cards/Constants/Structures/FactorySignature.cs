@@ -99,6 +99,23 @@ namespace PELRERIO.Cards.Constants.Structures
                 $"Serial Number: {PELRERIO.Utilities.Format.ArrayToString(Signature.SerialNumber)}";
         }
 
+        /// <summary>
+        /// Two signatures are equal when product family, revision and serial number match.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is FactorySignature other &&
+                Signature.StringProductFamily == other.Signature.StringProductFamily &&
+                Signature.majorRevisionNumber == other.Signature.majorRevisionNumber &&
+                Signature.minorRevisionNumber == other.Signature.minorRevisionNumber &&
+                Signature.StringSerialNumber == other.Signature.StringSerialNumber;
+        }
+
+        public override int GetHashCode()
+        {
+            return (Signature.StringProductFamily + Signature.StringSerialNumber).GetHashCode();
+        }
+
         private void Init()
         {
             Signature = default;

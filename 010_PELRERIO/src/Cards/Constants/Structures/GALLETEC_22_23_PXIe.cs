@@ -7,24 +7,24 @@ namespace PELRERIO.Cards.Constants.Structures
 {
     // Structure that contains the information of a 22-PXIe relevant to that subsystem
     // Serialized to text file and used in serialized return message
-    class GALLETEC_22_23_PXIe : ItemHeader
+    class ADQ_22_23_PXIe : ItemHeader
     {
         public const UInt32 LEN_BOARD_NAME = 64;
 
-        public StructGALLETEC_22_23_PXIe Data;
+        public StructADQ_22_23_PXIe Data;
 
-        internal GALLETEC_22_23_PXIe()
+        internal ADQ_22_23_PXIe()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_22_23_PXIe));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_22_23_PXIe));
         }
 
-        internal GALLETEC_22_23_PXIe(byte[] data)
+        internal ADQ_22_23_PXIe(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_22_23_PXIe>(data);
+            Data = FromBytes<StructADQ_22_23_PXIe>(data);
         }
 
         internal override byte[] GetBytes()
@@ -40,15 +40,15 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            Data = new StructGALLETEC_22_23_PXIe();
-            Header.type = ItemType.GALLETEC_22_23_PXIe;
+            Data = new StructADQ_22_23_PXIe();
+            Header.type = ItemType.ADQ_22_23_PXIe;
 
         }
         #endregion
 
 
 
-        public struct StructGALLETEC_22_23_PXIe
+        public struct StructADQ_22_23_PXIe
         {
             public UInt32 boardIndex;
 

@@ -1,4 +1,3 @@
-using PELRERIO.Data.ModuleItems;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -12,11 +11,11 @@ namespace PELRERIO.Cards.Constants.Structures
     // Gains and offsets for each channel
     // Serialized to plain text XML file and Used to generate byte stream
     // forwarded to the DLL via TestCenterComm-DLL
-    // See Data Structure specification GALLETEC_4 for details
-    public class GALLETEC_4 : ItemHeader
+    // See Data Structure specification ADQ_4 for details
+    public class ADQ_4 : ItemHeader
     {
-        // StructGALLETEC_4
-        public StructGALLETEC_4 Data;
+        // StructADQ_4
+        public StructADQ_4 Data;
 
         public static CalibrationData Default_CalibrationData()
         {
@@ -32,18 +31,18 @@ namespace PELRERIO.Cards.Constants.Structures
             return cd;
         }
 
-        internal GALLETEC_4()
+        internal ADQ_4()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_4));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_4));
         }
 
-        internal GALLETEC_4(byte[] data)
+        internal ADQ_4(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_4>(data);
+            Data = FromBytes<StructADQ_4>(data);
         }
 
         internal override byte[] GetBytes()
@@ -59,16 +58,16 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            Data = new StructGALLETEC_4();
+            Data = new StructADQ_4();
             
-            Header.type = ItemType.GALLETEC_4;
+            Header.type = ItemType.ADQ_4;
 
         }
         #endregion
 
-        public struct StructGALLETEC_4
+        public struct StructADQ_4
         {
-            public GALLETEC_4X.Galletec4XBoardVersion version;
+            public ADQ_4X.Adq4XBoardVersion version;
 
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             public CalibrationData[] factoryCalibrationData;

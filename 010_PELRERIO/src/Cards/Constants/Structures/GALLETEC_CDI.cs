@@ -7,10 +7,10 @@ using static PELRERIO.Cards.Constants.Structures.ItemHeader;
 
 namespace PELRERIO.Cards.Constants.Structures
 {
-    public class GALLETEC_CDI : ItemHeader
+    public class ADQ_CDI : ItemHeader
     {
-        // StructGALLETEC_CDI
-        public StructGALLETEC_CDI Data;
+        // StructADQ_CDI
+        public StructADQ_CDI Data;
         public double TemperatureCorrection;
 
         public static CalibrationData Default_CalibrationData()
@@ -37,18 +37,18 @@ namespace PELRERIO.Cards.Constants.Structures
             return cd;
         }
 
-        internal GALLETEC_CDI()
+        internal ADQ_CDI()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_CDI));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_CDI));
         }
 
-        internal GALLETEC_CDI(byte[] data)
+        internal ADQ_CDI(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_CDI>(data);
+            Data = FromBytes<StructADQ_CDI>(data);
         }
 
         internal override byte[] GetBytes()
@@ -60,8 +60,8 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            Data = new StructGALLETEC_CDI();
-            Header.type = ItemType.GALLETEC_CDI;
+            Data = new StructADQ_CDI();
+            Header.type = ItemType.ADQ_CDI;
         }
 
         #endregion
@@ -71,22 +71,22 @@ namespace PELRERIO.Cards.Constants.Structures
         // Gains and offsets for each channel
         // Serialized to plain text XML file and Used to generate byte stream
         // forwarded to the DLL via TestCenterComm-DLL
-        // See Data Structure specification GALLETEC_CDI for details
-        public struct StructGALLETEC_CDI
+        // See Data Structure specification ADQ_CDI for details
+        public struct StructADQ_CDI
         {
             // FACTORY_CALIBRATION_DATA
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-            public GALLETEC_CDI.CalibrationData[] factoryCalibrationData;
+            public ADQ_CDI.CalibrationData[] factoryCalibrationData;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-            public GALLETEC_CDI.CalibrationData[] user1CalibrationData;
+            public ADQ_CDI.CalibrationData[] user1CalibrationData;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-            public GALLETEC_CDI.CalibrationData[] user2CalibrationData;
+            public ADQ_CDI.CalibrationData[] user2CalibrationData;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-            public GALLETEC_CDI.CalibrationData[] user3CalibrationData;
+            public ADQ_CDI.CalibrationData[] user3CalibrationData;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-            public GALLETEC_CDI.CalibrationData[] user4CalibrationData;
+            public ADQ_CDI.CalibrationData[] user4CalibrationData;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
-            public GALLETEC_CDI.TemperatureCorrectionData[] temperatureCorrectionData;
+            public ADQ_CDI.TemperatureCorrectionData[] temperatureCorrectionData;
             
             // dateFactory
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]

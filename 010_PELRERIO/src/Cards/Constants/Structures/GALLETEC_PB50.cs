@@ -1,4 +1,3 @@
-using PELRERIO.Data.ModuleItems;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -12,8 +11,8 @@ namespace PELRERIO.Cards.Constants.Structures
     // Gains and offsets for each channel
     // Serialized to plain text XML file and Used to generate byte stream
     // forwarded to the DLL via TestCenterComm-DLL
-    // See Data Structure specification GALLETEC_PB50 for details
-    public class GALLETEC_PB50 : ItemHeader
+    // See Data Structure specification ADQ_PB50 for details
+    public class ADQ_PB50 : ItemHeader
     {
         // StructPB50
         public StructPB50 Data;
@@ -30,13 +29,13 @@ namespace PELRERIO.Cards.Constants.Structures
             return cd;
         }
 
-        internal GALLETEC_PB50()
+        internal ADQ_PB50()
         {
             Init();
             Header.size += (UInt16)Marshal.SizeOf(typeof(StructPB50));
         }
 
-        internal GALLETEC_PB50(byte[] data)
+        internal ADQ_PB50(byte[] data)
             : base(data)
         {
             Init();
@@ -58,7 +57,7 @@ namespace PELRERIO.Cards.Constants.Structures
         private void Init()
         {
             Data = new StructPB50();
-            Header.type = ItemType.GALLETEC_PB50;
+            Header.type = ItemType.ADQ_PB50;
 
         }
         #endregion
@@ -67,7 +66,7 @@ namespace PELRERIO.Cards.Constants.Structures
 
         public struct StructPB50
         {
-            public GALLETEC_SCU_PB_50_Rev2.GalletecSCUPb50Rev2BoardVersion version;
+            public ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion version;
 
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
             public CalibrationData[] factoryCalibrationData;

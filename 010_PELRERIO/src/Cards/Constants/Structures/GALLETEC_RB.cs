@@ -8,22 +8,22 @@ namespace PELRERIO.Cards.Constants.Structures
 {
     // Structure that contains the information of a 31-RB relevant to that subsystem
     // Serialized to text file and used in serialized return message
-    public class GALLETEC_RB : ItemHeader
+    public class ADQ_RB : ItemHeader
     {
-        public StructGALLETEC_RB Data;
+        public StructADQ_RB Data;
 
-        internal GALLETEC_RB()
+        internal ADQ_RB()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_RB));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_RB));
         }
 
-        internal GALLETEC_RB(byte[] data)
+        internal ADQ_RB(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_RB>(data);
+            Data = FromBytes<StructADQ_RB>(data);
         }
 
         internal override byte[] GetBytes()
@@ -39,17 +39,17 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            Data = new StructGALLETEC_RB();
-            Header.type = ItemType.GALLETEC_RB;
+            Data = new StructADQ_RB();
+            Header.type = ItemType.ADQ_RB;
 
         }
         #endregion
 
-        public struct StructGALLETEC_RB
+        public struct StructADQ_RB
         {
             public Version version;
 
-            public GALLETEC_31_RB_X.RelayRB validRelaysPattern;
+            public ADQ_31_RB_X.RelayRB validRelaysPattern;
         }
 
         [Flags]

@@ -6,21 +6,21 @@ using System.Xml.Serialization;
 
 namespace PELRERIO.Cards.Constants.Structures
 {
-    public class GALLETEC_SCU_UserGains : ItemHeader
+    public class ADQ_SCU_UserGains : ItemHeader
     {
-        public StructGALLETEC_SCU_UserGains Data;
-        internal GALLETEC_SCU_UserGains()
+        public StructADQ_SCU_UserGains Data;
+        internal ADQ_SCU_UserGains()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_SCU_UserGains));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_SCU_UserGains));
         }
 
-        internal GALLETEC_SCU_UserGains(byte[] data)
+        internal ADQ_SCU_UserGains(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_SCU_UserGains>(data);
+            Data = FromBytes<StructADQ_SCU_UserGains>(data);
         }
 
         internal override byte[] GetBytes()
@@ -45,9 +45,9 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            Data = new StructGALLETEC_SCU_UserGains();
+            Data = new StructADQ_SCU_UserGains();
 
-            Header.type = ItemType.GALLETEC_SCU_UserGains;
+            Header.type = ItemType.ADQ_SCU_UserGains;
 
         }
         #endregion
@@ -55,25 +55,25 @@ namespace PELRERIO.Cards.Constants.Structures
         // Struct to contains the enum information for the RB-SCU Relays and Attenuation
         // Serialized to plain text XML file and Used to generate byte stream
         // forwarded to the DLL via TestCenterComm-DLL
-        // See Data Structure specification GALLETEC_SCU_UserGains for details
-        public struct StructGALLETEC_SCU_Gains
+        // See Data Structure specification ADQ_SCU_UserGains for details
+        public struct StructADQ_SCU_Gains
         {
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
-            public StructGALLETEC_SCU_Gain[] Gains;
+            public StructADQ_SCU_Gain[] Gains;
         }
 
         // Structure to contain gain data of the users for the SCUs
-        public struct StructGALLETEC_SCU_UserGains
+        public struct StructADQ_SCU_UserGains
         {
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5)]
-            public StructGALLETEC_SCU_Gains[] gainData;
+            public StructADQ_SCU_Gains[] gainData;
         }
 
-        public struct StructGALLETEC_SCU_Gain
+        public struct StructADQ_SCU_Gain
         {
             public bool AIAttenuation;
             public bool AIAnalogInputGain;
-            public GALLETEC_SCU_BB.Gain AIGain;
+            public ADQ_SCU_BB.Gain AIGain;
         }
     }
 }

@@ -5,8 +5,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using static PELRERIO.Cards.Constants.Structures.GlobalEnums;
-using static PELRERIO.Cards.Constants.Structures.GALLETEC_SCU_UserGains;
+using static PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.Structures.ADQ_SCU_UserGains;
 
 namespace PELRERIO.Cards.Constants.Structures
 {
@@ -21,22 +21,22 @@ namespace PELRERIO.Cards.Constants.Structures
     /// Used to generate byte stream forwarded to the DLL via TestCenterComm-DLL
     /// See Data Structure specification for details
     /// </remarks>
-    public class GALLETEC_SCU_UserGalletec300CalDatas : ItemHeader
+    public class ADQ_SCU_UserAdq300CalDatas : ItemHeader
     {
-        public StructGALLETEC_SCU_UserGalletec300CalDatas Data;
+        public StructADQ_SCU_UserAdq300CalDatas Data;
 
-        public GALLETEC_SCU_UserGalletec300CalDatas(string xmlFileName)
+        public ADQ_SCU_UserAdq300CalDatas(string xmlFileName)
         {
             XmlReader reader = XmlReader.Create(xmlFileName);
-            XmlSerializer xs = new XmlSerializer(typeof(GALLETEC_SCU_UserGalletec300CalDatas));
-            GALLETEC_SCU_UserGalletec300CalDatas temp = (GALLETEC_SCU_UserGalletec300CalDatas)xs.Deserialize(reader);
+            XmlSerializer xs = new XmlSerializer(typeof(ADQ_SCU_UserAdq300CalDatas));
+            ADQ_SCU_UserAdq300CalDatas temp = (ADQ_SCU_UserAdq300CalDatas)xs.Deserialize(reader);
             Data = temp.Data;
         }
 
-        public GALLETEC_SCU_UserGalletec300CalDatas()
+        public ADQ_SCU_UserAdq300CalDatas()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_SCU_UserGalletec300CalDatas));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_SCU_UserAdq300CalDatas));
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace PELRERIO.Cards.Constants.Structures
             XmlWriterSettings xws = new XmlWriterSettings();
             xws.Indent = true;
             var writer = XmlWriter.Create(xmlFileName, xws);
-            XmlSerializer xsSubmit = new XmlSerializer(typeof(GALLETEC_SCU_UserGalletec300CalDatas));
+            XmlSerializer xsSubmit = new XmlSerializer(typeof(ADQ_SCU_UserAdq300CalDatas));
             xsSubmit.Serialize(writer, this);
             writer.Flush();
             writer.Close();
@@ -89,12 +89,12 @@ namespace PELRERIO.Cards.Constants.Structures
 
         #region PRIVATE_FUNCTIONS
 
-        internal GALLETEC_SCU_UserGalletec300CalDatas(byte[] data)
+        internal ADQ_SCU_UserAdq300CalDatas(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_SCU_UserGalletec300CalDatas>(data);
+            Data = FromBytes<StructADQ_SCU_UserAdq300CalDatas>(data);
         }
 
         internal override byte[] GetBytes()
@@ -121,7 +121,7 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            this.Data = new StructGALLETEC_SCU_UserGalletec300CalDatas();
+            this.Data = new StructADQ_SCU_UserAdq300CalDatas();
             this.Data.userCalData = new StructUserCalData[5];
             for (int i = 0; i < 5; ++i) // Iterate for all users/calibration options
             {
@@ -145,7 +145,7 @@ namespace PELRERIO.Cards.Constants.Structures
                     }
                 }
             }
-            Header.type = ItemHeader.ItemType.GALLETEC_CDI;
+            Header.type = ItemHeader.ItemType.ADQ_CDI;
         }
 
         #endregion
@@ -157,7 +157,7 @@ namespace PELRERIO.Cards.Constants.Structures
         // Each digitizer module calibration contains calibration data for each of 8 channels
         // Each module's channel calibration data contains data for each of four ranges for which
         // the SCU300 is calibrated
-        public struct StructGALLETEC_SCU_UserGalletec300CalDatas
+        public struct StructADQ_SCU_UserAdq300CalDatas
         {
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5)]
             public StructUserCalData[] userCalData;

@@ -8,22 +8,22 @@ namespace PELRERIO.Cards.Constants.Structures
 {
     // Structure that contains the information of a SCU_Voltages
     // Serialized to text file and used in serialized return message
-    public class GALLETEC_SCU_Voltages : ItemHeader
+    public class ADQ_SCU_Voltages : ItemHeader
     {
-        public StructGALLETEC_SCU_Voltages Data;
+        public StructADQ_SCU_Voltages Data;
 
-        internal GALLETEC_SCU_Voltages()
+        internal ADQ_SCU_Voltages()
         {
             Init();
-            Header.size += (UInt16)Marshal.SizeOf(typeof(StructGALLETEC_SCU_Voltages));
+            Header.size += (UInt16)Marshal.SizeOf(typeof(StructADQ_SCU_Voltages));
         }
 
-        internal GALLETEC_SCU_Voltages(byte[] data)
+        internal ADQ_SCU_Voltages(byte[] data)
             : base(data)
         {
             Init();
             data = data.Skip(Marshal.SizeOf(typeof(StructItemHeader))).ToArray();
-            Data = FromBytes<StructGALLETEC_SCU_Voltages>(data);
+            Data = FromBytes<StructADQ_SCU_Voltages>(data);
         }
 
         internal override byte[] GetBytes()
@@ -40,14 +40,14 @@ namespace PELRERIO.Cards.Constants.Structures
 
         private void Init()
         {
-            Data = new StructGALLETEC_SCU_Voltages();
+            Data = new StructADQ_SCU_Voltages();
 
-            Header.type = ItemType.GALLETEC_SCU_Voltages;
+            Header.type = ItemType.ADQ_SCU_Voltages;
 
         }
         #endregion
 
-        public struct StructGALLETEC_SCU_Voltages
+        public struct StructADQ_SCU_Voltages
         {
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5)]
             public double[] voltageData;

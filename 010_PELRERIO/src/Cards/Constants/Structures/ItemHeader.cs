@@ -74,7 +74,16 @@ namespace PELRERIO.Cards.Constants.Structures
             /// <summary>
             /// Structure.
             /// </summary>
-            ADQ_PB50
+            ADQ_PB50,
+
+            ADQ_CDI_2_5,
+            ADQ_UCM_00_A,
+            ID_Counter,
+            ADQ_CDI_PB_Data,
+            ADQ_CDI_PB_Resistors,
+            ADQ_TCU_Calibration,
+            ADQ_4X_MUX_GroupID,
+            INA228Calibration
         }
 
         #endregion
@@ -117,6 +126,11 @@ namespace PELRERIO.Cards.Constants.Structures
                     hash = value;
                 }
             }
+
+            /// <summary>
+            /// The 4 hash bytes read as one number.
+            /// </summary>
+            public uint UintHash => BitConverter.ToUInt32(hash, 0);
 
             #endregion
         }

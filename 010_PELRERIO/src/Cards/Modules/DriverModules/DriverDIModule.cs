@@ -34,7 +34,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void ReadSingle(out uint value)
         {
             uint status = AdqDriver.adqReadSingle(BoardIndex, ModuleIndex, out value);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -49,7 +49,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void ReadBuffer(uint numValsRequired, uint[] values, out uint numValsReturned)
         {
             uint status = AdqDriver.adqReadBuffer(BoardIndex, ModuleIndex, numValsRequired, values, out numValsReturned);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -87,7 +87,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void ReadContinuousStart(uint notifyAfterValues, ulong stopAfterValues, AdqDriver.adqReadContinuousCallback callback, IntPtr userContext)
         {
             uint status = AdqDriver.adqReadContinuousStart(BoardIndex, ModuleIndex, notifyAfterValues, stopAfterValues, callback, userContext);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -124,7 +124,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void ReadContinuous(uint numValsRequired, uint[] values, bool waitForData, out uint numValsReturned)
         {
             uint status = AdqDriver.adqReadContinuous(BoardIndex, ModuleIndex, numValsRequired, values, waitForData, out numValsReturned);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -143,7 +143,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void ReadContinuousStatus(bool waitForIdle, out uint numValsAvailable, out bool running)
         {
             uint status = AdqDriver.adqReadContinuousStatus(BoardIndex, ModuleIndex, waitForIdle, out numValsAvailable, out running);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -161,7 +161,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void GetFilterPicoseconds(out ulong filterPicoseconds)
         {
             uint status = AdqDriver.adqDIOGetFilterPicoseconds(BoardIndex, ModuleIndex, out filterPicoseconds);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -178,7 +178,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void SetFilterPicoseconds(ulong filterPicoseconds)
         {
             uint status = AdqDriver.adqDIOSetFilterPicoseconds(BoardIndex, ModuleIndex, filterPicoseconds);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -206,7 +206,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void SetFrequency(double nominalFrequency, out double actualFrequency)
         {
             uint status = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency, out actualFrequency);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -219,7 +219,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         {
             DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
             uint status = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, "adq3Module", BoardIndex, ModuleIndex);
             }
@@ -231,7 +231,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void Stop()
         {
             uint status = AdqDriver.adqStop(BoardIndex, ModuleIndex);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -243,7 +243,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void GetBoardSynchronStartInfo(ref ADQBoardSynchronStartInfo boardSynchronStartInfo)
         {
             uint status = AdqDriver.adqGetBoardSynchronStartInfo(BoardIndex, ref boardSynchronStartInfo);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -255,7 +255,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void ConfigBoardSynchronStart(uint groupIndex, uint moduleMap)
         {
             uint status = AdqDriver.adqConfigBoardSynchronStart(BoardIndex, groupIndex, moduleMap);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }
@@ -267,7 +267,7 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void BoardSynchronStart(uint groupIndex)
         {
             uint status = AdqDriver.adqBoardSynchronStart(BoardIndex, groupIndex);
-            if (status != (uint)AdqDriver.stat.ERROR_OK)
+            if (status != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new AdqDriverException(status, BoardIndex, ModuleIndex);
             }

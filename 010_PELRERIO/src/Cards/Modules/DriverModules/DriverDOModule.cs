@@ -1,7 +1,8 @@
 using System;
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
-using PELRERIO.Utilities.DebugManager;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Utilities;
 
 namespace PELRERIO.Cards.Modules.DriverModules
 {
@@ -26,23 +27,23 @@ namespace PELRERIO.Cards.Modules.DriverModules
 
         public override void SetFrequency(double nominalFrequency, out double actualFrequency)
         {
-            uint ret = ADQDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency,
+            uint ret = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency,
                 out actualFrequency);
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void WriteSingle(uint value)
         {
-            uint ret = ADQDriver.adqWriteSingle(BoardIndex, ModuleIndex, value);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqWriteSingle(BoardIndex, ModuleIndex, value);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void ReadSingle(out uint value)
         {
-            uint ret = ADQDriver.adqReadSingle(BoardIndex, ModuleIndex, out value);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqReadSingle(BoardIndex, ModuleIndex, out value);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -51,22 +52,22 @@ namespace PELRERIO.Cards.Modules.DriverModules
             uint numValues,
             uint notifyAfterValues,
             out uint numValuesWritten,
-            ADQDriver.adqWriteContinuousCallback callback,
+            AdqDriver.adqWriteContinuousCallback callback,
             IntPtr userContext)
         {
-            uint ret = ADQDriver.adqWriteContinuousStart(
+            uint ret = AdqDriver.adqWriteContinuousStart(
                 BoardIndex,
                 ModuleIndex,
                 numValues,
                 values,
-                bytesPerValue: 1,
-                isPacked: false,
+                repeatBuffer: 0,
+                waitForWrite: false,
                 notifyAfterValues: notifyAfterValues,
-                numValuesWritten: out numValuesWritten,
-                callback: callback,
-                userContext: userContext);
+                numberOfValuesWritten: out numValuesWritten,
+                writeContinuousCallback: callback,
+                writeContinuousUserContext: userContext);
 
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -74,69 +75,69 @@ namespace PELRERIO.Cards.Modules.DriverModules
             out uint numValuesAcceptable,
             out bool moduleRunning)
         {
-            uint ret = ADQDriver.adqWriteContinuousStatus(
+            uint ret = AdqDriver.adqWriteContinuousStatus(
                             BoardIndex,
                             ModuleIndex,
                             waitForIdle: false,
-                            numValuesAcceptable: out numValuesAcceptable,
-                            moduleRunning: out moduleRunning);
+                            numberOfValuesAcceptable: out numValuesAcceptable,
+                            running: out moduleRunning);
 
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void WriteContinuous(uint[] values, uint numValues, out uint numValuesWritten)
         {
-            uint ret = ADQDriver.adqWriteContinuous(
+            uint ret = AdqDriver.adqWriteContinuous(
                 BoardIndex,
                 ModuleIndex,
                 numValues,
                 values,
-                bytesPerValue: 1,
-                isPacked: false,
+                repeatBuffer: 0,
+                waitForWrite: false,
                 out numValuesWritten);
 
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void GetFilterPicoseconds(out ulong filterPicoseconds)
         {
-            uint ret = ADQDriver.adqDIOGetFilterPicoseconds(BoardIndex, ModuleIndex, out filterPicoseconds);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqDIOGetFilterPicoseconds(BoardIndex, ModuleIndex, out filterPicoseconds);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void SetFilterPicoseconds(ulong filterPicoseconds)
         {
-            uint ret = ADQDriver.adqDIOSetFilterPicoseconds(BoardIndex, ModuleIndex, filterPicoseconds);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqDIOSetFilterPicoseconds(BoardIndex, ModuleIndex, filterPicoseconds);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void Reset()
         {
             DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
-            uint ret = ADQDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, "adq3Module", BoardIndex, ModuleIndex);
         }
 
         public override void Stop()
         {
-            uint ret = ADQDriver.adqStop(BoardIndex, ModuleIndex);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqStop(BoardIndex, ModuleIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void GetBoardSynchronStartInfo(
             ref ADQBoardSynchronStartInfo boardSynchronStartInfo)
         {
-            uint ret = ADQDriver.adqGetBoardSynchronStartInfo(
+            uint ret = AdqDriver.adqGetBoardSynchronStartInfo(
                 BoardIndex,
                 ref boardSynchronStartInfo);
 
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
@@ -144,19 +145,19 @@ namespace PELRERIO.Cards.Modules.DriverModules
             uint groupIndex,
             uint moduleMap)
         {
-            uint ret = ADQDriver.adqConfigBoardSynchronStart(
+            uint ret = AdqDriver.adqConfigBoardSynchronStart(
                 BoardIndex,
                 groupIndex,
                 moduleMap);
 
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void BoardSynchronStart(uint groupIndex)
         {
-            uint ret = ADQDriver.adqBoardSynchronStart(BoardIndex, groupIndex);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqBoardSynchronStart(BoardIndex, groupIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
     }

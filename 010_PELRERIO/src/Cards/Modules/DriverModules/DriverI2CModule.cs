@@ -1,8 +1,8 @@
 using System;
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using PELRERIO.Utilities;
-using PELRERIO.Utilities.DebugManager;
 using PELRERIO.Properties;
 
 namespace PELRERIO.Cards.Modules.DriverModules
@@ -38,16 +38,16 @@ namespace PELRERIO.Cards.Modules.DriverModules
 
         public override void SetFrequency(double nominalFrequency, out double actualFrequency)
         {
-            uint ret = ADQDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency,
+            uint ret = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, nominalFrequency,
                 out actualFrequency);
-            if (ret != ADQDriver.ADQ_EOK)
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
         public override void SetSlaveAddress(byte slaveAddress)
         {
-            uint ret = ADQDriver.adqI2CSetSlaveAddress(BoardIndex, ModuleIndex, slaveAddress);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqI2CSetSlaveAddress(BoardIndex, ModuleIndex, slaveAddress);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, "adqI2CSetSlaveAddress", BoardIndex, ModuleIndex);
 
             DebugManager.Debug.InfoWriteLine(String.Format("Set Slave Address: 0x{0:X2}", slaveAddress), "I2C");
@@ -57,8 +57,8 @@ namespace PELRERIO.Cards.Modules.DriverModules
         {
             if (data == null) throw new ArgumentNullException("data");
 
-            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Settings.Default.threadSleepI2CCommands), "Sleep");
-            Tools.WaitAccurate(Settings.Default.threadSleepI2CCommands);
+            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Properties.Settings.Default.threadSleepI2CCommands), "Sleep");
+            Tools.WaitAccurate(Properties.Settings.Default.threadSleepI2CCommands);
 
             DebugManager.Debug.VerboseWriteLine(String.Format(" - module I2C sleep: {0}ms", i2CWaitTime), "Sleep");
             Tools.WaitAccurate(i2CWaitTime);
@@ -66,13 +66,13 @@ namespace PELRERIO.Cards.Modules.DriverModules
             i2CModuleLTC4331Fix.LTC4331Fix();
 
             uint ret, numWritten;
-            ret = ADQDriver.adqI2CWrite(BoardIndex, ModuleIndex, (uint)data.Length, data, out numWritten);
+            ret = AdqDriver.adqI2CWrite(BoardIndex, ModuleIndex, (uint)data.Length, data, out numWritten);
             
             i2CModuleLTC4331Fix.CheckI2CExecutionTime();
 
             DebugManager.Debug.InfoWriteLine("Write: " + BitOperations.ByteArrayToString(data), "I2C");
             
-            if ((ret != ADQDriver.ADQ_EOK) || (data.Length != numWritten))
+            if ((ret != AdqErrors.ADQ_ERROR_NONE) || (data.Length != numWritten))
                 throw new AdqDriverException(ret, "adqI2CWrite", BoardIndex, ModuleIndex);
         }
 
@@ -80,8 +80,8 @@ namespace PELRERIO.Cards.Modules.DriverModules
         {
             if (data == null) throw new ArgumentNullException("data");
 
-            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Settings.Default.threadSleepI2CCommands), "Sleep");
-            Tools.WaitAccurate(Settings.Default.threadSleepI2CCommands);
+            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Properties.Settings.Default.threadSleepI2CCommands), "Sleep");
+            Tools.WaitAccurate(Properties.Settings.Default.threadSleepI2CCommands);
 
             DebugManager.Debug.VerboseWriteLine(String.Format(" - module I2C sleep: {0}ms", i2CWaitTime), "Sleep");
             Tools.WaitAccurate(i2CWaitTime);
@@ -89,12 +89,12 @@ namespace PELRERIO.Cards.Modules.DriverModules
             i2CModuleLTC4331Fix.LTC4331Fix();
 
             uint ret, numWritten;
-            ret = ADQDriver.adqI2CWrite(BoardIndex, ModuleIndex, (uint)data.Length, data, out numWritten);
+            ret = AdqDriver.adqI2CWrite(BoardIndex, ModuleIndex, (uint)data.Length, data, out numWritten);
 
             i2CModuleLTC4331Fix.CheckI2CExecutionTime();
 
             DebugManager.Debug.InfoWriteLine("TryWrite: " + BitOperations.ByteArrayToString(data), "I2C");
-            if ((ret != ADQDriver.ADQ_EOK) || (data.Length != numWritten))
+            if ((ret != AdqErrors.ADQ_ERROR_NONE) || (data.Length != numWritten))
             {
                 DebugManager.Debug.InfoWriteLine("FAILED TryWrite: " + BitOperations.ByteArrayToString(data), "I2C");
                 return false;
@@ -107,8 +107,8 @@ namespace PELRERIO.Cards.Modules.DriverModules
         {
             data = new byte[nummberOfBytesToRead];
 
-            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Settings.Default.threadSleepI2CCommands), "Sleep");
-            Tools.WaitAccurate(Settings.Default.threadSleepI2CCommands);
+            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Properties.Settings.Default.threadSleepI2CCommands), "Sleep");
+            Tools.WaitAccurate(Properties.Settings.Default.threadSleepI2CCommands);
 
             DebugManager.Debug.VerboseWriteLine(String.Format(" - module I2C sleep: {0}ms", i2CWaitTime), "Sleep");
             Tools.WaitAccurate(i2CWaitTime);
@@ -116,11 +116,11 @@ namespace PELRERIO.Cards.Modules.DriverModules
             i2CModuleLTC4331Fix.LTC4331Fix();
 
             uint ret, numRead;
-            ret = ADQDriver.adqI2CRead(BoardIndex, ModuleIndex, (uint)data.Length, data, out numRead);
+            ret = AdqDriver.adqI2CRead(BoardIndex, ModuleIndex, (uint)data.Length, data, out numRead);
 
             i2CModuleLTC4331Fix.CheckI2CExecutionTime();
 
-            if ((ret != ADQDriver.ADQ_EOK) || (data.Length != numRead))
+            if ((ret != AdqErrors.ADQ_ERROR_NONE) || (data.Length != numRead))
                 throw new AdqDriverException(ret, "adqI2CRead", BoardIndex, ModuleIndex);
 
             DebugManager.Debug.InfoWriteLine("Read: " + BitOperations.ByteArrayToString(data), "I2C");
@@ -130,8 +130,8 @@ namespace PELRERIO.Cards.Modules.DriverModules
         {
             data = new byte[nummberOfBytesToRead];
 
-            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Settings.Default.threadSleepI2CCommands), "Sleep");
-            Tools.WaitAccurate(Settings.Default.threadSleepI2CCommands);
+            DebugManager.Debug.VerboseWriteLine(String.Format(" - global i2c sleep: {0}ms", Properties.Settings.Default.threadSleepI2CCommands), "Sleep");
+            Tools.WaitAccurate(Properties.Settings.Default.threadSleepI2CCommands);
 
             DebugManager.Debug.VerboseWriteLine(String.Format(" - module I2C sleep: {0}ms", i2CWaitTime), "Sleep");
             Tools.WaitAccurate(i2CWaitTime);
@@ -139,11 +139,11 @@ namespace PELRERIO.Cards.Modules.DriverModules
             i2CModuleLTC4331Fix.LTC4331Fix();
 
             uint ret, numRead;
-            ret = ADQDriver.adqI2CRead(BoardIndex, ModuleIndex, (uint)data.Length, data, out numRead);
+            ret = AdqDriver.adqI2CRead(BoardIndex, ModuleIndex, (uint)data.Length, data, out numRead);
 
             i2CModuleLTC4331Fix.CheckI2CExecutionTime();
 
-            if ((ret != ADQDriver.ADQ_EOK) || (data.Length != numRead))
+            if ((ret != AdqErrors.ADQ_ERROR_NONE) || (data.Length != numRead))
             {
                 DebugManager.Debug.InfoWriteLine("FAILED TryRead: " + BitOperations.ByteArrayToString(data) + "NumReturned: " + numRead.ToString(), "I2C");
                 return false;
@@ -164,15 +164,15 @@ namespace PELRERIO.Cards.Modules.DriverModules
         public override void Reset()
         {
             DebugManager.Debug.InfoWriteLine("Reset module: " + Name);
-            uint ret = ADQDriver.adqResetModule(BoardIndex, ModuleIndex);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, "adq3Module", BoardIndex, ModuleIndex);
         }
 
         public override void Stop()
         {
-            uint ret = ADQDriver.adqStop(BoardIndex, ModuleIndex);
-            if (ret != ADQDriver.ADQ_EOK)
+            uint ret = AdqDriver.adqStop(BoardIndex, ModuleIndex);
+            if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
     }

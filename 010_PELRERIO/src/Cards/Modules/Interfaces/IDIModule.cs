@@ -2,7 +2,8 @@
  * Contract for a digital input module: single and buffered reads, a callback-started continuous
  * read with status polling, and a filter time in picoseconds.
  */
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 
 namespace PELRERIO.Cards.Modules.Interfaces

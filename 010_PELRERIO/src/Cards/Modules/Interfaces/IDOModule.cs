@@ -2,7 +2,8 @@
  * Contract for a digital output module: single read and write, a callback-started continuous write
  * with status, and a picosecond filter.
  */
-using PELRERIO.Devices.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 
 namespace PELRERIO.Cards.Modules.Interfaces

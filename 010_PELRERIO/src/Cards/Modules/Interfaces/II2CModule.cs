@@ -44,6 +44,10 @@ namespace PELRERIO.Cards.Modules.Interfaces
 
         void Release();
 
+        void AcquireAsync();
+
+        void ReleaseAsync();
+
         #endregion Methods
     }
 }

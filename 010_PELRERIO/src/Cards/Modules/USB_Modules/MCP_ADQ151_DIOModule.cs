@@ -10,6 +10,7 @@
 using System;
 using PELRERIO.Devices.Boards;
 using static PELRERIO.Devices.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqConstants;
 
 namespace PELRERIO.Cards.Modules.USB_Modules
 {
@@ -92,7 +93,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
         {
             // The line is switched to input first, through SetDirection, which takes and releases
             // the I2C lock on its own. Only then is the I2C module reset under a second lock.
-            SetDirection(ADQ_DIO_IOTYPE_IN);
+            SetDirection(ADQ_DIO_INPUT);
             try
             {
                 i2cModule.Acquire();
@@ -224,8 +225,8 @@ namespace PELRERIO.Cards.Modules.USB_Modules
             }
 
             // A clear bit at ModuleIndex reports output and a set bit reports input. For example,
-            // a config byte of 0xFB with ModuleIndex 2 gives ADQ_DIO_IOTYPE_OUT.
-            direction = ((data[0] & (1 << (int)ModuleIndex)) == 0) ? ADQ_DIO_IOTYPE_OUT : ADQ_DIO_IOTYPE_IN;
+            // a config byte of 0xFB with ModuleIndex 2 gives ADQ_DIO_OUTPUT.
+            direction = ((data[0] & (1 << (int)ModuleIndex)) == 0) ? ADQ_DIO_OUTPUT : ADQ_DIO_INPUT;
         }
 
         /// <summary>
@@ -235,7 +236,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
         /// <exception cref="NotSupportedException"></exception>
         public override void SetDirectionToInput()
         {
-            SetDirection(ADQ_DIO_IOTYPE_IN);
+            SetDirection(ADQ_DIO_INPUT);
         }
 
         /// <summary>
@@ -245,7 +246,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
         /// <exception cref="NotSupportedException"></exception>
         public override void SetDirectionToOutput()
         {
-            SetDirection(ADQ_DIO_IOTYPE_OUT);
+            SetDirection(ADQ_DIO_OUTPUT);
         }
 
         /// <summary>
@@ -268,12 +269,12 @@ namespace PELRERIO.Cards.Modules.USB_Modules
                 i2cModule.Write(new byte[] { DIO_CONFIG_REG });
                 i2cModule.Read(1, out byte[] data);
                 // Example: config 0xFF, ModuleIndex 3, output requested gives 0xFF & 0xF7 = 0xF7,
-                // so bit 3 becomes an output. Any direction value other than ADQ_DIO_IOTYPE_OUT
+                // so bit 3 becomes an output. Any direction value other than ADQ_DIO_OUTPUT
                 // sets the bit, making the line an input.
                 byte dio = data[0];
 
                 // Inputs are 1 and outputs are 0
-                if (direction == ADQ_DIO_IOTYPE_OUT)
+                if (direction == ADQ_DIO_OUTPUT)
                 {
                     // Setting the bit to 0 depending on the Channel.
                     dio &= (byte)~(0x01 << (int)ModuleIndex);

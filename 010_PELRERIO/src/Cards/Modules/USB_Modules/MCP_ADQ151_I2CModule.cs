@@ -4,6 +4,7 @@
  * InitializeInfo keeps the info built by the base class and replaces only the description.
  */
 using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System.Threading;
 
 namespace PELRERIO.Cards.Modules.USB_Modules

@@ -9,6 +9,7 @@
 using System;
 using PELRERIO.Devices.Boards;
 using static PELRERIO.Devices.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqConstants;
 
 namespace PELRERIO.Cards.Modules.USB_Modules
 {
@@ -80,7 +81,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
                 ModuleDescription = DESCRIPTION,
                 ModuleType = ADQ_MODULE_TYPE_DI,
                 InternalDataBufferSizeValues = 60u,
-                ClockType = ADQ_EXT_CLOCK_TYPE_NONE,
+                ClockType = ADQ_CLOCK_TYPE_NONE,
                 ClockBaseFrequencyHz = 12e6,
                 ClockMinimumDivider = 120,
                 IsIRQSource = false

@@ -5,6 +5,7 @@
  * description.
  */
 using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System.Threading;
 
 namespace PELRERIO.Cards.Modules.USB_Modules

@@ -1,4 +1,5 @@
 using PELRERIO.Cards.Exceptions;
+using PELRERIO.Devices.Boards;
 using static PELRERIO.Devices.Boards.AdqDriver;
 using PELRERIO.mcp_dll;
 using System;
@@ -46,7 +47,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
             this.vid = vid;
             factoryMutex = factory_mutex;
 
-            MaxBufferSize = INTERNAL_BUFFER_SIZE;
+            MaxBufferSize = (int)INTERNAL_BUFFER_SIZE;
 
             try
             {

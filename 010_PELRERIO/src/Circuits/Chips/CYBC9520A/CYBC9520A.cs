@@ -62,7 +62,7 @@ namespace PELRERIO.Circuits.Chips.CYBC9520A
                 i2CModule.Write(new byte[] { pinDirection, directionPattern });
 
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, this.I2CAddress, string.Format("SetOutConfig(0x{0:X2}, 0x{1:X2})", port, directionPattern), ex);
             }
@@ -89,7 +89,7 @@ namespace PELRERIO.Circuits.Chips.CYBC9520A
                 }
 
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, this.I2CAddress, string.Format("Set(0x{0:X2})", value), ex);
             }
@@ -109,7 +109,7 @@ namespace PELRERIO.Circuits.Chips.CYBC9520A
                 // range check above keeps the index within the two bytes read.
                 value = res[port];
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, this.I2CAddress, "Get(0xXX)", ex);
             }

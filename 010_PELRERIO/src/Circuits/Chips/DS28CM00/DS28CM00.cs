@@ -1,4 +1,5 @@
 using PELRERIO.Cards.Exceptions;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Circuits.Chips.Exceptions;
 using System;
@@ -9,7 +10,7 @@ namespace PELRERIO.Circuits.Chips.DS28CM00
     {
         public byte I2CAddress { get; private set; }
         readonly string chipName = "DS28CM00";
-        private Interface_I2CModule I2CModule { get; set; }
+        private II2CModule I2CModule { get; set; }
 
         private const byte deviceFamilyCodeRegister = 0x00;
         private const byte serial00_07Register = 0x01;
@@ -21,7 +22,7 @@ namespace PELRERIO.Circuits.Chips.DS28CM00
         private const byte crcRegister = 0x07;
         private const byte controlRegister = 0x08;
 
-        public DS28CM00(Interface_I2CModule i2CModule, byte i2CAddress)
+        public DS28CM00(II2CModule i2CModule, byte i2CAddress)
         {
             I2CAddress = i2CAddress;
             I2CModule = i2CModule ?? throw new ArgumentNullException("i2CModule");
@@ -84,6 +85,20 @@ namespace PELRERIO.Circuits.Chips.DS28CM00
             catch (AdqDriverException exception)
             {
                 throw new ChipException(chipName, I2CAddress, "GetSerialNumber()", exception);
+            }
+        }
+
+        public bool TryGetSerialNumber(out ulong serialNumber)
+        {
+            try
+            {
+                GetSerialNumber(out serialNumber);
+                return true;
+            }
+            catch (ChipException)
+            {
+                serialNumber = 0;
+                return false;
             }
         }
     }

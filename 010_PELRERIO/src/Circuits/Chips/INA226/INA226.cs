@@ -253,7 +253,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 // bits 2..0 and every other untouched bit therefore keep the values just read.
                 I2CModule.Write(new byte[] { configurationRegister, result[0], result[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 // Only driver exceptions are wrapped, and the operation text records the three
                 // requested settings through their descriptions.
@@ -310,7 +310,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 byte limitMSB = (byte)((alertLimit & 0xFF00) >> 8);
                 I2CModule.Write(new byte[] { alertLimitRegister, limitMSB, limitLSB });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"SetConfig({EnumDescription.GetDescription(alertFunktion)},{alertLimit})", ex);
             }
@@ -356,7 +356,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 // shunt time 0b100 and bus time 0b100, both CT1Dot1MilliSec.
                 busConversionTime = (ConversionTime)(((result[0] & 0b00000001) << 2) | ((result[1] & 0b11000000) >> 6));
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"GetConfig", ex);
             }
@@ -429,7 +429,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 short temp = alResult[0];
                 alertLimit = (short)(alertLimit | (temp << 8));
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"GetConfig", ex);
             }
@@ -462,7 +462,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 temp = (short)(temp << 8);
                 shuntValue = (short)(shuntValue | temp);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"GetShuntVoltageRegister", ex);
             }
@@ -493,7 +493,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 temp = (short)(temp << 8);
                 busValue = (short)(busValue | temp);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"GetBusVoltageRegister", ex);
             }
@@ -528,7 +528,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                     if (waitMs > MAX_WAIT_CONVERSION_READY_MS) throw new ChipException(chipName, I2CAddress, $"WaitOnConversionReady", $"Timeout, waited for: {waitMs}ms, max waiting time is: {MAX_WAIT_CONVERSION_READY_MS}ms");
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"WaitOnConversionReady", ex);
             }
@@ -551,7 +551,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 // After the two edits, mode bits 2..0 are 0b011 whatever they held before.
                 I2CModule.Write(new byte[] { configurationRegister, result[0], result[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"TriggerMeasurement", ex);
             }
@@ -572,7 +572,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 result[1] = (byte)(result[1] | 0x06);   // set bus to continuous mode
                 I2CModule.Write(new byte[] { configurationRegister, result[0], result[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"GetBusVoltageRegister", ex);
             }
@@ -598,7 +598,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 temp = (short)(temp << 8);
                 value = (short)(value | temp);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"GetBusVoltageRegister", ex);
             }

@@ -178,7 +178,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 Module.Write(new byte[] { REG_ADC_CONFIG, rData[0], rData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"SetConfig({averagingMode.GetDescription()},{shuntVoltageConversionTime.GetDescription()},{busVoltageConversionTime.GetDescription()})", ex);
             }
@@ -189,7 +189,7 @@ namespace PELRERIO.Circuits.Chips.INA228
             try
             {
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"SetConfig({alertFunktion.GetDescription()},{alertLimit})", ex);
             }
@@ -208,7 +208,7 @@ namespace PELRERIO.Circuits.Chips.INA228
                 shuntConversionTime = (ConversionTime)((uint)(((rData[0] & 0b1) << 2) | ((rData[1] & 0b11000000) >> 6)));
                 busConversionTime = (ConversionTime)((uint)((rData[0] & 0b1110) >> 1));
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "GetConfig", ex);
             }
@@ -221,7 +221,7 @@ namespace PELRERIO.Circuits.Chips.INA228
                 alertLimit = 0;
                 alertFunktion = AlertFunction.None;
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "GetConfig", ex);
             }
@@ -289,7 +289,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 shuntValue = ReadShuntRegister();
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "GetShuntVoltageRegister", ex);
             }
@@ -338,7 +338,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 busValue = ReadBusRegister();
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "GetBusVoltageRegister", ex);
             }
@@ -389,7 +389,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 returnValue = ReadTemperatureRegister();
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "GetTemperature", ex);
             }
@@ -425,7 +425,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 Module.Write(new byte[] { REG_CONFIG, rData[0], rData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "SetADCRangeOne", ex);
             }
@@ -449,7 +449,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 Module.Write(new byte[] { REG_CONFIG, rData[0], rData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "SetADCRangeZero", ex);
             }
@@ -490,7 +490,7 @@ namespace PELRERIO.Circuits.Chips.INA228
                 }
                 Module.Write(new byte[] { REG_CONFIG, rData[0], rData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "SetADCRange", ex);
             }
@@ -524,7 +524,7 @@ namespace PELRERIO.Circuits.Chips.INA228
                     }
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "WaitOnConversionReady", ex);
             }
@@ -544,7 +544,7 @@ namespace PELRERIO.Circuits.Chips.INA228
 
                 Module.Write(new byte[] { REG_ADC_CONFIG, rData[0], rData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "SetMeasurementMode", ex);
             }

@@ -159,6 +159,11 @@ namespace PELRERIO.Circuits.Chips.MCP960X
             this.i2cModule = i2cModule ?? throw new ArgumentNullException("i2cModule");
         }
 
+        public void Enter()
+        {
+            i2cModule.SetSlaveAddress(I2CAddress);
+        }
+
         /// <summary>
         /// Puts the chip in a known state: Type K, filter 4 and 16-bit resolution, then all four
         /// alert channels disabled with a limit of -3200 raw (-200 / 0.0625), zero hysteresis,

@@ -237,9 +237,9 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                     I2CModule.Write(new byte[] { PORT4_OUTPUT_CONFIG, OUT_CONFIG_OUTPUT });
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
-                throw new ChipException(chipName, I2CAddress, $"SetOutConfing({GetDescription(outConfigPort0)},{GetDescription(outConfigPort1)},{GetDescription(outConfigPort2)},{GetDescription(outConfigPort3)},{GetDescription(outConfigPort4)})", ex);
+                throw new ChipException(chipName, I2CAddress, $"SetOutConfing({EnumDescription.GetDescription(outConfigPort0)},{EnumDescription.GetDescription(outConfigPort1)},{EnumDescription.GetDescription(outConfigPort2)},{EnumDescription.GetDescription(outConfigPort3)},{EnumDescription.GetDescription(outConfigPort4)})", ex);
             }
         }
 
@@ -440,9 +440,9 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                 // earlier then goes back unchanged.
                 I2CModule.Write(new byte[] { PORT_SINK_CONFIG, mode });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
-                throw new ChipException(chipName, I2CAddress, $"SetOutStructureConfig({GetDescription(outStructurePort0)},{GetDescription(outStructurePort1)},{GetDescription(outStructurePort2)},{GetDescription(outStructurePort3)},{GetDescription(outStructurePort4)})", ex);
+                throw new ChipException(chipName, I2CAddress, $"SetOutStructureConfig({EnumDescription.GetDescription(outStructurePort0)},{EnumDescription.GetDescription(outStructurePort1)},{EnumDescription.GetDescription(outStructurePort2)},{EnumDescription.GetDescription(outStructurePort3)},{EnumDescription.GetDescription(outStructurePort4)})", ex);
             }
 
             // Reads the register back after the write and discards the results. Its effect is the
@@ -526,9 +526,9 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                     outStructurePort4 = OutStructureConfig.Sink;
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
-                throw new ChipException(chipName, I2CAddress, $"GetOutStructureConfig({GetDescription(outStructurePort0)},{GetDescription(outStructurePort1)},{GetDescription(outStructurePort2)},{GetDescription(outStructurePort3)},{GetDescription(outStructurePort4)})", ex);
+                throw new ChipException(chipName, I2CAddress, $"GetOutStructureConfig({EnumDescription.GetDescription(outStructurePort0)},{EnumDescription.GetDescription(outStructurePort1)},{EnumDescription.GetDescription(outStructurePort2)},{EnumDescription.GetDescription(outStructurePort3)},{EnumDescription.GetDescription(outStructurePort4)})", ex);
             }
         }
 
@@ -573,9 +573,9 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                 I2CModule.Read(1, out result);
                 outConfig4 = (OutConfig)(result[0] == 0x00 ? 0 : result[0] == 0xFF ? 1 : 2);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
-                throw new ChipException(chipName, I2CAddress, $"GetOutConfig({GetDescription(outConfig0)},{GetDescription(outConfig1)},{GetDescription(outConfig2)},{GetDescription(outConfig3)},{GetDescription(outConfig4)})", ex);
+                throw new ChipException(chipName, I2CAddress, $"GetOutConfig({EnumDescription.GetDescription(outConfig0)},{EnumDescription.GetDescription(outConfig1)},{EnumDescription.GetDescription(outConfig2)},{EnumDescription.GetDescription(outConfig3)},{EnumDescription.GetDescription(outConfig4)})", ex);
             }
         }
         #endregion
@@ -651,7 +651,7 @@ namespace PELRERIO.Circuits.Chips.PCA9698
         /// listed twice makes Dictionary.Add throw ArgumentException; an empty array still reads
         /// the ports and returns an empty dictionary.
         /// </summary>
-        public Dictionary<Pin, bool> GetPinsToggled(Pin[] pins)
+        public Dictionary<Pin, bool> GetPinsToggled(params Pin[] pins)
         {
             GetPorts(out var p0, out var p1, out var p2, out var p3, out var p4);
 
@@ -756,9 +756,9 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                     I2CModule.Write(new byte[] { PORT4_WRITE, data });
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
-                throw new ChipException(chipName, I2CAddress, $"SetPort({GetDescription(port)},0x{data:X2})", ex);
+                throw new ChipException(chipName, I2CAddress, $"SetPort({EnumDescription.GetDescription(port)},0x{data:X2})", ex);
             }
         }
 
@@ -783,7 +783,7 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                 // so array order is port order.
                 I2CModule.Write(new byte[] { 0x88 }.Concat(ports).ToArray());
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress,
                                               $"SetPorts(0x{ports[0]:X2}, 0x{ports[1]:X2}, 0x{ports[2]:X2}, 0x{ports[3]:X2}, 0x{ports[4]:X2})", ex);
@@ -898,15 +898,15 @@ namespace PELRERIO.Circuits.Chips.PCA9698
                     default:
                         // Thrown before any read. It is not a driver exception, so the catch below
                         // lets it pass unchanged.
-                        throw new ChipException(chipName, I2CAddress, $"GetPort({GetDescription(port)},out 0xXX)", "Invalid Port");
+                        throw new ChipException(chipName, I2CAddress, $"GetPort({EnumDescription.GetDescription(port)},out 0xXX)", "Invalid Port");
                 }
 
                 I2CModule.Read(1, out byte[] result);
                 data = result[0];
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
-                throw new ChipException(chipName, I2CAddress, $"GetPort({GetDescription(port)},out 0xXX)", ex);
+                throw new ChipException(chipName, I2CAddress, $"GetPort({EnumDescription.GetDescription(port)},out 0xXX)", ex);
             }
         }
 
@@ -940,7 +940,7 @@ namespace PELRERIO.Circuits.Chips.PCA9698
 
                 return result;
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, "GetPorts", ex);
             }

@@ -35,7 +35,7 @@ namespace PELRERIO.Circuits.Chips.PCF8574
                 I2CModule.SetSlaveAddress(I2CAddress);
                 I2CModule.Write(new byte[] { data });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 // Only the module's driver exception is wrapped; the message records the byte that
                 // was being written, in hex.
@@ -52,7 +52,7 @@ namespace PELRERIO.Circuits.Chips.PCF8574
                 // the first byte returned is the port value.
                 data = result[0];
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(chipName, I2CAddress, $"Get(out 0xXX)", ex);
             }
