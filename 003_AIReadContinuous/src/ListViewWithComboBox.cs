@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace AIReadContinuous
+namespace AIReadContinuous.Utility
 {
 	class ListViewWithComboBox : ListView
 	{

@@ -1,5 +1,5 @@
-using CYNOTEC.Boards;
-using static CYNOTEC.Boards.AdqDriver;
+using PELRERIO.Devices.Boards;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -133,7 +133,7 @@ namespace AIReadContinuous.CYNOTEC
 			var triggerInfo = new ADQHWTriggerInfo(0x000B0000);
 
 			var result = AdqDriver.adqGetHWTriggerInfo(boardIndex, moduleIndex, ref triggerInfo);
-			if(result != AdqDefinitions.ADQ_EOK)
+			if(result != AdqErrors.ADQ_ERROR_NONE)
 			{
 				SetErrorInfo(nameof(AdqDriver.adqGetHWTriggerInfo), result);
 			}
@@ -285,7 +285,7 @@ namespace AIReadContinuous.CYNOTEC
 			// Set the sample clock frequency
 			var ok = AdqDriver.adqAISetChannelListAndFrequency(BoardIndex, ModuleIndex, _channelList, NumberOfChannels, DesiredSampleFrequency,
 																		 out var actualSampleFrequency);
-			if(ok == AdqDefinitions.ADQ_EOK)
+			if(ok == AdqErrors.ADQ_ERROR_NONE)
 			{
 				UpdateActualSampleFrequencyAndSampleTime(actualSampleFrequency);
 			}
@@ -294,7 +294,7 @@ namespace AIReadContinuous.CYNOTEC
 				throw new ApplicationException($"Function adqAISetChannelListAndFrequency returned Error number: 0x{ok:X}");
 			}
  
-			return ok == AdqDefinitions.ADQ_EOK;
+			return ok == AdqErrors.ADQ_ERROR_NONE;
 		}
 
 		private bool IsUsingStartTrigger()
@@ -350,7 +350,7 @@ namespace AIReadContinuous.CYNOTEC
 				// ADQ412
 				var ADQ412SetupWord = 0x01100001;  // Set ADQ412 in Forced data mode
 				_adqError = AdqDriver.adqReadWithAdditionalInformation(BoardIndex, ModuleIndex, (UInt32)ADQ412SetupWord);
-				if(_adqError != AdqDefinitions.ADQ_EOK)
+				if(_adqError != AdqErrors.ADQ_ERROR_NONE)
 				{
 					handle.Free();
 					_errorFunctionName = nameof(AdqDriver.adqReadWithAdditionalInformation);
@@ -361,7 +361,7 @@ namespace AIReadContinuous.CYNOTEC
 			// Setup and start continuous data capture			
 			_adqError = AdqDriver.adqAIReadContinuousStart(BoardIndex, ModuleIndex, _notifyAfterFrames, StopAfterFrames,
 																			null, IntPtr.Zero);
-			if(_adqError != AdqDefinitions.ADQ_EOK)
+			if(_adqError != AdqErrors.ADQ_ERROR_NONE)
 			{
 				handle.Free();
 				_errorFunctionName = nameof(AdqDriver.adqAIReadContinuousStart);
@@ -389,11 +389,11 @@ namespace AIReadContinuous.CYNOTEC
 				_adqError = AdqDriver.adqAIReadContinuous(BoardIndex, ModuleIndex, FrameLength, _notifyAfterFrames, _frames, true,
 																						out var framesReturned);
 				TotalFramesAcquired += framesReturned;
-				if(_adqError != AdqDefinitions.ADQ_EOK)
+				if(_adqError != AdqErrors.ADQ_ERROR_NONE)
 				{
 					if((StopAfterFrames > 0) && (StopAfterFrames == TotalFramesAcquired))
 					{
-						_adqError = AdqDefinitions.ADQ_EOK;
+						_adqError = AdqErrors.ADQ_ERROR_NONE;
 						break;
 					}
 					if(framesReturned > 0)
@@ -567,7 +567,7 @@ namespace AIReadContinuous.CYNOTEC
 			RaisePropertyChanged(AdqCommon.PropertyType.AcquisitionEnded);
 			RaisePropertyChanged(AdqCommon.PropertyType.UpdateNumberOfFrames);
 
-			if(_adqError != AdqDefinitions.ADQ_EOK)
+			if(_adqError != AdqErrors.ADQ_ERROR_NONE)
 			{
 				SetErrorInfo(_errorFunctionName, _adqError);
 				RaisePropertyChanged(AdqCommon.PropertyType.AcquisitionErrorOccurred);
@@ -589,7 +589,7 @@ namespace AIReadContinuous.CYNOTEC
 		{
 			CancelAcquisition();
 			var ok = AdqDriver.adqStop(BoardIndex, ModuleIndex);
-			if(ok != AdqDefinitions.ADQ_EOK)
+			if(ok != AdqErrors.ADQ_ERROR_NONE)
 			{
 				SetErrorInfo(nameof(AdqDriver.adqStop), ok);
 			}
@@ -605,7 +605,7 @@ namespace AIReadContinuous.CYNOTEC
 		{
 			// Resets the device. If streaming mode is enabled and running, it is stopped.
 			var ok = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
-			if(ok == AdqDefinitions.ADQ_EOK)
+			if(ok == AdqErrors.ADQ_ERROR_NONE)
 			{
 				UpdateModuleInfo($"Reset board {BoardIndex} module {ModuleIndex}");
 			}
@@ -673,7 +673,7 @@ namespace AIReadContinuous.CYNOTEC
 		public void SetRange(UInt32 channel, UInt32 rangeIndex)
 		{
 			_adqError = AdqDriver.adqAISetChannelHardwareRange(BoardIndex, ModuleIndex, channel, rangeIndex);
-			if (_adqError != AdqDefinitions.ADQ_EOK)
+			if (_adqError != AdqErrors.ADQ_ERROR_NONE)
 			{
 				_errorFunctionName = nameof(AdqDriver.adqAISetChannelHardwareRange);
 				return;
@@ -686,7 +686,7 @@ namespace AIReadContinuous.CYNOTEC
 			{
 				_adqError = AdqDriver.adqAIGetChannelHardwareRange(BoardIndex, ModuleIndex, channel, out rangeIndex);
 				
-			} while (_adqError != AdqDefinitions.ADQ_EOK || rangeIndex > 20);
+			} while (_adqError != AdqErrors.ADQ_ERROR_NONE || rangeIndex > 20);
 		}
 
 	}

@@ -1,4 +1,4 @@
-using static CYNOTEC.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using AIReadContinuous.Utility;
 using System;
 

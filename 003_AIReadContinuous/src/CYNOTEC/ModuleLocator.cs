@@ -1,5 +1,5 @@
 using AIReadContinuous.Utility;
-using static CYNOTEC.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using static CYNOTEC.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System;
 using System.Drawing;
 using System.Reflection;
@@ -257,7 +257,7 @@ namespace AIReadContinuous.Utility
 		/// Avoid form flickering.
 		/// </summary>
 		/// <param name="control">The control.</param>
-		public static void SetDoubleBuffered(System.Windows.Forms.Control control)
+		public static void SetDoubleBuffered(this System.Windows.Forms.Control control)
 		{
 			typeof(Control).InvokeMember("DoubleBuffered",
 				BindingFlags.SetProperty | BindingFlags.Instance | BindingFlags.NonPublic,
