@@ -84,6 +84,7 @@ typedef struct sim_module {
     unsigned cntr_clock_source, cntr_mode, cntr_start_value;
     double cntr_t0;
     void *ext[8];             /* free slots for other files (name the slot in a comment here) */
+                              /* ext[1]: ai.c (AI channel list, continuous acquisition, trigger) */
 } sim_module;
 
 typedef struct sim_board {
