@@ -55,8 +55,8 @@ namespace Counter8254.CYNOTEC
     /// </summary>
     private void SetClockSourceValues(uint clockSources)
     {
-      AddClockSourceValue(clockSources, AdqDriver.ADQCNTR_CLOCKSOURCE_EXTERNAL);
-      AddClockSourceValue(clockSources, AdqDriver.ADQCNTR_CLOCKSOURCE_INTERNAL_10MHZ);
+      AddClockSourceValue(clockSources, AdqConstants.ADQ_CNTR_CLOCK_SOURCE_EXTERNAL);
+      AddClockSourceValue(clockSources, AdqConstants.ADQ_CNTR_CLOCK_SOURCE_INTERNAL_10_MHZ);
     }
 
     private void AddClockSourceValue(uint clockSources, uint clockSourceConstant)

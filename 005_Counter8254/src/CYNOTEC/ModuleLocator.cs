@@ -67,7 +67,7 @@ namespace Counter8254.CYNOTEC
     {
       adqOpenError = OpenAdqDriver();
 
-      if (adqOpenError != AdqDriver.ADQ_OK)
+      if (adqOpenError != AdqErrors.ADQ_ERROR_NONE)
       {
         return;
       }
@@ -79,7 +79,7 @@ namespace Counter8254.CYNOTEC
       for (uint board = 0; board < numberOfADQBoards; board++)
       {
         uint adqResult = AdqDriver.adqGetNumberOfModules(board, out uint numberOfModules);
-        if (adqResult != AdqDriver.ADQ_OK)
+        if (adqResult != AdqErrors.ADQ_ERROR_NONE)
         {
           // A failure on one board skips only that board.
           SetFunctionErrorInfo("adqGetNumberOfModules", adqResult);
@@ -95,7 +95,7 @@ namespace Counter8254.CYNOTEC
     {
       // Open the driver
       uint adqOpen = AdqDriver.adqOpen();
-      if (adqOpen != AdqDriver.ADQ_OK)
+      if (adqOpen != AdqErrors.ADQ_ERROR_NONE)
       {
         SetFunctionErrorInfo("adqOpen", adqOpen);
       }
@@ -105,7 +105,7 @@ namespace Counter8254.CYNOTEC
     // It is important to close the driver OK when the program stops
     public void CloseAdqDriver()
     {
-      if (adqOpenError == AdqDriver.ADQ_OK)
+      if (adqOpenError == AdqErrors.ADQ_ERROR_NONE)
       {
         AdqDriver.adqClose();
         // Setting the status back to NotOpen makes a second call do nothing.
@@ -118,7 +118,7 @@ namespace Counter8254.CYNOTEC
       AdqDriver.ADQBoardInfo boardInfo = new AdqDriver.ADQBoardInfo(_boardInfoVersion);
 
       uint result = AdqDriver.adqGetBoardInfo(boardIndex, ref boardInfo);
-      if (result != AdqDriver.ADQ_OK)
+      if (result != AdqErrors.ADQ_ERROR_NONE)
       {
         SetFunctionErrorInfo("adqGetBoardInfo", result);
         // An empty name makes GetModuleTypes ask again for the next counter module on the same
@@ -133,7 +133,7 @@ namespace Counter8254.CYNOTEC
     {
       // Get number of ADQ boards
       uint error = AdqDriver.adqGetNumberOfBoards(out uint numberOfBoards);
-      if (error != AdqDriver.ADQ_OK)
+      if (error != AdqErrors.ADQ_ERROR_NONE)
       {
         SetFunctionErrorInfo("adqGetNumberOfBoards", error);
         return 0;
@@ -145,7 +145,7 @@ namespace Counter8254.CYNOTEC
     // Find the counter modules on a board and group them
     private uint GetModuleTypes(uint boardIndex, uint numberOfModules)
     {
-      uint error = AdqDriver.ADQ_OK;
+      uint error = AdqErrors.ADQ_ERROR_NONE;
       // counterIndex counts the counters in the open group, and counter8254Modules is that group.
       int counterIndex = 0;
       Counter8254Modules counter8254Modules = null;
@@ -154,14 +154,14 @@ namespace Counter8254.CYNOTEC
       for (uint moduleIndex = 0; moduleIndex < numberOfModules; moduleIndex++)
       {
         error = AdqDriver.adqGetModuleType(boardIndex, moduleIndex, out uint moduleType);
-        if (error != AdqDriver.ADQ_OK)
+        if (error != AdqErrors.ADQ_ERROR_NONE)
         {
           SetFunctionErrorInfo("adqGetModuleType", error);
           // A failed type query stops the scan of this board, and the error is returned.
           break;
         }
 
-        if (moduleType == _moduleType && moduleType == AdqDriver.ADQ_MODULE_TYPE_CNTR)
+        if (moduleType == _moduleType && moduleType == AdqConstants.ADQ_MODULE_TYPE_CNTR)
         {
           if (string.IsNullOrEmpty(boardName))
           {
@@ -224,7 +224,7 @@ namespace Counter8254.CYNOTEC
     private CounterModule GetCounterModule(uint boardIndex, uint moduleIndex)
     {
       AdqDriver.ADQGeneralModuleInfo moduleInfo = new AdqDriver.ADQGeneralModuleInfo(_generalModuleInfoVersion);
-      AdqDriver.ADQCNTRModuleInfo counterModuleInfo = new AdqDriver.ADQCNTRModuleInfo(AdqDriver.ADQ_CNTR_MODULE_INFO_VERSION);
+      AdqDriver.ADQCNTRModuleInfo counterModuleInfo = new AdqDriver.ADQCNTRModuleInfo(AdqDriver.ADQCNTRModuleInfo_ID);
       // The driver fills the counter info through a pointer, so the struct is copied into an
       // unmanaged buffer of its reported size.
       IntPtr counterModuleInfoPointer = Marshal.AllocHGlobal((int)counterModuleInfo.Size);
@@ -236,13 +236,13 @@ namespace Counter8254.CYNOTEC
       // both return paths release it.
       counterModuleInfo = (AdqDriver.ADQCNTRModuleInfo)Marshal.PtrToStructure(counterModuleInfoPointer, typeof(AdqDriver.ADQCNTRModuleInfo));
       Marshal.FreeHGlobal(counterModuleInfoPointer);
-      if (result != AdqDriver.ADQ_OK)
+      if (result != AdqErrors.ADQ_ERROR_NONE)
       {
         SetFunctionErrorInfo("adqGetModuleInfo", result);
         return null;
       }
 
-      if (counterModuleInfo.CounterType != AdqDriver.ADQ_COUNTER_TYPE_8254)
+      if (counterModuleInfo.CounterType != AdqConstants.ADQ_CNTR_TYPE_8254)
       {
         UpdateInfoText($"Board {boardIndex}, Module {moduleIndex}, counter type is not supported by this program.");
         return null;

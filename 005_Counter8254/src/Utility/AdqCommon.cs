@@ -20,19 +20,19 @@ namespace Counter8254.Utility
 
     // Counter modes ADQ_COUNTER_MODE
     public static readonly uint[] Counter8254Modes = {
-      AdqDriver.ADQCNTR_COUNTERMODE_INITONTERMINALCOUNT,
-      AdqDriver.ADQCNTR_COUNTERMODE_ONESHOT,
-      AdqDriver.ADQCNTR_COUNTERMODE_RATEGENERATOR,
-      AdqDriver.ADQCNTR_COUNTERMODE_SQUAREWAVE,
-      AdqDriver.ADQCNTR_COUNTERMODE_SOFTTRANSPULSE,
-      AdqDriver.ADQCNTR_COUNTERMODE_HARDTRANSPULSE
+      AdqConstants.ADQ_CNTR_8254_MODE_0,
+      AdqConstants.ADQ_CNTR_8254_MODE_1,
+      AdqConstants.ADQ_CNTR_8254_MODE_2,
+      AdqConstants.ADQ_CNTR_8254_MODE_3,
+      AdqConstants.ADQ_CNTR_8254_MODE_4,
+      AdqConstants.ADQ_CNTR_8254_MODE_5
       };
 
     private static readonly Dictionary<uint, string> _counterClockSourceNames = new Dictionary<uint, string>{
-      {AdqDriver.ADQCNTR_CLOCKSOURCE_NONE,           "Default"},
-      {AdqDriver.ADQCNTR_CLOCKSOURCE_EXTERNAL,        "External"},
-      {AdqDriver.ADQCNTR_CLOCKSOURCE_INTERNAL_10MHZ,  "Internal 10 MHz"},
-      {AdqDriver.ADQCNTR_CLOCKSOURCE_INTERNAL_66MHZ,  "Internal 66 MHz"}
+      {AdqConstants.ADQ_CNTR_CLOCK_SOURCE_DEFAULT,           "Default"},
+      {AdqConstants.ADQ_CNTR_CLOCK_SOURCE_EXTERNAL,        "External"},
+      {AdqConstants.ADQ_CNTR_CLOCK_SOURCE_INTERNAL_10_MHZ,  "Internal 10 MHz"},
+      {AdqConstants.ADQ_CNTR_CLOCK_SOURCE_INTERNAL_66_MHZ,  "Internal 66 MHz"}
     }; // CLOCKSOURCE
 
     public static string GetCounterClockSourceName(uint counterClockSource)
