@@ -195,9 +195,10 @@ namespace ADQInfo
         private void buttonOpenExtern_Click(object sender, EventArgs e)
         {
             // Entries are split on semicolons and not trimmed. "hostA;hostB" gives two entries,
-            // "hostA; hostB" gives a second entry with a leading space, and an empty box gives an
-            // array holding one empty string.
-            string[] hosts = textBoxIPAddresses.Text.Split(';');
+            // "hostA; hostB" gives a second entry with a leading space. The list ends with "" and
+            // null, as the driver expects; an empty box gives just that end.
+            string[] hosts = (textBoxIPAddresses.Text + ";").Split(';');
+            Array.Resize(ref hosts, hosts.Length + 1);
             try
             {
                 TreeNode systemInfoTN = new TreeNode("CYNOTEC hardware");
@@ -1115,6 +1116,8 @@ namespace ADQInfo
                     AddAiRangesInfo(parentTreeNode, ref adqAiModuleInfo);
                 }
             }
+            else
+                AddFunctionErrorTreeNode(parentTreeNode, "adqGetModuleInfo", adqError);
         }
 
         /// <summary>
@@ -1328,6 +1331,8 @@ namespace ADQInfo
 
                 AddAoRangesInfo(parentTreeNode, ref adqAoModuleInfo);
             }
+            else
+                AddFunctionErrorTreeNode(parentTreeNode, "adqGetModuleInfo", adqError);
         }
 
         /// <summary>
@@ -1437,6 +1442,8 @@ namespace ADQInfo
                     AddInterruptInfo(boardIndex, moduleIndex, parentTreeNode);
                 }
             }
+            else
+                AddFunctionErrorTreeNode(parentTreeNode, "adqGetModuleInfo", adqError);
         }
 
 
@@ -1490,6 +1497,8 @@ namespace ADQInfo
                     AddInterruptInfo(boardIndex, moduleIndex, parentTreeNode);
                 }
             }
+            else
+                AddFunctionErrorTreeNode(parentTreeNode, "adqGetModuleInfo", adqError);
         }
 
         /// <summary>
