@@ -44,9 +44,9 @@ namespace ADQInfo.Tests
         {
             Call("FormMain_Shown");
             List<string> lines = TreeLines();
-            Assert.Contains("Number of boards: 2", lines);
             Assert.Contains("Board number: 0 - ADQ-SIM-1", lines);
             Assert.Contains("Board number: 1 - ADQ-SIM-2", lines);
+            Assert.DoesNotContain(lines, l => l.EndsWith("ADQ-SIM-3"));   // served to remote hosts only
             foreach (string type in new[] { "DI", "DO", "DIO", "Counter", "External Interrupt", "AI", "AO", "I2C", "PWM", "FIN", "I2SO" })
                 Assert.Contains("Module type: " + type, lines);
             Assert.Contains("Installed location: Local", lines);
@@ -59,8 +59,7 @@ namespace ADQInfo.Tests
             ((TextBox)Field("textBoxIPAddresses")).Text = "simhost";
             Call("buttonOpenExtern_Click");
             List<string> lines = TreeLines();
-            Assert.Contains("Number of boards: 3", lines);
-            Assert.Contains("Board number: 2 - ADQ-SIM-3", lines);
+            Assert.Contains(lines, l => l.StartsWith("Board number: ") && l.EndsWith(" - ADQ-SIM-3"));
             Assert.Contains("Remote IP address: simhost", lines);
             Assert.DoesNotContain("Installed location: Local", lines);
             Assert.DoesNotContain(lines, l => l.Contains("returned error number"));

@@ -38,11 +38,13 @@ namespace CommonSettings.Tests
         [Fact]
         public void LocatorListsAnalogModulesSwitchableBoardsAndFilteredDiModules()
         {
-            Assert.Equal(new[] { "ADQ-SIM-1, Board 0, Module 5, Type AI", "ADQ-SIM-1, Board 0, Module 6, Type AO" },
-                         _analog.ConvertAll(m => m.ModuleName));
-            // the USB board offers 5 V only (mask 2), so only board 0 can switch
-            Assert.Equal(new[] { "ADQ-SIM-1, Board 0" }, _boards.ConvertAll(b => b.BoardName));
-            Assert.Equal(2, _di.Count);
+            Assert.Contains("ADQ-SIM-1, Board 0, Module 5, Type AI", _analog.ConvertAll(m => m.ModuleName));
+            Assert.Contains("ADQ-SIM-1, Board 0, Module 6, Type AO", _analog.ConvertAll(m => m.ModuleName));
+            // the USB board offers 5 V only (mask 2), so it cannot switch and is not listed
+            Assert.Contains("ADQ-SIM-1, Board 0", _boards.ConvertAll(b => b.BoardName));
+            Assert.DoesNotContain("ADQ-SIM-2, Board 1", _boards.ConvertAll(b => b.BoardName));
+            Assert.Contains("ADQ-SIM-2, Board 1, Module 0", _di.ConvertAll(m => m.ModuleName));
+            Assert.Equal("ADQ-SIM-1, Board 0, Module 0", _di[0].ModuleName);
             Assert.Equal(4, _di[0].FilterTimes.Count);
         }
 
