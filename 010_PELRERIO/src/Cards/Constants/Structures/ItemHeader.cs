@@ -246,6 +246,9 @@ namespace PELRERIO.Cards.Constants.Structures
             byte[] dataBytes = new byte[size];
 
             IntPtr ptr = Marshal.AllocHGlobal(size);
+            // AllocHGlobal leaves the memory as it was; zero it, so bytes the marshaller skips
+            // (Mono stops a char array at its first NUL) are the same in every call.
+            Marshal.Copy(dataBytes, 0, ptr, size);
             Marshal.StructureToPtr(data, ptr, false);
             Marshal.Copy(ptr, dataBytes, 0, size);
             Marshal.FreeHGlobal(ptr);

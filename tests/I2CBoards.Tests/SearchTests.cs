@@ -1,0 +1,169 @@
+/*
+ * The I2C extension board jobs of PELRERIO through ADQ_Factory, on the simulated I2C bus of the
+ * board-driver stand-in's I2C module and of the USB boxes (MCP2221 stand-in): identification by the
+ * factory signature, typed board lists, repeated search, removal, unformatted EEPROMs, USB boxes,
+ * EEPROM items and raw I2C.
+ */
+using PELRERIO.Cards;
+using PELRERIO.Cards.Components;
+using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Cards.Exceptions;
+using PELRERIO.Cards.Modules;
+using PELRERIO.Cards.Modules.USB_Modules;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace I2CBoards.Tests
+{
+    public class SearchTests
+    {
+        static readonly string EepromDir;
+
+        static SearchTests()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
+            EepromDir = Path.Combine(dir, "eeprom");
+            if (Directory.Exists(EepromDir)) Directory.Delete(EepromDir, true);
+            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", EepromDir);
+        }
+
+        static ADQ_Factory Factory => ADQ_Factory.Factory;
+        static I2CModule Module => Factory.GetI2CModule(1, 2);
+        static McpI2CModule Box(string name) =>
+            Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith(name));
+
+        static void Write(I2CModule module, string path) =>
+            Signatures.WriteAll(module, module is McpI2CModule ? "usb " + module.Description.Substring(0, 7) : "module 1 2", e => e.Path == path);
+
+        [Fact]
+        public void SearchCreatesTheTypedBoardOnItsPath()
+        {
+            Write(Module, "/71.0");
+            Write(Module, "/71.1/74.0");
+            Write(Box("ADQ-151"), "/");
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            Factory.SearchI2CBoards(Box("ADQ-151"));
+
+            ADQ_31_RB_X rb = Assert.Single(Factory.ADQ_31_RB_Xes);
+            Assert.Equal("RB320001", rb.FactorySignature.StringSerialNumber);
+            Assert.Equal("path: 0x71|1", rb.StringI2CPath());
+            ADQ_61 adq61 = Assert.Single(Factory.ADQ_61s);
+            Assert.True(adq61.ConnectedViaModule(Box("ADQ-151")));
+            Assert.Equal("", adq61.StringI2CPath());
+            ADQ_4X adq48 = Assert.Single(Factory.ADQ_4Xes);
+            Assert.Equal("ADQ-48", adq48.FactorySignature.StringProductFamily);
+            Assert.StartsWith("path: 0x71|2->0x74|1", adq48.StringI2CPath());
+            Assert.Contains(rb, Factory.I2CDevices);
+            Assert.DoesNotContain(null, Factory.I2CDevices);
+        }
+
+        [Fact]
+        public void SecondSearchKeepsOneBoard()
+        {
+            Write(Module, "/71.0");
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            Factory.SearchI2CBoards(Module);
+
+            Assert.Single(Factory.ADQ_31_RB_Xes);
+            Assert.Single(Factory.I2CDevices, d => d is ADQ_31_RB_X);
+        }
+
+        [Fact]
+        public void RemovingOneModulesBoardsKeepsTheOthers()
+        {
+            Write(Module, "/71.0");
+            Write(Box("ADQ-153"), "/70.0");
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            Factory.SearchI2CBoards(Box("ADQ-153"));
+            Assert.Single(Factory.ADQ_31_RB_Xes);
+            Assert.Single(Factory.ADQ_63s);
+
+            Factory.RemoveI2CBoards(Module);
+
+            Assert.Empty(Factory.ADQ_31_RB_Xes);
+            ADQ_63_153 box = Assert.Single(Factory.ADQ_63s);
+            Assert.True(box.ConnectedViaModule(Box("ADQ-153")));
+            Assert.DoesNotContain(Factory.I2CDevices, d => d.ConnectedViaModule(Module));
+        }
+
+        [Fact]
+        public void UnformattedEepromGivesUnidentifiedDevice()
+        {
+            // The ADQ-SCU-ADJ behind 0x71 channel 1, switch 0x76, is never given a signature here.
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+
+            Assert.Contains(Factory.UnidentifiedDevices, d => ((I2CDevice)d).StringI2CPath() == "path: 0x71|2->0x76|1");
+            Assert.Empty(Factory.ADQ_SCU_ADJs);
+        }
+
+        [Fact]
+        public void UsbBoxesAreListedWithTheirModules()
+        {
+            uint[] serials = { 0x1A153001, 0x1A151001, 0x1A051001 };
+            Assert.Equal(serials, Factory.ADQBoards.Where(b => b.VendorID == 0x04D8).Select(b => b.SerialNumber));
+            List<Module> Of(uint sn) => Factory.Modules.Where(m => m.ADQBoard.SerialNumber == sn).ToList();
+            Assert.Equal("ADQ-153 - I2C", Assert.IsAssignableFrom<McpI2CModule>(Assert.Single(Of(serials[0]))).Description);
+            Assert.Equal(4, Of(serials[1]).OfType<MCP_ADQ151_DIOModule>().Count());
+            Assert.Single(Of(serials[1]).OfType<McpI2CModule>());
+            Assert.Single(Of(serials[2]).OfType<MCP_ADQ51_DIModule>());
+            Assert.Single(Of(serials[2]).OfType<MCP_ADQ51_DOModule>());
+        }
+
+        [Fact]
+        public void UserItemsAreReadBackAndCheckedByTheirHash()
+        {
+            var path = Signatures.PathOf(Module, "/71.2/75.0");
+            var eeprom = new Eeprom(Module, 0x50, path);
+            var counter = new IDCounter();
+            counter.Counter.id = 7;
+            eeprom.SaveData(new List<ItemHeader> { Signatures.Signature("ADQ-TEST", 1, 2, "X1"), counter });
+
+            eeprom.LoadUserData(out List<ItemHeader> items);
+            Assert.Equal("ADQ-TEST", Assert.IsType<FactorySignature>(items[0]).Signature.StringProductFamily);
+            Assert.Equal(7, Assert.IsType<IDCounter>(items[1]).Counter.id);
+
+            // one byte of the second item's payload changed on the chip: its hash no longer matches
+            string file = Directory.GetFiles(EepromDir, "*71.2-75.0-50.bin").Single();
+            using (var f = new FileStream(file, FileMode.Open))
+            {
+                f.Position = items[0].Header.nextAddress + 12;
+                int b = f.ReadByte();
+                f.Position--;
+                f.WriteByte((byte)~b);
+            }
+            Assert.Throws<AdqDriverException>(() => eeprom.LoadUserData(out _));
+        }
+
+        [Fact]
+        public void RawI2CReachesTheChipsAndFailsWhereNoneAnswers()
+        {
+            I2CModule m = Module;
+            m.Acquire();
+            try
+            {
+                m.SetSlaveAddress(0x72);
+                m.Write(new byte[] { 0x04 });
+                m.Read(1, out byte[] mask);
+                Assert.Equal(0x04, mask[0]);
+                m.Write(new byte[] { 0x00 });
+                m.SetSlaveAddress(0x5F);
+                Assert.False(m.TryWrite(new byte[] { 0x00 }));
+                Assert.Throws<AdqDriverException>(() => m.Read(1, out _));
+            }
+            finally
+            {
+                m.Release();
+            }
+        }
+    }
+}
