@@ -76,7 +76,7 @@ namespace AIReadInterval
             this.label7 = new Label { Text = "Pause between reads:", Location = new Point(8, 427), AutoSize = true };
             this.textBoxTime = new TextBox { Text = "500", Location = new Point(190, 424), Size = new Size(110, 20) };
             this.coBoxTimeUnit = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(305, 424), Size = new Size(75, 21) };
-            this.label12 = new Label { Text = "Stop after intervals (0 = never):", Location = new Point(8, 453), AutoSize = true };
+            this.label12 = new Label { Text = "Stop after intervals (0=never):", Location = new Point(8, 453), AutoSize = true };
             this.numUDStopAfterIntervals = new NumericUpDown { Maximum = 1000000, Location = new Point(190, 450), Size = new Size(190, 20) };
 
             this.gbSCUGain = new GroupBox { Text = "SCU gain", Location = new Point(8, 478), Size = new Size(184, 48) };
@@ -223,7 +223,7 @@ namespace AIReadInterval
             this.coBoxXAxisLabelsCalcValues = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(110, 76), Size = new Size(260, 21) };
             this.coBoxXAxisLabelsCalcValues.Items.AddRange(new object[] { "Time", "Interval index" });
             this.label26 = new Label { Text = "Intervals to display:", Location = new Point(8, 106), AutoSize = true };
-            this.numUDMaxIntervalsToDisplay = new NumericUpDown { Minimum = 1, Maximum = 100000, Value = 100, Location = new Point(110, 103), Size = new Size(260, 20) };
+            this.numUDMaxIntervalsToDisplay = new NumericUpDown { Minimum = 1, Maximum = 100000, Value = 100, Location = new Point(130, 103), Size = new Size(240, 20) };
             this.chkBoxShowGraphicCalculated = new CheckBox { Text = "Show graphic", Checked = true, Location = new Point(8, 134), AutoSize = true };
             this.chBoxAutoScaleCalculated = new CheckBox { Text = "Auto scale", Checked = true, Location = new Point(180, 134), AutoSize = true };
             this.groupBox2.Controls.AddRange(new Control[] { this.label18, this.coBoxCalculatedType, this.label19, this.coBoxChartTypeCalculated,
@@ -232,19 +232,19 @@ namespace AIReadInterval
             // Settings: FFT
             this.groupBox3 = new GroupBox { Text = "FFT", Location = new Point(396, 8), Size = new Size(380, 176) };
             this.label22 = new Label { Text = "Window function:", Location = new Point(8, 25), AutoSize = true };
-            this.coBoxWindowFunction = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(150, 22), Size = new Size(220, 21) };
+            this.coBoxWindowFunction = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(180, 22), Size = new Size(190, 21) };
             this.label21 = new Label { Text = "Overlap (0 - 0.98):", Location = new Point(8, 52), AutoSize = true };
-            this.textBoxOverlap = new TextBox { Location = new Point(150, 49), Size = new Size(220, 20) };
+            this.textBoxOverlap = new TextBox { Location = new Point(180, 49), Size = new Size(190, 20) };
             this.label25 = new Label { Text = "Sine frequency [Hz]:", Location = new Point(8, 79), AutoSize = true };
-            this.textBoxSineSignalFrequency = new TextBox { Text = "1000", Location = new Point(150, 76), Size = new Size(220, 20) };
+            this.textBoxSineSignalFrequency = new TextBox { Text = "1000", Location = new Point(180, 76), Size = new Size(190, 20) };
             this.label23 = new Label { Text = "Ignore below [Hz]:", Location = new Point(8, 106), AutoSize = true };
-            this.textBoxFrequIgnoreBelow = new TextBox { Text = "1", Location = new Point(150, 103), Size = new Size(220, 20) };
+            this.textBoxFrequIgnoreBelow = new TextBox { Text = "1", Location = new Point(180, 103), Size = new Size(190, 20) };
             this.label24 = new Label { Text = "Ignore above [Hz] (0 = none):", Location = new Point(8, 133), AutoSize = true };
-            this.textBoxFrequIgnoreAbove = new TextBox { Text = "0", Location = new Point(150, 130), Size = new Size(220, 20) };
+            this.textBoxFrequIgnoreAbove = new TextBox { Text = "0", Location = new Point(180, 130), Size = new Size(190, 20) };
             this.groupBox3.Controls.AddRange(new Control[] { this.label22, this.coBoxWindowFunction, this.label21, this.textBoxOverlap,
                 this.label25, this.textBoxSineSignalFrequency, this.label23, this.textBoxFrequIgnoreBelow, this.label24, this.textBoxFrequIgnoreAbove });
             this.groupBox7 = new GroupBox { Text = "FFT spectrum size", Location = new Point(396, 190), Size = new Size(380, 52) };
-            this.coBoxSpectrumSize = new ComboBox { Text = "4096", Location = new Point(150, 20), Size = new Size(220, 21) };
+            this.coBoxSpectrumSize = new ComboBox { Text = "4096", Location = new Point(180, 20), Size = new Size(190, 21) };
             this.coBoxSpectrumSize.Items.AddRange(new object[] { "256", "512", "1024", "2048", "4096", "8192", "16384" });
             this.coBoxSpectrumSize.TextChanged += new System.EventHandler(this.CoBoxFftChart_Changed);
             this.groupBox7.Controls.Add(this.coBoxSpectrumSize);
@@ -252,10 +252,10 @@ namespace AIReadInterval
             // Settings: values display
             this.groupBox4 = new GroupBox { Text = "Values", Location = new Point(396, 248), Size = new Size(380, 128) };
             this.label11 = new Label { Text = "Decimal places:", Location = new Point(8, 25), AutoSize = true };
-            this.numUDDecimalPlaces = new NumericUpDown { Maximum = 12, Value = 4, Location = new Point(150, 22), Size = new Size(220, 20) };
+            this.numUDDecimalPlaces = new NumericUpDown { Maximum = 12, Value = 4, Location = new Point(180, 22), Size = new Size(190, 20) };
             this.numUDDecimalPlaces.ValueChanged += new System.EventHandler(this.NumUDDecPlaces_ValueChanged);
             this.label20 = new Label { Text = "FFT decimal places:", Location = new Point(8, 52), AutoSize = true };
-            this.numUDDecimalPlacesFft = new NumericUpDown { Maximum = 12, Value = 6, Location = new Point(150, 49), Size = new Size(220, 20) };
+            this.numUDDecimalPlacesFft = new NumericUpDown { Maximum = 12, Value = 6, Location = new Point(180, 49), Size = new Size(190, 20) };
             this.numUDDecimalPlacesFft.ValueChanged += new System.EventHandler(this.NumUDDecimalPlacesFft_ValueChanged);
             this.chkBoxDisplayFftValues = new CheckBox { Text = "Display FFT and signal values", Checked = true, Location = new Point(8, 78), AutoSize = true };
             this.chkBoxDisplayFftCoherentValues = new CheckBox { Text = "Display FFT coherent values", Checked = true, Location = new Point(8, 100), AutoSize = true };
