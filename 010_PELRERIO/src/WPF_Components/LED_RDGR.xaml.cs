@@ -10,3 +10,17 @@ namespace PELRERIO.WPF_Components
         GREEN = 2
     }
 }
+
+namespace PELRERIO.WPF_Components
+{
+    /// <summary>
+    /// Code-behind of LED_RDGR.xaml: a lamp bound to LED_RdGrViewModel.LEDModel.Status.
+    /// </summary>
+    public partial class LED_RDGR : System.Windows.Controls.UserControl
+    {
+        public LED_RDGR()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,7 +1,7 @@
 /*
  * Holds the function chosen for each of three buses of an ADQ_63_153 for binding, raising change
  * notifications through NotifyPropertyChanged. Each FunctionBusN setter stores the value. When the
- * model was built with blockAdqLink and the value is FUNCTION_ADQLINK, it also clears the matching
+ * model was built with blockAdqLink and the value is FUNCTION.AdqLink, it also clears the matching
  * IsNotADQLinkBusN flag, which starts true. blockAdqLink and SkipAcquire are fixed at
  * construction.
  */
@@ -44,7 +44,7 @@ namespace PELRERIO.WPF_Components.Models
                 // This setter only clears the flag: picking another function afterwards does not
                 // set it back to true, so only a write to IsNotADQLinkBus0 itself restores it.
                 // Buses 1 and 2 behave the same way.
-                if(value == ADQ_63_153.FUNCTION.FUNCTION_ADQLINK && blockAdqLink)
+                if(value == ADQ_63_153.FUNCTION.AdqLink && blockAdqLink)
                 {
                     IsNotADQLinkBus0 = false;
                 }
@@ -62,7 +62,7 @@ namespace PELRERIO.WPF_Components.Models
             set
             {
                 functionBus1 = value;
-                if (value == ADQ_63_153.FUNCTION.FUNCTION_ADQLINK && blockAdqLink)
+                if (value == ADQ_63_153.FUNCTION.AdqLink && blockAdqLink)
                 {
                     IsNotADQLinkBus1 = false;
                 }
@@ -81,7 +81,7 @@ namespace PELRERIO.WPF_Components.Models
             set
             {
                 functionBus2 = value;
-                if (value == ADQ_63_153.FUNCTION.FUNCTION_ADQLINK && blockAdqLink)
+                if (value == ADQ_63_153.FUNCTION.AdqLink && blockAdqLink)
                 {
                     IsNotADQLinkBus2 = false;
                 }

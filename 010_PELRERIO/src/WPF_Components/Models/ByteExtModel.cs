@@ -141,11 +141,11 @@ namespace PELRERIO.WPF_Components.Models
             Header = header;
             this.portType = portType;
             // Only a DIO port shows the configuration radios; every type except DO shows the get
-            // button, and every type except Input enables the set radios. A later
+            // button, and every type except DI enables the set radios. A later
             // PortConfiguration write overrides the last two.
             ShowConfigurationRadios = portType == GlobalEnums.DigitalPortType.DIO;
             ShowGetButton = portType != GlobalEnums.DigitalPortType.DO;
-            EnableSetPortRadios = portType != GlobalEnums.DigitalPortType.Input;
+            EnableSetPortRadios = portType != GlobalEnums.DigitalPortType.DI;
         }
     }
 }

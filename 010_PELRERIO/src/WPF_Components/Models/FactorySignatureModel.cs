@@ -112,12 +112,12 @@ namespace PELRERIO.WPF_Components.Models
 
                         // Bit 0 assigns rather than appends, so it replaces any text left by an
                         // earlier ADQ_RB item. Bits 1 and 2 only append.
-                        if (BitOperations.GetBit(aDQ_RB.Data.version, 0))
+                        if (BitOperations.GetBit((uint)aDQ_RB.Data.version, 0))
                         {
                             ADQ_RBVersion = EnumDescription.GetDescription(ADQ_RB.Version.Au_Contacts);
                         }
 
-                        if (BitOperations.GetBit(aDQ_RB.Data.version, 1))
+                        if (BitOperations.GetBit((uint)aDQ_RB.Data.version, 1))
                         {
                             // A newline is inserted only when text is already present, so entries
                             // are separated without a leading break. For example, version 5 (bits
@@ -130,7 +130,7 @@ namespace PELRERIO.WPF_Components.Models
                             ADQ_RBVersion += EnumDescription.GetDescription(ADQ_RB.Version.Mounting_Rail);
                         }
 
-                        if (BitOperations.GetBit(aDQ_RB.Data.version, 2))
+                        if (BitOperations.GetBit((uint)aDQ_RB.Data.version, 2))
                         {
                             if (!string.IsNullOrEmpty(ADQ_RBVersion))
                             {
@@ -164,7 +164,7 @@ namespace PELRERIO.WPF_Components.Models
                         ADQCDI25Calibration = ADQCDI25Calibration.TrimStart();
                         break;
                     case ItemHeader.ItemType.ID_Counter:
-                        IDCounter iD = (IDCounter)itemHeader;
+                        Cards.Constants.Structures.IDCounter iD = (Cards.Constants.Structures.IDCounter)itemHeader;
                         // Builds one line per counter item in the form "ID: " + id + " + 32
                         // counter". For example, id 7 gives "ID: 7 + 32 counter". The lines are
                         // joined and trimmed the same way as the calibration text.

@@ -56,6 +56,25 @@ namespace PELRERIO.WPF_Components.Models
         }
 
         /// <summary>
+        /// Reads the enum from the current selection; the setter selects the list element holding that value.
+        /// </summary>
+        public INA226.AveragingMode AveragingMode
+        {
+            get { return SelectedAveragingMode.AveragingMode; }
+            set
+            {
+                foreach (AveragingModeElement item in AveragingModes)
+                {
+                    if (item.AveragingMode == value)
+                    {
+                        SelectedAveragingMode = item;
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// Eight conversion times from 140 µs up to 8.244 ms, in ascending order.
         /// </summary>
         private List<ConversionTimeElement> busConversionTimes = new List<ConversionTimeElement>() {
@@ -87,6 +106,25 @@ namespace PELRERIO.WPF_Components.Models
                 {
                     selectedBusConversionTime = value;
                     OnPropertyChanged("SelectedBusConversionTime");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same lookup as AveragingMode, over BusConversionTimes.
+        /// </summary>
+        public INA226.ConversionTime BusConversionTime
+        {
+            get { return SelectedBusConversionTime.ConversionTime; }
+            set
+            {
+                foreach (ConversionTimeElement item in BusConversionTimes)
+                {
+                    if (item.ConversionTime == value)
+                    {
+                        SelectedBusConversionTime = item;
+                        return;
+                    }
                 }
             }
         }
@@ -124,6 +162,25 @@ namespace PELRERIO.WPF_Components.Models
                 {
                     selectedShuntConversionTime = value;
                     OnPropertyChanged("SelectedShuntConversionTime");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same lookup as AveragingMode, over ShuntConversionTimes only.
+        /// </summary>
+        public INA226.ConversionTime ShuntConversionTime
+        {
+            get { return SelectedShuntConversionTime.ConversionTime; }
+            set
+            {
+                foreach (ConversionTimeElement item in ShuntConversionTimes)
+                {
+                    if (item.ConversionTime == value)
+                    {
+                        SelectedShuntConversionTime = item;
+                        return;
+                    }
                 }
             }
         }

@@ -22,6 +22,7 @@ using System.Windows;
 using System.Configuration;
 using PELRERIO.Utilities;
 using System.IO;
+using Module = PELRERIO.Cards.Modules.Module;
 
 namespace PELRERIO.WPF_Components.ViewModels
 {
@@ -41,7 +42,7 @@ namespace PELRERIO.WPF_Components.ViewModels
 
         /// <summary>
         /// Task and cancel source of the current refresh loop; each StartSoftUpdateTask call
-        /// replaces both, and StopSoftUpdateTask uses them.
+        /// cancels the previous loop and replaces both, and StopSoftUpdateTask uses them.
         /// </summary>
         private Task softUpdater;
         private System.Threading.CancellationTokenSource softUpdaterCancleSource;
@@ -131,6 +132,7 @@ namespace PELRERIO.WPF_Components.ViewModels
         /// </summary>
         private void StartSoftUpdateTask(int msDelay = 1000)
         {
+            softUpdaterCancleSource?.Cancel();
             softUpdaterCancleSource = new System.Threading.CancellationTokenSource();
             var token = softUpdaterCancleSource.Token;
             softUpdater = Task.Run(async () =>

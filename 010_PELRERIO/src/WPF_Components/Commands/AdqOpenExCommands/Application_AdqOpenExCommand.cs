@@ -11,6 +11,7 @@ using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using System;
 using System.Threading.Tasks;
+using System.Linq;
 
 namespace PELRERIO.WPF_Components.Commands.AdqOpenExCommands
 {
@@ -40,7 +41,7 @@ namespace PELRERIO.WPF_Components.Commands.AdqOpenExCommands
                 ADQ_Factory factory = ADQ_Factory.Factory;
                 foreach (string address in factory.HostNameOrIPAddress)
                 {
-                    if (!configRemoteModel.HostNameOrIPAddress.Contains(new ConfigRemoteModel.StringValue(address)))
+                    if (!configRemoteModel.HostNameOrIPAddress.Any(v => v.Value == address))
                     {
                         configRemoteModel.HostNameOrIPAddress.Add(new ConfigRemoteModel.StringValue(address));
                     }

@@ -1,7 +1,7 @@
 /*
  * Opens networked devices from the main window and marks the main model Busy while it works, so
  * that Idle-gated commands, this one included, are disabled in the meantime. After the background
- * open, it merges newly found addresses into bx.HostNameOrIPAddress, logs the full factory list
+ * open, it merges newly found addresses into configRemoteModel.HostNameOrIPAddress, logs the full factory list
  * and runs the after-open callback. Any failure is logged as a message instead.
  */
 using PELRERIO.Cards;
@@ -34,7 +34,7 @@ namespace PELRERIO.WPF_Components.Commands.AdqOpenExCommands
             {
                 mainModel.CurrentState = MainModel.State.Busy;
                 mainModel.AddInfo("Open remote devices ...");
-                mainModel.AddInfo("Auto search for network devices is: " + bx.AutoSerchForNetworkDevices.ToString());
+                mainModel.AddInfo("Auto search for network devices is: " + configRemoteModel.AutoSerchForNetworkDevices.ToString());
                 await Task.Run(() => AdqOpenEx());
                 // Idle is restored as soon as the open completes, before the merge, and the
                 // finally block sets it again so that an exception during the open also returns
@@ -43,9 +43,9 @@ namespace PELRERIO.WPF_Components.Commands.AdqOpenExCommands
                 ADQ_Factory factory = ADQ_Factory.Factory;
                 foreach (string address in factory.HostNameOrIPAddress)
                 {
-                    if (!bx.HostNameOrIPAddress.Contains(new ConfigRemoteModel.StringValue(address)))
+                    if (!configRemoteModel.HostNameOrIPAddress.Any(v => v.Value == address))
                     {
-                        bx.HostNameOrIPAddress.Add(new ConfigRemoteModel.StringValue(address));
+                        configRemoteModel.HostNameOrIPAddress.Add(new ConfigRemoteModel.StringValue(address));
                     }
                 }
                 mainModel.AddInfo("IPs and Host addresses:");
