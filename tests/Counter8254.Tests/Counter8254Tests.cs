@@ -31,6 +31,7 @@ namespace Counter8254.Tests
       Exception error = null;
       var t = new Thread(() =>
       {
+        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         try
         {
           using (var form = new FormMain())

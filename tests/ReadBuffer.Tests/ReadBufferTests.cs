@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -30,16 +31,37 @@ namespace ReadBuffer.Tests
 
     public static void Init() { }
 
-    /// <summary>Runs a WinForms test body on a thread of its own, as the program's UI thread.</summary>
+    static readonly BlockingCollection<Action> UiWork = new BlockingCollection<Action>();
+
+    /// <summary>
+    /// Runs a WinForms test body on the one UI thread of these tests (Mono posts the
+    /// BackgroundWorker's completion to the thread that made the first control).
+    /// </summary>
     public static void OnUiThread(Action body)
     {
+      lock (UiWork)
+      {
+        if (UiThread == null)
+        {
+          UiThread = new Thread(() =>
+          {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            foreach (Action work in UiWork.GetConsumingEnumerable()) work();
+          }) { IsBackground = true };
+          UiThread.SetApartmentState(ApartmentState.STA);
+          UiThread.Start();
+        }
+      }
       Exception error = null;
-      var t = new Thread(() => { try { body(); } catch (Exception e) { error = e; } });
-      t.SetApartmentState(ApartmentState.STA);
-      t.Start();
-      t.Join();
+      using (var done = new ManualResetEventSlim())
+      {
+        UiWork.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+        done.Wait();
+      }
       if (error != null) throw new Exception("UI thread: " + error.Message, error);
     }
+
+    static Thread UiThread;
 
     public static void Pump(Func<bool> until, double seconds)
     {
@@ -91,6 +113,7 @@ namespace ReadBuffer.Tests
       Assert.IsType<DigitalInputModule>(_modules[0]);
       Assert.IsType<CounterModule>(_modules[2]);
       Assert.IsType<AnalogInputModule>(_modules[3]);
+      Assert.Contains("Board 1, CYNOTEC ADQ-T2 USB, Module 1 counter type not supported by this program.", _info);
     }
 
     [Fact]
@@ -146,6 +169,7 @@ namespace ReadBuffer.Tests
     public void Reset_EndsTheModulesConfiguration()
     {
       var ai = Module<AnalogInputModule>(0, 4);
+      ai.ModuleInfoTextChanged += (s, e) => _info.Add(e.InfoText);
       Assert.Equal(0u, ai.ConfigureModule(0, 0));
       ai.DesiredSampleFrequency = 1000;
       Assert.Equal(0u, ai.Reset());
@@ -172,7 +196,7 @@ namespace ReadBuffer.Tests
     [Fact]
     public void Form_ReadsAnAnalogBufferIntoTheChartAndSavesItAsImage()
     {
-      string png = Path.Combine(Sim.Dir, "chart.png"), gif = Path.Combine(Sim.Dir, "chart.gif");
+      string png = Path.Combine(Sim.Dir, "chart.png"), empty = Path.Combine(Sim.Dir, "empty.png"), gif = Path.Combine(Sim.Dir, "chart.gif");
       Sim.OnUiThread(() =>
       {
         using (var form = new FormMain())
@@ -185,26 +209,28 @@ namespace ReadBuffer.Tests
           Assert.Equal(100, chart.Series[0].Points.Count);
 
           var dialog = Sim.Field<SaveFileDialog>(form, "saveFileDialog1");
-          dialog.FileName = png;
-          dialog.FilterIndex = 1;
-          Sim.Call(form, "SaveFileDialog1_FileOk", dialog, new CancelEventArgs());
-          dialog.FileName = gif;
-          dialog.FilterIndex = 2;
-          Sim.Call(form, "SaveFileDialog1_FileOk", dialog, new CancelEventArgs());
+          Action<string, int> save = (file, filterIndex) =>
+          {
+            dialog.FileName = file;
+            dialog.FilterIndex = filterIndex;
+            Sim.Call(form, "SaveFileDialog1_FileOk", dialog, new CancelEventArgs());
+          };
+          save(png, 1);
+          save(gif, 2);
+          Sim.Field<Button>(form, "btnClear").PerformClick();
+          save(empty, 1);
           form.Close();
         }
       });
-      using (var bmp = new Bitmap(png))
+      // The curve is what the picture with the values has and the cleared chart has not.
+      using (var withValues = new Bitmap(png))
+      using (var cleared = new Bitmap(empty))
       {
-        // The curve is drawn in the first colour of the chart's Pastel palette.
-        int curve = 0;
-        for (int y = 0; y < bmp.Height; y++)
-          for (int x = 0; x < bmp.Width; x++)
-          {
-            Color c = bmp.GetPixel(x, y);
-            if (Math.Abs(c.R - Color.SkyBlue.R) < 8 && Math.Abs(c.G - Color.SkyBlue.G) < 8 && Math.Abs(c.B - Color.SkyBlue.B) < 8) curve++;
-          }
-        Assert.True(curve > 300, $"curve pixels: {curve}");
+        int differing = 0;
+        for (int y = 0; y < withValues.Height; y++)
+          for (int x = 0; x < withValues.Width; x++)
+            if (withValues.GetPixel(x, y) != cleared.GetPixel(x, y)) differing++;
+        Assert.True(differing > 1000, $"curve pixels: {differing}");
       }
       Assert.Equal("GIF8", new string(File.ReadAllBytes(gif).Take(4).Select(b => (char)b).ToArray()));
     }
@@ -223,7 +249,7 @@ namespace ReadBuffer.Tests
           var sw = Stopwatch.StartNew();
           Sim.Field<Button>(form, "btnStartStop").PerformClick();
           Sim.Pump(() => !Sim.Field<bool>(form, "_isModuleBusy"), 5);
-          Assert.False(Sim.Field<bool>(form, "_isModuleBusy"));
+          Assert.False(Sim.Field<bool>(form, "_isModuleBusy"), Sim.Field<TextBox>(form, "textBoxInfo").Text);
           Assert.True(sw.Elapsed.TotalSeconds < 2);
           int shown = Sim.Field<Chart>(form, "chart1").Series[0].Points.Count;
           Assert.InRange(shown, 1, 99);
