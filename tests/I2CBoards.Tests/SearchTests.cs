@@ -10,6 +10,7 @@ using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Exceptions;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +63,30 @@ namespace I2CBoards.Tests
             Assert.StartsWith("path: 0x71|2->0x74|1", adq48.StringI2CPath());
             Assert.Contains(rb, Factory.I2CDevices);
             Assert.DoesNotContain(null, Factory.I2CDevices);
+        }
+
+        [Fact]
+        public void SearchCallsTheBusBoxAndMuxCallbacks()
+        {
+            Write(Module, "/73.0");
+            Write(Module, "/71.2/70.0");
+            var boxes = new List<ADQ_63_153>();
+            var muxed = new List<I2CDevice>();
+            ADQ_63_153.SearchCallback before = ADQ_63_153.CurrentSearchCallback;
+            Factory.RemoveI2CBoards();
+            try
+            {
+#pragma warning disable 618
+                Factory.SearchI2CBoards(Module, boxes.Add, d => { muxed.Add(d); return 0; });
+#pragma warning restore 618
+            }
+            finally
+            {
+                ADQ_63_153.CurrentSearchCallback = before;
+            }
+
+            Assert.Equal("AD630001", Assert.Single(boxes).FactorySignature.StringSerialNumber);
+            Assert.Equal("SCLC0001", Assert.IsType<ADQ_SCU_BB_LC>(Assert.Single(muxed)).FactorySignature.StringSerialNumber);
         }
 
         [Fact]
@@ -142,6 +167,31 @@ namespace I2CBoards.Tests
                 f.WriteByte((byte)~b);
             }
             Assert.Throws<AdqDriverException>(() => eeprom.LoadUserData(out _));
+        }
+
+        [Fact]
+        public void CounterAndCalibrationBlockAreKeptOnTheBoard()
+        {
+            Write(Module, "/71.1/74.0");
+            Write(Module, "/72.3/74.0");
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            ADQ_UCM_X ucm = Assert.Single(Factory.ADQ_UCM_Xes);
+            ucm.SetStrokeCounter(41);
+            ucm.IncrementStrokeCounter(out uint counted);
+            ADQ_4X adq48 = Assert.Single(Factory.ADQ_4Xes);
+            adq48.GetCalibrationData(out ADQ_4.CalibrationData[] cal, CalibrationId.NONE);
+            cal[3].corrFactorINASlope = 1.25;
+            adq48.SetCalibrationData(cal, CalibrationId.USER_2);
+
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            Assert.Single(Factory.ADQ_UCM_Xes).GetStrokeCounter(out uint stored);
+            Assert.Single(Factory.ADQ_4Xes).GetCalibrationData(out ADQ_4.CalibrationData[] back, CalibrationId.USER_2);
+
+            Assert.Equal(42u, counted);
+            Assert.Equal(42u, stored);
+            Assert.Equal(1.25, back[3].corrFactorINASlope);
         }
 
         [Fact]
