@@ -13,7 +13,7 @@
  *       path "/" is the bus itself; "/70.0/74.2" is behind channel 0 of the switch at 0x70 and
  *       then channel 2 of the switch at 0x74 (declared on an earlier line)
  *       chips: pca9546a m24256 pca9698 ina226 ina228 lm75a mcp9600 ds28cm00 pcf8574 cy8c9520a
- *              pca9536 max9723 mcp4551 tc74 ds1374
+ *              pca9536 max9723 mcp4551 tc74 ds1374 ltc2606
  *       keys: vbus= vshunt= (volts, INA226/INA228), temp= (deg C), in= (hex levels of input
  *             pins), serial= (hex, DS28CM00), file= (name of the EEPROM's contents file)
  */
@@ -257,4 +257,32 @@ void i2cbus_reset_switches(i2cbus *b)
     for (int i = 0; i < b->nchips; i++)
         if (b->chips[i]->type == CHIP_PCA9546A) b->chips[i]->mask = 0;
     pthread_mutex_unlock(&lock);
+}
+
+/* for tests: n (<= 5) bytes of register reg of the chip at addr behind path ("/71.1/74.0", "/" the
+ * bus itself) on bus id ("module1-2", "usbEC18-<serial>"); 0 = found */
+int i2cbus_peek(const char *id, const char *path, unsigned addr, unsigned reg, uint8_t *out, unsigned n)
+{
+    pthread_once(&once, load);
+    pthread_mutex_lock(&lock);
+    int r = -1;
+    for (int i = 0; i < nbuses && r; i++) {
+        if (strcmp(buses[i]->id, id)) continue;
+        for (int j = 0; j < buses[i]->nchips && r; j++) {
+            chip *c = buses[i]->chips[j];
+            char where[256] = "", step[16];
+            for (chip *p = c; p->parent; p = p->parent) {
+                unsigned ch = 0;
+                while (!(p->chmask >> ch & 1)) ch++;
+                snprintf(step, sizeof step, "/%02X.%u", p->parent->addr, ch);
+                memmove(where + strlen(step), where, strlen(where) + 1);
+                memcpy(where, step, strlen(step));
+            }
+            if (c->addr != (addr & 0x7F) || strcasecmp(*where ? where : "/", path)) continue;
+            memcpy(out, c->reg[reg & 0xFF], n > 5 ? 5 : n);
+            r = 0;
+        }
+    }
+    pthread_mutex_unlock(&lock);
+    return r;
 }

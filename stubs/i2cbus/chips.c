@@ -16,7 +16,7 @@
 
 static const char *names[CHIP_COUNT] = {
     "pca9546a", "m24256", "pca9698", "ina226", "ina228", "lm75a", "mcp9600", "ds28cm00", "pcf8574",
-    "cy8c9520a", "pca9536", "max9723", "mcp4551", "tc74", "ds1374"
+    "cy8c9520a", "pca9536", "max9723", "mcp4551", "tc74", "ds1374", "ltc2606"
 };
 
 #define CONVERSION_S 0.001
@@ -259,6 +259,9 @@ void chip_write(chip *c, const uint8_t *d, unsigned n)
             unsigned a = (c->ptr & ~63u) | ((c->ptr + i - 2) & 63u);
             eeprom_io(c, a, (uint8_t *)&d[i], 1, 1);
         }
+        return;
+    case CHIP_LTC2606:   /* command 0 (write input) or 3 (write and update), then the code */
+        if (n >= 3 && (d[0] >> 4 == 0 || d[0] >> 4 == 3)) { c->reg[0][0] = d[1]; c->reg[0][1] = d[2]; }
         return;
     case CHIP_MCP4551:
         for (unsigned i = 0; i < n; i++) {

@@ -285,8 +285,8 @@ namespace PELRERIO.Circuits.Chips.INA226
                 // Masking with 0x03 clears bits 7..2 of the high byte before any function bit is
                 // set, so at most one of them is on after the write.
                 confByte[0] = (byte)(confByte[0] & 0x03);
-                // Only SOL and SUL set a bit, 0x80 and 0x40 respectively. Every other value, None
-                // included, leaves bits 7..2 clear.
+                // SOL, SUL, BOL, BUL and POL set 0x80, 0x40, 0x20, 0x10 and 0x08. None leaves bits
+                // 7..2 clear.
                 switch (alertFunktion)
                 {
                     case AlertFunction.SOL:
@@ -294,6 +294,15 @@ namespace PELRERIO.Circuits.Chips.INA226
                         break;
                     case AlertFunction.SUL:
                         confByte[0] |= 0x40;
+                        break;
+                    case AlertFunction.BOL:
+                        confByte[0] |= 0x20;
+                        break;
+                    case AlertFunction.BUL:
+                        confByte[0] |= 0x10;
+                        break;
+                    case AlertFunction.POL:
+                        confByte[0] |= 0x08;
                         break;
                     case AlertFunction.None:
                         confByte[0] |= 0x00;
@@ -392,9 +401,9 @@ namespace PELRERIO.Circuits.Chips.INA226
                 I2CModule.Write(new byte[] { alertConfigurationRegister });
                 I2CModule.Read(2, out byte[] confResult);
                 //
-                confResult[0] = (byte)(confResult[0] & 0xC0);
-                // After the 0xC0 mask only bits 7 and 6 remain. 0x80 reads as SOL, 0x40 as SUL,
-                // and neither or both bits read as None.
+                confResult[0] = (byte)(confResult[0] & 0xF8);
+                // After the 0xF8 mask only the function bits 7..3 remain. 0x80 reads as SOL, 0x40
+                // as SUL, 0x20 as BOL, 0x10 as BUL, 0x08 as POL, and none or SOL with SUL as None.
                 switch (confResult[0])
                 {
                     case 0x80:
