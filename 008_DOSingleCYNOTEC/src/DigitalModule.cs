@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using PELRERIO.Devices.Boards;
-using DOSingle.Utility;
+using DISingle.Utility;
 
 namespace DOSingle.CYNOTEC
 {

@@ -59,41 +59,41 @@ namespace DISingle.CYNOTEC
 
             var adqError = AdqDriver.adqReadSingle(BoardIndex, ModuleIndex, out value);
 
-            if (adqError != (uint)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqReadSingle", adqError);
             }
 
-            return adqError == (uint)ADQ_Consts.ADQ_ReturnValue.OK;
+            return adqError == AdqErrors.ADQ_ERROR_NONE;
         }
 
         private bool SetDioDirectionToInput()
         {
-            var adqError = (uint)ADQ_Consts.ADQ_ReturnValue.OK;
+            var adqError = AdqErrors.ADQ_ERROR_NONE;
 
             if (ModuleType == ModuleTypeDio)
             {
                 adqError = AdqDriver.adqDIOSetDirection(BoardIndex, ModuleIndex, DirectionMaskInput);
 
-                if (adqError != (uint)ADQ_Consts.ADQ_ReturnValue.OK)
+                if (adqError != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqDIOSetDirection", adqError);
                 }
             }
 
-            return adqError == (uint)ADQ_Consts.ADQ_ReturnValue.OK;
+            return adqError == AdqErrors.ADQ_ERROR_NONE;
         }
 
         public bool ResetModule()
         {
             var adqError = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
 
-            if (adqError != (uint)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqResetModule", adqError);
             }
 
-            return adqError == (uint)ADQ_Consts.ADQ_ReturnValue.OK;
+            return adqError == AdqErrors.ADQ_ERROR_NONE;
         }
 
         #region InfoTextChanged Event Helper

@@ -47,7 +47,7 @@ namespace DISingle.CYNOTEC
             _adqOpenError = OpenAdqDriver();
 
             // Only if the Adq driver was opened enumerate the modules, only then the return value is OK.
-            if (_adqOpenError == (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (_adqOpenError == AdqErrors.ADQ_ERROR_NONE)
             {
                 uint boards;
                 uint adqError;
@@ -58,7 +58,7 @@ namespace DISingle.CYNOTEC
                 {
                     adqError = AdqDriver.adqGetNumberOfModules(i, out boards);
 
-                    if (adqError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+                    if (adqError != AdqErrors.ADQ_ERROR_NONE)
                     {
                         SetFunctionErrorInfo("adqGetNumberOfModules", adqError);
                         continue;
@@ -77,7 +77,7 @@ namespace DISingle.CYNOTEC
         {
             var adqOpenError = AdqDriver.adqOpen();
 
-            if (adqOpenError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqOpenError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqOpen", adqOpenError);
             }
@@ -95,7 +95,7 @@ namespace DISingle.CYNOTEC
                 // Get the module information from module on the selected board.
                 adqError = AdqDriver.adqGetModuleType(boardIndex, moduleIndex, out var moduleType);
 
-                if (adqError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+                if (adqError != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqGetModuleType", adqError);
                     continue;
@@ -131,7 +131,7 @@ namespace DISingle.CYNOTEC
 
             Marshal.FreeHGlobal(diInfoPtr);
 
-            if (adqError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetModuleInfo", adqError);
                 return adqError;
@@ -156,7 +156,7 @@ namespace DISingle.CYNOTEC
             
             Marshal.FreeHGlobal(dioInfoPtr);
 
-            if (adqError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetModuleInfo", adqError);
                 return adqError;
@@ -173,7 +173,7 @@ namespace DISingle.CYNOTEC
             var info = new AdqDriver.ADQBoardInfo(BoardInfoStructId);
             var adqError = AdqDriver.adqGetBoardInfo(boardIndex, ref info);
 
-            if (adqError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetBoardInfo", adqError);
                 return "";
@@ -184,7 +184,7 @@ namespace DISingle.CYNOTEC
 
         public void CloseAdqDriver()
         {
-            if (_adqOpenError == (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (_adqOpenError == AdqErrors.ADQ_ERROR_NONE)
             {
                 AdqDriver.adqClose();
                 _adqOpenError = DriverNotOpened;
@@ -195,7 +195,7 @@ namespace DISingle.CYNOTEC
         {
             var adqError = AdqDriver.adqGetNumberOfBoards(out var boards);
 
-            if (adqError != (int)ADQ_Consts.ADQ_ReturnValue.OK)
+            if (adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetNumberOfBoards", adqError);
                 return 0;

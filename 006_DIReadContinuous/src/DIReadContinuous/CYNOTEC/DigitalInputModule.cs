@@ -102,7 +102,7 @@ namespace DIReadContinuous.CYNOTEC
             {
                 uint adqError = AdqDriver.adqDIOSetDirection(BoardIndex, ModuleIndex, DioDirectionDataAndControlOut);
 
-                if(adqError != AdqCommon.AdqNoError)
+                if(adqError != AdqErrors.ADQ_ERROR_NONE)
                 {
                     throw new ApplicationException(String.Format("Function adqSetDirection returned Error number: 0x{0:X}", adqError));
                 }
@@ -167,7 +167,7 @@ namespace DIReadContinuous.CYNOTEC
         {
             uint adqError = AdqDriver.adqSetFrequency(BoardIndex, ModuleIndex, DesiredFrequency, out double actualFrequency);
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 throw new ApplicationException(String.Format("Function adqSetFrequency returned Error number: 0x{0:X}", adqError));
             }
@@ -222,7 +222,7 @@ namespace DIReadContinuous.CYNOTEC
 
             uint adqError = AdqDriver.adqStop(BoardIndex, ModuleIndex);
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetErrorInfo("adqStop", adqError);
             }
@@ -251,7 +251,7 @@ namespace DIReadContinuous.CYNOTEC
                                                          null,
                                                          IntPtr.Zero);
 
-            if(_adqError != AdqCommon.AdqNoError)
+            if(_adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 _errorFunctionName = "adqReadContinuousStart";
                 myPinnedArray1.Free();
@@ -284,7 +284,7 @@ namespace DIReadContinuous.CYNOTEC
                     if(StopAfterValues > 0
                       && StopAfterValues == TotalValuesAcquired)
                     {
-                        _adqError = AdqCommon.AdqNoError;
+                        _adqError = AdqErrors.ADQ_ERROR_NONE;
                         break;
                     }
 
@@ -321,7 +321,7 @@ namespace DIReadContinuous.CYNOTEC
             RaisePropertyChanged(PropertyType.AcquisitionEnded);
             RaisePropertyChanged(PropertyType.UpdateNumberOfValues);
 
-            if(_adqError != AdqCommon.AdqNoError)
+            if(_adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetErrorInfo(_errorFunctionName, _adqError);
                 RaisePropertyChanged(PropertyType.AcquisitionErrorOccurred);
@@ -382,7 +382,7 @@ namespace DIReadContinuous.CYNOTEC
         {
             uint adqError = AdqDriver.adqResetModule(BoardIndex, ModuleIndex);
 
-            if(adqError == AdqCommon.AdqNoError)
+            if(adqError == AdqErrors.ADQ_ERROR_NONE)
             {
                 UpdateModuleInfo(string.Format("Reset board {0} module {1}", BoardIndex, ModuleIndex));
             }

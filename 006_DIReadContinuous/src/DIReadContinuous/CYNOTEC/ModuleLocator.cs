@@ -34,7 +34,7 @@ namespace DIReadContinuous.CYNOTEC
         {
             _adqOpenError = OpenAdqDriver();
 
-            if(_adqOpenError != AdqCommon.AdqNoError) return;
+            if(_adqOpenError != AdqErrors.ADQ_ERROR_NONE) return;
             
             uint numberOfBoards = GetNumberOfBoards();
             uint adqError;
@@ -43,7 +43,7 @@ namespace DIReadContinuous.CYNOTEC
             {
                 adqError = AdqDriver.adqGetNumberOfModules(boardIndex, out var numberOfModules);
 
-                if(adqError != AdqCommon.AdqNoError)
+                if(adqError != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqGetNumberOfModules", adqError);
                     continue;
@@ -62,7 +62,7 @@ namespace DIReadContinuous.CYNOTEC
             {
                 adqError = AdqDriver.adqGetModuleType(boardIndex, moduleIndex, out var moduleType);
 
-                if(adqError != AdqCommon.AdqNoError)
+                if(adqError != AdqErrors.ADQ_ERROR_NONE)
                 {
                     SetFunctionErrorInfo("adqGetModuleType", adqError);
                     continue;
@@ -110,7 +110,7 @@ namespace DIReadContinuous.CYNOTEC
             
             Marshal.FreeHGlobal(unmanagedModuleInfo);
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetModuleInfo", adqError);
                 return adqError;
@@ -143,7 +143,7 @@ namespace DIReadContinuous.CYNOTEC
             
             Marshal.FreeHGlobal(unmanagedModuleInfo);
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetModuleInfo", adqError);
                 return adqError;
@@ -167,7 +167,7 @@ namespace DIReadContinuous.CYNOTEC
             var boardInfo = new AdqDriver.ADQBoardInfo(BoardInfoStructType);
             uint adqError = AdqDriver.adqGetBoardInfo(boardIndex, ref boardInfo);
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetBoardInfo", adqError);
                 return "";
@@ -180,7 +180,7 @@ namespace DIReadContinuous.CYNOTEC
         {
             uint adqError = AdqDriver.adqOpen();
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqOpen", adqError);
             }
@@ -190,7 +190,7 @@ namespace DIReadContinuous.CYNOTEC
 
         public void CloseAdqDriver()
         {
-            if(_adqOpenError != AdqCommon.AdqNoError) return;
+            if(_adqOpenError != AdqErrors.ADQ_ERROR_NONE) return;
             AdqDriver.adqClose();
             _adqOpenError = AdqCommon.NotOpen;
         }
@@ -199,7 +199,7 @@ namespace DIReadContinuous.CYNOTEC
         {
             uint adqError = AdqDriver.adqGetNumberOfBoards(out uint numberOfBoards);
 
-            if(adqError != AdqCommon.AdqNoError)
+            if(adqError != AdqErrors.ADQ_ERROR_NONE)
             {
                 SetFunctionErrorInfo("adqGetNumberOfBoards", adqError);
                 return 0;
