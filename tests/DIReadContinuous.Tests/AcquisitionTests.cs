@@ -14,7 +14,7 @@ namespace DIReadContinuous.Tests
 {
     /// <summary>
     /// Continuous DI acquisition through 006's own classes on the simulated device, whose board
-    /// "ADQ-SIM-4" loops its 8-bit DO port back to its 8-bit DI port (stubs/adqsim.conf).
+    /// "ADQ-SIM-6" loops its 8-bit DO port back to its 8-bit DI port (stubs/adqsim.conf).
     /// </summary>
     public class AcquisitionTests : IDisposable
     {
@@ -41,7 +41,7 @@ namespace DIReadContinuous.Tests
 
         private DigitalInputModule LoopedBackModule()
         {
-            var module = _modules.Single(m => m.ModelName == "ADQ-SIM-4");
+            var module = _modules.Single(m => m.ModelName == "ADQ-SIM-6");
             module.ModulePropertyChanged += (s, e) =>
             {
                 lock (_events) _events.Add(e.ChangedProperty);
@@ -66,7 +66,7 @@ namespace DIReadContinuous.Tests
         public void FindModules_ListsOnlyClockedDigitalInputs()
         {
             // the 32-bit DIO of ADQ-SIM-2 has no clock; DO and the other module types are no inputs
-            Assert.Equal(new[] { "ADQ-SIM-1 Type DI", "ADQ-SIM-1 Type DIO", "ADQ-SIM-2 Type DI", "ADQ-SIM-4 Type DI" },
+            Assert.Equal(new[] { "ADQ-SIM-1 Type DI", "ADQ-SIM-1 Type DIO", "ADQ-SIM-2 Type DI", "ADQ-SIM-6 Type DI" },
                          _modules.Select(m => m.ModelName + " " + m.ModuleName.Split(',')[3].Trim()));
         }
 

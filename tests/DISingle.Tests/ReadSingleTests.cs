@@ -12,7 +12,7 @@ using Xunit;
 namespace DISingle.Tests
 {
     /// <summary>
-    /// Single DI reads through 007's own classes on the simulated device, whose board "ADQ-SIM-4"
+    /// Single DI reads through 007's own classes on the simulated device, whose board "ADQ-SIM-6"
     /// loops its 8-bit DO port (module 1) back to its 8-bit DI port (module 0) (stubs/adqsim.conf).
     /// </summary>
     public class ReadSingleTests : IDisposable
@@ -46,7 +46,7 @@ namespace DISingle.Tests
         [Fact]
         public void FindModules_ListsTheRequestedTypesOnly()
         {
-            Assert.Equal(new[] { "ADQ-SIM-1 DI 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DI 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-4 DI 8" },
+            Assert.Equal(new[] { "ADQ-SIM-1 DI 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DI 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-6 DI 8" },
                          _modules.Select(m => $"{m.ModuleName.Split(',')[0]} {AdqCommon.GetModuleTypeName(m.ModuleType)} {m.PortWidthBits}"));
             Assert.Empty(_infos);
         }
@@ -54,7 +54,7 @@ namespace DISingle.Tests
         [Fact]
         public void ReadSingle_ReturnsWhatTheLoopedBackDoPortWrote()
         {
-            var di = Module("ADQ-SIM-4", ModuleTypeDi);
+            var di = Module("ADQ-SIM-6", ModuleTypeDi);
             Assert.Equal(0u, AdqDriver.adqWriteSingle(di.BoardIndex, 1, 0xA5));
 
             Assert.True(di.ReadSingle(out uint value));
@@ -78,7 +78,7 @@ namespace DISingle.Tests
         [Fact]
         public void ReadSingle_OnAClosedDriver_ReportsTheError()
         {
-            var di = Module("ADQ-SIM-4", ModuleTypeDi);
+            var di = Module("ADQ-SIM-6", ModuleTypeDi);
             di.ModuleInfoTextChanged += (s, e) => _infos.Add(e.InfoText);
             _locator.CloseAdqDriver();
 

@@ -12,7 +12,7 @@ using Xunit;
 namespace DOSingle.Tests
 {
     /// <summary>
-    /// Single DO writes through 008's own classes on the simulated device, whose board "ADQ-SIM-4"
+    /// Single DO writes through 008's own classes on the simulated device, whose board "ADQ-SIM-6"
     /// loops its 8-bit DO port (module 1) back to its 8-bit DI port (module 0) (stubs/adqsim.conf).
     /// </summary>
     public class WriteSingleTests : IDisposable
@@ -56,7 +56,7 @@ namespace DOSingle.Tests
         [Fact]
         public void FindModules_ListsDoAndDioModules()
         {
-            Assert.Equal(new[] { "ADQ-SIM-1 DO 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-4 DO 8" },
+            Assert.Equal(new[] { "ADQ-SIM-1 DO 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-6 DO 8" },
                          _modules.Select(m => $"{m.ModuleName.Split(',')[0]} {AdqCommon.GetModuleTypeName(m.ModuleType)} {m.PortWidthBits}"));
             Assert.Empty(_infos);
         }
@@ -64,7 +64,7 @@ namespace DOSingle.Tests
         [Fact]
         public void WriteSingle_IsReadBackThroughTheLoopedBackDiPort()
         {
-            var dout = Module("ADQ-SIM-4", ModuleTypeDo);
+            var dout = Module("ADQ-SIM-6", ModuleTypeDo);
 
             Assert.True(dout.WriteSingle(dout.OutputValue1));
             Assert.Equal(0x55u, ReadDi(dout.BoardIndex));
@@ -90,7 +90,7 @@ namespace DOSingle.Tests
         [Fact]
         public void ResetModule_SetsTheOutputsBackToZero()
         {
-            var dout = Module("ADQ-SIM-4", ModuleTypeDo);
+            var dout = Module("ADQ-SIM-6", ModuleTypeDo);
             Assert.True(dout.WriteSingle(dout.MaxPortValue));
             Assert.Equal(0xFFu, ReadDi(dout.BoardIndex));
 
@@ -102,7 +102,7 @@ namespace DOSingle.Tests
         [Fact]
         public void WriteSingle_AboveThePortWidth_IsRejectedAndReported()
         {
-            var dout = Module("ADQ-SIM-4", ModuleTypeDo);
+            var dout = Module("ADQ-SIM-6", ModuleTypeDo);
 
             Assert.False(dout.WriteSingle(dout.MaxPortValue + 1));
 
