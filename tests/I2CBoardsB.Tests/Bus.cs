@@ -1,0 +1,96 @@
+/*
+ * The boards of part B (signal-conditioning SCU and CDI families) on the default simulated I2C bus
+ * (stubs/i2cbus.topo), as SearchI2CBoards finds them once their factory signatures are written:
+ * every test class takes its boards from here. Chip registers the code does not read back are
+ * looked at through the stand-in (i2cbus_peek).
+ */
+using I2CBoards.Tests;
+using PELRERIO.Cards;
+using PELRERIO.Cards.Components;
+using PELRERIO.Cards.Constants;
+using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Cards.Modules;
+using System.Collections.Generic;
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace I2CBoardsB.Tests
+{
+    internal static class Bus
+    {
+        static readonly object once = new object();
+        static bool searched;
+
+        static Bus()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
+            string eeproms = Path.Combine(dir, "eeprom");
+            if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
+            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
+        }
+
+        internal static ADQ_Factory Factory
+        {
+            get
+            {
+                lock (once)
+                {
+                    if (!searched)
+                    {
+                        searched = true;
+                        var f = ADQ_Factory.Factory;
+                        Signatures.WriteAll(Module, "module 1 2", Ours);
+                        WriteFactoryItems();
+                        f.RemoveI2CBoards();
+                        f.SearchI2CBoards(Module);
+                    }
+                    return ADQ_Factory.Factory;
+                }
+            }
+        }
+
+        /// <summary>Factory items besides the signature that a board leaves the factory with: the
+        /// CDI-BB 2.5 reads its factory calibration (U_DUT start value) when it is created; the SCU-ADJ
+        /// carries a voltage block at 0x3FC1 (its date is text, which Mono cannot read from blank
+        /// 0xFF bytes).</summary>
+        static void WriteFactoryItems()
+        {
+            var cdi = new ADQ_CDI_2_5();
+            cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
+            cdi.ADQCDI25.initUdut = 0x40;
+            Module.Acquire();
+            try
+            {
+                new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.2/74.0")).SaveDataAdmin(new List<ItemHeader> { cdi });
+                new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.1/76.0")).Write(0x3FC1, new ADQ_SCU_Voltages().GetBytes());
+            }
+            finally
+            {
+                Module.Release();
+            }
+        }
+
+        /// <summary>The boards of part B (the other families' EEPROMs stay blank here).</summary>
+        static bool Ours(Signatures.Entry e) =>
+            new[] { "ADQ-SCU-BB", "ADQ-SCU-PB-50", "ADQ-SCU-ADJ", "ADQ-SCU-TS", "ADQ-CDI-" }.Any(e.Board.StartsWith) ||
+            e.Keys.TryGetValue("usedas", out string u) && u.StartsWith("ADQ_SCU_LC_BB_TA");
+
+        internal static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
+
+        [DllImport("adqDevice_64.dll")]
+        static extern int i2cbus_peek(string bus, string path, uint address, uint register, byte[] value, uint n);
+
+        /// <summary>Bytes of a register of the chip at address behind path ("/71.1/74.0") on bus "module1-2".</summary>
+        internal static byte[] Peek(string path, uint address, uint register, uint n = 1)
+        {
+            var v = new byte[n];
+            if (i2cbus_peek("module1-2", path, address, register, v, n) != 0) throw new InvalidOperationException("no chip " + path);
+            return v;
+        }
+    }
+}
