@@ -259,8 +259,9 @@ void i2cbus_reset_switches(i2cbus *b)
     pthread_mutex_unlock(&lock);
 }
 
-/* for tests: n (<= 5) bytes of register reg of the chip at addr behind path ("/71.1/74.0", "/" the
- * bus itself) on bus id ("module1-2", "usbEC18-<serial>"); 0 = found */
+/* for tests: n (<= 5) bytes of register reg (a chip without registers: its latch) of the chip at
+ * addr behind path ("/71.1/74.0", "/" the bus itself) on bus id ("module1-2", "usbEC18-<serial>");
+ * 0 = found */
 int i2cbus_peek(const char *id, const char *path, unsigned addr, unsigned reg, uint8_t *out, unsigned n)
 {
     pthread_once(&once, load);
@@ -279,7 +280,9 @@ int i2cbus_peek(const char *id, const char *path, unsigned addr, unsigned reg, u
                 memcpy(where, step, strlen(step));
             }
             if (c->addr != (addr & 0x7F) || strcasecmp(*where ? where : "/", path)) continue;
-            memcpy(out, c->reg[reg & 0xFF], n > 5 ? 5 : n);
+            if (c->type == CHIP_PCA9546A || c->type == CHIP_PCF8574 || c->type == CHIP_MAX9723)
+                memset(out, c->mask, n > 5 ? 5 : n);   /* chips without registers: their latch */
+            else memcpy(out, c->reg[reg & 0xFF], n > 5 ? 5 : n);
             r = 0;
         }
     }

@@ -73,7 +73,7 @@ namespace PELRERIO.Cards
         [Obsolete("Please use SettingsCallback instead.")]
         public static void cbAdq63Default(ADQ_63_153 adq63)
         {
-            String strAssemblyPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
+            String strAssemblyPath = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             String configFilePath = System.IO.Path.Combine(strAssemblyPath, adq63.XMLConfigFileName);
             if (System.IO.File.Exists(configFilePath))
             {
