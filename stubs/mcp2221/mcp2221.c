@@ -7,6 +7,7 @@
  * Return codes as the library's: 0 success, negative errors (-101 no such index, -407 address NACK ...).
  */
 #include "i2cbus.h"
+#include <pthread.h>
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -41,6 +42,7 @@ static __thread int last_error;
 /* GPIO values per box (process-wide, as the bridge's pins are) */
 static struct { unsigned pid, index; uint8_t gp[4]; } gpio[64];
 static int ngpio;
+static pthread_mutex_t gpio_lock = PTHREAD_MUTEX_INITIALIZER;
 
 static handle *check(void *h)
 {
@@ -109,9 +111,8 @@ EXPORT int Mcp2221_Close(void *h)
 EXPORT int Mcp2221_Reset(void *h)
 {
     handle *p = check(h);
-    if (!p) return E_INVALID_HANDLE;
-    i2cbus_reset_switches(p->bus);
-    return E_NO_ERR;
+    /* the bridge restarts; the chips on its bus keep their state (the switch has GP2 for that) */
+    return p ? E_NO_ERR : E_INVALID_HANDLE;
 }
 
 EXPORT int Mcp2221_GetLastError(void) { return last_error; }
@@ -189,7 +190,9 @@ EXPORT int Mcp2221_GetGpioValues(void *h, unsigned char *values)
     handle *p = check(h);
     if (!p) return E_INVALID_HANDLE;
     if (!values) return E_NULL;
+    pthread_mutex_lock(&gpio_lock);
     memcpy(values, gp_of(p), 4);
+    pthread_mutex_unlock(&gpio_lock);
     return E_NO_ERR;
 }
 
@@ -198,13 +201,16 @@ EXPORT int Mcp2221_SetGpioValues(void *h, unsigned char *values)
     handle *p = check(h);
     if (!p) return E_INVALID_HANDLE;
     if (!values) return E_NULL;
+    pthread_mutex_lock(&gpio_lock);
     uint8_t *gp = gp_of(p);
-    for (int i = 0; i < 4; i++) {
-        if (values[i] == NO_CHANGE) continue;
-        if (gp[i] == NOT_GPIO) return E_INVALID_PARAMETER;
-        gp[i] = values[i] ? 1 : 0;
-    }
+    int r = E_NO_ERR;
+    for (int i = 0; i < 4; i++)
+        if (values[i] != NO_CHANGE && gp[i] == NOT_GPIO) r = E_INVALID_PARAMETER;
+    for (int i = 0; i < 4 && r == E_NO_ERR; i++)
+        if (values[i] != NO_CHANGE) gp[i] = values[i] ? 1 : 0;
     /* GP2 low holds the ADQ-153's switch in reset: all channels off */
-    if (p->pid == 0xEC18 && gp[2] == 0) i2cbus_reset_switches(p->bus);
-    return E_NO_ERR;
+    int reset = r == E_NO_ERR && p->pid == 0xEC18 && gp[2] == 0;
+    pthread_mutex_unlock(&gpio_lock);
+    if (reset) i2cbus_reset_switches(p->bus);
+    return r;
 }

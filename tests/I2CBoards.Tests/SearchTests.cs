@@ -215,5 +215,30 @@ namespace I2CBoards.Tests
                 m.Release();
             }
         }
+        [Fact]
+        public void UsbBoxI2CReachesItsSwitchAndResetTurnsItOff()
+        {
+            McpI2CModule box = Box("ADQ-153");
+            box.Acquire();
+            try
+            {
+                Assert.True(box.MUXResetSupported);
+                box.SetSlaveAddress(0x70);
+                box.Write(new byte[] { 0x02 });
+                box.Read(1, out byte[] before);
+                box.Reset();
+                box.SetSlaveAddress(0x70);
+                box.Read(1, out byte[] after);
+
+                Assert.Equal(0x02, before[0]);
+                Assert.Equal(0x00, after[0]);
+                box.SetSlaveAddress(0x20);
+                Assert.False(box.TryWrite(new byte[] { 0x00 }));
+            }
+            finally
+            {
+                box.Release();
+            }
+        }
     }
 }
