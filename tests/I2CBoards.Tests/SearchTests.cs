@@ -40,7 +40,7 @@ namespace I2CBoards.Tests
             Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith(name));
 
         static void Write(I2CModule module, string path) =>
-            Signatures.WriteAll(module, module is McpI2CModule ? "usb " + module.Description.Substring(0, 7) : "module 1 2", e => e.Path == path);
+            Signatures.WriteAll(module, module is McpI2CModule ? "usb " + module.Description.Substring(0, 7) : $"module {module.BoardIndex} {module.ModuleIndex}", e => e.Path == path);
 
         [Fact]
         public void SearchCreatesTheTypedBoardOnItsPath()
@@ -69,7 +69,7 @@ namespace I2CBoards.Tests
         public void SearchCallsTheBusBoxAndMuxCallbacks()
         {
             Write(Module, "/73.0");
-            Write(Module, "/71.2/70.0");
+            Write(Factory.GetI2CModule(5, 0), "/70.0");
             var boxes = new List<ADQ_63_153>();
             var muxed = new List<I2CDevice>();
             ADQ_63_153.SearchCallback before = ADQ_63_153.CurrentSearchCallback;
@@ -78,6 +78,7 @@ namespace I2CBoards.Tests
             {
 #pragma warning disable 618
                 Factory.SearchI2CBoards(Module, boxes.Add, d => { muxed.Add(d); return 0; });
+                Factory.SearchI2CBoards(Factory.GetI2CModule(5, 0), boxes.Add, d => { muxed.Add(d); return 0; });
 #pragma warning restore 618
             }
             finally

@@ -43,15 +43,23 @@ namespace I2CBoardsB.Tests
                     if (!searched)
                     {
                         searched = true;
-                        var f = ADQ_Factory.Factory;
+                        ADQ_Factory f = ADQ_Factory.Factory;
                         Signatures.WriteAll(Module, "module 1 2", Ours);
                         WriteFactoryItems();
-                        f.RemoveI2CBoards();
-                        f.SearchI2CBoards(Module);
+                        Signatures.WriteAll(LcModule, "module 5 0", Ours);
+                        Search();
                     }
                     return ADQ_Factory.Factory;
                 }
             }
+        }
+
+        /// <summary>Forgets the boards found and searches both buses again.</summary>
+        internal static void Search()
+        {
+            ADQ_Factory.Factory.RemoveI2CBoards();
+            ADQ_Factory.Factory.SearchI2CBoards(Module);
+            ADQ_Factory.Factory.SearchI2CBoards(LcModule);
         }
 
         /// <summary>Factory items besides the signature that a board leaves the factory with: the
@@ -82,14 +90,17 @@ namespace I2CBoardsB.Tests
 
         internal static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
 
+        /// <summary>The second bus, of the SCU-BB-LC.</summary>
+        internal static I2CModule LcModule => ADQ_Factory.Factory.GetI2CModule(5, 0);
+
         [DllImport("adqDevice_64.dll")]
         static extern int i2cbus_peek(string bus, string path, uint address, uint register, byte[] value, uint n);
 
         /// <summary>Bytes of a register of the chip at address behind path ("/71.1/74.0") on bus "module1-2".</summary>
-        internal static byte[] Peek(string path, uint address, uint register, uint n = 1)
+        internal static byte[] Peek(string path, uint address, uint register, uint n = 1, string bus = "module1-2")
         {
             var v = new byte[n];
-            if (i2cbus_peek("module1-2", path, address, register, v, n) != 0) throw new InvalidOperationException("no chip " + path);
+            if (i2cbus_peek(bus, path, address, register, v, n) != 0) throw new InvalidOperationException("no chip " + path);
             return v;
         }
     }
