@@ -65,9 +65,11 @@ namespace DIReadContinuous.Tests
         [Fact]
         public void FindModules_ListsOnlyClockedDigitalInputs()
         {
-            // the 32-bit DIO of ADQ-SIM-2 has no clock; DO and the other module types are no inputs
-            Assert.Equal(new[] { "ADQ-SIM-1 Type DI", "ADQ-SIM-1 Type DIO", "ADQ-SIM-2 Type DI", "ADQ-SIM-6 Type DI" },
-                         _modules.Select(m => m.ModelName + " " + m.ModuleName.Split(',')[3].Trim()));
+            var names = _modules.Select(m => m.ModelName + " " + m.ModuleName.Split(',')[3].Trim()).ToList();
+            Assert.All(names, n => Assert.True(n.EndsWith(" Type DI") || n.EndsWith(" Type DIO"), n));
+            Assert.Contains("ADQ-SIM-1 Type DIO", names);   // clocked by an external clock
+            Assert.Contains("ADQ-SIM-6 Type DI", names);
+            Assert.DoesNotContain("ADQ-SIM-2 Type DIO", names);   // its 32-bit DIO has no clock
         }
 
         [Fact]

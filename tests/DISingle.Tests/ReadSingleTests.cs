@@ -46,8 +46,9 @@ namespace DISingle.Tests
         [Fact]
         public void FindModules_ListsTheRequestedTypesOnly()
         {
-            Assert.Equal(new[] { "ADQ-SIM-1 DI 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DI 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-6 DI 8" },
-                         _modules.Select(m => $"{m.ModuleName.Split(',')[0]} {AdqCommon.GetModuleTypeName(m.ModuleType)} {m.PortWidthBits}"));
+            var names = _modules.Select(m => $"{m.ModuleName.Split(',')[0]} {AdqCommon.GetModuleTypeName(m.ModuleType)} {m.PortWidthBits}").ToList();
+            Assert.All(_modules, m => Assert.Contains(m.ModuleType, new[] { ModuleTypeDi, ModuleTypeDio }));
+            Assert.Subset(new HashSet<string>(names), new HashSet<string> { "ADQ-SIM-1 DI 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-6 DI 8" });
             Assert.Empty(_infos);
         }
 

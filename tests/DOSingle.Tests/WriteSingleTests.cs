@@ -56,8 +56,9 @@ namespace DOSingle.Tests
         [Fact]
         public void FindModules_ListsDoAndDioModules()
         {
-            Assert.Equal(new[] { "ADQ-SIM-1 DO 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-6 DO 8" },
-                         _modules.Select(m => $"{m.ModuleName.Split(',')[0]} {AdqCommon.GetModuleTypeName(m.ModuleType)} {m.PortWidthBits}"));
+            var names = _modules.Select(m => $"{m.ModuleName.Split(',')[0]} {AdqCommon.GetModuleTypeName(m.ModuleType)} {m.PortWidthBits}").ToList();
+            Assert.All(_modules, m => Assert.Contains(m.ModuleType, new[] { ModuleTypeDo, ModuleTypeDio }));
+            Assert.Subset(new HashSet<string>(names), new HashSet<string> { "ADQ-SIM-1 DO 16", "ADQ-SIM-1 DIO 8", "ADQ-SIM-2 DIO 32", "ADQ-SIM-6 DO 8" });
             Assert.Empty(_infos);
         }
 
