@@ -106,11 +106,16 @@ namespace I2CBoards.Tests
         {
             Write(Module, "/71.0");
             Write(Box("ADQ-153"), "/70.0");
+            // a family the factory does not know: logged and skipped, no device
+            var unknown = new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.3/77.0"));
+            unknown.WriteAdmin(0x0040, Enumerable.Repeat((byte)0xFF, 12).ToArray());
+            unknown.SaveDataAdmin(new List<ItemHeader> { Signatures.Signature("ADQ-NONE", 1, 0, "NONE0001") });
             Factory.RemoveI2CBoards();
             Factory.SearchI2CBoards(Module);
             Factory.SearchI2CBoards(Box("ADQ-153"));
             Assert.Single(Factory.ADQ_31_RB_Xes);
             Assert.Single(Factory.ADQ_63s);
+            Assert.DoesNotContain(null, Factory.I2CDevices);
 
             Factory.RemoveI2CBoards(Module);
 
