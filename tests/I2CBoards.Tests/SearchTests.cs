@@ -10,6 +10,7 @@ using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Exceptions;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +66,30 @@ namespace I2CBoards.Tests
         }
 
         [Fact]
+        public void SearchCallsTheBusBoxAndMuxCallbacks()
+        {
+            Write(Module, "/73.0");
+            Write(Module, "/71.2/70.0");
+            var boxes = new List<ADQ_63_153>();
+            var muxed = new List<I2CDevice>();
+            ADQ_63_153.SearchCallback before = ADQ_63_153.CurrentSearchCallback;
+            Factory.RemoveI2CBoards();
+            try
+            {
+#pragma warning disable 618
+                Factory.SearchI2CBoards(Module, boxes.Add, d => { muxed.Add(d); return 0; });
+#pragma warning restore 618
+            }
+            finally
+            {
+                ADQ_63_153.CurrentSearchCallback = before;
+            }
+
+            Assert.Equal("AD630001", Assert.Single(boxes).FactorySignature.StringSerialNumber);
+            Assert.Equal("SCLC0001", Assert.IsType<ADQ_SCU_BB_LC>(Assert.Single(muxed)).FactorySignature.StringSerialNumber);
+        }
+
+        [Fact]
         public void SecondSearchKeepsOneBoard()
         {
             Write(Module, "/71.0");
@@ -81,11 +106,16 @@ namespace I2CBoards.Tests
         {
             Write(Module, "/71.0");
             Write(Box("ADQ-153"), "/70.0");
+            // a family the factory does not know: logged and skipped, no device
+            var unknown = new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.3/77.0"));
+            unknown.WriteAdmin(0x0040, Enumerable.Repeat((byte)0xFF, 12).ToArray());
+            unknown.SaveDataAdmin(new List<ItemHeader> { Signatures.Signature("ADQ-NONE", 1, 0, "NONE0001") });
             Factory.RemoveI2CBoards();
             Factory.SearchI2CBoards(Module);
             Factory.SearchI2CBoards(Box("ADQ-153"));
             Assert.Single(Factory.ADQ_31_RB_Xes);
             Assert.Single(Factory.ADQ_63s);
+            Assert.DoesNotContain(null, Factory.I2CDevices);
 
             Factory.RemoveI2CBoards(Module);
 
@@ -145,6 +175,31 @@ namespace I2CBoards.Tests
         }
 
         [Fact]
+        public void CounterAndCalibrationBlockAreKeptOnTheBoard()
+        {
+            Write(Module, "/71.1/74.0");
+            Write(Module, "/72.3/74.0");
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            ADQ_UCM_X ucm = Assert.Single(Factory.ADQ_UCM_Xes);
+            ucm.SetStrokeCounter(41);
+            ucm.IncrementStrokeCounter(out uint counted);
+            ADQ_4X adq48 = Assert.Single(Factory.ADQ_4Xes);
+            adq48.GetCalibrationData(out ADQ_4.CalibrationData[] cal, CalibrationId.NONE);
+            cal[3].corrFactorINASlope = 1.25;
+            adq48.SetCalibrationData(cal, CalibrationId.USER_2);
+
+            Factory.RemoveI2CBoards();
+            Factory.SearchI2CBoards(Module);
+            Assert.Single(Factory.ADQ_UCM_Xes).GetStrokeCounter(out uint stored);
+            Assert.Single(Factory.ADQ_4Xes).GetCalibrationData(out ADQ_4.CalibrationData[] back, CalibrationId.USER_2);
+
+            Assert.Equal(42u, counted);
+            Assert.Equal(42u, stored);
+            Assert.Equal(1.25, back[3].corrFactorINASlope);
+        }
+
+        [Fact]
         public void RawI2CReachesTheChipsAndFailsWhereNoneAnswers()
         {
             I2CModule m = Module;
@@ -163,6 +218,31 @@ namespace I2CBoards.Tests
             finally
             {
                 m.Release();
+            }
+        }
+        [Fact]
+        public void UsbBoxI2CReachesItsSwitchAndResetTurnsItOff()
+        {
+            McpI2CModule box = Box("ADQ-153");
+            box.Acquire();
+            try
+            {
+                Assert.True(box.MUXResetSupported);
+                box.SetSlaveAddress(0x70);
+                box.Write(new byte[] { 0x02 });
+                box.Read(1, out byte[] before);
+                box.Reset();
+                box.SetSlaveAddress(0x70);
+                box.Read(1, out byte[] after);
+
+                Assert.Equal(0x02, before[0]);
+                Assert.Equal(0x00, after[0]);
+                box.SetSlaveAddress(0x20);
+                Assert.False(box.TryWrite(new byte[] { 0x00 }));
+            }
+            finally
+            {
+                box.Release();
             }
         }
     }
