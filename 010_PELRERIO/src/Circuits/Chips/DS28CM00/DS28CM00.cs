@@ -42,6 +42,7 @@ namespace PELRERIO.Circuits.Chips.DS28CM00
                 serialNumber = serialNumber | buffer[0];
 
                 // Read 8bit address 47-40 von 0x006
+                serialNumber = serialNumber << 8;
                 I2CModule.Write(new byte[] { serial40_47Register });
                 I2CModule.Read(1, out buffer);
                 serialNumber = serialNumber | buffer[0];
