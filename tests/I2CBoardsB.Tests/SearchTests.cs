@@ -17,7 +17,7 @@ namespace I2CBoardsB.Tests
             Assert.Single(f.ADQ_SCU_BBs);
             Assert.Single(f.ADQ_SCU_BB_LCs);
             Assert.Single(f.ADQ_SCU_PB_50s);
-            Assert.Single(f.ADQ_SCU_PB_50_Rev2s);
+            Assert.Equal(2, f.ADQ_SCU_PB_50_Rev2s.Count);   // +-20 V and +-40 V
             Assert.Single(f.ADQ_SCU_ADJs);
             Assert.Single(f.ADQ_SCU_TSs);
             Assert.Single(f.ADQ_SCU_LC_BB_TAs);

@@ -779,16 +779,16 @@ namespace PELRERIO.Cards
         private void PortBytesToRelay(byte dataP2, byte dataP3, out RelayPB relay)
         {
             relay = RelayPB.None;
-            if(!BitOperations.GetBit(dataP2, 0)) relay |= RelayPB.RUAux2;
-            if(!BitOperations.GetBit(dataP2, 1)) relay |= RelayPB.RUAux3;
-            if(!BitOperations.GetBit(dataP2, 2)) relay |= RelayPB.RUAux4;
-            if(!BitOperations.GetBit(dataP2, 3)) relay |= RelayPB.RUAux5;
-            if(!BitOperations.GetBit(dataP2, 4)) relay |= RelayPB.RUSense0;
-            if(!BitOperations.GetBit(dataP2, 5)) relay |= RelayPB.RUSense1;
-            if(!BitOperations.GetBit(dataP2, 6)) relay |= RelayPB.RUMain0;
-            if(!BitOperations.GetBit(dataP2, 7)) relay |= RelayPB.RUMain1;
-            if(!BitOperations.GetBit(dataP3, 0)) relay |= RelayPB.RUSink0;
-            if(!BitOperations.GetBit(dataP3, 1)) relay |= RelayPB.RUSink1;
+            if(BitOperations.GetBit(dataP2, 0)) relay |= RelayPB.RUAux2;
+            if(BitOperations.GetBit(dataP2, 1)) relay |= RelayPB.RUAux3;
+            if(BitOperations.GetBit(dataP2, 2)) relay |= RelayPB.RUAux4;
+            if(BitOperations.GetBit(dataP2, 3)) relay |= RelayPB.RUAux5;
+            if(BitOperations.GetBit(dataP2, 4)) relay |= RelayPB.RUSense0;
+            if(BitOperations.GetBit(dataP2, 5)) relay |= RelayPB.RUSense1;
+            if(BitOperations.GetBit(dataP2, 6)) relay |= RelayPB.RUMain0;
+            if(BitOperations.GetBit(dataP2, 7)) relay |= RelayPB.RUMain1;
+            if(BitOperations.GetBit(dataP3, 0)) relay |= RelayPB.RUSink0;
+            if(BitOperations.GetBit(dataP3, 1)) relay |= RelayPB.RUSink1;
         }
 
 
