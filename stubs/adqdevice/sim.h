@@ -85,6 +85,7 @@ typedef struct sim_module {
     double cntr_t0;
     void *ext[8];             /* free slots for other files (name the slot in a comment here) */
                               /* ext[1]: ai.c (AI channel list, continuous acquisition, trigger) */
+                              /* ext[2]: dio.c (continuous DI/DIO read) */
 } sim_module;
 
 typedef struct sim_board {
