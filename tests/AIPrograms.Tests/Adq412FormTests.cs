@@ -1,0 +1,99 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using AIReadContinuous;
+using Xunit;
+
+namespace AIPrograms.Tests
+{
+    /// <summary>003 AIReadContinuous with the ADQ-412: its range toggle buttons and autorange, driven
+    /// through the program's form on a UI thread of their own.</summary>
+    public class Adq412FormTests
+    {
+        public Adq412FormTests() => Sim.Init();
+
+        private static void RunOnUiThread(Action<FormMain> test)
+        {
+            Exception failure = null;
+            var thread = new Thread(() =>
+            {
+                var form = new FormMain();
+                try
+                {
+                    form.Show();
+                    Pump(() => false, 300);
+                    var modules = Find<ComboBox>(form, "coBoxModules");
+                    modules.SelectedIndex = modules.Items.Cast<string>().ToList().FindIndex(s => s.StartsWith("ADQ-412"));
+                    Pump(() => false, 100);
+                    test(form);
+                }
+                catch (Exception ex) { failure = ex; }
+                finally { form.Close(); form.Dispose(); }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null) throw new Xunit.Sdk.XunitException(failure.ToString());
+        }
+
+        private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        private static bool Pump(Func<bool> done, int milliseconds)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                if (done()) return true;
+                Thread.Sleep(20);
+            }
+            return done();
+        }
+
+        [Fact]
+        public void ToggleButton_SwitchesTheChannelsHardwareRangeBetween50AAnd25mA()
+        {
+            RunOnUiThread(form =>
+            {
+                var toggle = Find<Button>(form, "btnToggleRangeCh1");
+                var channels = Find<ListView>(form, "lvChannelList");
+                Assert.True(toggle.Enabled);
+
+                toggle.PerformClick();
+                Assert.Equal("ch1 : 25 mA", toggle.Text);
+                Assert.Equal("1: -25mA...25mA", channels.Items["Channel 1"].SubItems[1].Text);
+
+                toggle.PerformClick();   // reads the hardware range back: 25 mA, so it switches to 50 A
+                Assert.Equal("ch1 : 50 A", toggle.Text);
+                Assert.Equal("0: -50A...50A", channels.Items["Channel 1"].SubItems[1].Text);
+            });
+        }
+
+        [Fact]
+        public void Autorange_SwitchesBothChannelsToThe25mARangeForSmallCurrents()
+        {
+            RunOnUiThread(form =>
+            {
+                var start = Find<Button>(form, "btnStartStop");
+                var ch0 = Find<Button>(form, "btnToggleRangeCh0");
+                var ch1 = Find<Button>(form, "btnToggleRangeCh1");
+                Find<CheckBox>(form, "cbAutoRange").Checked = true;
+
+                start.PerformClick();
+                Assert.Equal("ch0 : 50 A", ch0.Text);
+                Assert.Equal("ch1 : 50 A", ch1.Text);
+
+                bool switched = Pump(() => ch0.Text == "ch0 : 25 mA" && ch1.Text == "ch1 : 25 mA", 8000);
+                var frames = Find<TextBox>(form, "textBoxFramesAcquired").Text;
+                start.PerformClick();
+                Assert.True(Pump(() => start.Text == "Start", 3000), "stop ends the acquisition");
+
+                Assert.True(switched, $"autorange switched to 25 mA: {ch0.Text}, {ch1.Text} after {frames} frames");
+                var channels = Find<ListView>(form, "lvChannelList");
+                Assert.Equal("1: -25mA...25mA", channels.Items["Channel 0"].SubItems[1].Text);
+            });
+        }
+    }
+}
