@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -14,10 +15,21 @@ namespace AIPrograms.Tests
     {
         public Adq412FormTests() => Sim.Init();
 
+        // Mono's Windows Forms serves the forms of one thread only well: every form test runs on this one.
+        private static readonly BlockingCollection<Action> _uiWork = new BlockingCollection<Action>();
+
+        static Adq412FormTests()
+        {
+            var thread = new Thread(() => { foreach (var work in _uiWork.GetConsumingEnumerable()) work(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
         private static void RunOnUiThread(Action<FormMain> test)
         {
             Exception failure = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            _uiWork.Add(() =>
             {
                 var form = new FormMain();
                 try
@@ -30,11 +42,9 @@ namespace AIPrograms.Tests
                     test(form);
                 }
                 catch (Exception ex) { failure = ex; }
-                finally { form.Close(); form.Dispose(); }
+                finally { form.Close(); form.Dispose(); Pump(() => false, 100); done.Set(); }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            done.Wait();
             if (failure != null) throw new Xunit.Sdk.XunitException(failure.ToString());
         }
 
