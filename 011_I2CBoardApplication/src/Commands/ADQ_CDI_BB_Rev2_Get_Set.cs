@@ -45,7 +45,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -98,7 +98,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -147,7 +147,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -187,7 +187,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -221,7 +221,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -252,7 +252,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -295,7 +295,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -337,7 +337,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -391,7 +391,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public async override void Execute(object parameter)
         {
@@ -458,7 +458,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
@@ -544,7 +544,7 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
        
         public override void Execute(object parameter)

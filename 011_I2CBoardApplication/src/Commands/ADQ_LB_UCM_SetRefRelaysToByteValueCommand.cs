@@ -1,5 +1,5 @@
 using PELRERIO.Cards;
-using PELRERIO.Cards.ADQ_LB_UCM;
+using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -20,7 +20,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOModel = aDQ_SCU_BB_AOModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
 
@@ -50,7 +50,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOModel = aDQ_SCU_BB_AOModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -66,6 +66,8 @@ namespace I2CBoardApplication.Commands
         }
     }
 
+    // The eight classes below repeat the single-class files of the same names, which are the ones built.
+#if ADQ_SCU_BB_COMMANDS_REPEATS
     public class ADQ_SCU_BB_GetAnalogOutputMuteCommand : Command
     {
         private readonly MainModel mainModel;
@@ -78,7 +80,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOModel = aDQ_SCU_BB_AOModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -106,7 +108,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOModel = aDQ_SCU_BB_AOModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -134,7 +136,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOModel = aDQ_SCU_BB_AOModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -163,7 +165,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOChannelModel = aDQ_SCU_BB_AOChannelModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -189,7 +191,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOChannelModel = aDQ_SCU_BB_AOChannelModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -215,7 +217,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOChannelModel = aDQ_SCU_BB_AOChannelModel;
         }
         public override bool CanExecute(object parameter) 
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -241,7 +243,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOChannelModel = aDQ_SCU_BB_AOChannelModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -267,7 +269,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_BB_AOChannelModel = aDQ_SCU_BB_AOChannelModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.IDLE;
+            => mainModel.CurrentState == MainModel.State.Idle;
         public override void Execute(object parameter)
         {
             try
@@ -280,4 +282,5 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
+#endif
 }

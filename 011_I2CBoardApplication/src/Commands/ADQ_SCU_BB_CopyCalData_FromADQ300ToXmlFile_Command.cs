@@ -29,7 +29,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Initialized;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override async void Execute(object parameter)
@@ -41,7 +41,7 @@ namespace I2CBoardApplication.Commands
                 copyData();
             });
 
-            mainModel.CurrentState = MainModel.State.Initialized;
+            mainModel.CurrentState = MainModel.State.Idle;
         }
 
         #region P.Public methods

@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Initialized;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override async void Execute(object parameter)
@@ -38,7 +38,7 @@ namespace I2CBoardApplication.Commands
                 copyData();
             });
 
-            mainModel.CurrentState = MainModel.State.Initialized;
+            mainModel.CurrentState = MainModel.State.Idle;
         }
 
         #region P.Private methods

@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands
         {
             // Available only after a configuration is selected, the same condition every board
             // command here uses.
-            return mainModel.CurrentState == MainModel.State.ConfigurationSelected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

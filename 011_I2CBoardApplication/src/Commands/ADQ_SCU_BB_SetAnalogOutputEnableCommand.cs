@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands
         {
             // Enabled only in the ConfigurationSelected state, so the bound control stays disabled
             // until a configuration is chosen.
-            return mainModel.CurrentState == MainModel.State.ConfigurationSelected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands
         {
             // Tied to the main model's state, so the command does nothing until a configuration
             // has been selected.
-            return mainModel.CurrentState == MainModel.State.ConfigurationSelected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -4,7 +4,6 @@ using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using PELRERIO.Utilities;
 using I2CBoardApplication.Models;
-using PELRERIO.Circuits.Buses.Interfaces;
 using System;
 
 namespace I2CBoardApplication.Commands
@@ -24,7 +23,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready ? true : false;
+            return mainModel.CurrentState == MainModel.State.Idle ? true : false;
         }
 
         public override void Execute(object parameter)

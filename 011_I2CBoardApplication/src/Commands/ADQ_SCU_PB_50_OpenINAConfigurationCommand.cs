@@ -5,7 +5,6 @@ using PELRERIO.WPF_Components.ViewModels;
 using PELRERIO.WPF_Components.Views;
 using PELRERIO.Utilities;
 using I2CBoardApplication.Models;
-using PELRERIO.Circuits.Buses.Interfaces;
 using System;
 
 namespace I2CBoardApplication.Commands
@@ -25,7 +24,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready ? true : false;
+            return mainModel.CurrentState == MainModel.State.Idle ? true : false;
         }
 
         public override void Execute(object parameter)

@@ -39,7 +39,7 @@ namespace I2CBoardApplication.Commands
         /// </summary>
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.ConfigurationSelected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

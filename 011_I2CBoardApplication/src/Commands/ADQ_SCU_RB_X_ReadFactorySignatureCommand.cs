@@ -18,7 +18,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready ? true : false;
+            return mainModel.CurrentState == MainModel.State.Idle ? true : false;
         }
 
         public override void Execute(object parameter)

@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.IDLE;
+            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

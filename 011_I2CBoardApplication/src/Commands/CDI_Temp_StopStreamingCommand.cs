@@ -17,7 +17,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.IDLE;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override async void Execute(object parameter)

@@ -13,11 +13,11 @@ namespace I2CBoardApplication.Commands
     public class GALLETEC_CDI_BB_GetDigitalPortsConfigCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_CDI_BB galleTec_CDI_BB;
-        private readonly GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
+        private readonly ADQ_CDI_BB galleTec_CDI_BB;
+        private readonly ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
         private readonly GlobalEnums.DigitalPortType digitalPortType;
 
-        public GALLETEC_CDI_BB_GetDigitalPortsConfigCommand(MainModel mainModel, GALLETEC_CDI_BB galleTec_CDI_BB, GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType digitalPortType)
+        public GALLETEC_CDI_BB_GetDigitalPortsConfigCommand(MainModel mainModel, ADQ_CDI_BB galleTec_CDI_BB, ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType digitalPortType)
         {
             this.mainModel = mainModel;
             this.galleTec_CDI_BB = galleTec_CDI_BB;
@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Init;
+            return this.mainModel.CurrentState == MainModel.State.Idle;
         }
 
         /// <inheritdoc/>
@@ -39,19 +39,19 @@ namespace I2CBoardApplication.Commands
                 case GlobalEnums.DigitalPortType.DO:
                     break;
                 case GlobalEnums.DigitalPortType.DIO:
-                    this.galleTec_CDI_BB.GetConfigDigitalPort(GALLETEC_CDI_BB.DUT.Iface_0, out var outConfig, out var outStruConfig);
+                    this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Iface_0, out var outConfig, out var outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut0ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
                                                                                                                outStruConfig == Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSinkOpenDrain :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSourceTotemPole;
-                    this.galleTec_CDI_BB.GetConfigDigitalPort(GALLETEC_CDI_BB.DUT.Iface_1, out outConfig, out outStruConfig);
+                    this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Iface_1, out outConfig, out outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut1ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
                                                                                                                outStruConfig == Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSinkOpenDrain :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSourceTotemPole;
-                    this.galleTec_CDI_BB.GetConfigDigitalPort(GALLETEC_CDI_BB.DUT.Iface_2, out outConfig, out outStruConfig);
+                    this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Iface_2, out outConfig, out outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut2ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
                                                                                                                outStruConfig == Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSinkOpenDrain :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSourceTotemPole;
-                    this.galleTec_CDI_BB.GetConfigDigitalPort(GALLETEC_CDI_BB.DUT.Iface_3, out outConfig, out outStruConfig);
+                    this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Iface_3, out outConfig, out outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut3ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
                                                                                                                outStruConfig == Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSinkOpenDrain :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSourceTotemPole;

@@ -14,14 +14,14 @@ namespace I2CBoardApplication.Commands
     public class GALLETEC_CDI_BB_ReadAllDigitalPortsCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_CDI_BB galleTec_CDI_BB;
-        private readonly GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
+        private readonly ADQ_CDI_BB galleTec_CDI_BB;
+        private readonly ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
         private readonly GlobalEnums.DigitalPortType digitalPortType;
 
         public GALLETEC_CDI_BB_ReadAllDigitalPortsCommand(
             MainModel mainModel,
-            GALLETEC_CDI_BB galleTec_CDI_BB,
-            GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel,
+            ADQ_CDI_BB galleTec_CDI_BB,
+            ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel,
             GlobalEnums.DigitalPortType digitalPortType)
         {
             this.mainModel = mainModel;
@@ -33,7 +33,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Init;
+            return this.mainModel.CurrentState == MainModel.State.Idle;
         }
 
         /// <inheritdoc/>

@@ -12,10 +12,10 @@ namespace I2CBoardApplication.Commands
     public class GALLETEC_CDI_BB_SetAudioSelectionCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_CDI_BB galleTec_CDI_BB;
-        private readonly GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
+        private readonly ADQ_CDI_BB galleTec_CDI_BB;
+        private readonly ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
 
-        public GALLETEC_CDI_BB_SetAudioSelectionCommand(MainModel mainModel, GALLETEC_CDI_BB galleTec_CDI_BB, GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel)
+        public GALLETEC_CDI_BB_SetAudioSelectionCommand(MainModel mainModel, ADQ_CDI_BB galleTec_CDI_BB, ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel)
         {
             this.mainModel = mainModel;
             this.galleTec_CDI_BB = galleTec_CDI_BB;
@@ -25,7 +25,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Init;
+            return this.mainModel.CurrentState == MainModel.State.Idle;
         }
 
         /// <inheritdoc/>
@@ -55,7 +55,7 @@ namespace I2CBoardApplication.Commands
             }
 
             // Set Audio deactivate if port OFF.
-            if (this.galleTec_CDI_BB_DigitalPortsModel.SelectedAudioPort == GALLETEC_CDI_BB_DigitalPortsModel.AudioPort.OFF)
+            if (this.galleTec_CDI_BB_DigitalPortsModel.SelectedAudioPort == ADQ_CDI_BB_DigitalPortsModel.AudioPort.OFF)
             {
                 this.galleTec_CDI_BB.SelectAudioPort(false, 0);
             }

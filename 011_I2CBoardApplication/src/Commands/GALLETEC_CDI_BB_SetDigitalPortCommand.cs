@@ -13,17 +13,17 @@ namespace I2CBoardApplication.Commands
     internal class GALLETEC_CDI_BB_SetDigitalPortCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_CDI_BB galleTec_CDI_BB;
-        private readonly GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
+        private readonly ADQ_CDI_BB galleTec_CDI_BB;
+        private readonly ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel;
         private readonly GlobalEnums.DigitalPortType digitalPortType;
-        private readonly GALLETEC_CDI_BB.DUT dut;
+        private readonly ADQ_CDI_BB.DUT dut;
 
         public GALLETEC_CDI_BB_SetDigitalPortCommand(
             MainModel mainModel,
-            GALLETEC_CDI_BB galleTec_CDI_BB,
-            GALLETEC_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel,
+            ADQ_CDI_BB galleTec_CDI_BB,
+            ADQ_CDI_BB_DigitalPortsModel galleTec_CDI_BB_DigitalPortsModel,
             GlobalEnums.DigitalPortType digitalPortType,
-            GALLETEC_CDI_BB.DUT dut)
+            ADQ_CDI_BB.DUT dut)
         {
             this.mainModel = mainModel;
             this.galleTec_CDI_BB = galleTec_CDI_BB;
@@ -35,7 +35,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Init;
+            return this.mainModel.CurrentState == MainModel.State.Idle;
         }
 
         /// <inheritdoc/>
@@ -46,19 +46,19 @@ namespace I2CBoardApplication.Commands
                 case GlobalEnums.DigitalPortType.DO:
                     switch (dut)
                     {
-                        case GALLETEC_CDI_BB.DUT.Iface_0:
+                        case ADQ_CDI_BB.DUT.Iface_0:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut0ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case GALLETEC_CDI_BB.DUT.Iface_1:
+                        case ADQ_CDI_BB.DUT.Iface_1:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut1ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case GALLETEC_CDI_BB.DUT.Iface_2:
+                        case ADQ_CDI_BB.DUT.Iface_2:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut2ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case GALLETEC_CDI_BB.DUT.Iface_3:
+                        case ADQ_CDI_BB.DUT.Iface_3:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut3ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
                     }
@@ -67,19 +67,19 @@ namespace I2CBoardApplication.Commands
                 case GlobalEnums.DigitalPortType.DIO:
                     switch (dut)
                     {
-                        case GALLETEC_CDI_BB.DUT.Iface_0:
+                        case ADQ_CDI_BB.DUT.Iface_0:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut0ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case GALLETEC_CDI_BB.DUT.Iface_1:
+                        case ADQ_CDI_BB.DUT.Iface_1:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut1ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case GALLETEC_CDI_BB.DUT.Iface_2:
+                        case ADQ_CDI_BB.DUT.Iface_2:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut2ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case GALLETEC_CDI_BB.DUT.Iface_3:
+                        case ADQ_CDI_BB.DUT.Iface_3:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut3ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
                     }

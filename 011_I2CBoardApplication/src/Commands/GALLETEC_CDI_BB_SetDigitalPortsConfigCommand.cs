@@ -13,11 +13,11 @@ namespace I2CBoardApplication.Commands
     internal class GALLETEC_CDI_BB_SetDigitalPortsConfigCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_CDI_BB galleTec_CDI_BB;
+        private readonly ADQ_CDI_BB galleTec_CDI_BB;
         private readonly GlobalEnums.DigitalPortType digitalPortType;
-        private readonly GALLETEC_CDI_BB.DUT dut;
+        private readonly ADQ_CDI_BB.DUT dut;
 
-        public GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(MainModel mainModel, GALLETEC_CDI_BB galleTec_CDI_BB, GlobalEnums.DigitalPortType digitalPortType, GALLETEC_CDI_BB.DUT dut)
+        public GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(MainModel mainModel, ADQ_CDI_BB galleTec_CDI_BB, GlobalEnums.DigitalPortType digitalPortType, ADQ_CDI_BB.DUT dut)
         {
             this.mainModel = mainModel;
             this.galleTec_CDI_BB = galleTec_CDI_BB;
@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Init;
+            return this.mainModel.CurrentState == MainModel.State.Idle;
         }
 
         /// <inheritdoc/>

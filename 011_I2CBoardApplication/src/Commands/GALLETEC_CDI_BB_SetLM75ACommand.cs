@@ -13,9 +13,9 @@ namespace I2CBoardApplication.Commands
     public class GALLETEC_CDI_BB_SetLM75ACommand : SetLM75ACommand
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_CDI_BB galleTec_CDI_BB;
+        private readonly ADQ_CDI_BB galleTec_CDI_BB;
 
-        public GALLETEC_CDI_BB_SetLM75ACommand(MainModel mainModel, GALLETEC_CDI_BB galleTec_CDI_BB, LM75AModel lM75AModel)
+        public GALLETEC_CDI_BB_SetLM75ACommand(MainModel mainModel, ADQ_CDI_BB galleTec_CDI_BB, LM75AModel lM75AModel)
             :base(lM75AModel)
         {
             this.mainModel = mainModel;
@@ -25,7 +25,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Init;
+            return this.mainModel.CurrentState == MainModel.State.Idle;
         }
 
         /// <inheritdoc/>

@@ -13,7 +13,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready && mainModel.SelectedModule != null;
+            return mainModel.CurrentState == MainModel.State.Idle && mainModel.SelectedModule != null;
         }
 
         public override void Execute(object parameter)

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PELRERIO.Cards.ADQ_Factory;
-using PELRERIO.Cards.Constants.Structures.FactorySignature;
+using static PELRERIO.Cards.ADQ_Factory;
+using static PELRERIO.Cards.Constants.Structures.FactorySignature;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;

@@ -23,25 +23,19 @@ using I2CBoardApplication.ViewModels.ADQ_MCS_1301_ViewModels;
 using I2CBoardApplication.ViewModels.ADQ_SCU_TS_ViewModels;
 using I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel;
 using I2CBoardApplication.ViewModels.MCS_7101_ViewModels;
-using I2CBoardApplication.ViewModels.RF_SPDTSwitch_ViewModels;
 using I2CBoardApplication.Views;
 using I2CBoardApplication.Views.ADQ_4X_MUX_Views;
 using I2CBoardApplication.Views.ADQ_CDI_PB_Views;
 using I2CBoardApplication.Views.ADQ_LB_BB_UCM_TA_Views;
 using I2CBoardApplication.Views.ADQ_SCU_TS_Views;
-using I2CBoardApplication.Views.HS_DiffSwitch_Views;
 using I2CBoardApplication.Views.MCS_7101_Views;
-using I2CBoardApplication.Views.MCS_7201_Views;
-using I2CBoardApplication.Views.MCS_7302_Views;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
 using PELRERIO.Utilities;
-using PELRERIO.WPF_Components.Models.Helper;
-using PELRERIO.Cards.Constants.Structures.FactorySignature;
-using PELRERIO.Cards.ADQ_SCU;
+using static PELRERIO.Cards.Constants.Structures.FactorySignature;
 
 namespace I2CBoardApplication.Commands
 {
@@ -659,7 +653,7 @@ namespace I2CBoardApplication.Commands
         /// 1000, plus the module index. For example, board index 2 and module index 5 give 3 * 1000
         /// + 5 = 3005. This keeps the IDs distinct while module indices stay below 1000.
         /// </summary>
-        private uint CreateID(Modules.Module module)
+        private uint CreateID(PELRERIO.Cards.Modules.Module module)
         {
             return (module.BoardIndex + 1) * 1000 + module.ModuleIndex;
         }

@@ -18,13 +18,13 @@ namespace I2CBoardApplication.Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override async void Execute(object parameter)
         {
             mainModel.CurrentState = MainModel.State.Busy;
             await Task.Run(() => sync.Sync());
-            mainModel.CurrentState = MainModel.State.Ready;
+            mainModel.CurrentState = MainModel.State.Idle;
         }
     }
 }

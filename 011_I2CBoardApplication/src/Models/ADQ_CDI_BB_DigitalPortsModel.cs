@@ -103,22 +103,22 @@ namespace I2CBoardApplication.Models
             #region Outputs
 
             DODut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 0", GlobalEnums.DigitalPortType.DigitalOutput),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT0),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT0),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT0),
                 null);
 
             DODut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 1", GlobalEnums.DigitalPortType.DigitalOutput),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT1),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT1),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT1),
                 null);
 
             DODut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 2", GlobalEnums.DigitalPortType.DigitalOutput),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT2),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT2),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT2),
                 null);
 
             DODut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 3", GlobalEnums.DigitalPortType.DigitalOutput),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT3),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT3),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT3),
                 null);
 
@@ -128,27 +128,27 @@ namespace I2CBoardApplication.Models
             #region Configurables
 
             DIODut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 0", GlobalEnums.DigitalPortType.Config),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT0),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT0),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT0),
-                new ADQ_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT0)
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT0)
                 );
 
             DIODut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 1", GlobalEnums.DigitalPortType.Config),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT1),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT1),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT1),
-                new ADQ_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT1)
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT1)
                 );
 
             DIODut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 2", GlobalEnums.DigitalPortType.Config),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT2),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT2),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT2),
-                new ADQ_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT2)
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT2)
                 );
 
             DIODut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 3", GlobalEnums.DigitalPortType.Config),
-                new ADQ_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT3),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT3),
                 new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT3),
-                new ADQ_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT3)
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT3)
                 );
 
             #endregion

@@ -7,8 +7,6 @@
  * and the main model together.
  */
 using PELRERIO.Cards;
-using PELRERIO.Circuits.Chips.LTC4306;
-using PELRERIO.Circuits.Chips.NVT3000;
 using PELRERIO.Circuits.Chips.PCA9698;
 using PELRERIO.WPF_Components.Models;
 using System;

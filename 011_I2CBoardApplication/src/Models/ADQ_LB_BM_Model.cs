@@ -7,7 +7,7 @@
  * walks the list built here, so it relies on the constructor having filled it in channel order.
  */
 using PELRERIO.Cards;
-using PELRERIO.Cards.ADQ_LB_UCM;
+using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.Cards.Constants;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;

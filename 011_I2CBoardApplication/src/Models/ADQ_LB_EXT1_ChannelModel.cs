@@ -2,7 +2,7 @@
  * Binding state for one custom-relay channel. It holds a fixed channel identifier and a relay
  * value that raises a change notification whenever it is assigned, so bound views refresh.
  */
-using PELRERIO.Cards.ADQ_LB_UCM;
+using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.Cards.Constants;
 using PELRERIO.WPF_Components.Models;
 

@@ -5,7 +5,7 @@
  * construction, whether this load module is present.
  */
 using PELRERIO.Cards;
-using PELRERIO.Cards.ADQ_LB_UCM;
+using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.Cards.Constants;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;

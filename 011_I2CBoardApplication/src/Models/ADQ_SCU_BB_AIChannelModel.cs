@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PELRERIO.Cards;
-using PELRERIO.Cards.Advanced.EddyCurrent;
-using PELRERIO.Cards.AxisManipulator;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Models;
 using PELRERIO.WPF_Components.Models.Elements;

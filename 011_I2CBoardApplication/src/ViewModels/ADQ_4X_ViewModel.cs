@@ -4,7 +4,6 @@
  * view binds to. Sync refreshes this shared state in a fixed order: it reads the fan, then the
  * factory calibration date, then runs the model's own Sync.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;

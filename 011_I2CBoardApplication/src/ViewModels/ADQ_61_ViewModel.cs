@@ -3,7 +3,6 @@
  * board, while the read and write commands receive the model, so every DI and DO access goes
  * through ADQ_61_Model. Sync refreshes it by running the DI read and then the DO read.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;

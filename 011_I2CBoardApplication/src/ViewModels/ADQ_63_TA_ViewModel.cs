@@ -3,7 +3,6 @@
  * ADQ_63_TA_Model, and Sync refreshes it by running only the get command. Building the view model
  * also writes two info lines through mainModel, once for each instance created.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;

@@ -3,7 +3,6 @@
  * both the board and ADQ_CDI_AB_Model, while the signature and calibration-data commands receive
  * only mainModel and the board. Sync refreshes just the factory calibration date into the model.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;
@@ -24,12 +23,14 @@ namespace I2CBoardApplication.ViewModels
         public ICommand ReadChannelPortACommand { get; private set; }
         public ICommand ReadChannelPortBCommand { get; private set; }
         public ICommand GetFactoryCalibrationDateCommand { get; private set; }
+        public ICommand SetCalibrationDataCommand { get; private set; }
         public ICommand GetCalibrationDataCommand { get; private set; }
         public ADQ_CDI_AB_ViewModel(MainModel mainModel, PELRERIO.Cards.ADQ_CDI_AB aDQ_CDI_AB)
         {
             ADQ_CDI_AB_Model = new ADQ_CDI_AB_Model(mainModel, aDQ_CDI_AB);
             OpenSignatureCommand = new ADQ_CDI_AB_OpenSignatureCommand(mainModel, aDQ_CDI_AB);
             GetFactoryCalibrationDateCommand = new I2CDevice_GetFactoryCalibrationDateCommand(mainModel, aDQ_CDI_AB, ADQ_CDI_AB_Model);
+            SetCalibrationDataCommand = new ADQ_CDI_AB_SetCalibrationDataCommand(mainModel, aDQ_CDI_AB);
             GetCalibrationDataCommand = new ADQ_CDI_AB_GetCalibrationDataCommand(mainModel, aDQ_CDI_AB);
         }
 

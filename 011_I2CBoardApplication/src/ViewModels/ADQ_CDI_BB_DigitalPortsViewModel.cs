@@ -9,13 +9,13 @@ namespace I2CBoardApplication.ViewModels
     public class ADQ_CDI_BB_HATViewModel
     {
         // Public command using specific user command
-        public ADQ_CDI_BB_ReadAllDigitalPortsCommand ReadAllDigitalPortsCommand { get; }
+        public GALLETEC_CDI_BB_ReadAllDigitalPortsCommand ReadAllDigitalPortsCommand { get; }
 
         // Public command using specified command to get all port configurations
-        public ADQ_CDI_BB_GetDigitalPortsConfigCommand GetPortsConfigurationCommand { get; }
+        public GALLETEC_CDI_BB_GetDigitalPortsConfigCommand GetPortsConfigurationCommand { get; }
 
         // Public property indicating a view model for Audio selection
-        public ADQ_CDI_BB_SetAudioSelectionCommand SelectAudioCommand { get; }
+        public GALLETEC_CDI_BB_SetAudioSelectionCommand SelectAudioCommand { get; }
 
         // Public command using specific  user command for get audio selection
         public ADQ_CDI_BB_GetAudioSelectionCommand GetAudioSelectionCommand { get; }
@@ -26,9 +26,9 @@ namespace I2CBoardApplication.ViewModels
         public ADQ_CDI_BB_HATViewModel(MainModel mainModel, ADQ_CDI_BB aDQ_CDI_BB)
         {
             ADQ_CDI_BB_DigitalPortsModel = new ADQ_CDI_BB_DigitalPortsModel(mainModel, aDQ_CDI_BB);
-            ReadAllDigitalPortsCommand = new ADQ_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
-            GetPortsConfigurationCommand = new ADQ_CDI_BB_GetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
-            SelectAudioCommand = new ADQ_CDI_BB_SetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
+            ReadAllDigitalPortsCommand = new GALLETEC_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
+            GetPortsConfigurationCommand = new GALLETEC_CDI_BB_GetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
+            SelectAudioCommand = new GALLETEC_CDI_BB_SetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
             GetAudioSelectionCommand = new ADQ_CDI_BB_GetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
         }
     }
@@ -36,7 +36,7 @@ namespace I2CBoardApplication.ViewModels
     public class ADQ_CDI_BB_DIViewModel
     {
         // Public command using specific user command
-        public ADQ_CDI_BB_ReadAllDigitalPortsCommand ReadAllDigitalPortsCommand { get; }
+        public GALLETEC_CDI_BB_ReadAllDigitalPortsCommand ReadAllDigitalPortsCommand { get; }
 
         // Public property indicating the model being used with this view model
         public ADQ_CDI_BB_DigitalPortsModel ADQ_CDI_BB_DigitalPortsModel { get; private set; }
@@ -44,14 +44,14 @@ namespace I2CBoardApplication.ViewModels
         public ADQ_CDI_BB_DIViewModel(MainModel mainModel, ADQ_CDI_BB aDQ_CDI_BB)
         {
             ADQ_CDI_BB_DigitalPortsModel = new ADQ_CDI_BB_DigitalPortsModel(mainModel, aDQ_CDI_BB);
-            ReadAllDigitalPortsCommand = new ADQ_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DI);
+            ReadAllDigitalPortsCommand = new GALLETEC_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DI);
         }
     }
 
     public class ADQ_CDI_BB_DOViewModel
     {
         // Public command using specific user command
-        public ADQ_CDI_BB_ReadAllDigitalPortsCommand ReadAllDigitalPortsCommand { get; }
+        public GALLETEC_CDI_BB_ReadAllDigitalPortsCommand ReadAllDigitalPortsCommand { get; }
 
         // Public property indicating the model being used with this view model
         public ADQ_CDI_BB_DigitalPortsModel ADQ_CDI_BB_DigitalPortsModel { get; private set; }
@@ -59,7 +59,7 @@ namespace I2CBoardApplication.ViewModels
         public ADQ_CDI_BB_DOViewModel(MainModel mainModel, ADQ_CDI_BB aDQ_CDI_BB)
         {
             ADQ_CDI_BB_DigitalPortsModel = new ADQ_CDI_BB_DigitalPortsModel(mainModel, aDQ_CDI_BB);
-            ReadAllDigitalPortsCommand = new ADQ_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DO);
+            ReadAllDigitalPortsCommand = new GALLETEC_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DO);
         }
 
     }

@@ -5,7 +5,6 @@
  * every call. Sync refreshes the model first and then reads UDUT, but only when
  * VersionIsTwoFiveOrTwoSix is true.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;

@@ -4,7 +4,6 @@
  * ADQ_CDI_TCU_40BitChipModel on a background task. SyncCMD is enabled only while mainModel is
  * idle.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -45,7 +44,7 @@ namespace I2CBoardApplication.ViewModels
             }
             public override bool CanExecute(object parameter)
             {
-                return mainModel.CurrentState == MainModel.State.idle;
+                return mainModel.CurrentState == MainModel.State.Idle;
             }
 
             public override void Execute(object parameter)

@@ -3,9 +3,7 @@
  * passed to the base constructor. They are also kept under their own names here, so views can bind
  * to SetPortCommand, GetPortCommand and the concrete ADQ_CDI_TCU_ByteModel.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.ViewModels;
-using PELRERIO.WPF_Components.ViewModels.WriteRead;
 using I2CBoardApplication.Commands;
 using I2CBoardApplication.Models;
 using System.Windows.Input;

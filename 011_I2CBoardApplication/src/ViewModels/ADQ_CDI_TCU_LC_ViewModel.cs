@@ -2,10 +2,8 @@
  * Wraps an ADQ_CDI_TCU_LC board with its model and signature command, both built from mainModel
  * and the board. Sync is a no-op, so a refresh through ISync reads nothing from this board.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
-using PELRERIO.WPF_Components.ViewModels.WriteRead;
 using I2CBoardApplication.Commands;
 using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models;

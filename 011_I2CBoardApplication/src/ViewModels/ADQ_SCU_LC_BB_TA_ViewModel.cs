@@ -52,9 +52,9 @@ namespace I2CBoardApplication.ViewModels
 
         public ICommand ADQ_SCU_LC_BB_TA_SetBusToUCMCommand { get; }
 
-        public ICommand ADQ_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand { get; }
+        public ICommand GALLETEC_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand { get; }
 
-        public ICommand ADQ_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand { get; }
+        public ICommand GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand { get; }
 
 
         public ADQ_SCU_LC_BB_TA_ViewModel(MainModel mainModel, ADQ_SCU_LC_BB_TA aDQ_SCU_LC_BB_TA)
@@ -99,9 +99,9 @@ namespace I2CBoardApplication.ViewModels
 
             // The two main-bus routings have only Get commands here, so the view model offers no
             // way to change them.
-            ADQ_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand = new ADQ_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand(mainModel, ADQ_SCU_LC_BB_TA_Model);
+            GALLETEC_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand = new GALLETEC_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand(mainModel, ADQ_SCU_LC_BB_TA_Model);
 
-            ADQ_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand = new ADQ_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand(mainModel, ADQ_SCU_LC_BB_TA_Model);
+            GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand = new GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand(mainModel, ADQ_SCU_LC_BB_TA_Model);
 
             // Must stay after every command assignment, because Sync casts and executes these
             // properties and a null one would throw.
@@ -121,8 +121,8 @@ namespace I2CBoardApplication.ViewModels
             ((Command)ADQ_SCU_LC_BB_TA_GetPWMCNTRToFINCommand).Execute();
             ((Command)ADQ_SCU_LC_BB_TA_GetConnectionVoltageToI2CLinkCommand).Execute();
             ((Command)ADQ_SCU_LC_BB_TA_GetBusToUCMCommand).Execute();
-            ((Command)ADQ_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand).Execute();
-            ((Command)ADQ_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand).Execute();
+            ((Command)GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand).Execute();
+            ((Command)GALLETEC_SCU_LC_BB_TA_GetAnalogOutputToMainBusCommand).Execute();
             // Runs after all Get commands, so the analog refreshes see the routing state those
             // commands just loaded into the model.
             ADQ_SCU_LC_BB_TA_Model.SyncAI();

@@ -8,7 +8,7 @@ using PELRERIO.Cards;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;
-using I2CBoardApplication.Commands.ADQ_UCM_X_Commands;
+using I2CBoardApplication.Commands.GALLETEC_UCM_X_Commands;
 using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models;
 using System.Windows.Input;
@@ -33,8 +33,8 @@ namespace I2CBoardApplication.ViewModels
         public ICommand SetAllPortsToValueCommand { get; }
         public ICommand SetOutStructureConfigCommand { get; }
         public ICommand GetOutStructureConfigCommand { get; }
-        public ICommand ADQ_UCM_00_A_GetAndCheckURNSerialNumbersCommand { get; }
-        public ICommand ADQ_UCM_00_A_SetURNSerialNumbersCommand { get; }
+        public ICommand GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand { get; }
+        public ICommand GALLETEC_UCM_00_A_SetURNSerialNumbersCommand { get; }
 
         public ADQ_UCM_X_ViewModel(MainModel mainModel, ADQ_UCM_X aDQ_UCM_X)
         {
@@ -56,8 +56,8 @@ namespace I2CBoardApplication.ViewModels
             // properties stay null.
             if (aDQ_UCM_X.Version == ADQ_UCM_X.AdqUCMXBoardVersion.REV_00_A)
             {
-                ADQ_UCM_00_A_GetAndCheckURNSerialNumbersCommand = new ADQ_UCM_00_A_GetAndCheckURNSerialNumbersCommand(mainModel, ADQ_UCM_X_Model, aDQ_UCM_X);
-                ADQ_UCM_00_A_SetURNSerialNumbersCommand = new ADQ_UCM_00_A_SetURNSerialNumbersCommand(mainModel, ADQ_UCM_X_Model, aDQ_UCM_X);
+                GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand = new GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand(mainModel, ADQ_UCM_X_Model, aDQ_UCM_X);
+                GALLETEC_UCM_00_A_SetURNSerialNumbersCommand = new GALLETEC_UCM_00_A_SetURNSerialNumbersCommand(mainModel, ADQ_UCM_X_Model, aDQ_UCM_X);
             }
         }
 
@@ -79,7 +79,7 @@ namespace I2CBoardApplication.ViewModels
             // null command; widening one condition without the other would throw here.
             if(aDQ_UCM_X.Version == ADQ_UCM_X.AdqUCMXBoardVersion.REV_00_A)
             {
-                ((Command)ADQ_UCM_00_A_GetAndCheckURNSerialNumbersCommand).Execute();
+                ((Command)GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand).Execute();
             }
             ((Command)ADQ_UCM_X_GetCounterCommand).Execute();
         }

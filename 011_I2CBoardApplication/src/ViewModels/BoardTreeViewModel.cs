@@ -5,8 +5,7 @@
  */
 using PELRERIO;
 using PELRERIO.Cards;
-using PELRERIO.Cards.Constants.Structures.FactorySignature;
-using PELRERIO.Cards.I2C_Hubs;
+using static PELRERIO.Cards.Constants.Structures.FactorySignature;
 using PELRERIO.Settings;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Models;

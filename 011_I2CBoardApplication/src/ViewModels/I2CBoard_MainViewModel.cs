@@ -3,7 +3,6 @@
  * preferred board serial number and module index from the settings.
  */
 using PELRERIO.Cards.Modules;
-using PELRERIO.Stations;
 using I2CBoardApplication.Commands;
 using System.Reflection;
 using PELRERIO.WPF_Components.Models;

@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected && !channelModel.AutoReadRunning;
+            return mainModel.CurrentState == MainModel.State.Idle && !channelModel.AutoReadRunning;
         }
 
         public override void Execute(object parameter)

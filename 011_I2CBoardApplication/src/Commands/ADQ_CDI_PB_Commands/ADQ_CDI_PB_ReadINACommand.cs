@@ -41,7 +41,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
 
         private async void ReadTimerTick(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (mainModel.CurrentState != MainModel.State.Connected)
+            if (mainModel.CurrentState != MainModel.State.Idle)
             {
                 StopTimer();
                 return;
@@ -60,7 +60,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -44,14 +44,14 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands
         /// </param>
         public override async void Execute(object parameter)
         {
-            mainModel.CurrentState = MainModel.State.BUSY;
+            mainModel.CurrentState = MainModel.State.Busy;
             // Putting the reset in a task to ensure UI responsiveness.
             await Task.Run(() =>
             {
                 tcu.Reset();
             });
 
-            mainModel.CurrentState = MainModel.State.READY;
+            mainModel.CurrentState = MainModel.State.Idle;
             viewModel.Sync(); // Force syncronize the values in view with the actual states in hardware.
         }
 
@@ -66,7 +66,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands
         /// </returns>
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.READY;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         #endregion Public methods

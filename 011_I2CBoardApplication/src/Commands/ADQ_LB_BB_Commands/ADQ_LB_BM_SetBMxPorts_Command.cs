@@ -25,7 +25,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.READY;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

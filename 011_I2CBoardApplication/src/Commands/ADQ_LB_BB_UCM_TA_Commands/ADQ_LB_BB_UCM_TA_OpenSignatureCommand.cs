@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.NONE;
+            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -68,7 +68,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
         /// </returns>
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.READY;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         #endregion Public methods

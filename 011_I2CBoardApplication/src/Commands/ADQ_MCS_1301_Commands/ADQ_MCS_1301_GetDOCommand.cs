@@ -32,7 +32,7 @@ namespace I2CBoardApplication.Commands.ADQ_MCS_1301_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO_Model.MainModel.State.NONE;
+            return mainModel.CurrentState == PELRERIO_Model.MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

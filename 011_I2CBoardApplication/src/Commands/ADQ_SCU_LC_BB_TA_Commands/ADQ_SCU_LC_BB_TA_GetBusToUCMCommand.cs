@@ -1,4 +1,4 @@
-using PELRERIO.Cards.ADQ_SCU_LC_BB_TA;
+using static PELRERIO.Cards.ADQ_SCU_LC_BB_TA;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;

@@ -1,4 +1,4 @@
-using PELRERIO.Cards.ADQ_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;

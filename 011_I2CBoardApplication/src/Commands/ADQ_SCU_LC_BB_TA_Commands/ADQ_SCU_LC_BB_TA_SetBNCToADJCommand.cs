@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
         {
             // Any state other than IDLE disables the command, so this relay cannot be switched
             // while the tool is doing anything else.
-            if (this.mainModel.CurrentState == MainModel.State.IDLE)
+            if (this.mainModel.CurrentState == MainModel.State.Idle)
                 return true;
             else
                 return false;

@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
         {
             // Enabled only while the main model reports no running operation (State.NONE); in any
             // other state the command is unavailable.
-            return mainModel.CurrentState == MainModel.State.NONE;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

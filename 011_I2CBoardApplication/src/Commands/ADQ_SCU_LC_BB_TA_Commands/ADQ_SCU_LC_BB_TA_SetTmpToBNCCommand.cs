@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO_WPF_Models.MainModel.State.NONE;
+            return mainModel.CurrentState == PELRERIO_WPF_Models.MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -1,7 +1,7 @@
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
-using I2CBoardApplication.Models.GALLETEC_SCU_LC_BB_TA_Models;
+using I2CBoardApplication.Models.ADQ_SCU_LC_BB_TA_Models;
 using System;
 
 
@@ -10,9 +10,9 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_LC_BB_TA_Commands
     public class GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand : Command
     {
         private readonly MainModel mainModel;
-        GALLETEC_SCU_LC_BB_TA_Model galleTec_SCU_LC_BB_TA_Model;
+        ADQ_SCU_LC_BB_TA_Model galleTec_SCU_LC_BB_TA_Model;
 
-        public GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand(MainModel mainModel, GALLETEC_SCU_LC_BB_TA_Model galleTec_SCU_LC_BB_TA_Model)
+        public GALLETEC_SCU_LC_BB_TA_GetAnalogInputToMainBusCommand(MainModel mainModel, ADQ_SCU_LC_BB_TA_Model galleTec_SCU_LC_BB_TA_Model)
         {
             this.mainModel = mainModel;
             this.galleTec_SCU_LC_BB_TA_Model = galleTec_SCU_LC_BB_TA_Model;
@@ -20,12 +20,12 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_LC_BB_TA_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
         {
-            PELRERIO.Cards.GALLETEC_SCU_BB.AIChannel channel = default;
+            PELRERIO.Cards.ADQ_SCU_BB.AIChannel channel = default;
             try
             {
                 galleTec_SCU_LC_BB_TA_Model.galleTec_SCU_LC_BB_TA.GetAnalogInputToMainBus(ref channel);

@@ -11,10 +11,10 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
     class GALLETEC_SCU_TS_INASetCommand : INA226SetConfigurationCommand
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_SCU_TS galleTec_SCU_TS;
-        private readonly GALLETEC_SCU_TS.INA_Selection ina_selection;
+        private readonly ADQ_SCU_TS galleTec_SCU_TS;
+        private readonly ADQ_SCU_TS.INA_Selection ina_selection;
 
-        public GALLETEC_SCU_TS_INASetCommand(MainModel mainModel, GALLETEC_SCU_TS galleTec_SCU_TS, INA226ConfigurationModel iNA226ConfigurationModel, GALLETEC_SCU_TS.INA_Selection ina_selection) : base(iNA226ConfigurationModel)
+        public GALLETEC_SCU_TS_INASetCommand(MainModel mainModel, ADQ_SCU_TS galleTec_SCU_TS, INA226ConfigurationModel iNA226ConfigurationModel, ADQ_SCU_TS.INA_Selection ina_selection) : base(iNA226ConfigurationModel)
         {
             this.mainModel = mainModel;
             this.galleTec_SCU_TS = galleTec_SCU_TS;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

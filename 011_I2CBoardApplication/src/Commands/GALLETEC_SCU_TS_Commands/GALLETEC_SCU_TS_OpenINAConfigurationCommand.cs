@@ -13,9 +13,9 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
     class GALLETEC_SCU_TS_OpenINAConfigurationCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_SCU_TS galleTec_SCU_TS;
+        private readonly ADQ_SCU_TS galleTec_SCU_TS;
 
-        public GALLETEC_SCU_TS_OpenINAConfigurationCommand(MainModel mainModel, GALLETEC_SCU_TS galleTec_SCU_TS)
+        public GALLETEC_SCU_TS_OpenINAConfigurationCommand(MainModel mainModel, ADQ_SCU_TS galleTec_SCU_TS)
         {
             this.mainModel = mainModel;
             this.galleTec_SCU_TS = galleTec_SCU_TS;
@@ -23,16 +23,16 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
         {
-            GALLETEC_SCU_TS.INA_Selection ina_selection;
+            ADQ_SCU_TS.INA_Selection ina_selection;
 
             try
             {
-                ina_selection = GALLETEC_SCU_TS.INAFromString((string)parameter);
+                ina_selection = ADQ_SCU_TS.INAFromString((string)parameter);
             }
             catch (Exception e)
             {

@@ -11,9 +11,9 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
     class GALLETEC_SCU_TS_OpenSignatureCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_SCU_TS galleTec_SCU_TS;
+        private readonly ADQ_SCU_TS galleTec_SCU_TS;
 
-        public GALLETEC_SCU_TS_OpenSignatureCommand(MainModel mainModel, GALLETEC_SCU_TS galleTec_SCU_TS)
+        public GALLETEC_SCU_TS_OpenSignatureCommand(MainModel mainModel, ADQ_SCU_TS galleTec_SCU_TS)
         {
             this.mainModel = mainModel;
             this.galleTec_SCU_TS = galleTec_SCU_TS;
@@ -21,7 +21,7 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -3,7 +3,7 @@ using PELRERIO.Circuits.Chips.INA226;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
-using I2CBoardApplication.Models.GALLETEC_SCU_TS_Models;
+using I2CBoardApplication.Models.ADQ_SCU_TS_Models;
 using System;
 
 
@@ -12,10 +12,10 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
     class GALLETEC_SCU_TS_ReadINAVoltage : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_SCU_TS galleTec_SCU_TS;
-        private readonly GALLETEC_SCU_TS_Model model;
+        private readonly ADQ_SCU_TS galleTec_SCU_TS;
+        private readonly ADQ_SCU_TS_Model model;
 
-        public GALLETEC_SCU_TS_ReadINAVoltage(MainModel mainModel, GALLETEC_SCU_TS galleTec_SCU_TS, GALLETEC_SCU_TS_Model model)
+        public GALLETEC_SCU_TS_ReadINAVoltage(MainModel mainModel, ADQ_SCU_TS galleTec_SCU_TS, ADQ_SCU_TS_Model model)
         {
             this.mainModel = mainModel;
             this.galleTec_SCU_TS = galleTec_SCU_TS;
@@ -24,22 +24,22 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
         {
             try
             {
-                GALLETEC_SCU_TS.INA_Selection ina_selection = GALLETEC_SCU_TS.INAFromString((string)parameter);
+                ADQ_SCU_TS.INA_Selection ina_selection = ADQ_SCU_TS.INAFromString((string)parameter);
 
                 galleTec_SCU_TS.ReadVoltage(ina_selection, out double voltage);
 
-                if (ina_selection == GALLETEC_SCU_TS.INA_Selection.PMIC_5V)
+                if (ina_selection == ADQ_SCU_TS.INA_Selection.PMIC_5V)
                 {
                     model.Voltage5V = voltage;
                 }
-                else if (ina_selection == GALLETEC_SCU_TS.INA_Selection.PMIC_12V)
+                else if (ina_selection == ADQ_SCU_TS.INA_Selection.PMIC_12V)
                 {
                     model.Voltage12V = voltage;
                 }

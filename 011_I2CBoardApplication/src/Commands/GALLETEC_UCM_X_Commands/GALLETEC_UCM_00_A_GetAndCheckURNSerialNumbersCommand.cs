@@ -10,11 +10,11 @@ namespace I2CBoardApplication.Commands.GALLETEC_UCM_X_Commands
     public class GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_UCM_X_Model galleTec_UCM_X_Model;
-        private readonly GALLETEC_UCM_X galleTec_UCM_X;
+        private readonly ADQ_UCM_X_Model galleTec_UCM_X_Model;
+        private readonly ADQ_UCM_X galleTec_UCM_X;
 
 
-        public GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand(MainModel mainModel, GALLETEC_UCM_X_Model galleTec_UCM_X_Model, GALLETEC_UCM_X galleTec_UCM_X)
+        public GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand(MainModel mainModel, ADQ_UCM_X_Model galleTec_UCM_X_Model, ADQ_UCM_X galleTec_UCM_X)
         {
             this.mainModel = mainModel;
             this.galleTec_UCM_X_Model = galleTec_UCM_X_Model;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.GALLETEC_UCM_X_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -1,5 +1,5 @@
 using PELRERIO.Cards;
-using PELRERIO.Cards.Constants.Structures.GALLETEC_UCM_00_A;
+using static PELRERIO.Cards.Constants.Structures.ADQ_UCM_00_A;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
@@ -12,10 +12,10 @@ namespace I2CBoardApplication.Commands.GALLETEC_UCM_X_Commands
     public class GALLETEC_UCM_00_A_SetURNSerialNumbersCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_UCM_X_Model galleTec_UCM_X_Model;
-        private readonly GALLETEC_UCM_X galleTec_UCM_X;
+        private readonly ADQ_UCM_X_Model galleTec_UCM_X_Model;
+        private readonly ADQ_UCM_X galleTec_UCM_X;
 
-        public GALLETEC_UCM_00_A_SetURNSerialNumbersCommand(MainModel mainModel, GALLETEC_UCM_X_Model galleTec_UCM_X_Model, GALLETEC_UCM_X galleTec_UCM_X)
+        public GALLETEC_UCM_00_A_SetURNSerialNumbersCommand(MainModel mainModel, ADQ_UCM_X_Model galleTec_UCM_X_Model, ADQ_UCM_X galleTec_UCM_X)
         {
             this.mainModel = mainModel;
             this.galleTec_UCM_X_Model = galleTec_UCM_X_Model;
@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Commands.GALLETEC_UCM_X_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -11,10 +11,10 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
     class GALLETEC_MCS_7101_EnableLinkOutCommand :  Command, ISync
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_MCS_7101_ViewModel viewModel;
-        private readonly GALLETEC_MCS_7101_Link mux;
+        private readonly ADQ_MCS_7101_ViewModel viewModel;
+        private readonly ADQ_MCS_7101_Link mux;
 
-        public GALLETEC_MCS_7101_EnableLinkOutCommand(MainModel mainModel, GALLETEC_MCS_7101_ViewModel vm, GALLETEC_MCS_7101_Link mux)
+        public GALLETEC_MCS_7101_EnableLinkOutCommand(MainModel mainModel, ADQ_MCS_7101_ViewModel vm, ADQ_MCS_7101_Link mux)
         {
             this.mainModel = mainModel;
             this.viewModel = vm;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -11,10 +11,10 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
     public class GALLETEC_MCS_7102_EnableLinkOutCommand : Command, ISync
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_MCS_7102_Model model;
-        private readonly GALLETEC_MCS_7102Base mux;
+        private readonly ADQ_MCS_7102_Model model;
+        private readonly ADQ_MCS_7102Base mux;
 
-        public GALLETEC_MCS_7102_EnableLinkOutCommand(MainModel mainModel, GALLETEC_MCS_7102_Model model, GALLETEC_MCS_7102Base mux)
+        public GALLETEC_MCS_7102_EnableLinkOutCommand(MainModel mainModel, ADQ_MCS_7102_Model model, ADQ_MCS_7102Base mux)
         {
             this.mainModel = mainModel;
             this.model = model;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -12,11 +12,11 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
     public class GALLETEC_MCS_7102hmtd_SetChannelCommand : Command, ISync
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_MCS_7102_Model model;
-        private readonly GALLETEC_MCS_7102hmtd_Link mux;
-        private readonly GALLETEC_MCS_7102_ViewModel vm;
+        private readonly ADQ_MCS_7102_Model model;
+        private readonly ADQ_MCS_7102hmtd_Link mux;
+        private readonly ADQ_MCS_7102_ViewModel vm;
 
-        public GALLETEC_MCS_7102hmtd_SetChannelCommand(MainModel mainModel, GALLETEC_MCS_7102_Model model, GALLETEC_MCS_7102hmtd_Link mux, GALLETEC_MCS_7102_ViewModel vm)
+        public GALLETEC_MCS_7102hmtd_SetChannelCommand(MainModel mainModel, ADQ_MCS_7102_Model model, ADQ_MCS_7102hmtd_Link mux, ADQ_MCS_7102_ViewModel vm)
         {
             this.mainModel = mainModel;
             this.model = model;
@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -34,7 +34,7 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 
             string posStr = (string)parameter;
 
-            if (Enum.TryParse(posStr, out GALLETEC_MCS_7102_Model.ViewSwitchPosition setPos) == false)
+            if (Enum.TryParse(posStr, out ADQ_MCS_7102_Model.ViewSwitchPosition setPos) == false)
             {
                 mainModel.AddInfo($"INVALID Enum String: {posStr}");
                 return;
@@ -52,27 +52,27 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
             }
         }
 
-        private GALLETEC_MCS_7102hmtd_Link.SwitchPosition ToHMTDPosition(GALLETEC_MCS_7102_Model.ViewSwitchPosition pos)
+        private ADQ_MCS_7102hmtd_Link.SwitchPosition ToHMTDPosition(ADQ_MCS_7102_Model.ViewSwitchPosition pos)
         {
             switch (pos)
             {
-                case GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0:
-                    return GALLETEC_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_0;
-                case GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1:
-                    return GALLETEC_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_1;
+                case ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0:
+                    return ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_0;
+                case ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1:
+                    return ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_1;
                 default:
                     throw new NotSupportedException();
             }
         }
 
-        private GALLETEC_MCS_7102_Model.ViewSwitchPosition ToViewPosition(GALLETEC_MCS_7102hmtd_Link.SwitchPosition sp)
+        private ADQ_MCS_7102_Model.ViewSwitchPosition ToViewPosition(ADQ_MCS_7102hmtd_Link.SwitchPosition sp)
         {
             switch (sp)
             {
-                case GALLETEC_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_0:
-                    return GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0;
-                case GALLETEC_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_1:
-                    return GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1;
+                case ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_0:
+                    return ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0;
+                case ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_1:
+                    return ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1;
                 default:
                     throw new NotSupportedException();
             }

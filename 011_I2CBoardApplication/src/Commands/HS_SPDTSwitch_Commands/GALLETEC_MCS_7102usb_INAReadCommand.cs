@@ -8,12 +8,12 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 {
     public class GALLETEC_MCS_7102usb_INAReadCommand : Command
     {
-        private readonly GALLETEC_MCS_7102usb_Link.Port port;
-        private readonly GALLETEC_MCS_7102usb_Link mux;
+        private readonly ADQ_MCS_7102usb_Link.Port port;
+        private readonly ADQ_MCS_7102usb_Link mux;
         private readonly INAModel inaModel;
         private readonly MainModel mainModel;
 
-        public GALLETEC_MCS_7102usb_INAReadCommand(GALLETEC_MCS_7102usb_Link.Port port, GALLETEC_MCS_7102usb_Link mux, INAModel inaModel, MainModel mainModel)
+        public GALLETEC_MCS_7102usb_INAReadCommand(ADQ_MCS_7102usb_Link.Port port, ADQ_MCS_7102usb_Link mux, INAModel inaModel, MainModel mainModel)
         {
             this.port = port;
             this.mux = mux;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -12,11 +12,11 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 {
     class GALLETEC_MCS_7102usb_OpenINAConfigCommand : Command
     {
-        private readonly GALLETEC_MCS_7102usb_Link.Port port;
+        private readonly ADQ_MCS_7102usb_Link.Port port;
         private readonly MainModel mainModel;
-        private readonly GALLETEC_MCS_7102usb_Link mux;
+        private readonly ADQ_MCS_7102usb_Link mux;
 
-        public GALLETEC_MCS_7102usb_OpenINAConfigCommand(GALLETEC_MCS_7102usb_Link.Port port, MainModel mainModel, GALLETEC_MCS_7102usb_Link mux)
+        public GALLETEC_MCS_7102usb_OpenINAConfigCommand(ADQ_MCS_7102usb_Link.Port port, MainModel mainModel, ADQ_MCS_7102usb_Link mux)
         {
             this.port = port;
             this.mainModel = mainModel;
@@ -25,7 +25,7 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

@@ -11,11 +11,11 @@ namespace I2CBoardApplication.Commands.MCS_7101_Commands
     class GALLETEC_MCS_7101_SetPositionCommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly GALLETEC_MCS_7101_Link.Channel channel;
-        private readonly GALLETEC_MCS_7101_ChannelModel model;
-        private readonly GALLETEC_MCS_7101_Link mux;
+        private readonly ADQ_MCS_7101_Link.Channel channel;
+        private readonly ADQ_MCS_7101_ChannelModel model;
+        private readonly ADQ_MCS_7101_Link mux;
 
-        public GALLETEC_MCS_7101_SetPositionCommand(MainModel mainModel, GALLETEC_MCS_7101_Link.Channel channel, GALLETEC_MCS_7101_ChannelModel model, GALLETEC_MCS_7101_Link mux)
+        public GALLETEC_MCS_7101_SetPositionCommand(MainModel mainModel, ADQ_MCS_7101_Link.Channel channel, ADQ_MCS_7101_ChannelModel model, ADQ_MCS_7101_Link mux)
         {
             this.mainModel = mainModel;
             this.channel = channel;
@@ -25,7 +25,7 @@ namespace I2CBoardApplication.Commands.MCS_7101_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -33,7 +33,7 @@ namespace I2CBoardApplication.Commands.MCS_7101_Commands
 
             string posStr = (string)parameter;
 
-            if (Enum.TryParse(posStr, out GALLETEC_MCS_7101_Link.Position setPos) == false)
+            if (Enum.TryParse(posStr, out ADQ_MCS_7101_Link.Position setPos) == false)
             {
                 mainModel.AddInfo($"INVALID Enum String: {posStr}");
                 return;

@@ -2,7 +2,7 @@
  * Holds board-wide settings for the power board: the digital input filter time with its enum
  * choices, the DI and DO error flags, and four AUX relay states.
  */
-using PELRERIO.Cards.ADQ_CDI_PB;
+using static PELRERIO.Cards.ADQ_CDI_PB;
 using PELRERIO.WPF_Components.Models;
 using System.Linq;
 using System.Windows;

@@ -4,7 +4,7 @@
  * come from the DIFilterTime enum. Each setter raises a change notification by name, so the name
  * strings must match the property names exactly.
  */
-using PELRERIO.Cards.ADQ_MCS_1301_Link;
+using static PELRERIO.Cards.ADQ_MCS_1301_Link;
 using PELRERIO.WPF_Components.Models;
 using System.Linq;
 using System;

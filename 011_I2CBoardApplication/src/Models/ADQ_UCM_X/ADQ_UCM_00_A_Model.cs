@@ -1,7 +1,7 @@
 using System;
 using PELRERIO.WPF_Components.Models;
 
-namespace I2CBoardApplication.Models.ADQ_UCM_X
+namespace I2CBoardApplication.Models
 {
     public class ADQ_UCM_00_A_Model : NotifyPropertyChanged
     {

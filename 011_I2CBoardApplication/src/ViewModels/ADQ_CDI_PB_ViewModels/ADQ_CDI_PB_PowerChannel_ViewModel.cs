@@ -6,7 +6,7 @@
  * range, so the view starts with a consistent pair.
  */
 using PELRERIO.Cards;
-using PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands.ADQ_CDI_PB_Commands;

@@ -7,7 +7,6 @@
  * is applied at once by running the filter command.
  */
 using PELRERIO.Cards;
-using PELRERIO.Models.DIO_Models;
 using PELRERIO.WPF_Components.Models;
 using PELRERIO.WPF_Components.ViewModels;
 using I2CBoardApplication.Commands.ADQ_CDI_PB_Commands;

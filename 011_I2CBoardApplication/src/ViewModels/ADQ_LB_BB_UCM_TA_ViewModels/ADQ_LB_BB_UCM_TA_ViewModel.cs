@@ -1,7 +1,6 @@
 using I2CBoardApplication.Commands;
 using I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands;
 using I2CBoardApplication.Interfaces;
-using PELRERIO.Cards.ADQ_SCU_LC_BB_TA_Components;
 using System.Windows.Input;
 using I2CBoardApplication.Models.ADQ_LB_BB_UCM_TA_Models;
 using PELRERIO.WPF_Components.Models;

@@ -2,10 +2,10 @@ using PELRERIO.Cards;
 using PELRERIO.WPF_Components.Models;
 using PELRERIO.WPF_Components.ViewModels;
 using I2CBoardApplication.Commands;
-using I2CBoardApplication.Commands.GALLETEC_MCS_1301_Commands;
+using I2CBoardApplication.Commands.ADQ_MCS_1301_Commands;
 using I2CBoardApplication.Commands.MCS_1301_Commands;
 using I2CBoardApplication.Interfaces;
-using I2CBoardApplication.Models.GALLETEC_MCS_1301_Models;
+using I2CBoardApplication.Models.ADQ_MCS_1301_Models;
 using System.Windows;
 using System.Windows.Input;
 
@@ -18,14 +18,14 @@ namespace I2CBoardApplication.ViewModels.GALLETEC_MCS_1301_ViewModels
                 
         public ByteViewModel DIBitViewModel { get; private set; }
         public ByteViewModel DOBitViewModel { get; private set; }
-        public GALLETEC_MCS_1301_Model Model { get; set; }        
+        public ADQ_MCS_1301_Model Model { get; set; }        
         public ICommand OpenSignatureCommand { get; private set; }
         public ICommand SetDIFilterTimes { get; private set; }
         public ICommand GetDIFilterTimes { get; private set; }    
 
-        public GALLETEC_MCS_1301_EnableLinkOutCommand EnableLinkOutCommand { get; private set; }
+        public ADQ_MCS_1301_EnableLinkOutCommand EnableLinkOutCommand { get; private set; }
 
-        public GALLETEC_MCS_1301_Link.DIFilterTime SelectedFilterTime
+        public ADQ_MCS_1301_Link.DIFilterTime SelectedFilterTime
         {
             get { return Model.FilterTime; }
             set
@@ -38,9 +38,9 @@ namespace I2CBoardApplication.ViewModels.GALLETEC_MCS_1301_ViewModels
             }
         }
 
-        public GALLETEC_MCS_1301_ViewModel(MainModel mainModel, GALLETEC_MCS_1301_Link board)
+        public GALLETEC_MCS_1301_ViewModel(MainModel mainModel, ADQ_MCS_1301_Link board)
         {
-            Model = new GALLETEC_MCS_1301_Model();
+            Model = new ADQ_MCS_1301_Model();
 
             DOModel = new ByteModel("DO")
             {
@@ -56,12 +56,12 @@ namespace I2CBoardApplication.ViewModels.GALLETEC_MCS_1301_ViewModels
             }; 
 
 
-            DOBitViewModel = new ByteViewModel(DOModel, new GALLETEC_MCS_1301_SetDOCommand(board, Model, DOModel, mainModel), new GALLETEC_MCS_1301_GetDOCommand(board, Model, DOModel, mainModel));
-            DIBitViewModel = new ByteViewModel(DIModel, null, new GALLETEC_MCS_1301_GetDICommand(board, Model, DIModel, mainModel));
+            DOBitViewModel = new ByteViewModel(DOModel, new ADQ_MCS_1301_SetDOCommand(board, Model, DOModel, mainModel), new ADQ_MCS_1301_GetDOCommand(board, Model, DOModel, mainModel));
+            DIBitViewModel = new ByteViewModel(DIModel, null, new ADQ_MCS_1301_GetDICommand(board, Model, DIModel, mainModel));
 
-            SetDIFilterTimes   = new GALLETEC_MCS_1301_SetDIFilterTimesCommand(board, Model, mainModel);
-            GetDIFilterTimes   = new GALLETEC_MCS_1301_GetDIFilterTimesCommand(board, Model, mainModel);
-            EnableLinkOutCommand = new GALLETEC_MCS_1301_EnableLinkOutCommand(mainModel, Model, board);
+            SetDIFilterTimes   = new ADQ_MCS_1301_SetDIFilterTimesCommand(board, Model, mainModel);
+            GetDIFilterTimes   = new ADQ_MCS_1301_GetDIFilterTimesCommand(board, Model, mainModel);
+            EnableLinkOutCommand = new ADQ_MCS_1301_EnableLinkOutCommand(mainModel, Model, board);
 
             OpenSignatureCommand   = new OpenSignatureCommand(mainModel, board, board.FactorySignature.StringProductFamily);
         }

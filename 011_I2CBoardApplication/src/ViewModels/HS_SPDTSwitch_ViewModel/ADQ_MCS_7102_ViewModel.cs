@@ -1,7 +1,7 @@
 using I2CBoardApplication.Commands;
 using I2CBoardApplication.Commands.HS_DiffSwitch_Commands;
 using I2CBoardApplication.Commands.HS_SPDTSwitch_Commands;
-using I2CBoardApplication.CommandsHS_SPDTSwitch_Commands;
+using I2CBoardApplication.Commands.HS_SPDTSwitch_Commands;
 using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models.HS_SPDTSwitch_Models;
 using PELRERIO.Cards;
@@ -69,7 +69,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
         public Visibility OffVisibility { get; set; }
 
         public ICommand SetChannelCommand { get; set; }
-        public ADQ_MCS_7102_EnableLinkOutCommand EnableLinkOutCommand { get; set; }
+        public GALLETEC_MCS_7102_EnableLinkOutCommand EnableLinkOutCommand { get; set; }
         public OpenSignatureCommand OpenSignatureCommand { get; set; }
 
         public ADQ_MCS_7102_ViewModel(MainModel mainModel, ADQ_MCS_7102usb_Link usbMux, ADQ_MCS_7102usb_ViewModel usbMuxVM) : this(mainModel, usbMux as ADQ_MCS_7102Base)
@@ -79,7 +79,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
         public ADQ_MCS_7102_ViewModel(MainModel mainModel, ADQ_MCS_7102hmtd_Link hmtdMux) : this(mainModel, hmtdMux as ADQ_MCS_7102Base)
         {
-            SetChannelCommand = new ADQ_MCS_7102hmtd_SetChannelCommand(mainModel, Model, hmtdMux , this);
+            SetChannelCommand = new GALLETEC_MCS_7102hmtd_SetChannelCommand(mainModel, Model, hmtdMux , this);
             OffVisibility = Visibility.Hidden;
         }
 
@@ -89,7 +89,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
             this.mux = mux;
             Model = new ADQ_MCS_7102_Model();
 
-            EnableLinkOutCommand = new ADQ_MCS_7102_EnableLinkOutCommand(mainModel, Model, mux);
+            EnableLinkOutCommand = new GALLETEC_MCS_7102_EnableLinkOutCommand(mainModel, Model, mux);
 
             OpenSignatureCommand = new OpenSignatureCommand(mainModel, mux, mux.FactorySignature.StringProductFamily);
         }
@@ -99,7 +99,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
             EnableLinkOutCommand.Sync();
             if (SetChannelCommand is ADQ_MCS_7102usb_SetChannelCommand c0)
                 c0.Sync();
-            if (SetChannelCommand is ADQ_MCS_7102hmtd_SetChannelCommand c1)
+            if (SetChannelCommand is GALLETEC_MCS_7102hmtd_SetChannelCommand c1)
                 c1.Sync();
         }
 

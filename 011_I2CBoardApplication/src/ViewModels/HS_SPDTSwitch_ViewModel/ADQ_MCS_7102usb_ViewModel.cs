@@ -111,8 +111,8 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
             };
 
             INA_USB0_ViewModel = new INAViewModel(ina_USB0_model,
-                                                       new ADQ_MCS_7102usb_INAReadCommand(ADQ_MCS_7102usb_Link.Port.USB0, this.mux, ina_USB0_model, mainModel),
-                                                       new ADQ_MCS_7102usb_OpenINAConfigCommand(ADQ_MCS_7102usb_Link.Port.USB0, mainModel, mux),
+                                                       new GALLETEC_MCS_7102usb_INAReadCommand(ADQ_MCS_7102usb_Link.Port.USB0, this.mux, ina_USB0_model, mainModel),
+                                                       new GALLETEC_MCS_7102usb_OpenINAConfigCommand(ADQ_MCS_7102usb_Link.Port.USB0, mainModel, mux),
                                                        true,
                                                        false);
 
@@ -125,8 +125,8 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
             };
 
             INA_USB1_ViewModel = new INAViewModel(ina_USB1_model,
-                                                  new ADQ_MCS_7102usb_INAReadCommand(ADQ_MCS_7102usb_Link.Port.USB1, this.mux, ina_USB1_model, mainModel),
-                                                  new ADQ_MCS_7102usb_OpenINAConfigCommand(ADQ_MCS_7102usb_Link.Port.USB1, mainModel, mux),
+                                                  new GALLETEC_MCS_7102usb_INAReadCommand(ADQ_MCS_7102usb_Link.Port.USB1, this.mux, ina_USB1_model, mainModel),
+                                                  new GALLETEC_MCS_7102usb_OpenINAConfigCommand(ADQ_MCS_7102usb_Link.Port.USB1, mainModel, mux),
                                                   true,
                                                   false);
 

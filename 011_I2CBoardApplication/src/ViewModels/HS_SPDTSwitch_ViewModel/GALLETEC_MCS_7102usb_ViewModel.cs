@@ -8,7 +8,7 @@ using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models.HS_SPDTSwitch_Models;
 using System;
 using System.Linq;
-using static PELRERIO.Cards.GALLETEC_MCS_7102usb_Link;
+using static PELRERIO.Cards.ADQ_MCS_7102usb_Link;
 
 namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 {
@@ -21,22 +21,22 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
         public INAViewModel INA_USB0_ViewModel { get; set; }
         public INAViewModel INA_USB1_ViewModel { get; set; }
         private readonly MainModel mainModel;
-        private readonly GALLETEC_MCS_7102usb_Link mux;
-        private GALLETEC_MCS_7102usb_SetChannelCommand setChannelCommand;
+        private readonly ADQ_MCS_7102usb_Link mux;
+        private ADQ_MCS_7102usb_SetChannelCommand setChannelCommand;
 
-        public GALLETEC_MCS_7102_ViewModel HS_DiffSwitch_ViewModel { get; set; }
+        public ADQ_MCS_7102_ViewModel HS_DiffSwitch_ViewModel { get; set; }
 
         /// <summary>
         /// Expose the model so the View can read
         /// the current power modes and selectable lists.
         /// </summary>
-        public GALLETEC_MCS_7102usb_Model Model { get; set; }
+        public ADQ_MCS_7102usb_Model Model { get; set; }
         
-        private GALLETEC_MCS_7102usb_Model.PowerModeItemSource port0SelectedMode;
+        private ADQ_MCS_7102usb_Model.PowerModeItemSource port0SelectedMode;
         /// <summary>
         /// The mode currently selected for port 0.
         /// </summary>
-        public GALLETEC_MCS_7102usb_Model.PowerModeItemSource Port0SelectedMode
+        public ADQ_MCS_7102usb_Model.PowerModeItemSource Port0SelectedMode
         {
             get => port0SelectedMode;
             set
@@ -46,7 +46,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
                 try
                 {
-                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0)
+                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0)
                     {
                         // Apply the chosen VBusPowerMode on hardware function Port0
                         mux.SetPowerMode(Port.Port0, value.Mode);
@@ -63,11 +63,11 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
                 }
             }
         }
-        private GALLETEC_MCS_7102usb_Model.PowerModeItemSource port1SelectedMode;
+        private ADQ_MCS_7102usb_Model.PowerModeItemSource port1SelectedMode;
         /// <summary>
         /// The mode currently selected for port 1.  Same logic as Port0SelectedMode.
         /// </summary>
-        public GALLETEC_MCS_7102usb_Model.PowerModeItemSource Port1SelectedMode
+        public ADQ_MCS_7102usb_Model.PowerModeItemSource Port1SelectedMode
         {
             get => port1SelectedMode;
             set
@@ -77,7 +77,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
                 try
                 {
-                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1)
+                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1)
                     {
                         mux.SetPowerMode(Port.Port1, value.Mode);
                         OnSwitched();
@@ -96,12 +96,12 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
         #region Constructor
 
-        public GALLETEC_MCS_7102usb_ViewModel(MainModel mainModel, GALLETEC_MCS_7102usb_Link mux)
+        public GALLETEC_MCS_7102usb_ViewModel(MainModel mainModel, ADQ_MCS_7102usb_Link mux)
         {
             this.mainModel = mainModel;
             this.mux = mux;
 
-            Model = new GALLETEC_MCS_7102usb_Model();
+            Model = new ADQ_MCS_7102usb_Model();
 
             // --- USB0 INA ---
             var model0 = new INAModel { BusLabel = "", BusUnitLabel = "V", ShuntLabel = "", ShuntUnitLabel = "A" };
@@ -118,7 +118,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
                 showConversionEn: true, showTangoPower: false);
 
             // Link‐switch portion
-            HS_DiffSwitch_ViewModel = new GALLETEC_MCS_7102_ViewModel(mainModel, mux, this);
+            HS_DiffSwitch_ViewModel = new ADQ_MCS_7102_ViewModel(mainModel, mux, this);
             HS_DiffSwitch_ViewModel.Switched += OnSwitched;
         }
         private void OnSwitched()

@@ -1,4 +1,4 @@
-using PELRERIO.Cards.ADQ_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_BB;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -1,4 +1,4 @@
-using PELRERIO.Cards.ADQ_4X;
+using static PELRERIO.Cards.ADQ_4X;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -1,6 +1,5 @@
-using PELRERIO.Cards.ADQ_SCU_BB;
-using PELRERIO.Cards.ADQ_SCU_PB_50;
-using PELRERIO.Circuits.Chips.SX1503;
+using static PELRERIO.Cards.ADQ_SCU_BB;
+using static PELRERIO.Cards.ADQ_SCU_PB_50;
 using PELRERIO.Utilities;
 using System;
 using System.Globalization;

@@ -1,4 +1,4 @@
-using PELRERIO.Cards.ADQ_SCU_PB_50;
+using static PELRERIO.Cards.ADQ_SCU_PB_50;
 using System;
 using System.Globalization;
 using System.Windows;

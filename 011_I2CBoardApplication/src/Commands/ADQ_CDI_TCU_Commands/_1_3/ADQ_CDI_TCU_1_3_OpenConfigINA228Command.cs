@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands._1_3
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)

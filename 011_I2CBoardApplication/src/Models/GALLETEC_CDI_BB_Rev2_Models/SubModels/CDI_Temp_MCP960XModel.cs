@@ -3,7 +3,7 @@ using PELRERIO.WPF_Components.Models;
 using PELRERIO.WPF_Components.Models.Elements;
 using System.Collections.Generic;
 
-namespace I2CBoardApplication.Models.GALLETEC_CDI_BB_Rev2_Models.SubModels
+namespace I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels
 {
     public class CDI_Temp_MCP960XModel : NotifyPropertyChanged
     {

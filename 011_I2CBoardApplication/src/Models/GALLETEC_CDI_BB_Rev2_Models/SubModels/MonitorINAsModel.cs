@@ -1,6 +1,6 @@
 using PELRERIO.WPF_Components.Models;
 
-namespace I2CBoardApplication.Models.GALLETEC_CDI_BB_Rev2_Models.SubModels
+namespace I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels
 {
     public class MonitorINAsModel : NotifyPropertyChanged
     {

@@ -3,13 +3,12 @@
  * the same ADQ_CDI_BB_Rev2 board and that same model, so they work on one shared state. Sync
  * reruns only the get command.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands;
 using I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands;
-using I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels;
 using System.Windows.Input;
+using I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels;
 
 namespace I2CBoardApplication.ViewModels.ADQ_CDI_BB_Rev2_ViewModels.SubViewModels
 {

@@ -4,10 +4,8 @@
  * named streamValueINACommand. Sync performs only a single-value read, so streaming and the config
  * popup run only when the user triggers them.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
-using I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.CDI_Rev2_INAs_Commands;
 using I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands;
 using I2CBoardApplication.Models;
 using System.Windows.Input;

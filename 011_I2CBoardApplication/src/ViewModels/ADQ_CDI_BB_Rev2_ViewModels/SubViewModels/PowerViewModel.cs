@@ -3,7 +3,6 @@
  * range command and the power-relay command and then reads one INA value, so the reading is taken
  * after both of those commands have run.
  */
-using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands;
