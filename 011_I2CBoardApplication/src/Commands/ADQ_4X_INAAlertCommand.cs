@@ -58,7 +58,7 @@ namespace I2CBoardApplication.Commands
             if (TimerInaAlert.IsEnabled)
             {
                 TimerInaAlert.Stop();
-                aDQ_4X_Model.UpdateInaAlert(Enumerable.Repeat(ADQ_4X.Alert.StateX, 8).ToArray());
+                aDQ_4X_Model.UpdateInaAlert(Enumerable.Repeat(ADQ_4X.Alert.Invalid, 8).ToArray());
                 aDQ_4X_Model.InaAlertLabel = "Disabled";
             }
         }

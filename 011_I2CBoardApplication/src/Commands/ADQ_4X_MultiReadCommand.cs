@@ -69,7 +69,7 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FactoryCalibration);
+                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FACTORY);
                 aDQ_4X_ChannelModel.Current = ampValue.ToString();
                 aDQ_4X_ChannelModel.Voltage = voltValue.ToString();
             }

@@ -32,7 +32,7 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                aDQ_4X.SetDac(aDQ_4X_ChannelModel.Channel, aDQ_4X_ChannelModel.DAC, GlobalEnums.CalibrationId.FactoryCalibration);
+                aDQ_4X.SetDac(aDQ_4X_ChannelModel.Channel, aDQ_4X_ChannelModel.DAC, GlobalEnums.CalibrationId.FACTORY);
             }
             catch (System.Exception e)
             {

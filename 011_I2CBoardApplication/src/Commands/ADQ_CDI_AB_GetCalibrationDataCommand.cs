@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            aDQ_CDI_AB.GetCalibrationData(out var calibrationDataA, out DateTime readDateTime, GlobalEnums.CalibrationId.UserCalibration);
+            aDQ_CDI_AB.GetCalibrationData(out var calibrationDataA, out DateTime readDateTime, GlobalEnums.CalibrationId.USER_1);
         }
     }
 }

@@ -34,9 +34,9 @@ namespace I2CBoardApplication.Commands
             uint selectedChannel = 0;
 
             //Gets the value of the MUX_A3, MUX_A2 and MUX_A1 pins
-            ADQ_CDI_AB.ChannelGroup channelGroup_GPIO = ADQ_CDI_AB.ChannelGroup.Nothing;
+            ADQ_CDI_AB.ChannelGroup channelGroup_GPIO = ADQ_CDI_AB.ChannelGroup.Off;
 
-            if (fortyChannelSelect_Model.DiffToSEInput == ADQ_CDI_AB.DiffToSEInput.A_Differential)//For input A
+            if (fortyChannelSelect_Model.DiffToSEInput == ADQ_CDI_AB.DiffToSEInput.A)//For input A
             {
                 aDQ_CDI_AB.GetChannelGroup_ForInputA(out channelGroup_GPIO);
             }
@@ -48,22 +48,22 @@ namespace I2CBoardApplication.Commands
             //Gets the value of the P0, P1 .... pins depending on the MUX output connected to
             switch (channelGroup_GPIO)
             {
-                case ADQ_CDI_AB.ChannelGroup.Group_K0_ToK7://Read channels from 1 to 8
+                case ADQ_CDI_AB.ChannelGroup.K0_K7://Read channels from 1 to 8
                     aDQ_CDI_AB.GetSelectedChannel_K0_ToK7(out selectedChannel);
                     break;
-                case ADQ_CDI_AB.ChannelGroup.Group_K8_ToK15://Read channels from 9 to 16
+                case ADQ_CDI_AB.ChannelGroup.K8_K15://Read channels from 9 to 16
                     aDQ_CDI_AB.GetSelectedChannel_K8_ToK15(out selectedChannel);
                     selectedChannel += 8;
                     break;
-                case ADQ_CDI_AB.ChannelGroup.Group_K16_ToK23://Read channels from 17 to 24
+                case ADQ_CDI_AB.ChannelGroup.K16_K23://Read channels from 17 to 24
                     aDQ_CDI_AB.GetSelectedChannel_K16_ToK23(out selectedChannel);
                     selectedChannel += 16;
                     break;
-                case ADQ_CDI_AB.ChannelGroup.Group_K24_ToK31://Read channels from 25 to 32
+                case ADQ_CDI_AB.ChannelGroup.K24_K31://Read channels from 25 to 32
                     aDQ_CDI_AB.GetSelectedChannel_K24_ToK31(out selectedChannel);
                     selectedChannel += 24;
                     break;
-                case ADQ_CDI_AB.ChannelGroup.Group_K32_ToK39://Read channels from 33 to 40
+                case ADQ_CDI_AB.ChannelGroup.K32_K39://Read channels from 33 to 40
                     aDQ_CDI_AB.GetSelectedChannel_K32_ToK39(out selectedChannel);
                     selectedChannel += 32;
                     break;

@@ -45,7 +45,7 @@ namespace I2CBoardApplication.Commands
                 switch (p)
                 {
                     case 0:
-                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K0_to_K7);
+                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K0_K7);
 
                         for (uint i0 = 0; i0 <= 7; i0++)
                         {
@@ -56,7 +56,7 @@ namespace I2CBoardApplication.Commands
                         break;
 
                     case 1:
-                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K8_to_K15);
+                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K8_K15);
 
                         for (uint i0 = 0; i0 <= 7; i0++)
                         {
@@ -67,7 +67,7 @@ namespace I2CBoardApplication.Commands
                         break;
 
                     case 2:
-                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K16_to_K23);
+                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K16_K23);
 
                         for (uint i0 = 0; i0 <= 7; i0++)
                         {
@@ -78,7 +78,7 @@ namespace I2CBoardApplication.Commands
                         break;
 
                     case 3:
-                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K24_to_K31);
+                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K24_K31);
 
                         for (uint i0 = 0; i0 <= 7; i0++)
                         {
@@ -89,7 +89,7 @@ namespace I2CBoardApplication.Commands
                         break;
 
                     case 4:
-                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K32_to_K39);
+                        selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K32_K39);
 
                         for (uint i0 = 0; i0 <= 7; i0++)
                         {
@@ -109,10 +109,10 @@ namespace I2CBoardApplication.Commands
         {
             switch (fortyChannelSelect_Model.DiffToSEInput)
             {
-                case ADQ_CDI_AB.DiffToSEInput.InputA:
+                case ADQ_CDI_AB.DiffToSEInput.A:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputA(channelGroup);
                     break;
-                case ADQ_CDI_AB.DiffToSEInput.InputB:
+                case ADQ_CDI_AB.DiffToSEInput.B:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputB(channelGroup);
                     break;
             }

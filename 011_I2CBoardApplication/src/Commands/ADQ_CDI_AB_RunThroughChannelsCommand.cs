@@ -42,7 +42,7 @@ namespace I2CBoardApplication.Commands
             switch (p)
             {
                 case 0:
-                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K0_to_K7);
+                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K0_K7);
 
                     for (uint i0 = 0; i0 <= 7; i0++)
                     {
@@ -53,7 +53,7 @@ namespace I2CBoardApplication.Commands
                     break;
 
                 case 1:
-                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K8_to_K15);
+                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K8_K15);
 
                     for (uint i0 = 0; i0 <= 7; i0++)
                     {
@@ -64,7 +64,7 @@ namespace I2CBoardApplication.Commands
                     break;
 
                 case 2:
-                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K16_to_K23);
+                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K16_K23);
 
                     for (uint i0 = 0; i0 <= 7; i0++)
                     {
@@ -75,7 +75,7 @@ namespace I2CBoardApplication.Commands
                     break;
 
                 case 3:
-                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K24_to_K31);
+                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K24_K31);
 
                     for (uint i0 = 0; i0 <= 7; i0++)
                     {
@@ -86,7 +86,7 @@ namespace I2CBoardApplication.Commands
                     break;
 
                 case 4:
-                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K32_to_K39);
+                    selectChannelGroup(ADQ_CDI_AB.ChannelGroup.K32_K39);
 
                     for (uint i0 = 0; i0 <= 7; i0++)
                     {
@@ -106,10 +106,10 @@ namespace I2CBoardApplication.Commands
         {
             switch (fortyChannelSelect_Model.DiffToSEInput)
             {
-                case ADQ_CDI_AB.DiffToSEInput.InputA:
+                case ADQ_CDI_AB.DiffToSEInput.A:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputA(channelGroup);
                     break;
-                case ADQ_CDI_AB.DiffToSEInput.InputB:
+                case ADQ_CDI_AB.DiffToSEInput.B:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputB(channelGroup);
                     break;
             }

@@ -48,33 +48,33 @@ namespace I2CBoardApplication.Commands
             if (p <= 7)
             {
                 aDQ_CDI_AB.SelectChannel_K0_to_K7(p % 8);
-                channelGroup = ADQ_CDI_AB.ChannelGroup.K0_to_K7;
+                channelGroup = ADQ_CDI_AB.ChannelGroup.K0_K7;
             }
             else if (p <= 15)
             {
                 aDQ_CDI_AB.SelectChannel_K8_to_K15(p % 8);
-                channelGroup = ADQ_CDI_AB.ChannelGroup.K8_to_K15;
+                channelGroup = ADQ_CDI_AB.ChannelGroup.K8_K15;
             }
             else if (p <= 23)
             {
                 aDQ_CDI_AB.SelectChannel_K16_to_K23(p % 8);
-                channelGroup = ADQ_CDI_AB.ChannelGroup.K16_to_K23;
+                channelGroup = ADQ_CDI_AB.ChannelGroup.K16_K23;
             }
             else if (p <= 31)
             {
                 aDQ_CDI_AB.SelectChannel_K24_to_K31(p % 8);
-                channelGroup = ADQ_CDI_AB.ChannelGroup.K24_to_K31;
+                channelGroup = ADQ_CDI_AB.ChannelGroup.K24_K31;
             }
             else if (p <= 39)
             {
                 aDQ_CDI_AB.SelectChannel_K32_to_K39(p % 8);
-                channelGroup = ADQ_CDI_AB.ChannelGroup.K32_to_K39;
+                channelGroup = ADQ_CDI_AB.ChannelGroup.K32_K39;
             }
 
 
             switch (fortyChannelSelect_Model.DiffToSEInput)
             {
-                case ADQ_CDI_AB.DiffToSEInput.InputA:
+                case ADQ_CDI_AB.DiffToSEInput.A:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputA(channelGroup);
                     if (aDQ_CDI_AB_Model.InputA_ViewModel.FortyChannelSelect_Model.SelectedChannelGroup == channelGroup)
                     {
@@ -82,7 +82,7 @@ namespace I2CBoardApplication.Commands
                     }
                     break;
 
-                case ADQ_CDI_AB.DiffToSEInput.InputB:
+                case ADQ_CDI_AB.DiffToSEInput.B:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputB(channelGroup);
                     if (aDQ_CDI_AB_Model.InputB_ViewModel.FortyChannelSelect_Model.SelectedChannelGroup == channelGroup)
                     {

@@ -42,23 +42,23 @@ namespace I2CBoardApplication.Commands
             channelSelect_Model.Channel = p; //set the channel
             switch (channelGroup)
             {
-                case ADQ_CDI_AB.ChannelGroup.K0_to_K7:
+                case ADQ_CDI_AB.ChannelGroup.K0_K7:
                     aDQ_CDI_AB.SelectChannel_K0_to_K7(p);
                     break;
 
-                case ADQ_CDI_AB.ChannelGroup.K8_to_K15:
+                case ADQ_CDI_AB.ChannelGroup.K8_K15:
                     aDQ_CDI_AB.SelectChannel_K8_to_K15(p);
                     break;
 
-                case ADQ_CDI_AB.ChannelGroup.K16_to_K23:
+                case ADQ_CDI_AB.ChannelGroup.K16_K23:
                     aDQ_CDI_AB.SelectChannel_K16_to_K23(p);
                     break;
 
-                case ADQ_CDI_AB.ChannelGroup.K24_to_K31:
+                case ADQ_CDI_AB.ChannelGroup.K24_K31:
                     aDQ_CDI_AB.SelectChannel_K24_to_K31(p);
                     break;
 
-                case ADQ_CDI_AB.ChannelGroup.K32_to_K39:
+                case ADQ_CDI_AB.ChannelGroup.K32_K39:
                     aDQ_CDI_AB.SelectChannel_K32_to_K39(p);
                     break;
 

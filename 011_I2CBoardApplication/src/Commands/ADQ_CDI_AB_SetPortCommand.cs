@@ -49,11 +49,11 @@ namespace I2CBoardApplication.Commands
             switch (portSelect_Model.Input)
             {
 
-                case ADQ_CDI_AB.DiffToSEInput.InputA:
+                case ADQ_CDI_AB.DiffToSEInput.A:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputA((ADQ_CDI_AB.ChannelGroup)pc);
                     break;
 
-                case ADQ_CDI_AB.DiffToSEInput.InputB:
+                case ADQ_CDI_AB.DiffToSEInput.B:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputB((ADQ_CDI_AB.ChannelGroup)pc);
                     break;
 

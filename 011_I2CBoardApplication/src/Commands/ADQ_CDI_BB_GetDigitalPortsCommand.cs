@@ -55,19 +55,19 @@ namespace I2CBoardApplication.Commands
                     aDQ_CDI_BB.GetDigitalPorts(PELRERIO.Cards.Constants.GlobalEnums.DigitalPortType.DI, out dut0, out dut1, out dut2, out dut3);
                     switch (dut)
                     {
-                        case ADQ_CDI_BB.DUT.DUT0:
+                        case ADQ_CDI_BB.DUT.Dut0:
                             aDQ_CDI_BB_DigitalPortsModel.DIDut0ByteExtViewModel.ByteExtModel.ByteValue = dut0;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT1:
+                        case ADQ_CDI_BB.DUT.Dut1:
                             aDQ_CDI_BB_DigitalPortsModel.DIDut1ByteExtViewModel.ByteExtModel.ByteValue = dut1;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT2:
+                        case ADQ_CDI_BB.DUT.Dut2:
                             aDQ_CDI_BB_DigitalPortsModel.DIDut2ByteExtViewModel.ByteExtModel.ByteValue = dut2;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT3:
+                        case ADQ_CDI_BB.DUT.Dut3:
                             aDQ_CDI_BB_DigitalPortsModel.DIDut3ByteExtViewModel.ByteExtModel.ByteValue = dut3;
                             break;
                     }
@@ -77,19 +77,19 @@ namespace I2CBoardApplication.Commands
                     aDQ_CDI_BB.GetDigitalPorts(PELRERIO.Cards.Constants.GlobalEnums.DigitalPortType.DIO, out dut0, out dut1, out dut2, out dut3);
                     switch (dut)
                     {
-                        case ADQ_CDI_BB.DUT.DUT0:
+                        case ADQ_CDI_BB.DUT.Dut0:
                             aDQ_CDI_BB_DigitalPortsModel.DIODut0ByteExtViewModel.ByteExtModel.ByteValue = dut0;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT1:
+                        case ADQ_CDI_BB.DUT.Dut1:
                             aDQ_CDI_BB_DigitalPortsModel.DIODut1ByteExtViewModel.ByteExtModel.ByteValue = dut1;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT2:
+                        case ADQ_CDI_BB.DUT.Dut2:
                             aDQ_CDI_BB_DigitalPortsModel.DIODut2ByteExtViewModel.ByteExtModel.ByteValue = dut2;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT3:
+                        case ADQ_CDI_BB.DUT.Dut3:
                             aDQ_CDI_BB_DigitalPortsModel.DIODut3ByteExtViewModel.ByteExtModel.ByteValue = dut3;
                             break;
                     }
@@ -99,19 +99,19 @@ namespace I2CBoardApplication.Commands
                     aDQ_CDI_BB.GetDigitalPorts(PELRERIO.Cards.Constants.GlobalEnums.DigitalPortType.DO, out dut0, out dut1, out dut2, out dut3);
                     switch (dut)
                     {
-                        case ADQ_CDI_BB.DUT.DUT0:
+                        case ADQ_CDI_BB.DUT.Dut0:
                             aDQ_CDI_BB_DigitalPortsModel.DODut0ByteExtViewModel.ByteExtModel.ByteValue = dut0;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT1:
+                        case ADQ_CDI_BB.DUT.Dut1:
                             aDQ_CDI_BB_DigitalPortsModel.DODut1ByteExtViewModel.ByteExtModel.ByteValue = dut1;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT2:
+                        case ADQ_CDI_BB.DUT.Dut2:
                             aDQ_CDI_BB_DigitalPortsModel.DODut2ByteExtViewModel.ByteExtModel.ByteValue = dut2;
                             break;
 
-                        case ADQ_CDI_BB.DUT.DUT3:
+                        case ADQ_CDI_BB.DUT.Dut3:
                             aDQ_CDI_BB_DigitalPortsModel.DODut3ByteExtViewModel.ByteExtModel.ByteValue = dut3;
                             break;
                     }

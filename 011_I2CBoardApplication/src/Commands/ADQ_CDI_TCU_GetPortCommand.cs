@@ -43,19 +43,19 @@ namespace I2CBoardApplication.Commands
             // Update the gui
             switch (this.port)
             {
-                case PCA9698.Port.Port0:
+                case PCA9698.Port.Zero:
                     ADQ_CDI_TCU_40BitChipModel.Port0_ViewModel.ByteModel.ByteValue = value;
                     break;
-                case PCA9698.Port.Port1:
+                case PCA9698.Port.One:
                     ADQ_CDI_TCU_40BitChipModel.Port1_ViewModel.ByteModel.ByteValue = value;
                     break;
-                case PCA9698.Port.Port2:
+                case PCA9698.Port.Two:
                     ADQ_CDI_TCU_40BitChipModel.Port2_ViewModel.ByteModel.ByteValue = value;
                     break;
-                case PCA9698.Port.Port3:
+                case PCA9698.Port.Three:
                     ADQ_CDI_TCU_40BitChipModel.Port3_ViewModel.ByteModel.ByteValue = value;
                     break;
-                case PCA9698.Port.Port4:
+                case PCA9698.Port.Four:
                     ADQ_CDI_TCU_40BitChipModel.Port4_ViewModel.ByteModel.ByteValue = value;
                     break;
                 default:

@@ -32,19 +32,19 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             byte value;
-            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Port0, out value);
+            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Zero, out value);
             ADQ_CDI_TCU_40BitChipModel.Port0_ViewModel.ByteModel.ByteValue = value;
 
-            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Port1, out value);
+            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.One, out value);
             ADQ_CDI_TCU_40BitChipModel.Port1_ViewModel.ByteModel.ByteValue = value;
 
-            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Port2, out value);
+            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Two, out value);
             ADQ_CDI_TCU_40BitChipModel.Port2_ViewModel.ByteModel.ByteValue = value;
 
-            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Port3, out value);
+            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Three, out value);
             ADQ_CDI_TCU_40BitChipModel.Port3_ViewModel.ByteModel.ByteValue = value;
 
-            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Port4, out value);
+            this.ADQ_CDI_TCU.GetFortyBitChipPort(this.FortyBitChip, PCA9698.Port.Four, out value);
             ADQ_CDI_TCU_40BitChipModel.Port4_ViewModel.ByteModel.ByteValue = value;
         }
 

@@ -20,7 +20,7 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
 
-            this.ADQ_CDI_TCU.GetFortyBitChipPort(ADQ_CDI_TCU.FortyBitChip.FortyBitChip1, PELRERIO.Circuits.Chips.PCA9698.PCA9698.Port.P3,out byte selectedChannels);
+            this.ADQ_CDI_TCU.GetFortyBitChipPort(ADQ_CDI_TCU.FortyBitChip.Chip_1, PELRERIO.Circuits.Chips.PCA9698.PCA9698.Port.Three,out byte selectedChannels);
             this.ADQ_CDI_TCU.GetMultiplexerChannel(this.MpxNr,out int selectedChannel);
             this.EightChannelSelect_Model.Channel = (Views.MpxChannels)(uint)selectedChannel;
 

@@ -22,17 +22,17 @@ namespace I2CBoardApplication.Commands
             switch (model.StrHeader)
             {
                 case "U6":
-                    ADQ_INAChipEnum = ADQ_CDI_TCU.INAChip.INA1;
+                    ADQ_INAChipEnum = ADQ_CDI_TCU.INAChip.Chip_0_U6;
                     break;
                 case "U10":
-                    ADQ_INAChipEnum = ADQ_CDI_TCU.INAChip.INA2;
+                    ADQ_INAChipEnum = ADQ_CDI_TCU.INAChip.Chip_1_U10;
                     break;
                 default:
                     throw new System.Exception("Unknown INA chip !");
             }
-            this.ADQ_CDI_TCU.GetBusVoltage(ADQ_INAChipEnum, out UMeasValue, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.CalType1);
+            this.ADQ_CDI_TCU.GetBusVoltage(ADQ_INAChipEnum, out UMeasValue, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY);
             model.UBusValue = UMeasValue.ToString("0.0000");
-            this.ADQ_CDI_TCU.GetDiffVoltage(ADQ_INAChipEnum, out UMeasValue, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.CalType1);
+            this.ADQ_CDI_TCU.GetDiffVoltage(ADQ_INAChipEnum, out UMeasValue, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY);
             model.UDiffValue = UMeasValue.ToString("0.0000");
         }
         

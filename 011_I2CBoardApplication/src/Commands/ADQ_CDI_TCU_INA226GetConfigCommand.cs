@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands
             GlobalEnums.INAAveragingMode averagingMode;
             GlobalEnums.INA226ConversionTime voltageConversionTime, shuntConversionTime;
             tcu.GetINAConfiguration(inaChip,out averagingMode, out voltageConversionTime, out shuntConversionTime);
-            SetView(averagingMode, shuntConversionTime, voltageConversionTime, INA226.AlertFunction.NONE_OF_THESE_THRESHOLDS);
+            SetView(averagingMode, shuntConversionTime, voltageConversionTime, INA226.AlertFunction.None);
         }
     }
 }

@@ -40,19 +40,19 @@ namespace I2CBoardApplication.Commands
         {
             switch (this.port)
             {
-                case PCA9698.Port.Port0:
+                case PCA9698.Port.Zero:
                     this.ADQ_CDI_TCU.SetFortyBitChipPort(this.FortyBitChip, this.port, this.ADQ_CDI_TCU_40BitChipModel.Port0_ViewModel.ADQ_CDI_TCU_ByteModel.ByteValue);
                     break;
-                case PCA9698.Port.Port1:
+                case PCA9698.Port.One:
                     this.ADQ_CDI_TCU.SetFortyBitChipPort(this.FortyBitChip, this.port, this.ADQ_CDI_TCU_40BitChipModel.Port1_ViewModel.ADQ_CDI_TCU_ByteModel.ByteValue);
                     break;
-                case PCA9698.Port.Port2:
+                case PCA9698.Port.Two:
                     this.ADQ_CDI_TCU.SetFortyBitChipPort(this.FortyBitChip, this.port, this.ADQ_CDI_TCU_40BitChipModel.Port2_ViewModel.ADQ_CDI_TCU_ByteModel.ByteValue);
                     break;
-                case PCA9698.Port.Port3:
+                case PCA9698.Port.Three:
                     this.ADQ_CDI_TCU.SetFortyBitChipPort(this.FortyBitChip, this.port, this.ADQ_CDI_TCU_40BitChipModel.Port3_ViewModel.ADQ_CDI_TCU_ByteModel.ByteValue);
                     break;
-                case PCA9698.Port.Port4:
+                case PCA9698.Port.Four:
                     this.ADQ_CDI_TCU.SetFortyBitChipPort(this.FortyBitChip, this.port, this.ADQ_CDI_TCU_40BitChipModel.Port4_ViewModel.ADQ_CDI_TCU_ByteModel.ByteValue);
                     break;
                 default:

@@ -33,7 +33,7 @@ namespace I2CBoardApplication.Commands
             {
                 this.loadBoxDevice.GetLoadRelay(this.aDQ_LB_LM_Model.Module, out ADQ_LB_UCM.ChannelLB channel);
 
-                if (aDQ_LB_LM_Model.LoadRelay_ChannelViewModel0.ChannelModel.Channel == ADQ_LB_UCM.ChannelLB.Channel0)
+                if (aDQ_LB_LM_Model.LoadRelay_ChannelViewModel0.ChannelModel.Channel == ADQ_LB_UCM.ChannelLB.C0)
                 {
                     this.aDQ_LB_LM_Model.LoadRelays = (ADQ_LB_UCM.ChannelLB)((byte)channel & 0x0F);
                 }

@@ -35,8 +35,8 @@ namespace I2CBoardApplication.Commands
             {
                 relays |= ((_int & (1 << i)) == 0 ? ((ChannelLB)0) : ((ChannelLB)((byte)(1 << i))));
             }
-            loadBoxDevice.SetLoadRelay(module, ChannelLB.ALL_CHANNELS, RelayValue.OFF);
-            loadBoxDevice.SetLoadRelay(module, relays, RelayValue.ON);
+            loadBoxDevice.SetLoadRelay(module, ChannelLB.All, RelayValue.Off);
+            loadBoxDevice.SetLoadRelay(module, relays, RelayValue.On);
             moduleModel.LoadRelays = relays;
         }
     }

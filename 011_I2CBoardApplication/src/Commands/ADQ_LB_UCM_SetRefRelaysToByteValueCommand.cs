@@ -35,8 +35,8 @@ namespace I2CBoardApplication.Commands
             {
                 relays |= ((_int & (1 << i)) == 0 ? ((ChannelLB)0) : ((ChannelLB)((byte)(1 << i))));
             }
-            loadBoxDevice.SetRefRelay(module, ChannelLB.ALL_CHANNELS, RelayValue.OFF);
-            loadBoxDevice.SetRefRelay(module, relays, RelayValue.ON);
+            loadBoxDevice.SetRefRelay(module, ChannelLB.All, RelayValue.Off);
+            loadBoxDevice.SetRefRelay(module, relays, RelayValue.On);
             moduleModel.RefRelays = relays;
         }
     }

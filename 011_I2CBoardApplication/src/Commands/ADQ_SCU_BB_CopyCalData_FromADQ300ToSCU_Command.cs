@@ -50,15 +50,15 @@ namespace I2CBoardApplication.Commands
             {
                 if (device.i2CModule.GetType() == typeof(PELRERIO.Cards.Modules.I2CModule))
                 {
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.HEADPHONE_ADC_AMP_OUTPUT_GAIN, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.HEADPHONE_DAC_INPUT_GAIN, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.AI_AMP_OUTPUT_GAIN, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.AO_DA_ATTEN_RELAY_OUTPUT_GAIN, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
 
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.HEADPHONE_ADC_AMP_OUTPUT_GAIN, adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.HEADPHONE_DAC_INPUT_GAIN, adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.AI_AMP_OUTPUT_GAIN, adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.AO_DA_ATTEN_RELAY_OUTPUT_GAIN, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
                 }
                 mainModel.AddInfo("Calibration data has been written from the ADQ-300 card to the EEProm of the SCU !\n");
             }

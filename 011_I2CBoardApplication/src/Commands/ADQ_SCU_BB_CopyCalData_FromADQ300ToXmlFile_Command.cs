@@ -64,10 +64,10 @@ namespace I2CBoardApplication.Commands
                     // Each read fills the same object passed by ref, one calibration ID at a time
                     // from ID1 to ID4. If a read throws, the dialog never opens and no file is
                     // written.
-                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID1, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
-                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID2, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
-                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID3, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
-                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID4, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_1, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_2, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_3, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_4, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
 
                     Microsoft.Win32.SaveFileDialog fileDialog = new Microsoft.Win32.SaveFileDialog();
                     fileDialog.Filter = "xml files (*.xml)|*.xml";

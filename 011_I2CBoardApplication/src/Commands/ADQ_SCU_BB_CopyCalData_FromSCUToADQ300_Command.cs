@@ -54,10 +54,10 @@ namespace I2CBoardApplication.Commands
                     // ID1 to ID4. If one of them throws, the later IDs are not written, while the
                     // IDs already written stay on the card.
                     device.ReadCalibrationDataFromEEPROM(out PELRERIO.Cards.Constants.Structures.ADQ_SCU_UserAdq300CalDatas adq_scu_userAdq300CalDatas);
-                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID1, adq_scu_userAdq300CalDatas, uint.MaxValue);
-                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID2, adq_scu_userAdq300CalDatas, uint.MaxValue);
-                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID3, adq_scu_userAdq300CalDatas, uint.MaxValue);
-                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID4, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_1, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_2, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_3, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_4, adq_scu_userAdq300CalDatas, uint.MaxValue);
 
                     // update info
                     mainModel.AddInfo("Calibration data has been written from the EEProm of the SCU to the ADQ-300 card !\n");

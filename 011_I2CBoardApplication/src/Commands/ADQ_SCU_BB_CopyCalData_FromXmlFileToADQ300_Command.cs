@@ -65,10 +65,10 @@ namespace I2CBoardApplication.Commands
 
                         // The writes go in order from ID1 to ID4. A failure partway through leaves
                         // the earlier IDs already written.
-                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID1, adq_scu_userAdq300CalDatas, uint.MaxValue);
-                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID2, adq_scu_userAdq300CalDatas, uint.MaxValue);
-                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID3, adq_scu_userAdq300CalDatas, uint.MaxValue);
-                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.ID4, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_1, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_2, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_3, adq_scu_userAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_4, adq_scu_userAdq300CalDatas, uint.MaxValue);
 
                         // update info
                         mainModel.AddInfo("Calibration data has been written from a xml file to the ADQ-300 card !\n");

@@ -75,12 +75,12 @@ namespace I2CBoardApplication.Commands
             for (uint channel = 0; channel <= (int)ADQ_SCU_BB.Channel.Channel31; channel++)
             {
                 this.aDQ_SCU_BB_AIModel.Attenuations[channel] = (bool)gains.Gains[channel].AIAttenuation
-                                ? ADQ_SCU_BB.Attenuation.Attenuation3To1
-                                : ADQ_SCU_BB.Attenuation.Attenuation1To1;
+                                ? ADQ_SCU_BB.Attenuation.High
+                                : ADQ_SCU_BB.Attenuation.Low;
 
                 this.aDQ_SCU_BB_AIModel.AIGains[channel] = (bool)gains.Gains[channel].AIAnalogInputGain
-                                ? ADQ_SCU_BB.AIGain.Gainx2
-                                : ADQ_SCU_BB.AIGain.GainUnity;
+                                ? ADQ_SCU_BB.AIGain.High
+                                : ADQ_SCU_BB.AIGain.Low;
 
                 this.aDQ_SCU_BB_AIModel.Gains[channel] = gains.Gains[channel].AIGain;
             }

@@ -73,8 +73,8 @@ namespace I2CBoardApplication.Commands
 
             for (uint channel = 0; channel <= (int)ADQ_SCU_BB.Channel.Channel31; channel++)
             {
-                gains.Gains[channel].AIAnalogInputGain = (bool)this.aDQ_SCU_BB_AIModel.AIGains[channel].Equals(ADQ_SCU_BB.AIGain.Gainx2);
-                gains.Gains[channel].AIAttenuation     = (bool)this.aDQ_SCU_BB_AIModel.Attenuations[channel].Equals(ADQ_SCU_BB.Attenuation.Attenuation3To1);
+                gains.Gains[channel].AIAnalogInputGain = (bool)this.aDQ_SCU_BB_AIModel.AIGains[channel].Equals(ADQ_SCU_BB.AIGain.High);
+                gains.Gains[channel].AIAttenuation     = (bool)this.aDQ_SCU_BB_AIModel.Attenuations[channel].Equals(ADQ_SCU_BB.Attenuation.High);
                 gains.Gains[channel].AIGain            = this.aDQ_SCU_BB_AIModel.Gains[channel];
             }
 

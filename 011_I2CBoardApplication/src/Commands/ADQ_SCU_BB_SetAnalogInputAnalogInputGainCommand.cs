@@ -70,16 +70,16 @@ namespace I2CBoardApplication.Commands
                     aDQ_SCU_BB_AIChannelModel.AIChannel,
                     (ADQ_SCU_BB.AIGain)
                         (aDQ_SCU_BB_AIChannelModel.AIGainLow ? 
-                            ADQ_SCU_BB.AIGain._0_dB :
-                            ADQ_SCU_BB.AIGain._30_dB));
+                            ADQ_SCU_BB.AIGain.Low :
+                            ADQ_SCU_BB.AIGain.High));
 
                 if (aDQ_SCU_BB_AIChannelModel.Indexes.Count() == 1)
                 {
                     aDQ_SCU_BB_AIModel.AIGains[aDQ_SCU_BB_AIChannelModel.Indexes.First()] =
                         (ADQ_SCU_BB.AIGain)
                             (aDQ_SCU_BB_AIChannelModel.AIGainLow ?
-                                ADQ_SCU_BB.AIGain._0_dB :
-                                ADQ_SCU_BB.AIGain._30_dB);
+                                ADQ_SCU_BB.AIGain.Low :
+                                ADQ_SCU_BB.AIGain.High);
                 }
                 else
                 {
@@ -88,8 +88,8 @@ namespace I2CBoardApplication.Commands
                         aDQ_SCU_BB_AIModel.AIGains[x] =
                             (ADQ_SCU_BB.AIGain)
                                 (aDQ_SCU_BB_AIChannelModel.AIGainLow ?
-                                    ADQ_SCU_BB.AIGain._0_dB :
-                                    ADQ_SCU_BB.AIGain._30_dB);
+                                    ADQ_SCU_BB.AIGain.Low :
+                                    ADQ_SCU_BB.AIGain.High);
                     }
                 }
 

@@ -70,16 +70,16 @@ namespace I2CBoardApplication.Commands
                     aDQ_SCU_BB_AIChannelModel.AIChannel,
                     (ADQ_SCU_BB.Attenuation)
                         (aDQ_SCU_BB_AIChannelModel.AttenuationLow ?
-                            ADQ_SCU_BB.Attenuation._0_dB :
-                            ADQ_SCU_BB.Attenuation._10_dB));
+                            ADQ_SCU_BB.Attenuation.Low :
+                            ADQ_SCU_BB.Attenuation.High));
 
                 if (aDQ_SCU_BB_AIChannelModel.Indexes.Count() == 1)
                 {
                     aDQ_SCU_BB_AIModel.Attenuations[aDQ_SCU_BB_AIChannelModel.Indexes.First()] =
                         (ADQ_SCU_BB.Attenuation)
                             (aDQ_SCU_BB_AIChannelModel.AttenuationLow ?
-                                ADQ_SCU_BB.Attenuation._0_dB :
-                                ADQ_SCU_BB.Attenuation._10_dB);
+                                ADQ_SCU_BB.Attenuation.Low :
+                                ADQ_SCU_BB.Attenuation.High);
                 }
                 else
                 {
@@ -88,8 +88,8 @@ namespace I2CBoardApplication.Commands
                         aDQ_SCU_BB_AIModel.Attenuations[x] =
                             (ADQ_SCU_BB.Attenuation)
                                 (aDQ_SCU_BB_AIChannelModel.AttenuationLow ?
-                                    ADQ_SCU_BB.Attenuation._0_dB :
-                                    ADQ_SCU_BB.Attenuation._10_dB);
+                                    ADQ_SCU_BB.Attenuation.Low :
+                                    ADQ_SCU_BB.Attenuation.High);
                     }
                 }
 

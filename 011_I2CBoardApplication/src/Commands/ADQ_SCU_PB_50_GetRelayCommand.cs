@@ -35,10 +35,10 @@ namespace I2CBoardApplication.Commands
                 aDQ_SCU_PB_50.GetRelays(out ADQ_SCU_PB_50.RelayPB relays);
 
                 if (relays.HasFlag(aDQ_SCU_PB_50_RelayINAModel.Relay))
-                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.OFF;
+                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.Off;
 
                 else
-                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.ON;
+                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.On;
             }
             catch (Exception e)
             {

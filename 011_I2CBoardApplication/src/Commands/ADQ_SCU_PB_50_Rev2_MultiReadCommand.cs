@@ -95,7 +95,7 @@ namespace I2CBoardApplication.Commands
             {
                 // Voltage and current are read together in one call using the default calibration
                 // id.
-                aDQ_SCU_PB_50_Rev2.GetMeasurement(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out double voltage, out double current, GlobalEnums.CalibrationId.CalibrationIdDefault);
+                aDQ_SCU_PB_50_Rev2.GetMeasurement(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out double voltage, out double current, GlobalEnums.CalibrationId.FACTORY);
 
                 // ToString formats with the current culture, so the decimal separator shown
                 // follows the system settings.

@@ -41,7 +41,7 @@ namespace I2CBoardApplication.Commands
                     aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, 
                     out double voltage,
                     out double current,
-                    GlobalEnums.CalibrationId.NoCorrection);
+                    GlobalEnums.CalibrationId.NONE);
 
                 // Both strings are set only after GetMeasurement returns, so after a failure the
                 // model still shows the previous reading. double.ToString() uses the current

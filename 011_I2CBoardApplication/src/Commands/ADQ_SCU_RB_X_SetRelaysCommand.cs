@@ -54,9 +54,9 @@ namespace I2CBoardApplication.Commands
                     // on.
                     case 0x55:
                         ADQ_31_RB_X.RelayRB r1 = ADQ_31_RB_X.RelayRB.odd;
-                        aDQ_31_RB_X.SetRelays(r1, GlobalEnums.Mode.OFF);
+                        aDQ_31_RB_X.SetRelays(r1, GlobalEnums.Mode.Off);
                         r1 = ADQ_31_RB_X.RelayRB.even;
-                        aDQ_31_RB_X.SetRelays(r1, GlobalEnums.Mode.ON);
+                        aDQ_31_RB_X.SetRelays(r1, GlobalEnums.Mode.On);
                         aDQ_SCU_RB_X_ViewModel.ADQ_SCU_RB_X_GetRelayCommand.Execute(null);
 
                         break;
@@ -64,16 +64,16 @@ namespace I2CBoardApplication.Commands
                     // example, the string "170" converts to 0xAA and lands here.
                     case 0xAA:
                         ADQ_31_RB_X.RelayRB re1 = ADQ_31_RB_X.RelayRB.even;
-                        aDQ_31_RB_X.SetRelays(re1, GlobalEnums.Mode.OFF);
+                        aDQ_31_RB_X.SetRelays(re1, GlobalEnums.Mode.Off);
                         re1 = ADQ_31_RB_X.RelayRB.odd;
-                        aDQ_31_RB_X.SetRelays(re1, GlobalEnums.Mode.ON);
+                        aDQ_31_RB_X.SetRelays(re1, GlobalEnums.Mode.On);
                         aDQ_SCU_RB_X_ViewModel.ADQ_SCU_RB_X_GetRelayCommand.Execute(null);
                         break;
                     // Any other value, including the 0 from a failed conversion, switches all
                     // relays on through RelayRB.allOn.
                     default:
                         ADQ_31_RB_X.RelayRB re = ADQ_31_RB_X.RelayRB.allOn;
-                        aDQ_31_RB_X.SetRelays(re, GlobalEnums.Mode.ON);
+                        aDQ_31_RB_X.SetRelays(re, GlobalEnums.Mode.On);
                         aDQ_SCU_RB_X_ViewModel.ADQ_SCU_RB_X_GetRelayCommand.Execute(null);
                         break;
                 }

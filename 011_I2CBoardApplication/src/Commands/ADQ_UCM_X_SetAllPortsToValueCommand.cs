@@ -40,7 +40,7 @@ namespace I2CBoardApplication.Commands
             {
                 switch (aDQ_UCM_X_Model.ADQ_UCM_X.Version)
                 {
-                    case ADQ_UCM_X.AdqUCMXBoardVersion.ADQUCMX:
+                    case ADQ_UCM_X.AdqUCMXBoardVersion.FortyOutputs:
 
                         aDQ_UCM_X_Model.PortZeroByteViewModel.ByteModel.ByteValue = value;
                         aDQ_UCM_X_Model.PortOneByteViewModel.ByteModel.ByteValue = value;
@@ -48,65 +48,65 @@ namespace I2CBoardApplication.Commands
                         aDQ_UCM_X_Model.PortThreeByteViewModel.ByteModel.ByteValue = value;
                         aDQ_UCM_X_Model.PortFourByteViewModel.ByteModel.ByteValue = value;
 
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port0, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port1, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port2, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port3, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port4, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Zero, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.One, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Two, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Three, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Four, value);
                         break;
-                    case ADQ_UCM_X.AdqUCMXBoardVersion.ADQ_UCMX1:
+                    case ADQ_UCM_X.AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
 
                         aDQ_UCM_X_Model.PortOneByteViewModel.ByteModel.ByteValue = value;
                         aDQ_UCM_X_Model.PortTwoByteViewModel.ByteModel.ByteValue = value;
                         aDQ_UCM_X_Model.PortThreeByteViewModel.ByteModel.ByteValue = value;
 
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port1, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port2, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port3, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.One, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Two, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Three, value);
                         break;
-                    case ADQ_UCM_X.AdqUCMXBoardVersion.ADQUCMX3_SIMPLIFIED:
+                    case ADQ_UCM_X.AdqUCMXBoardVersion.FortyIOs:
                         aDQ_UCM_X_Model.ADQ_UCM_X.GetOutConfig(out PCA9698.OutConfig outConfigPort0,
                                                                out PCA9698.OutConfig outConfigPort1,
                                                                out PCA9698.OutConfig outConfigPort2,
                                                                out PCA9698.OutConfig outConfigPort3,
                                                                out PCA9698.OutConfig outConfigPort4);
-                        if (outConfigPort0 == PCA9698.OutConfig.PushPull)
+                        if (outConfigPort0 == PCA9698.OutConfig.Output)
                         {
                             aDQ_UCM_X_Model.PortZeroByteViewModel.ByteModel.ByteValue = value;
-                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port0, value);
+                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Zero, value);
                         }
 
-                        if (outConfigPort1 == PCA9698.OutConfig.PushPull)
+                        if (outConfigPort1 == PCA9698.OutConfig.Output)
                         {
                             aDQ_UCM_X_Model.PortOneByteViewModel.ByteModel.ByteValue = value;
-                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port1, value);
+                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.One, value);
                         }
 
-                        if (outConfigPort2 == PCA9698.OutConfig.PushPull)
+                        if (outConfigPort2 == PCA9698.OutConfig.Output)
                         {
                             aDQ_UCM_X_Model.PortTwoByteViewModel.ByteModel.ByteValue = value;
-                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port2, value);
+                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Two, value);
                         }
 
-                        if (outConfigPort3 == PCA9698.OutConfig.PushPull)
+                        if (outConfigPort3 == PCA9698.OutConfig.Output)
                         {
                             aDQ_UCM_X_Model.PortThreeByteViewModel.ByteModel.ByteValue = value;
-                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port3, value);
+                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Three, value);
                         }
 
-                        if (outConfigPort4 == PCA9698.OutConfig.PushPull)
+                        if (outConfigPort4 == PCA9698.OutConfig.Output)
                         {
                             aDQ_UCM_X_Model.PortFourByteViewModel.ByteModel.ByteValue = value;
-                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port4, value);
+                            aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Four, value);
                         }
 
                         break;
-                    case ADQ_UCM_X.AdqUCMXBoardVersion.ADQ_UCMXDigitalOut:
+                    case ADQ_UCM_X.AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs:
 
                         aDQ_UCM_X_Model.PortThreeByteViewModel.ByteModel.ByteValue = value;
                         aDQ_UCM_X_Model.PortFourByteViewModel.ByteModel.ByteValue = value;
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port3, value);
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port4, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Three, value);
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Four, value);
                         break;
                 }
             }

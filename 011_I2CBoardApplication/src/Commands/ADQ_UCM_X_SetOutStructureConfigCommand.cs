@@ -28,21 +28,21 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Port0,
+                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Zero,
                                                                 aDQ_UCM_X_Model.PortZeroOutStructureConfig,
-                                                                PCA9698.OutConfig.PushPull);
-                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Port1,
+                                                                PCA9698.OutConfig.Output);
+                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.One,
                                                                 aDQ_UCM_X_Model.PortOneOutStructureConfig,
-                                                                PCA9698.OutConfig.PushPull);
-                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Port2,
+                                                                PCA9698.OutConfig.Output);
+                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Two,
                                                                 aDQ_UCM_X_Model.PortTwoOutStructureConfig,
-                                                                PCA9698.OutConfig.PushPull);
-                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Port3,
+                                                                PCA9698.OutConfig.Output);
+                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Three,
                                                                 aDQ_UCM_X_Model.PortThreeOutStructureConfig,
-                                                                PCA9698.OutConfig.PushPull);
-                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Port4,
+                                                                PCA9698.OutConfig.Output);
+                aDQ_UCM_X_Model.ADQ_UCM_X.SetOutStructureConfig(PCA9698.Port.Four,
                                                                 aDQ_UCM_X_Model.PortFourOutStructureConfig,
-                                                                PCA9698.OutConfig.PushPull);
+                                                                PCA9698.OutConfig.Output);
             }
             catch (Exception)
             {

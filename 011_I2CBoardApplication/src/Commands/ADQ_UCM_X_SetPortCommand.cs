@@ -32,20 +32,20 @@ namespace I2CBoardApplication.Commands
             {
                 switch (port)
                 {
-                    case PCA9698.Port.Port0:
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port0, aDQ_UCM_X_Model.PortZeroByteViewModel.ByteModel.ByteValue);
+                    case PCA9698.Port.Zero:
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Zero, aDQ_UCM_X_Model.PortZeroByteViewModel.ByteModel.ByteValue);
                         break;
-                    case PCA9698.Port.Port1:
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port1, aDQ_UCM_X_Model.PortOneByteViewModel.ByteModel.ByteValue);
+                    case PCA9698.Port.One:
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.One, aDQ_UCM_X_Model.PortOneByteViewModel.ByteModel.ByteValue);
                         break;
-                    case PCA9698.Port.Port2:
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port2, aDQ_UCM_X_Model.PortTwoByteViewModel.ByteModel.ByteValue);
+                    case PCA9698.Port.Two:
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Two, aDQ_UCM_X_Model.PortTwoByteViewModel.ByteModel.ByteValue);
                         break;
-                    case PCA9698.Port.Port3:
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port3, aDQ_UCM_X_Model.PortThreeByteViewModel.ByteModel.ByteValue);
+                    case PCA9698.Port.Three:
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Three, aDQ_UCM_X_Model.PortThreeByteViewModel.ByteModel.ByteValue);
                         break;
-                    case PCA9698.Port.Port4:
-                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Port4, aDQ_UCM_X_Model.PortFourByteViewModel.ByteModel.ByteValue);
+                    case PCA9698.Port.Four:
+                        aDQ_UCM_X_Model.ADQ_UCM_X.SetPort(PCA9698.Port.Four, aDQ_UCM_X_Model.PortFourByteViewModel.ByteModel.ByteValue);
                         break;
                     default:
                         throw new ArgumentException("port");

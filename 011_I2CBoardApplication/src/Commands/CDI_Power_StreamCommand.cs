@@ -32,10 +32,10 @@ namespace I2CBoardApplication.Commands
             ADQ_CDI_BB.CurrentRange newRange = DutPowerModel.Range;
             aDQ_CDI_BB.GetPowerValues(DutPowerModel.Dut, out double current, ref newRange, out double voltage);
             aDQ_CDI_BB.GetCurrentRange(DutPowerModel.Dut, out newRange);
-            if (DutPowerModel.Range == ADQ_CDI_BB.CurrentRange.Range_AutoRange_SR2_10nA_SR1_100uA && newRange == ADQ_CDI_BB.CurrentRange.SR1_100uA)
+            if (DutPowerModel.Range == ADQ_CDI_BB.CurrentRange._8mA && newRange == ADQ_CDI_BB.CurrentRange._8mA)
             {
                 DutPowerModel.Overflow = true;
-                DutPowerModel.setRange(ADQ_CDI_BB.CurrentRange.SR1_100uA);
+                DutPowerModel.setRange(ADQ_CDI_BB.CurrentRange._8mA);
                 DutPowerModel.BoolRange = true;
             }
 

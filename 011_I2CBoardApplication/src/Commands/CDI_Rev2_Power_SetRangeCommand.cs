@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands
         public override async void Execute(object parameter)
         {
             this.aDQ_CDI_BB_Rev2.SetCurrentRange(powerModel.Range);
-            if(powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange._10mA)
+            if(powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange._8mA)
             {
                 if (powerModel.Overflow == true) powerModel.Overflow = false;
             }

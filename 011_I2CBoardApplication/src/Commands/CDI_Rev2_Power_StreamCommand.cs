@@ -29,10 +29,10 @@ namespace I2CBoardApplication.Commands
         private async Task<int> measure()
         {
             ADQ_CDI_BB_Rev2.CurrentRange ADQ_CurrentRangeEnum = powerModel.Range;
-            this.aDQ_CDI_BB_Rev2.GetPowerValues(out double Current, ref ADQ_CurrentRangeEnum, out double Voltage, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.CalType1);
+            this.aDQ_CDI_BB_Rev2.GetPowerValues(out double Current, ref ADQ_CurrentRangeEnum, out double Voltage, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY);
             this.aDQ_CDI_BB_Rev2.GetCurrentRange(out ADQ_CurrentRangeEnum);
 
-            if (powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange._10mA && ADQ_CurrentRangeEnum == ADQ_CDI_BB_Rev2.CurrentRange._100uA) 
+            if (powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange._8mA && ADQ_CurrentRangeEnum == ADQ_CDI_BB_Rev2.CurrentRange._2mA) 
             {
                 powerModel.Overflow = true;
                 powerModel.BoolRange = true;

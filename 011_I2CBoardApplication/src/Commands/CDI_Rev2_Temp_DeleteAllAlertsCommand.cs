@@ -28,8 +28,8 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.alert0, false, -255, 0, MCP960X.TemperatureDirection.falling, true);
-            aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.alert2, false, -255, 0, MCP960X.TemperatureDirection.falling, true);
+            aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert0, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
+            aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert2, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
 
             mCP960XModel.Mcp960XAlert0Model.StrButtonContent = "set alert";
             mCP960XModel.Mcp960XAlert1Model.StrButtonContent = "set alert";

@@ -35,15 +35,15 @@ namespace I2CBoardApplication.Commands
                 if (mCP960XAlertModel.StrButtonContent.Equals("set alert"))
                 {
                     this.aDQ_CDI_BB_Rev2.SetTemperatureAlert(mCP960XAlertModel.AlertChannel, true, mCP960XAlertModel.TempValue,
-                    mCP960XAlertModel.TempHysteresis, mCP960XAlertModel.TempRising == true ? MCP960X.TemperatureDirection.rising :
-                    MCP960X.TemperatureDirection.falling, true);
+                    mCP960XAlertModel.TempHysteresis, mCP960XAlertModel.TempRising == true ? MCP960X.TemperatureDirection.Rising :
+                    MCP960X.TemperatureDirection.Falling, true);
                     this.mCP960XAlertModel.StrButtonContent = "off";
                 }
                 else
                 {
                     this.aDQ_CDI_BB_Rev2.SetTemperatureAlert(mCP960XAlertModel.AlertChannel, false, mCP960XAlertModel.TempValue,
-                    mCP960XAlertModel.TempHysteresis, mCP960XAlertModel.TempRising == true ? MCP960X.TemperatureDirection.rising :
-                    MCP960X.TemperatureDirection.falling, true);
+                    mCP960XAlertModel.TempHysteresis, mCP960XAlertModel.TempRising == true ? MCP960X.TemperatureDirection.Rising :
+                    MCP960X.TemperatureDirection.Falling, true);
                     this.mCP960XAlertModel.StrButtonContent = "set alert";
                 }
             }

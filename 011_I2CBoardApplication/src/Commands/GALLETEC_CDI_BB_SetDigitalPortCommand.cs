@@ -46,19 +46,19 @@ namespace I2CBoardApplication.Commands
                 case GlobalEnums.DigitalPortType.DO:
                     switch (dut)
                     {
-                        case ADQ_CDI_BB.DUT.Iface_0:
+                        case ADQ_CDI_BB.DUT.Dut0:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut0ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case ADQ_CDI_BB.DUT.Iface_1:
+                        case ADQ_CDI_BB.DUT.Dut1:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut1ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case ADQ_CDI_BB.DUT.Iface_2:
+                        case ADQ_CDI_BB.DUT.Dut2:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut2ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case ADQ_CDI_BB.DUT.Iface_3:
+                        case ADQ_CDI_BB.DUT.Dut3:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DODut3ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
                     }
@@ -67,19 +67,19 @@ namespace I2CBoardApplication.Commands
                 case GlobalEnums.DigitalPortType.DIO:
                     switch (dut)
                     {
-                        case ADQ_CDI_BB.DUT.Iface_0:
+                        case ADQ_CDI_BB.DUT.Dut0:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut0ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case ADQ_CDI_BB.DUT.Iface_1:
+                        case ADQ_CDI_BB.DUT.Dut1:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut1ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case ADQ_CDI_BB.DUT.Iface_2:
+                        case ADQ_CDI_BB.DUT.Dut2:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut2ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
 
-                        case ADQ_CDI_BB.DUT.Iface_3:
+                        case ADQ_CDI_BB.DUT.Dut3:
                             this.galleTec_CDI_BB.SetDigitalPort(this.digitalPortType, this.dut, this.galleTec_CDI_BB_DigitalPortsModel.DIODut3ByteExtViewModel.ByteExtModel.ByteValue);
                             break;
                     }

@@ -44,13 +44,13 @@ namespace I2CBoardApplication.Commands
                     switch (digitalPortConfiguration)
                     {
                         case "Input":
-                            this.galleTec_CDI_BB.SetConfigDigitalPort(this.dut, PCA9698.OutConfig.Input, PCA9698.OutStructureConfig.None);
+                            this.galleTec_CDI_BB.SetConfigDigitalPort(this.dut, PCA9698.OutConfig.Input, PCA9698.OutStructureConfig.DoNothing);
                             break;
                         case "OutputSink":
-                            this.galleTec_CDI_BB.SetConfigDigitalPort(this.dut, PCA9698.OutConfig.Output, PCA9698.OutStructureConfig.OpenDrain);
+                            this.galleTec_CDI_BB.SetConfigDigitalPort(this.dut, PCA9698.OutConfig.Output, PCA9698.OutStructureConfig.Sink);
                             break;
                         case "OutputSource":
-                            this.galleTec_CDI_BB.SetConfigDigitalPort(this.dut, PCA9698.OutConfig.Output, PCA9698.OutStructureConfig.TotemPole);
+                            this.galleTec_CDI_BB.SetConfigDigitalPort(this.dut, PCA9698.OutConfig.Output, PCA9698.OutStructureConfig.Source);
                             break;
                         default:
                             break;

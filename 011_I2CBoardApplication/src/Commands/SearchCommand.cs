@@ -191,7 +191,7 @@ namespace I2CBoardApplication.Commands
                 ADQ_Factory factory = ADQ_Factory.Factory;
                 // Replaces any callback left from an earlier search with one that closes over this
                 // command's models.
-                ADQ_63_153.Callback_ADQ153_63 = ConfigureCallbackADQ153_63();
+                ADQ_63_153.CurrentSearchCallback = ConfigureCallbackADQ153_63();
                 bool ret = false;
 
                 // The iterative search is chosen only when IterativeUniqueLocalization is set.
@@ -617,16 +617,16 @@ namespace I2CBoardApplication.Commands
                 // no log line.
                 switch (device.State)
                 {
-                    case UnidentifiedDevice.IdentificationState.UnknownEEPROM:
+                    case UnidentifiedDevice.IdentificationState.Unknown:
                         mainModel.AddInfo($"Found non-CYNOTEC-device (unknown EEPROM signature) @ { device.i2CModule.Name }, path { device.StringI2CPath } ! ");
                         break;
-                    case UnidentifiedDevice.IdentificationState.NoEEPROM:
+                    case UnidentifiedDevice.IdentificationState.Eeprom50NoneDetected:
                         mainModel.AddInfo($"Found non-CYNOTEC-device (no EEPROM) @ { device.i2CModule.Name }, path { device.StringI2CPath } ! ");
                         break;
-                    case UnidentifiedDevice.IdentificationState.UnformattedEEPROM:
+                    case UnidentifiedDevice.IdentificationState.Eeprom50Unformated:
                         mainModel.AddInfo($"Found device with unformatted EEPROM @ { device.i2CModule.Name }, path { device.StringI2CPath } ! ");
                         break;
-                    case UnidentifiedDevice.IdentificationState.NoEEPROMSignature:
+                    case UnidentifiedDevice.IdentificationState.Eeprom52NoneDetected:
                         mainModel.AddInfo($"Found device with no EEPROM @ { device.i2CModule.Name }, path { device.StringI2CPath } ! ");
                         break;
                     case UnidentifiedDevice.IdentificationState.Unknown:

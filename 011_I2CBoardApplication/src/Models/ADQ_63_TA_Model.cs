@@ -36,7 +36,7 @@ namespace I2CBoardApplication.Models
         /// Starts at mode2, while busSelect has no initializer and so starts at its enum's default
         /// value.
         /// </summary>
-        private ADQ_63_TA.BusType busType = ADQ_63_TA.BusType.mode2;
+        private ADQ_63_TA.BusType busType = ADQ_63_TA.BusType.ADQ_Link;
 
 
 

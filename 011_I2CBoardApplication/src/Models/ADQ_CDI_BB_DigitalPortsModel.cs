@@ -77,24 +77,24 @@ namespace I2CBoardApplication.Models
 
             #region Inputs
 
-            DIDut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 0", GlobalEnums.DigitalPortType.DigitalInput),
+            DIDut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 0", GlobalEnums.DigitalPortType.DI),
                 null,
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalInput, DUT.DuT0),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DI, DUT.Dut0),
                 null);
 
-            DIDut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 1", GlobalEnums.DigitalPortType.DigitalInput),
+            DIDut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 1", GlobalEnums.DigitalPortType.DI),
                 null,
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalInput, DUT.DuT1),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DI, DUT.Dut1),
                 null);
 
-            DIDut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 2", GlobalEnums.DigitalPortType.DigitalInput),
+            DIDut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 2", GlobalEnums.DigitalPortType.DI),
                 null,
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalInput, DUT.DuT2),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DI, DUT.Dut2),
                 null);
 
-            DIDut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 3", GlobalEnums.DigitalPortType.DigitalInput),
+            DIDut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DI Dut 3", GlobalEnums.DigitalPortType.DI),
                 null,
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalInput, DUT.DuT3),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DI, DUT.Dut3),
                 null);
 
             #endregion
@@ -102,24 +102,24 @@ namespace I2CBoardApplication.Models
 
             #region Outputs
 
-            DODut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 0", GlobalEnums.DigitalPortType.DigitalOutput),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT0),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT0),
+            DODut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 0", GlobalEnums.DigitalPortType.DO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut0),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut0),
                 null);
 
-            DODut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 1", GlobalEnums.DigitalPortType.DigitalOutput),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT1),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT1),
+            DODut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 1", GlobalEnums.DigitalPortType.DO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut1),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut1),
                 null);
 
-            DODut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 2", GlobalEnums.DigitalPortType.DigitalOutput),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT2),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT2),
+            DODut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 2", GlobalEnums.DigitalPortType.DO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut2),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut2),
                 null);
 
-            DODut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 3", GlobalEnums.DigitalPortType.DigitalOutput),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT3),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DigitalOutput, DUT.DuT3),
+            DODut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DO Dut 3", GlobalEnums.DigitalPortType.DO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut3),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DO, DUT.Dut3),
                 null);
 
             #endregion
@@ -127,28 +127,28 @@ namespace I2CBoardApplication.Models
 
             #region Configurables
 
-            DIODut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 0", GlobalEnums.DigitalPortType.Config),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT0),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT0),
-                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT0)
+            DIODut0ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 0", GlobalEnums.DigitalPortType.DIO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut0),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut0),
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.DIO, DUT.Dut0)
                 );
 
-            DIODut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 1", GlobalEnums.DigitalPortType.Config),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT1),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT1),
-                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT1)
+            DIODut1ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 1", GlobalEnums.DigitalPortType.DIO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut1),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut1),
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.DIO, DUT.Dut1)
                 );
 
-            DIODut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 2", GlobalEnums.DigitalPortType.Config),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT2),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT2),
-                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT2)
+            DIODut2ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 2", GlobalEnums.DigitalPortType.DIO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut2),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut2),
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.DIO, DUT.Dut2)
                 );
 
-            DIODut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 3", GlobalEnums.DigitalPortType.Config),
-                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT3),
-                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.Config, DUT.DuT3),
-                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.Config, DUT.DuT3)
+            DIODut3ByteExtViewModel = new ByteExtViewModel(new ByteExtModel("DIO Dut 3", GlobalEnums.DigitalPortType.DIO),
+                new GALLETEC_CDI_BB_SetDigitalPortCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut3),
+                new ADQ_CDI_BB_GetDigitalPortsCommand(mainModel, aDQ_CDI_BB, this, GlobalEnums.DigitalPortType.DIO, DUT.Dut3),
+                new GALLETEC_CDI_BB_SetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, GlobalEnums.DigitalPortType.DIO, DUT.Dut3)
                 );
 
             #endregion

@@ -26,10 +26,10 @@ namespace I2CBoardApplication.Models
         {
             ADQ_CDI_BB = aDQ_CDI_BB;
 
-            DutPowerModel dutPowerModel0 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.DuT0, aDQ_CDI_BB.PathBaseBoard);
-            DutPowerModel dutPowerModel1 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.DuT1, aDQ_CDI_BB.PathBaseBoard);
-            DutPowerModel dutPowerModel2 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.DuT2, aDQ_CDI_BB.PathBaseBoard);
-            DutPowerModel dutPowerModel3 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.DuT3, aDQ_CDI_BB.PathBaseBoard);
+            DutPowerModel dutPowerModel0 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.Dut0, aDQ_CDI_BB.PathBaseBoard);
+            DutPowerModel dutPowerModel1 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.Dut1, aDQ_CDI_BB.PathBaseBoard);
+            DutPowerModel dutPowerModel2 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.Dut2, aDQ_CDI_BB.PathBaseBoard);
+            DutPowerModel dutPowerModel3 = new DutPowerModel(aDQ_CDI_BB, ADQ_CDI_BB.DUT.Dut3, aDQ_CDI_BB.PathBaseBoard);
 
             CDI_Power_StreamCommand cDI_Power_StreamCommand0 = new CDI_Power_StreamCommand(mainModel, dutPowerModel0, ADQ_CDI_BB);
             CDI_Power_StreamCommand cDI_Power_StreamCommand1 = new CDI_Power_StreamCommand(mainModel, dutPowerModel1, ADQ_CDI_BB);

@@ -93,7 +93,7 @@ namespace I2CBoardApplication.Models
             #region 
 
             //U0
-            cDI_UBusUDiffModel = new CDI_UBusUDiffModel(ADQ_CDI_BB_Rev2.AIChannel.Ch0);
+            cDI_UBusUDiffModel = new CDI_UBusUDiffModel(ADQ_CDI_BB_Rev2.AIChannel.U0);
             // The single read, the stream and the config popup for Ch0 all receive the same
             // cDI_UBusUDiffModel that U0_ViewModel displays, so their results appear in that
             // channel's view.
@@ -103,7 +103,7 @@ namespace I2CBoardApplication.Models
             U0_ViewModel = new CDI_UBusUDiffViewModel(mainModel, cDI_UBusUDiffModel, getSingleValueINACommand, streamCommand, openConfigPopupINACommand);
 
             //U1
-            cDI_UBusUDiffModel = new CDI_UBusUDiffModel(ADQ_CDI_BB_Rev2.AIChannel.Ch1);
+            cDI_UBusUDiffModel = new CDI_UBusUDiffModel(ADQ_CDI_BB_Rev2.AIChannel.U1);
             // Same wiring as Ch0, but with a fresh model, so Ch1 never shares readings with
             // another channel.
             getSingleValueINACommand = new CDI_Rev2_UBusUDiff_GetSingleValueINACommand(mainModel, cDI_UBusUDiffModel, aDQ_CDI_BB_Rev2);
@@ -112,7 +112,7 @@ namespace I2CBoardApplication.Models
             U1_ViewModel = new CDI_UBusUDiffViewModel(mainModel, cDI_UBusUDiffModel, getSingleValueINACommand, streamCommand, openConfigPopupINACommand);
 
             //U2
-            cDI_UBusUDiffModel = new CDI_UBusUDiffModel(ADQ_CDI_BB_Rev2.AIChannel.Ch2);
+            cDI_UBusUDiffModel = new CDI_UBusUDiffModel(ADQ_CDI_BB_Rev2.AIChannel.U2);
             getSingleValueINACommand = new CDI_Rev2_UBusUDiff_GetSingleValueINACommand(mainModel, cDI_UBusUDiffModel, aDQ_CDI_BB_Rev2);
             streamCommand = new CDI_Rev2_UBusUDiff_StreamINACommand(mainModel, cDI_UBusUDiffModel, aDQ_CDI_BB_Rev2);
             openConfigPopupINACommand = new CDI_Rev2_UBusUDiff_OpenConfigPopupINACommand(mainModel, aDQ_CDI_BB_Rev2, cDI_UBusUDiffModel);
@@ -126,7 +126,7 @@ namespace I2CBoardApplication.Models
             CDI_Rev2_Power_SetRangeCommand cDI_Power_SetRangeCommand = new CDI_Rev2_Power_SetRangeCommand(mainModel, powerModel, aDQ_CDI_BB_Rev2);
             CDI_Rev2_Power_SetPowerRelayCommand cDI_Power_SetPowerRelayCommand = new CDI_Rev2_Power_SetPowerRelayCommand(mainModel, powerModel, aDQ_CDI_BB_Rev2);
             openConfigPopupINACommand = new CDI_Rev2_Power_OpenConfigPopupINACommand(mainModel, aDQ_CDI_BB_Rev2);
-            getSingleValueINACommand = new CDI_Rev2_Power_GetSingleValueINACommand(mainModel, powerModel, aDQ_CDI_BB_Rev2, GlobalEnums.CalibrationId.INA);
+            getSingleValueINACommand = new CDI_Rev2_Power_GetSingleValueINACommand(mainModel, powerModel, aDQ_CDI_BB_Rev2, GlobalEnums.CalibrationId.FACTORY);
             Power_ViewModel = new PowerViewModel(mainModel, powerModel, cDI_Power_StreamCommand, cDI_Power_SetRangeCommand, cDI_Power_SetPowerRelayCommand, openConfigPopupINACommand, getSingleValueINACommand);
 
             //Temperature Sensor
@@ -137,14 +137,14 @@ namespace I2CBoardApplication.Models
             // ByteModel as its bit texts, so their order decides which label each bit shows.
             string[] cdiRev2RelayContent = new string[]
              {
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.AMUX0),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.AMUX1),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.AMUX2),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.AMUX3),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.DC),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.PEG),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.DigiportPullup),
-                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.TestPin)
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay0),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay1),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay2),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay3),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay4),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay6),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay5),
+                EnumDescription.GetDescription(ADQ_CDI_BB_Rev2.Relay.Relay7)
              };
 
 

@@ -130,48 +130,48 @@ namespace I2CBoardApplication.Models
             System.Windows.Input.ICommand getCommand = new Commands.ADQ_CDI_TCU_GetPortsCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip);
             // The get command built just before is one instance shared by all five ports. Only the
             // set command is rebuilt for each port, each bound to its own PCA9698 port.
-            System.Windows.Input.ICommand setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Port0);
+            System.Windows.Input.ICommand setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Zero);
 
             // Port 0
             Port0_ViewModel = new ViewModels.ADQ_CDI_TCU_ByteViewModel(0,
                 new ADQ_CDI_TCU_ByteModel(header : fortyBitChip.ToString(),
-                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Port0),
-                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Port0)),
+                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Zero),
+                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Zero)),
                 setCommand, getCommand);
 
             // Port 1
-            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Port1);
+            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.One);
             // Every port uses the chip name as its header, so the ports differ only by index, bit
             // texts and enabled states.
             Port1_ViewModel = new ViewModels.ADQ_CDI_TCU_ByteViewModel(1,
                 new ADQ_CDI_TCU_ByteModel(header: fortyBitChip.ToString(),
-                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Port1),
-                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Port1)),
+                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.One),
+                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.One)),
                 setCommand, getCommand);
 
             // Port 2
-            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Port2);
+            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Two);
             Port2_ViewModel = new ViewModels.ADQ_CDI_TCU_ByteViewModel(2,
                 new ADQ_CDI_TCU_ByteModel(header: fortyBitChip.ToString(),
-                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Port2),
-                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Port2)),
+                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Two),
+                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Two)),
                 setCommand, getCommand);
 
             // Port 3
-            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Port3);
+            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Three);
             Port3_ViewModel = new ViewModels.ADQ_CDI_TCU_ByteViewModel(3,
                 new ADQ_CDI_TCU_ByteModel(header: fortyBitChip.ToString(),
-                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Port3),
-                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Port3)),
+                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Three),
+                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Three)),
                 setCommand, getCommand);
 
             // Port 4
-            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Port4);
+            setCommand = new Commands.ADQ_CDI_TCU_SetPortCommand(mainModel, this, ADQ_CDI_TCU, fortyBitChip, PCA9698.Port.Four);
             // Port4 completes the five ports of the chip.
             Port4_ViewModel = new ViewModels.ADQ_CDI_TCU_ByteViewModel(4,
                 new ADQ_CDI_TCU_ByteModel(header: fortyBitChip.ToString(),
-                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Port4),
-                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Port4)),
+                                            bitsText: ADQ_CDI_TCU.GetFortyBitChip_PortTexts(fortyBitChip, PCA9698.Port.Four),
+                                            bitsEnabled: ADQ_CDI_TCU.GetFortyBitChip_PortEnabledStates(fortyBitChip, PCA9698.Port.Four)),
                 setCommand, getCommand);
 
         }

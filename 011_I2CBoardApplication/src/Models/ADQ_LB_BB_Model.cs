@@ -115,8 +115,8 @@ namespace I2CBoardApplication.Models
       BM_ViewModel4 = new ADQ_LB_BM_ViewModel(mainModel, aDQ_LB_BB, 4);
       BM_ViewModel5 = new ADQ_LB_BM_ViewModel(mainModel, aDQ_LB_BB, 5);
 
-      FanStatusViewModelA = new ADQ_LB_FanStatusViewModel(mainModel, this, ADQ_LB_BB.Fan.fanA);
-      FanStatusViewModelB = new ADQ_LB_FanStatusViewModel(mainModel, this, ADQ_LB_BB.Fan.fanB);
+      FanStatusViewModelA = new ADQ_LB_FanStatusViewModel(mainModel, this, ADQ_LB_BB.Fan.A);
+      FanStatusViewModelB = new ADQ_LB_FanStatusViewModel(mainModel, this, ADQ_LB_BB.Fan.B);
 
       LM75AModel lM75AModel = new LM75AModel();
       LM75AViewModel = new LM75AViewModel(lM75AModel,

@@ -104,9 +104,9 @@ namespace I2CBoardApplication.Models
           // The as-cast would yield null for any other view-model type, but the constructor adds
           // only reference-relay view models to this list.
           if (value.HasFlag((aDQ_LB_BM_ChannelViewModels[n] as ADQ_LB_RefRelay_ChannelViewModel).ChannelModel.Channel))
-            (aDQ_LB_BM_ChannelViewModels[n] as ADQ_LB_RefRelay_ChannelViewModel).ChannelModel.RelayValueRef = GlobalEnums.RelayValue.closedVoltmeter;
+            (aDQ_LB_BM_ChannelViewModels[n] as ADQ_LB_RefRelay_ChannelViewModel).ChannelModel.RelayValueRef = GlobalEnums.RelayValue.On;
           else
-            (aDQ_LB_BM_ChannelViewModels[n] as ADQ_LB_RefRelay_ChannelViewModel).ChannelModel.RelayValueRef = GlobalEnums.RelayValue.open;
+            (aDQ_LB_BM_ChannelViewModels[n] as ADQ_LB_RefRelay_ChannelViewModel).ChannelModel.RelayValueRef = GlobalEnums.RelayValue.Off;
         }
       }
     }
@@ -133,44 +133,44 @@ namespace I2CBoardApplication.Models
       #region System Relays
 
       // Reference Relays 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel0Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l0);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel0Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C0);
       // The command receives the same channel model as the view model, so the command and the view
       // act on one shared state.
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel0Ref);
       RefRelay_ChannelViewModel0 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel0);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel1Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l1);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel1Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C1);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel1Ref);
       RefRelay_ChannelViewModel1 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel1Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel1);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel2Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l2);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel2Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C2);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel2Ref);
       RefRelay_ChannelViewModel2 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel2Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel2);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel3Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l3);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel3Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C3);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel3Ref);
       RefRelay_ChannelViewModel3 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel3Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel3);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel4Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l4);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel4Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C4);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel4Ref);
       RefRelay_ChannelViewModel4 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel4Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel4);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel5Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l5);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel5Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C5);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel5Ref);
       RefRelay_ChannelViewModel5 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel5Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel5);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel6Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l6);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel6Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C6);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel6Ref);
       RefRelay_ChannelViewModel6 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel6Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel6);
 
-      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel7Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.l7);
+      ADQ_LB_UCM_ChannelModel aDQ_LB_UCM_ChannelModel7Ref = new ADQ_LB_UCM_ChannelModel(ChannelLB.C7);
       command = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_BB, module, aDQ_LB_UCM_ChannelModel7Ref);
       RefRelay_ChannelViewModel7 = new ADQ_LB_RefRelay_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel7Ref, command);
       aDQ_LB_BM_ChannelViewModels.Add(RefRelay_ChannelViewModel7);
@@ -193,11 +193,11 @@ namespace I2CBoardApplication.Models
 
       // v8 and v4 are marked as the first variable-load module (true), and v1 and v0 as the second
       // (false).
-      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel0 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.v8, module, true);
-      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel1 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.v4, module, true);
+      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel0 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.K7, module, true);
+      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel1 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.K6, module, true);
 
-      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel2 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.v1, module, false);
-      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel3 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.v0, module, false);
+      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel2 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.K3, module, false);
+      ADQ_LB_VariableLoad_ChannelModel aDQ_LB_VariableLoad_ChannelModel3 = new ADQ_LB_VariableLoad_ChannelModel(ADQ_LB_BB.ChannelVLM.K2, module, false);
 
       // The variable-load model checks connection using only the flag of element 0, so both
       // entries of a pair must carry the same flag.

@@ -37,11 +37,11 @@ namespace I2CBoardApplication.Models
                 {
                     if (value.HasFlag(aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.Channel))
                     {
-                        aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.RelayValueCustom = GlobalEnums.RelayValue.OFF;
+                        aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.RelayValueCustom = GlobalEnums.RelayValue.Off;
                     }
                     else
                     {
-                        aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.RelayValueCustom = GlobalEnums.RelayValue.ON;
+                        aDQ_LB_EXT1_ChannelViewModels[i].ADQ_LB_EXT1_ChannelModel.RelayValueCustom = GlobalEnums.RelayValue.On;
                     }
                 }
             } 
@@ -52,52 +52,52 @@ namespace I2CBoardApplication.Models
         {
             Module = aDQ_LB_UCM.FIXED_MODULE_SLOT;
 
-            ADQ_LB_EXT1_ChannelViewModel0 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM0);
+            ADQ_LB_EXT1_ChannelViewModel0 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C0);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel0);
 
-            ADQ_LB_EXT1_ChannelViewModel1 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM1);
+            ADQ_LB_EXT1_ChannelViewModel1 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C1);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel1);
 
-            ADQ_LB_EXT1_ChannelViewModel2 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM2);
+            ADQ_LB_EXT1_ChannelViewModel2 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C2);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel2);
 
-            ADQ_LB_EXT1_ChannelViewModel3 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM3);
+            ADQ_LB_EXT1_ChannelViewModel3 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C3);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel3);
 
-            ADQ_LB_EXT1_ChannelViewModel4 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM4);
+            ADQ_LB_EXT1_ChannelViewModel4 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C4);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel4);
 
-            ADQ_LB_EXT1_ChannelViewModel5 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM5);
+            ADQ_LB_EXT1_ChannelViewModel5 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C5);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel5);
 
-            ADQ_LB_EXT1_ChannelViewModel6 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM6);
+            ADQ_LB_EXT1_ChannelViewModel6 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C6);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel6);
 
-            ADQ_LB_EXT1_ChannelViewModel7 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM7);
+            ADQ_LB_EXT1_ChannelViewModel7 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C7);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel7);
 
-            ADQ_LB_EXT1_ChannelViewModel8 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM8);
+            ADQ_LB_EXT1_ChannelViewModel8 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C8);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel8);
 
-            ADQ_LB_EXT1_ChannelViewModel9 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM9);
+            ADQ_LB_EXT1_ChannelViewModel9 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C9);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel9);
 
-            ADQ_LB_EXT1_ChannelViewModel10 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM10);
+            ADQ_LB_EXT1_ChannelViewModel10 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C10);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel10);
 
-            ADQ_LB_EXT1_ChannelViewModel11 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM11);
+            ADQ_LB_EXT1_ChannelViewModel11 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C11);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel11);
 
-            ADQ_LB_EXT1_ChannelViewModel12 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM12);
+            ADQ_LB_EXT1_ChannelViewModel12 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C12);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel12);
 
-            ADQ_LB_EXT1_ChannelViewModel13 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM13);
+            ADQ_LB_EXT1_ChannelViewModel13 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C13);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel13);
 
-            ADQ_LB_EXT1_ChannelViewModel14 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM14);
+            ADQ_LB_EXT1_ChannelViewModel14 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C14);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel14);
 
-            ADQ_LB_EXT1_ChannelViewModel15 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.CUSTOM15);
+            ADQ_LB_EXT1_ChannelViewModel15 = new ADQ_LB_EXT1_ChannelViewModel(mainModel, aDQ_LB_UCM, this, ChannelCustom.C15);
             aDQ_LB_EXT1_ChannelViewModels.Add(ADQ_LB_EXT1_ChannelViewModel15);
         }
     }

@@ -28,10 +28,10 @@ namespace I2CBoardApplication.Models
         fanStatus = value;
         switch (fanStatus)
         {
-          case ADQ_LB_BB.FanStatus.fanOK:
+          case ADQ_LB_BB.FanStatus.NotPluggedOrRunning:
             LEDViewModel.LEDModel.Status = LED_RDGR_STATUS.GREEN;
             break;
-          case ADQ_LB_BB.FanStatus.fanWarning:
+          case ADQ_LB_BB.FanStatus.PluggedAndOff:
             LEDViewModel.LEDModel.Status = LED_RDGR_STATUS.RED;
             break;
           default:

@@ -74,9 +74,9 @@ namespace I2CBoardApplication.Models
         for (int n = 0; n < 4; n++)
         {
           if (value.HasFlag(aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.Channel))
-            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.closedVoltmeter;
+            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.On;
           else
-            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.open;
+            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.Off;
         }
       }
     }

@@ -48,11 +48,11 @@ namespace I2CBoardApplication.Models
                 {
                     if (value.HasFlag(aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.Channel))
                     {
-                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueRef = GlobalEnums.RelayValue.OFF;
+                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueRef = GlobalEnums.RelayValue.Off;
                     }
                     else
                     {
-                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueRef = GlobalEnums.RelayValue.ON;
+                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueRef = GlobalEnums.RelayValue.On;
                     }
                 }
             } 
@@ -65,11 +65,11 @@ namespace I2CBoardApplication.Models
                 {
                     if (value.HasFlag(aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.Channel))
                     {
-                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.OFF;
+                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.Off;
                     }
                     else
                     {
-                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.ON;
+                        aDQ_LB_UCM_ChannelViewModels[i].ADQ_LB_UCM_ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.On;
                     }
                 }
             }
@@ -85,49 +85,49 @@ namespace I2CBoardApplication.Models
             ADQ_LB_UCM_SetLoadRelayCommand aDQ_LB_UCM_SetLoadRelayCommand0 = null;
             ADQ_LB_UCM_SetRefRelayCommand aDQ_LB_UCM_SetRefRelayCommand0 = null;
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO0);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C0);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel0 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel0);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO1);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C1);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel1 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel1);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO2);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C2);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel2 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel2);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO3);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C3);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel3 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel3);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO4);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C4);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel4 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel4);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO5);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C5);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel5 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel5);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO6);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C6);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel6 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);
             aDQ_LB_UCM_ChannelViewModels.Add(ADQ_LB_UCM_ChannelViewModel6);
 
-            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.IO7);
+            aDQ_LB_UCM_ChannelModel0 = new ADQ_LB_UCM_ChannelModel(ChannelLB.C7);
             aDQ_LB_UCM_SetLoadRelayCommand0 = new ADQ_LB_UCM_SetLoadRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             aDQ_LB_UCM_SetRefRelayCommand0 = new ADQ_LB_UCM_SetRefRelayCommand(mainModel, aDQ_LB_UCM, module, aDQ_LB_UCM_ChannelModel0);
             ADQ_LB_UCM_ChannelViewModel7 = new ADQ_LB_UCM_ChannelViewModel(mainModel, aDQ_LB_UCM_ChannelModel0, aDQ_LB_UCM_SetLoadRelayCommand0, aDQ_LB_UCM_SetRefRelayCommand0);

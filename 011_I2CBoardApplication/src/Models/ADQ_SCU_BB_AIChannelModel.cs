@@ -137,13 +137,13 @@ namespace I2CBoardApplication.Models
 
         private double CalculateOverallGainDB()
         {
-            aDQ_SCU_BB.GetAIOverallGain(AttenuationLow ? ADQ_SCU_BB.Attenuation.Attenuation1x : ADQ_SCU_BB.Attenuation.Attenuation3_8x, AIGainLow ? ADQ_SCU_BB.AIGain.Gain1x : ADQ_SCU_BB.AIGain.Gain4x, SelectedGain != null ? (ADQ_SCU_BB.Gain)SelectedGain.EnumValue : 0, out double gain);
+            aDQ_SCU_BB.GetAIOverallGain(AttenuationLow ? ADQ_SCU_BB.Attenuation.Low : ADQ_SCU_BB.Attenuation.High, AIGainLow ? ADQ_SCU_BB.AIGain.Low : ADQ_SCU_BB.AIGain.High, SelectedGain != null ? (ADQ_SCU_BB.Gain)SelectedGain.EnumValue : 0, out double gain);
             return Tools.getdBVFromFactor(gain);
         }
 
         private double CalculateGainToDiffSEOutput()
         {
-            aDQ_SCU_BB.GetAIOverallGain(AttenuationLow ? ADQ_SCU_BB.Attenuation.Attenuation1x : ADQ_SCU_BB.Attenuation.Attenuation3_8x, AIGainLow ? ADQ_SCU_BB.AIGain.Gain1x : ADQ_SCU_BB.AIGain.Gain4x, 0, out double gain);
+            aDQ_SCU_BB.GetAIOverallGain(AttenuationLow ? ADQ_SCU_BB.Attenuation.Low : ADQ_SCU_BB.Attenuation.High, AIGainLow ? ADQ_SCU_BB.AIGain.Low : ADQ_SCU_BB.AIGain.High, 0, out double gain);
             return Tools.getdBVFromFactor(gain);
         }
 
@@ -161,35 +161,35 @@ namespace I2CBoardApplication.Models
                 return 0;
             switch (el.EnumValue)
             {
-                case ADQ_SCU_BB.Gain.Gain_1:
+                case ADQ_SCU_BB.Gain.G6Dot0dB:
                     return 0;
-                case ADQ_SCU_BB.Gain.Gain_2:
+                case ADQ_SCU_BB.Gain.G9Dot5dB:
                     return 6;
-                case ADQ_SCU_BB.Gain.Gain_3:
+                case ADQ_SCU_BB.Gain.G12Dot0dB:
                     return 9.5;
-                case ADQ_SCU_BB.Gain.Gain_4:
+                case ADQ_SCU_BB.Gain.G14Dot0dB:
                     return 12;
-                case ADQ_SCU_BB.Gain.Gain_5:
+                case ADQ_SCU_BB.Gain.G15Dot6dB:
                     return 14;
-                case ADQ_SCU_BB.Gain.Gain_6:
+                case ADQ_SCU_BB.Gain.G16Dot9dB:
                     return 15.6;
-                case ADQ_SCU_BB.Gain.Gain_7:
+                case ADQ_SCU_BB.Gain.G18Dot1dB:
                     return 16.9;
-                case ADQ_SCU_BB.Gain.Gain_8:
+                case ADQ_SCU_BB.Gain.G19Dot1dB:
                     return 18.1;
-                case ADQ_SCU_BB.Gain.Gain_9:
+                case ADQ_SCU_BB.Gain.G20Dot0dB:
                     return 19.1;
-                case ADQ_SCU_BB.Gain.Gain_10:
+                case ADQ_SCU_BB.Gain.G20Dot8dB:
                     return 20.0;
-                case ADQ_SCU_BB.Gain.Gain_11:
+                case ADQ_SCU_BB.Gain.G21Dot6dB:
                     return 20.8;
-                case ADQ_SCU_BB.Gain.Gain_12:
+                case ADQ_SCU_BB.Gain.G22Dot3dB:
                     return 21.6;
-                case ADQ_SCU_BB.Gain.Gain_13:
+                case ADQ_SCU_BB.Gain.G22Dot9dB:
                     return 22.3;
-                case ADQ_SCU_BB.Gain.Gain_14:
+                case ADQ_SCU_BB.Gain.G23Dot5dB:
                     return 22.9;
-                case ADQ_SCU_BB.Gain.Gain_15:
+                case ADQ_SCU_BB.Gain.G24Dot1dB:
                     return 23.5;
                 case ADQ_SCU_BB.Gain.Gain_16:
                     return 24.1;
@@ -200,21 +200,21 @@ namespace I2CBoardApplication.Models
 
         private static List<EnumElement> gains = new List<EnumElement>
         {
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_1),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_2),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_3),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_4),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_5),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_6),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_7),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_8),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_9),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_10),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_11),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_12),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_13),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_14),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_15),
+            new EnumElement(ADQ_SCU_BB.Gain.G6Dot0dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G9Dot5dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G12Dot0dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G14Dot0dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G15Dot6dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G16Dot9dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G18Dot1dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G19Dot1dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G20Dot0dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G20Dot8dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G21Dot6dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G22Dot3dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G22Dot9dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G23Dot5dB),
+            new EnumElement(ADQ_SCU_BB.Gain.G24Dot1dB),
             new EnumElement(ADQ_SCU_BB.Gain.Gain_16)
         };
         public List<EnumElement> Gains
@@ -227,22 +227,22 @@ namespace I2CBoardApplication.Models
 
         private static List<EnumElement> filters = new List<EnumElement>
         {
-            new EnumElement(ADQ_SCU_BB.Filter.Bypass),
-            new EnumElement(ADQ_SCU_BB.Filter.one60Hz),
-            new EnumElement(ADQ_SCU_BB.Filter.one6KHz),
-            new EnumElement(ADQ_SCU_BB.Filter.one8KHz),
-            new EnumElement(ADQ_SCU_BB.Filter.Reserved),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc16),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc32),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc64),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc128),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc256),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc512),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc1024),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc2048),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc4096),
-            new EnumElement(ADQ_SCU_BB.Filter.Fc8192)
+            new EnumElement(ADQ_SCU_BB.Filter.FMute),
+            new EnumElement(ADQ_SCU_BB.Filter.F130kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F140kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F150kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F120kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F10kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F20kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F30kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F40kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F50kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F60kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F70kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F80kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F90kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F100kHz),
+            new EnumElement(ADQ_SCU_BB.Filter.F110kHz)
 
         };
         public List<EnumElement> Filters
@@ -279,12 +279,12 @@ namespace I2CBoardApplication.Models
         {
             if (Indexes.Count() == 1)
             {
-                CouplingAC = aDQ_SCU_BB_AIModel.Couplings[Indexes.First()] == ADQ_SCU_BB.Coupling.CouplingAC;
+                CouplingAC = aDQ_SCU_BB_AIModel.Couplings[Indexes.First()] == ADQ_SCU_BB.Coupling.Ac;
                 CouplingDC = !CouplingAC;
             }
             else if (AllSame(aDQ_SCU_BB_AIModel.Couplings.Skip(Indexes.First()).Take(Indexes.Count()).ToArray()))
             {
-                CouplingAC = aDQ_SCU_BB_AIModel.Couplings[Indexes.First()] == ADQ_SCU_BB.Coupling.CouplingAC;
+                CouplingAC = aDQ_SCU_BB_AIModel.Couplings[Indexes.First()] == ADQ_SCU_BB.Coupling.Ac;
                 CouplingDC = !CouplingAC;
             }
             else
@@ -301,12 +301,12 @@ namespace I2CBoardApplication.Models
         {
             if (Indexes.Count() == 1)
             {
-                AttenuationLow = aDQ_SCU_BB_AIModel.Attenuations[Indexes.First()] == ADQ_SCU_BB.Attenuation.Attenuation1x;
+                AttenuationLow = aDQ_SCU_BB_AIModel.Attenuations[Indexes.First()] == ADQ_SCU_BB.Attenuation.Low;
                 AttenuationHigh = !AttenuationLow;
             }
             else if (AllSame(aDQ_SCU_BB_AIModel.Attenuations.Skip(Indexes.First()).Take(Indexes.Count()).ToArray()))
             {
-                AttenuationLow = aDQ_SCU_BB_AIModel.Attenuations[Indexes.First()] == ADQ_SCU_BB.Attenuation.Attenuation1x;
+                AttenuationLow = aDQ_SCU_BB_AIModel.Attenuations[Indexes.First()] == ADQ_SCU_BB.Attenuation.Low;
                 AttenuationHigh = !AttenuationLow;
             }
             else
@@ -323,12 +323,12 @@ namespace I2CBoardApplication.Models
 
             if (Indexes.Count() == 1)
             {
-                AIGainLow = aDQ_SCU_BB_AIModel.AIGains[Indexes.First()] == ADQ_SCU_BB.AIGain.Gain1x;
+                AIGainLow = aDQ_SCU_BB_AIModel.AIGains[Indexes.First()] == ADQ_SCU_BB.AIGain.Low;
                 AIGainHigh = !AIGainLow;
             }
             else if (AllSame(aDQ_SCU_BB_AIModel.AIGains.Skip(Indexes.First()).Take(Indexes.Count()).ToArray()))
             {
-                AIGainLow = aDQ_SCU_BB_AIModel.AIGains[Indexes.First()] == ADQ_SCU_BB.AIGain.Gain1x;
+                AIGainLow = aDQ_SCU_BB_AIModel.AIGains[Indexes.First()] == ADQ_SCU_BB.AIGain.Low;
                 AIGainHigh = !AIGainLow;
             }
             else

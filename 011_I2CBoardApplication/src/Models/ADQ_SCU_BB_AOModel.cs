@@ -32,24 +32,24 @@ namespace I2CBoardApplication.Models
         {
             //AO Channels
             ADQ_SCU_BB_AOChannelViewModelCAll = new ADQ_SCU_BB_AOChannelViewModel(mainModel,aDQ_SCU_BB,ADQ_SCU_BB.AOChannel.All);
-            ADQ_SCU_BB_AOChannelViewModelC0 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C0);
+            ADQ_SCU_BB_AOChannelViewModelC0 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch00);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC0);
-            ADQ_SCU_BB_AOChannelViewModelC1 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C1);
+            ADQ_SCU_BB_AOChannelViewModelC1 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch01);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC1);
-            ADQ_SCU_BB_AOChannelViewModelC2 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C2);
+            ADQ_SCU_BB_AOChannelViewModelC2 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch02);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC2);
-            ADQ_SCU_BB_AOChannelViewModelC3 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C3);
+            ADQ_SCU_BB_AOChannelViewModelC3 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch03);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC3);
-            ADQ_SCU_BB_AOChannelViewModelC4 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C4);
+            ADQ_SCU_BB_AOChannelViewModelC4 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch04);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC4);
-            ADQ_SCU_BB_AOChannelViewModelC5 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C5);
+            ADQ_SCU_BB_AOChannelViewModelC5 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch05);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC5);
-            ADQ_SCU_BB_AOChannelViewModelC6 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C6);
+            ADQ_SCU_BB_AOChannelViewModelC6 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch06);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC6);
-            ADQ_SCU_BB_AOChannelViewModelC7 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.C7);
+            ADQ_SCU_BB_AOChannelViewModelC7 = new ADQ_SCU_BB_AOChannelViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.AOChannel.Ch07);
             aDQ_SCU_BB_AOChannelViewModels.Add(ADQ_SCU_BB_AOChannelViewModelC7);
 
-            RelayValueAOToAIGnd = GlobalEnums.RelayValue.GND;
+            RelayValueAOToAIGnd = GlobalEnums.RelayValue.Off;
         }
 
         private GlobalEnums.RelayValue relayValueAOToAIGnd;

@@ -16,11 +16,11 @@ namespace I2CBoardApplication.Models
                 {
                     if (value.HasFlag(r.ADQ_SCU_BB_AccessoryPowerSupplyRelayModel.Relay))
                     {
-                        r.ADQ_SCU_BB_AccessoryPowerSupplyRelayModel.Mode = GlobalEnums.Mode.Close;
+                        r.ADQ_SCU_BB_AccessoryPowerSupplyRelayModel.Mode = GlobalEnums.Mode.On;
                     }
                     else
                     {
-                        r.ADQ_SCU_BB_AccessoryPowerSupplyRelayModel.Mode = GlobalEnums.Mode.Open;
+                        r.ADQ_SCU_BB_AccessoryPowerSupplyRelayModel.Mode = GlobalEnums.Mode.Off;
                     }
                 }           
             }
@@ -39,21 +39,21 @@ namespace I2CBoardApplication.Models
 
         public ADQ_SCU_BB_AccessoryPowerSupplyModel(MainModel mainModel, ADQ_SCU_BB aDQ_SCU_BB)
         {
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR0 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R0);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR0 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc0);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR0);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR1 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R1);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR1 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc1);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR1);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR2 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R2);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR2 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc2);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR2);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR3 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R3);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR3 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc3);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR3);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR4 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R4);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR4 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc4);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR4);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR5 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R5);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR5 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc5);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR5);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR6 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R6);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR6 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc6);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR6);
-            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR7 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.R7);
+            ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR7 = new ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModel(mainModel, aDQ_SCU_BB, ADQ_SCU_BB.RelayAPS.RUAcc7);
             aDQ_SCU_BB_AccessoryPowerSupplyRelayViewModels.Add(ADQ_SCU_BB_AccessoryPowerSupplyRelayViewModelR7);
         }
     }

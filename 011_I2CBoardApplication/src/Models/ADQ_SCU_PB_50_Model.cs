@@ -32,12 +32,12 @@ namespace I2CBoardApplication.Models
             ADQ_SCU_PB_50 = aDQ_SCU_PB_50;
             // Column 0 holds NCH, column 1 holds PCH and column 2 holds AUX. Row 0 holds the
             // relays numbered 1 and row 1 those numbered 2, so R1C1 is PCH2 and R0C2 is AUX1.
-            ADQ_SCU_PB_50_RelayINAViewModelR0C0 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.NCH1);
-            ADQ_SCU_PB_50_RelayINAViewModelR1C0 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.NCH2);
-            ADQ_SCU_PB_50_RelayINAViewModelR0C1 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.PCH1);
-            ADQ_SCU_PB_50_RelayINAViewModelR1C1 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.PCH2);
-            ADQ_SCU_PB_50_RelayINAViewModelR0C2 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.AUX1);
-            ADQ_SCU_PB_50_RelayINAViewModelR1C2 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.AUX2);
+            ADQ_SCU_PB_50_RelayINAViewModelR0C0 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.RUAux0);
+            ADQ_SCU_PB_50_RelayINAViewModelR1C0 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.RUAux1);
+            ADQ_SCU_PB_50_RelayINAViewModelR0C1 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.RUMain0);
+            ADQ_SCU_PB_50_RelayINAViewModelR1C1 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.RUMain1);
+            ADQ_SCU_PB_50_RelayINAViewModelR0C2 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.RUAux2);
+            ADQ_SCU_PB_50_RelayINAViewModelR1C2 = new ADQ_SCU_PB_50_RelayINAViewModel(mainModel, aDQ_SCU_PB_50, ADQ_SCU_PB_50.RelayPB.RUAux3);
         }
 
         public void Sync()

@@ -67,7 +67,7 @@ namespace I2CBoardApplication.Models
             {
                 // A relay whose value includes the NCH1 or NCH2 flag gets the main rating; every
                 // other relay gets the auxiliary rating.
-                if (Relay.HasFlag(ADQ_SCU_PB_50.RelayPB.NCH1) | Relay.HasFlag(ADQ_SCU_PB_50.RelayPB.NCH2))
+                if (Relay.HasFlag(ADQ_SCU_PB_50.RelayPB.RUAux0) | Relay.HasFlag(ADQ_SCU_PB_50.RelayPB.RUAux1))
                     return maxMain;
                 else
                     return maxAux;

@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Models
         /// The alert starts as Disabled and the multi-read label as "Streaming"; only their setters
         /// change them.
         /// </summary>
-        private GlobalEnums.Alert_ inaAlert = GlobalEnums.Alert_.Disabled;
+        private GlobalEnums.Alert_ inaAlert = GlobalEnums.Alert_.Invalid;
         private string           multiReadLabel = "Streaming";
         private string            maximumValueString;
 
@@ -136,7 +136,7 @@ namespace I2CBoardApplication.Models
         public ADQ_SCU_PB_50_Rev2_AuxRelayModel(ADQ_SCU_PB_50_Rev2.RelayPB relay, string maximumValuesString)
         {
             Relay = relay;
-            Mode = GlobalEnums.Mode.Close;
+            Mode = GlobalEnums.Mode.On;
             MaximumValuesString = maximumValuesString;
         }
     }

@@ -104,8 +104,8 @@ namespace I2CBoardApplication.Models
             // Each view model receives this model while it is still under construction. When RU0's
             // view model is created, the properties assigned further down, such as the sense and
             // just view models, are still null.
-            ADQ_SCU_PB_50_Rev2_RelayViewModel_RU0  = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RU0);
-            ADQ_SCU_PB_50_Rev2_RelayViewModel_RU1  = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RU1);
+            ADQ_SCU_PB_50_Rev2_RelayViewModel_RU0  = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUMain0);
+            ADQ_SCU_PB_50_Rev2_RelayViewModel_RU1  = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUMain1);
 
             // The auxiliary relays use a separate view model type; this model creates view models
             // for RUAux2 to RUAux5 only.
@@ -117,8 +117,8 @@ namespace I2CBoardApplication.Models
             ADQ_SCU_PB_50_Rev2_RelayViewModel_RUSense0 = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUSense0);
             ADQ_SCU_PB_50_Rev2_RelayViewModel_RUSense1 = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUSense1);
 
-            ADQ_SCU_PB_50_Rev2_RelayViewModel_RUJust0 = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUJust0);
-            ADQ_SCU_PB_50_Rev2_RelayViewModel_RUJust1 = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUJust1);
+            ADQ_SCU_PB_50_Rev2_RelayViewModel_RUJust0 = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUSense0);
+            ADQ_SCU_PB_50_Rev2_RelayViewModel_RUJust1 = new ADQ_SCU_PB_50_Rev2_RelayViewModel(mainModel, this, ADQ_SCU_PB_50_Rev2.RelayPB.RUSense1);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace I2CBoardApplication.Models
         public ADQ_SCU_PB_50_Rev2_RelayModel(ADQ_SCU_PB_50_Rev2.RelayPB relay)
         {
             Relay = relay;
-            Mode = GlobalEnums.Mode.Close;
+            Mode = GlobalEnums.Mode.On;
         }
 
     }

@@ -84,11 +84,11 @@ namespace I2CBoardApplication.Models
                 // opens, and R5 has no effect here.
                 if (relayRB.HasFlag(aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Relay))
                 {
-                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.Open;
+                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.Off;
                 }
                 else
                 {
-                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.Close;
+                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.On;
                 }
             }
         }

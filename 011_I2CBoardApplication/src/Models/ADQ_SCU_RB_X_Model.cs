@@ -48,21 +48,21 @@ namespace I2CBoardApplication.Models
         {
             switch (aDQ_31_RB_X.Version)
             {
-                case ADQ_31_RB_X.Adq31RBXBoardVersion.V1:
-                    ADQ_SCU_RB_X_16RelaysViewModelC0 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R0);
+                case ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountThirtyTwo:
+                    ADQ_SCU_RB_X_16RelaysViewModelC0 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R00);
                     ADQ_SCU_RB_X_16RelaysViewModelC1 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R16);
                     break;
 
-                case ADQ_31_RB_X.Adq31RBXBoardVersion.V2:
+                case ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountSixteenAndEight:
                 // V2 and V3 share a layout in which the second group holds eight relays. For these
                 // versions C1 comes from the eight-relay type and the sixteen-relay C1 stays null.
-                case ADQ_31_RB_X.Adq31RBXBoardVersion.V3:
-                    ADQ_SCU_RB_X_16RelaysViewModelC0 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R0);
+                case ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountSixteenAndEightForSCU:
+                    ADQ_SCU_RB_X_16RelaysViewModelC0 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R00);
                     ADQ_SCU_RB_X_8RelaysViewModelC1 = new ADQ_SCU_RB_X_8RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R16);
                     break;
 
-                case ADQ_31_RB_X.Adq31RBXBoardVersion.V4:
-                    ADQ_SCU_RB_X_16RelaysViewModelC0 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R0);
+                case ADQ_31_RB_X.Adq31RBXBoardVersion.RelayAmountUnknown:
+                    ADQ_SCU_RB_X_16RelaysViewModelC0 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R00);
                     ADQ_SCU_RB_X_16RelaysViewModelC1 = new ADQ_SCU_RB_X_16RelaysViewModel(mainModel, aDQ_31_RB_X, ADQ_31_RB_X.RelayRB.R16);
                     break;
 

@@ -12,7 +12,7 @@ namespace I2CBoardApplication.Models
     {
         public ADQ_UCM_X ADQ_UCM_X { get; private set; }
 
-        private PCA9698.OutStructureConfig portZeroOutStructureConfig = PCA9698.OutStructureConfig.TotemPoleDriver;
+        private PCA9698.OutStructureConfig portZeroOutStructureConfig = PCA9698.OutStructureConfig.Source;
 
         public PCA9698.OutStructureConfig PortZeroOutStructureConfig
         {
@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Models
             }
         }
 
-        private PCA9698.OutStructureConfig portOneOutStructureConfig = PCA9698.OutStructureConfig.TotemPoleDriver;
+        private PCA9698.OutStructureConfig portOneOutStructureConfig = PCA9698.OutStructureConfig.Source;
 
         public PCA9698.OutStructureConfig PortOneOutStructureConfig
         {
@@ -36,7 +36,7 @@ namespace I2CBoardApplication.Models
             }
         }
 
-        private PCA9698.OutStructureConfig portTwoOutStructureConfig = PCA9698.OutStructureConfig.TotemPoleDriver;
+        private PCA9698.OutStructureConfig portTwoOutStructureConfig = PCA9698.OutStructureConfig.Source;
 
         public PCA9698.OutStructureConfig PortTwoOutStructureConfig
         {
@@ -48,7 +48,7 @@ namespace I2CBoardApplication.Models
             }
         }
 
-        private PCA9698.OutStructureConfig portThreeOutStructureConfig = PCA9698.OutStructureConfig.TotemPoleDriver;
+        private PCA9698.OutStructureConfig portThreeOutStructureConfig = PCA9698.OutStructureConfig.Source;
 
         public PCA9698.OutStructureConfig PortThreeOutStructureConfig
         {
@@ -60,7 +60,7 @@ namespace I2CBoardApplication.Models
             }
         }
 
-        private PCA9698.OutStructureConfig portFourOutStructureConfig = PCA9698.OutStructureConfig.TotemPoleDriver;
+        private PCA9698.OutStructureConfig portFourOutStructureConfig = PCA9698.OutStructureConfig.Source;
 
         public PCA9698.OutStructureConfig PortFourOutStructureConfig
         {
@@ -132,29 +132,29 @@ namespace I2CBoardApplication.Models
 
             ADQ_UCM_X_GetPortsCommand readCommand = new ADQ_UCM_X_GetPortsCommand(mainModel, this);
 
-            ADQ_UCM_X_SetPortCommand output0Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.PZero);
-            PortZeroByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.PZero), output0Command, readCommand);
+            ADQ_UCM_X_SetPortCommand output0Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.Zero);
+            PortZeroByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.Zero), output0Command, readCommand);
 
-            ADQ_UCM_X_SetPortCommand output1Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.POne);
-            PortOneByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.POne), output1Command, readCommand);
+            ADQ_UCM_X_SetPortCommand output1Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.One);
+            PortOneByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.One), output1Command, readCommand);
 
-            ADQ_UCM_X_SetPortCommand output2Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.PTwo);
-            PortTwoByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.PTwo), output2Command, readCommand);
+            ADQ_UCM_X_SetPortCommand output2Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.Two);
+            PortTwoByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.Two), output2Command, readCommand);
 
-            ADQ_UCM_X_SetPortCommand output3Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.PThree);
-            PortThreeByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.PThree), output3Command, readCommand);
+            ADQ_UCM_X_SetPortCommand output3Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.Three);
+            PortThreeByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.Three), output3Command, readCommand);
 
-            ADQ_UCM_X_SetPortCommand output4Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.PFour);
-            PortFourByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.PFour), output4Command, readCommand);
+            ADQ_UCM_X_SetPortCommand output4Command = new ADQ_UCM_X_SetPortCommand(mainModel, this, PCA9698.Port.Four);
+            PortFourByteViewModel = new PELRERIO.WPF_Components.ViewModels.ByteViewModel(new ADQ_UCM_X_ByteModel(PCA9698.Port.Four), output4Command, readCommand);
 
             LM75AModel lm75AModel = new LM75AModel();
             LM75AViewModel = new LM75AViewModel(lm75AModel, new ADQ_UCM_X_GetLM75ACommand(mainModel, aDQ_UCM_X, lm75AModel), new ADQ_UCM_X_GetLM75ATemperatureCommand(mainModel, aDQ_UCM_X, lm75AModel), new ADQ_UCM_X_SetLM75ACommand(mainModel, aDQ_UCM_X, lm75AModel));
 
             switch (aDQ_UCM_X.Version)
             {
-                case ADQ_UCM_X.AdqUCMXBoardVersion.UCM_4:
+                case ADQ_UCM_X.AdqUCMXBoardVersion.FortyOutputs:
                     break;
-                case ADQ_UCM_X.AdqUCMXBoardVersion.UCM_X:
+                case ADQ_UCM_X.AdqUCMXBoardVersion.TwentyfourOutputsAndSixteenInputs:
                     PortZeroByteViewModel.ByteModel.ShowGetButton = true;
                     PortZeroByteViewModel.ByteModel.IsEnabled = false;
                     PortFourByteViewModel.ByteModel.ShowGetButton = true;

@@ -43,7 +43,7 @@ namespace I2CBoardApplication.Models
             set
             {
                 this.boolRange = value;
-                range = value == true ? ADQ_CDI_BB.CurrentRange.Low : ADQ_CDI_BB.CurrentRange.High;
+                range = value == true ? ADQ_CDI_BB.CurrentRange._8mA : ADQ_CDI_BB.CurrentRange._16A;
                 this.setRange(this.range);
                 OnPropertyChanged("BoolRange");
                 OnPropertyChanged("Range");
@@ -113,7 +113,7 @@ namespace I2CBoardApplication.Models
         public void setRange(ADQ_CDI_BB.CurrentRange range)
         {
             this.aDQ_CDI_BB.SetCurrentRange(this.Dut, range);
-            if (range == ADQ_CDI_BB.CurrentRange.High && this.Overflow)
+            if (range == ADQ_CDI_BB.CurrentRange._16A && this.Overflow)
             {
                 this.Overflow = false;
             }

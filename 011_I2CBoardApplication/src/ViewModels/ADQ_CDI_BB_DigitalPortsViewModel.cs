@@ -26,8 +26,8 @@ namespace I2CBoardApplication.ViewModels
         public ADQ_CDI_BB_HATViewModel(MainModel mainModel, ADQ_CDI_BB aDQ_CDI_BB)
         {
             ADQ_CDI_BB_DigitalPortsModel = new ADQ_CDI_BB_DigitalPortsModel(mainModel, aDQ_CDI_BB);
-            ReadAllDigitalPortsCommand = new GALLETEC_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
-            GetPortsConfigurationCommand = new GALLETEC_CDI_BB_GetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
+            ReadAllDigitalPortsCommand = new GALLETEC_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DIO);
+            GetPortsConfigurationCommand = new GALLETEC_CDI_BB_GetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DIO);
             SelectAudioCommand = new GALLETEC_CDI_BB_SetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
             GetAudioSelectionCommand = new ADQ_CDI_BB_GetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
         }

@@ -84,19 +84,19 @@ namespace I2CBoardApplication.ViewModels
             for(int i = 0; i < 8; ++i)
             {
 
-                tcu.GetMultiplexerChannel(ADQ_CDI_TCU.MultiplexerChip.INA_0_MUX, out int ina0_val);
+                tcu.GetMultiplexerChannel(ADQ_CDI_TCU.MultiplexerChip.Chip_0_U3, out int ina0_val);
                 var ina0_channel = new ADQ_CDI_TCU_Model.MUXChannel(tcu.MuxPortNames[0][i], (ina0_val & i) != 0);
                 Model.INA0Channels.Add(ina0_channel);
 
-                tcu.GetMultiplexerChannel(ADQ_CDI_TCU.MultiplexerChip.INA_1_MUX, out int ina1_val);
+                tcu.GetMultiplexerChannel(ADQ_CDI_TCU.MultiplexerChip.Chip_1_U9, out int ina1_val);
                 var ina1_channel = new ADQ_CDI_TCU_Model.MUXChannel(tcu.MuxPortNames[1][i], (ina1_val & i) != 0);
                 Model.INA1Channels.Add(ina1_channel);
             }
 
             // Each mux command is bound to one multiplexer chip but receives the same Model that
             // holds both channel lists.
-            SetINA0_MUX = new ADQ_CDI_TCU_SelectMuxChannelCommand(mainModel, Model, tcu, ADQ_CDI_TCU.MultiplexerChip.INA_0_MUX);
-            SetINA1_MUX = new ADQ_CDI_TCU_SelectMuxChannelCommand(mainModel, Model, tcu, ADQ_CDI_TCU.MultiplexerChip.INA_1_MUX);
+            SetINA0_MUX = new ADQ_CDI_TCU_SelectMuxChannelCommand(mainModel, Model, tcu, ADQ_CDI_TCU.MultiplexerChip.Chip_0_U3);
+            SetINA1_MUX = new ADQ_CDI_TCU_SelectMuxChannelCommand(mainModel, Model, tcu, ADQ_CDI_TCU.MultiplexerChip.Chip_1_U9);
 
             FunctionViewModel = new ADQ_CDI_TCU_CompactFunctionViewModel(mainModel, tcu);
 
@@ -120,10 +120,10 @@ namespace I2CBoardApplication.ViewModels
             // type leaves INA0_ViewModel and INA1_ViewModel null.
             if(tcu is ADQ_CDI_TCU_1_3 tcu13)
             {
-                INA0_ViewModel = new INAViewModel(ina0_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.INA_0, mainModel, ina0_model, tcu),
-                                                            new ADQ_CDI_TCU_1_3_OpenConfigINA228Command(mainModel, tcu13, ADQ_CDI_TCU.INAChip.INA_0), false, true);
-                INA1_ViewModel = new INAViewModel(ina1_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.INA_1, mainModel, ina1_model, tcu), 
-                                                            new ADQ_CDI_TCU_1_3_OpenConfigINA228Command(mainModel, tcu13, ADQ_CDI_TCU.INAChip.INA_1), false, true);
+                INA0_ViewModel = new INAViewModel(ina0_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.Chip_0_U6, mainModel, ina0_model, tcu),
+                                                            new ADQ_CDI_TCU_1_3_OpenConfigINA228Command(mainModel, tcu13, ADQ_CDI_TCU.INAChip.Chip_0_U6), false, true);
+                INA1_ViewModel = new INAViewModel(ina1_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.Chip_1_U10, mainModel, ina1_model, tcu), 
+                                                            new ADQ_CDI_TCU_1_3_OpenConfigINA228Command(mainModel, tcu13, ADQ_CDI_TCU.INAChip.Chip_1_U10), false, true);
 
                 // All three extension types use the same view type and view model class; an
                 // unmatched extension leaves ExtensionView null, so InvExtensionVisibility stays
@@ -143,10 +143,10 @@ namespace I2CBoardApplication.ViewModels
             }
             else if(tcu is ADQ_CDI_TCU_Legacy legacy)
             {
-                INA0_ViewModel = new INAViewModel(ina0_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.INA_0, mainModel, ina0_model, tcu),
-                                                            new ADQ_CDI_TCU_OpenConfigPopupINA226Command(mainModel, legacy, ADQ_CDI_TCU.INAChip.INA_0), false, true);
-                INA1_ViewModel = new INAViewModel(ina1_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.INA_1, mainModel, ina1_model, tcu),
-                                                            new ADQ_CDI_TCU_OpenConfigPopupINA226Command(mainModel, legacy, ADQ_CDI_TCU.INAChip.INA_1), false, true);
+                INA0_ViewModel = new INAViewModel(ina0_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.Chip_0_U6, mainModel, ina0_model, tcu),
+                                                            new ADQ_CDI_TCU_OpenConfigPopupINA226Command(mainModel, legacy, ADQ_CDI_TCU.INAChip.Chip_0_U6), false, true);
+                INA1_ViewModel = new INAViewModel(ina1_model, new ADQ_CDI_TCU_INAReadCommand(ADQ_CDI_TCU.INAChip.Chip_1_U10, mainModel, ina1_model, tcu),
+                                                            new ADQ_CDI_TCU_OpenConfigPopupINA226Command(mainModel, legacy, ADQ_CDI_TCU.INAChip.Chip_1_U10), false, true);
             }
         }
 

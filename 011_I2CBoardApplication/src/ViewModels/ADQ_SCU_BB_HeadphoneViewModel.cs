@@ -50,7 +50,7 @@ namespace I2CBoardApplication.ViewModels
             // Every call resets the model to VolumeEq0 with BassMax off, replacing whatever the
             // user chose. This happens before ADQ_SCU_BB_SetVolumeCommand, built with this same
             // model, runs.
-            ADQ_SCU_BB_HeadphoneModel.SelectedVolume = PELRERIO.Circuits.Chips.MAX9723.MAX9723.Volume.VolumeEq0;
+            ADQ_SCU_BB_HeadphoneModel.SelectedVolume = PELRERIO.Circuits.Chips.MAX9723.MAX9723.Volume.V00;
             ADQ_SCU_BB_HeadphoneModel.BassMax = false;
             ((Command)ADQ_SCU_BB_SetVolumeCommand).Execute();
             ((Command)ADQ_SCU_BB_GetHeadphoneGainCommand).Execute();

@@ -47,11 +47,11 @@ namespace I2CBoardApplication.ViewModels
                 // Version1 and Version3 share a label by falling through to the same branch. Only
                 // Version2 gets the 40.96 VDC text, and the current part is identical in both
                 // texts.
-                case ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion.Version1:
-                case ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion.Version3:
+                case ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion.Old:
+                case ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion.RangePlusMinus40V:
                     channel1MaxMeasurementStr = "Max 20.48 VDC / 6,38 A";
                     break;
-                case ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion.Version2:
+                case ADQ_SCU_PB_50_Rev2.AdqSCUPb50Rev2BoardVersion.RangePlusMinus20V:
                     channel1MaxMeasurementStr = "Max 40.96 VDC / 6,38 A";
                     break;
             }

@@ -23,49 +23,49 @@ namespace I2CBoardApplication.ViewModels
             // into a partial block and falls through to the default throw.
             switch (startRelay)
             {
-                case ADQ_31_RB_X.RelayRB.Relay_1_Start:
+                case ADQ_31_RB_X.RelayRB.R00:
                     // The array is passed in ascending order, so the model receives the relays in
                     // that order, here Relay_1_Start at index 0 up to Relay_16_Start at index 15.
                     ADQ_SCU_RB_X_16RelayModel = new ADQ_SCU_RB_X_16RelayModel(mainModel, aDQ_31_RB_X, new[]
                     {
-                        ADQ_31_RB_X.RelayRB.Relay_1_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_2_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_3_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_4_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_5_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_6_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_7_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_8_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_9_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_10_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_11_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_12_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_13_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_14_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_15_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_16_Start
+                        ADQ_31_RB_X.RelayRB.R00,
+                        ADQ_31_RB_X.RelayRB.R01,
+                        ADQ_31_RB_X.RelayRB.R02,
+                        ADQ_31_RB_X.RelayRB.R03,
+                        ADQ_31_RB_X.RelayRB.R04,
+                        ADQ_31_RB_X.RelayRB.R05,
+                        ADQ_31_RB_X.RelayRB.R06,
+                        ADQ_31_RB_X.RelayRB.R07,
+                        ADQ_31_RB_X.RelayRB.R08,
+                        ADQ_31_RB_X.RelayRB.R09,
+                        ADQ_31_RB_X.RelayRB.R10,
+                        ADQ_31_RB_X.RelayRB.R11,
+                        ADQ_31_RB_X.RelayRB.R12,
+                        ADQ_31_RB_X.RelayRB.R13,
+                        ADQ_31_RB_X.RelayRB.R14,
+                        ADQ_31_RB_X.RelayRB.R15
                     });
                     break;
-                case ADQ_31_RB_X.RelayRB.Relay_17_Start:
+                case ADQ_31_RB_X.RelayRB.R16:
                     // Second block. Index 0 is Relay_17_Start and index 15 is Relay_32_Start.
                     ADQ_SCU_RB_X_16RelayModel = new ADQ_SCU_RB_X_16RelayModel(mainModel, aDQ_31_RB_X, new[]
                     {
-                        ADQ_31_RB_X.RelayRB.Relay_17_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_18_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_19_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_20_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_21_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_22_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_23_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_24_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_25_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_26_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_27_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_28_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_29_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_30_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_31_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_32_Start,
+                        ADQ_31_RB_X.RelayRB.R16,
+                        ADQ_31_RB_X.RelayRB.R17,
+                        ADQ_31_RB_X.RelayRB.R18,
+                        ADQ_31_RB_X.RelayRB.R19,
+                        ADQ_31_RB_X.RelayRB.R20,
+                        ADQ_31_RB_X.RelayRB.R21,
+                        ADQ_31_RB_X.RelayRB.R22,
+                        ADQ_31_RB_X.RelayRB.R23,
+                        ADQ_31_RB_X.RelayRB.R24,
+                        ADQ_31_RB_X.RelayRB.R25,
+                        ADQ_31_RB_X.RelayRB.R26,
+                        ADQ_31_RB_X.RelayRB.R27,
+                        ADQ_31_RB_X.RelayRB.R28,
+                        ADQ_31_RB_X.RelayRB.R29,
+                        ADQ_31_RB_X.RelayRB.R30,
+                        ADQ_31_RB_X.RelayRB.R31,
                     });
                     break;
                 default:

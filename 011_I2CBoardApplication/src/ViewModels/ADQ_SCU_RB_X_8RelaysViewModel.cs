@@ -21,34 +21,34 @@ namespace I2CBoardApplication.ViewModels
         {
             switch (startRelay)
             {
-                case ADQ_31_RB_X.RelayRB.Relay_1_Start:
+                case ADQ_31_RB_X.RelayRB.R00:
                     // Steps by two, so the model's index 1 is Relay_3_Start and index 7 is
                     // Relay_15_Start.
                     ADQ_SCU_RB_X_8RelayModel = new ADQ_SCU_RB_X_8RelayModel(mainModel, aDQ_31_RB_X, new[]
                     {
-                        ADQ_31_RB_X.RelayRB.Relay_1_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_3_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_5_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_7_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_9_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_11_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_13_Start,
-                        ADQ_31_RB_X.RelayRB.Relay_15_Start,
+                        ADQ_31_RB_X.RelayRB.R00,
+                        ADQ_31_RB_X.RelayRB.R02,
+                        ADQ_31_RB_X.RelayRB.R04,
+                        ADQ_31_RB_X.RelayRB.R06,
+                        ADQ_31_RB_X.RelayRB.R08,
+                        ADQ_31_RB_X.RelayRB.R10,
+                        ADQ_31_RB_X.RelayRB.R12,
+                        ADQ_31_RB_X.RelayRB.R14,
                     });
                     break;
-                case ADQ_31_RB_X.RelayRB.Relay_17_Start:
+                case ADQ_31_RB_X.RelayRB.R16:
                     // Same stride in the upper block: index 0 is Relay_17_Start and index 7 is
                     // Relay_31_Start.
                     ADQ_SCU_RB_X_8RelayModel = new ADQ_SCU_RB_X_8RelayModel(mainModel, aDQ_31_RB_X, new[]
                     {
-                         ADQ_31_RB_X.RelayRB.Relay_17_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_19_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_21_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_23_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_25_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_27_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_29_Start,
-                         ADQ_31_RB_X.RelayRB.Relay_31_Start
+                         ADQ_31_RB_X.RelayRB.R16,
+                         ADQ_31_RB_X.RelayRB.R18,
+                         ADQ_31_RB_X.RelayRB.R20,
+                         ADQ_31_RB_X.RelayRB.R22,
+                         ADQ_31_RB_X.RelayRB.R24,
+                         ADQ_31_RB_X.RelayRB.R26,
+                         ADQ_31_RB_X.RelayRB.R28,
+                         ADQ_31_RB_X.RelayRB.R30
                     });
                     break;
                 default:

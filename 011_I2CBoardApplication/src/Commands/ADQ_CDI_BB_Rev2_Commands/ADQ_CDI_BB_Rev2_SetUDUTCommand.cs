@@ -30,7 +30,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands
         {
             try
             {                
-                aDQ_CDI_BB_Rev2.SetUDut(aDQ_CDI_BB_Rev2_Model.UDUTVoltage, out double tmp, GlobalEnums.CalibrationId.CAL_3v3);
+                aDQ_CDI_BB_Rev2.SetUDut(aDQ_CDI_BB_Rev2_Model.UDUTVoltage, out double tmp, GlobalEnums.CalibrationId.FACTORY);
                 aDQ_CDI_BB_Rev2_Model.ExpectedUDUTVoltage = tmp;
             }
             catch (Exception exep)

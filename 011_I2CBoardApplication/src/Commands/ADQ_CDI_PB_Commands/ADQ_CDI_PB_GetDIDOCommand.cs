@@ -45,17 +45,17 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
             {
                 switch (digitalBoardType)
                 {
-                    case GlobalEnums.DigitalPortType.DI_BOARD:
+                    case GlobalEnums.DigitalPortType.DI:
                         {
                             diModel.ByteValue = board.ReadDI();
                             break;
                         }
-                    case GlobalEnums.DigitalPortType.DO_BOARD:
+                    case GlobalEnums.DigitalPortType.DO:
                         {
                             doModel.ByteValue = board.ReadDO();
                             break;
                         }
-                    case GlobalEnums.DigitalPortType.DIDO_BOARD:
+                    case GlobalEnums.DigitalPortType.DIO:
                         {
                             diModel.ByteValue = board.ReadDI();
                             doModel.ByteValue = board.ReadDO();

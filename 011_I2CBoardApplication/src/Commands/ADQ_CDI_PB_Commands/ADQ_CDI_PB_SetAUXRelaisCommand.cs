@@ -28,10 +28,10 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
 
             model.AUXRelais = new System.Collections.ObjectModel.ObservableCollection<bool>
             {
-                relaysState.HasFlag(ADQ_CDI_PB.Relays.AUX_3),
-                relaysState.HasFlag(ADQ_CDI_PB.Relays.AUX_2),
-                relaysState.HasFlag(ADQ_CDI_PB.Relays.AUX_1),
-                relaysState.HasFlag(ADQ_CDI_PB.Relays.AUX_0)
+                relaysState.HasFlag(ADQ_CDI_PB.Relays.Relay3),
+                relaysState.HasFlag(ADQ_CDI_PB.Relays.Relay2),
+                relaysState.HasFlag(ADQ_CDI_PB.Relays.Relay1),
+                relaysState.HasFlag(ADQ_CDI_PB.Relays.Relay0)
             };
         }
 
@@ -50,15 +50,15 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
                 model.AUXRelais[index] = !model.AUXRelais[index];
 
                 // erstelle enum
-                ADQ_CDI_PB.Relays relaysState = ADQ_CDI_PB.Relays.None;
-                relaysState |= model.AUXRelais[0] ? ADQ_CDI_PB.Relays.AUX_3 : ADQ_CDI_PB.Relays.None;
-                relaysState |= model.AUXRelais[1] ? ADQ_CDI_PB.Relays.AUX_2 : ADQ_CDI_PB.Relays.None;
-                relaysState |= model.AUXRelais[2] ? ADQ_CDI_PB.Relays.AUX_1 : ADQ_CDI_PB.Relays.None;
-                relaysState |= model.AUXRelais[3] ? ADQ_CDI_PB.Relays.AUX_0 : ADQ_CDI_PB.Relays.None;
+                ADQ_CDI_PB.Relays relaysState = ADQ_CDI_PB.Relays.NONE;
+                relaysState |= model.AUXRelais[0] ? ADQ_CDI_PB.Relays.Relay3 : ADQ_CDI_PB.Relays.NONE;
+                relaysState |= model.AUXRelais[1] ? ADQ_CDI_PB.Relays.Relay2 : ADQ_CDI_PB.Relays.NONE;
+                relaysState |= model.AUXRelais[2] ? ADQ_CDI_PB.Relays.Relay1 : ADQ_CDI_PB.Relays.NONE;
+                relaysState |= model.AUXRelais[3] ? ADQ_CDI_PB.Relays.Relay0 : ADQ_CDI_PB.Relays.NONE;
 
                 try
                 {
-                    board.SetRelays(relaysState, GlobalEnums.Mode.XS);
+                    board.SetRelays(relaysState, GlobalEnums.Mode.OnExclusiv);
                 }
                 catch (Exception e)
                 {

@@ -44,8 +44,8 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
             {
                 switch (digitalBoardType)
                 {
-                    case GlobalEnums.DigitalPortType.DO_BOARD:
-                    case GlobalEnums.DigitalPortType.DIDO_BOARD:
+                    case GlobalEnums.DigitalPortType.DO:
+                    case GlobalEnums.DigitalPortType.DIO:
                         {
                             board.WriteDO(doModel.ByteValue);
                             break;

@@ -34,7 +34,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
             try
             {
                 model.Enabled = !model.Enabled;
-                board.SetPowerRelays(channel, model.Enabled ? GlobalEnums.Mode.ENABLED : GlobalEnums.Mode.DISABLED);
+                board.SetPowerRelays(channel, model.Enabled ? GlobalEnums.Mode.On : GlobalEnums.Mode.Off);
             }
             catch (Exception ex)
             {

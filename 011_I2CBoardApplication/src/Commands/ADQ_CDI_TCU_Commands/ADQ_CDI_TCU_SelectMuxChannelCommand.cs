@@ -74,9 +74,9 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands
         {
             switch (chip)
             {
-                case ADQ_CDI_TCU.MultiplexerChip.INA0:
+                case ADQ_CDI_TCU.MultiplexerChip.Chip_0_U3:
                     return model.INA0Channels;
-                case ADQ_CDI_TCU.MultiplexerChip.INA1:
+                case ADQ_CDI_TCU.MultiplexerChip.Chip_1_U9:
                     return model.INA1Channels;
                 default:
                     return null;

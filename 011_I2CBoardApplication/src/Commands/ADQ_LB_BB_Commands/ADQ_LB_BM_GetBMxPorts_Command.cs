@@ -33,15 +33,15 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_Commands
         {
             try
             {
-                aDQ_LB_BB.DebugGetMxPortsAtModule((uint)module, out var mxPorts, ADQ_LB_BB.MxPort.BM1 |
-                    ADQ_LB_BB.MxPort.BM2 |
-                    ADQ_LB_BB.MxPort.BM3 |
-                    ADQ_LB_BB.MxPort.BM4 |
-                    ADQ_LB_BB.MxPort.LM1 |
-                    ADQ_LB_BB.MxPort.LM2 |
-                    ADQ_LB_BB.MxPort.LM3 |
-                    ADQ_LB_BB.MxPort.LM4 |
-                    ADQ_LB_BB.MxPort.NBM);
+                aDQ_LB_BB.DebugGetMxPortsAtModule((uint)module, out var mxPorts, ADQ_LB_BB.MxPort.BMx_0 |
+                    ADQ_LB_BB.MxPort.BMx_1 |
+                    ADQ_LB_BB.MxPort.BMx_2 |
+                    ADQ_LB_BB.MxPort.BMx_3 |
+                    ADQ_LB_BB.MxPort.Mx_FINDER0 |
+                    ADQ_LB_BB.MxPort.Mx_FINDER1 |
+                    ADQ_LB_BB.MxPort.Mx_FINDER2 |
+                    ADQ_LB_BB.MxPort.Mx_FINDER3 |
+                    ADQ_LB_BB.MxPort.None);
 
                 aDQ_LB_BM_Model.BMxValues = mxPorts.Values.ToArray();
 

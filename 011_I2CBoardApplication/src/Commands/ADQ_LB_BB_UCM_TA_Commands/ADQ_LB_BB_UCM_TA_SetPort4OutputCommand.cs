@@ -39,7 +39,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
             {
                 // The relay value is turned into a bool: ON sends true, and every other
                 // RelayValue, including OFF, sends false.
-                ta.SetPort4Output(model.Port4Output == PELRERIO.Cards.Constants.GlobalEnums.RelayValue.ON);
+                ta.SetPort4Output(model.Port4Output == PELRERIO.Cards.Constants.GlobalEnums.RelayValue.On);
             }
             catch (Exception exception)
             {

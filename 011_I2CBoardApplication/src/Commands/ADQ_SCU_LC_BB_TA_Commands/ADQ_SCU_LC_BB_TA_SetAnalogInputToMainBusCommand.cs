@@ -36,7 +36,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
                         aDQ_SCU_LC_BB_TA_AIChannelModel.Mode
                     );
 
-                if (aDQ_SCU_LC_BB_TA_AIChannelModel.Mode == GlobalEnums.Mode.Set)
+                if (aDQ_SCU_LC_BB_TA_AIChannelModel.Mode == GlobalEnums.Mode.On)
                 {
                     aDQ_SCU_LC_BB_TA_Model.AIChannel |= aDQ_SCU_LC_BB_TA_AIChannelModel.AIChannel;
                 }

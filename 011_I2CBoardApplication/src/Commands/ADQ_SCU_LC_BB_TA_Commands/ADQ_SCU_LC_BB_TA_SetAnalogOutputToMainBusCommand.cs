@@ -36,11 +36,11 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
                         aDQ_SCU_LC_BB_TA_AOChannelModel.Mode
                     );
 
-                if (aDQ_SCU_LC_BB_TA_AOChannelModel.Mode == GlobalEnums.Mode.Set)
+                if (aDQ_SCU_LC_BB_TA_AOChannelModel.Mode == GlobalEnums.Mode.On)
                 {
                     aDQ_SCU_LC_BB_TA_Model.AOChannel |= aDQ_SCU_LC_BB_TA_AOChannelModel.AOChannel;
                 }
-                else if (aDQ_SCU_LC_BB_TA_AOChannelModel.Mode == GlobalEnums.Mode.NoChange)
+                else if (aDQ_SCU_LC_BB_TA_AOChannelModel.Mode == GlobalEnums.Mode.OnExclusiv)
                 {
                     aDQ_SCU_LC_BB_TA_Model.AOChannel = aDQ_SCU_LC_BB_TA_AOChannelModel.AOChannel;
                 }
@@ -55,11 +55,11 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
 
                 aDQ_SCU_LC_BB_TA_Model.SyncAO();
 
-                if ((aDQ_SCU_LC_BB_TA_AOChannelModel.Mode != GlobalEnums.Mode.Reset) &&
-                    (aDQ_SCU_LC_BB_TA_Model.BNCToEXT != GlobalEnums.RelayValue.K1_Open))
+                if ((aDQ_SCU_LC_BB_TA_AOChannelModel.Mode != GlobalEnums.Mode.Off) &&
+                    (aDQ_SCU_LC_BB_TA_Model.BNCToEXT != GlobalEnums.RelayValue.Off))
                 {
                     mainModel.AddInfo($"ADQ SCU LC BB TA safety turn off 'BNC to EXT'");
-                    aDQ_SCU_LC_BB_TA_Model.BNCToEXT = GlobalEnums.RelayValue.K1_Open;
+                    aDQ_SCU_LC_BB_TA_Model.BNCToEXT = GlobalEnums.RelayValue.Off;
                 }
             }
             catch (Exception exc)

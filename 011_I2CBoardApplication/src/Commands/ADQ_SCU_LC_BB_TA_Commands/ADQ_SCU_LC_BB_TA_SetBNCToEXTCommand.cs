@@ -39,21 +39,21 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
 
                 // When BNC To EXT is BNC and AOChannel is not off move it off
                 if (aDQ_SCU_LC_BB_TA_Model.BNCToEXT == PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BNCToEXT.BNC &&
-                    aDQ_SCU_LC_BB_TA_Model.AOChannel != PELRERIO.Cards.ADQ_SCU_BB.AOChannel.OFF)
+                    aDQ_SCU_LC_BB_TA_Model.AOChannel != PELRERIO.Cards.ADQ_SCU_BB.AOChannel.None)
                 {
                     // Reached only when BNC was just selected and AOChannel holds any value other
                     // than OFF. The note is logged first. Then all eight channel models, C0 to C7,
                     // are set to Disabled before the shared AOChannel is set to OFF.
                     mainModel.AddInfo("ADQ SCU LC BB TA safety turn off 'AO to Main bus'");
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC0.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC1.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC2.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC3.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC4.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC5.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC6.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC7.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Disabled;
-                    aDQ_SCU_LC_BB_TA_Model.AOChannel = PELRERIO.Cards.ADQ_SCU_BB.AOChannel.OFF;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC0.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC1.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC2.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC3.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC4.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC5.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC6.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.ADQ_SCU_LC_BB_TA_AOChannelViewModelC7.ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = PELRERIO.Cards.Constants.GlobalEnums.Mode.Off;
+                    aDQ_SCU_LC_BB_TA_Model.AOChannel = PELRERIO.Cards.ADQ_SCU_BB.AOChannel.None;
                 }
             }
             catch (Exception ex)

@@ -34,28 +34,28 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
             try
             {
                 // When Voltage type is OFF set I2C link to OFF
-                if (aDQ_SCU_LC_BB_TA_Model.BusTestVoltage == PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.OFF)
+                if (aDQ_SCU_LC_BB_TA_Model.BusTestVoltage == PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.Disabled)
                 {
                     // Forcing bus select to OFF here means the board receives the pair (OFF, OFF)
                     // instead of a selected link with no voltage.
-                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage = PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusSelect.OFF;
+                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage = PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusSelect.None;
                 }
 
                 aDQ_SCU_LC_BB_TA_Model.aDQ_SCU_LC_BB_TA.SetConnectionVoltageToI2CLink(aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage, aDQ_SCU_LC_BB_TA_Model.BusTestVoltage);
                 
                 // Check for double check
-                if (aDQ_SCU_LC_BB_TA_Model.BusTestVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.OFF ||
-                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusSelect.OFF)
+                if (aDQ_SCU_LC_BB_TA_Model.BusTestVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.Disabled ||
+                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusSelect.None)
                 {
                     // If BusTestVoltage or BusSelect are not OFF
-                    if (aDQ_SCU_LC_BB_TA_Model.TempToBNC != PELRERIO_Cards.Constants.GlobalEnums.RelayValue.OFF)
+                    if (aDQ_SCU_LC_BB_TA_Model.TempToBNC != PELRERIO_Cards.Constants.GlobalEnums.RelayValue.Off)
                     {
                         // Check if temp ot bnc is on
                         mainModel.AddInfo("ADQ SCU LC BB TA safety turn off 'temp to BNC'");
                         // After the adjustment above, an OFF voltage implies bus select OFF, so
                         // this runs exactly when the voltage is not OFF. For example, a non-OFF
                         // voltage with bus select OFF still clears TempToBNC.
-                        aDQ_SCU_LC_BB_TA_Model.TempToBNC = PELRERIO_Cards.Constants.GlobalEnums.RelayValue.OFF;
+                        aDQ_SCU_LC_BB_TA_Model.TempToBNC = PELRERIO_Cards.Constants.GlobalEnums.RelayValue.Off;
                     }
                 }
             }

@@ -42,16 +42,16 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
                 aDQ_SCU_LC_BB_TA_Model.aDQ_SCU_LC_BB_TA.SetTempToBNC(aDQ_SCU_LC_BB_TA_Model.TempToBNC);
 
                 // When Temp To BNC is ON and Voltage to TA is not OFF move RelayTest to OFF
-                if (aDQ_SCU_LC_BB_TA_Model.TempToBNC == PELRERIO_Cards.Constants.GlobalEnums.RelayValue.ON &&
-                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusSelect.OFF &&
-                    aDQ_SCU_LC_BB_TA_Model.BusTestVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.OFF)
+                if (aDQ_SCU_LC_BB_TA_Model.TempToBNC == PELRERIO_Cards.Constants.GlobalEnums.RelayValue.On &&
+                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusSelect.None &&
+                    aDQ_SCU_LC_BB_TA_Model.BusTestVoltage != PELRERIO_Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.Disabled)
                 {
                     // This is reached only when both BusSelectForVoltage and BusTestVoltage are
                     // non-OFF. For example, TempToBNC ON with bus select OFF and a non-OFF voltage
                     // takes no action. Both model values are then set to OFF, bus select first.
                     mainModel.AddInfo("ADQ SCU LC BB TA safety turn off 'connection voltage to I2C Link'");
-                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage = PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusSelect.OFF;
-                    aDQ_SCU_LC_BB_TA_Model.BusTestVoltage = PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.OFF;
+                    aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage = PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusSelect.None;
+                    aDQ_SCU_LC_BB_TA_Model.BusTestVoltage = PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BusTestVoltage.Disabled;
                 }
             }
             catch (Exception exception)

@@ -35,11 +35,11 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_TS_Commands
 
                 galleTec_SCU_TS.ReadVoltage(ina_selection, out double voltage);
 
-                if (ina_selection == ADQ_SCU_TS.INA_Selection.PMIC_5V)
+                if (ina_selection == ADQ_SCU_TS.INA_Selection.INA_5V)
                 {
                     model.Voltage5V = voltage;
                 }
-                else if (ina_selection == ADQ_SCU_TS.INA_Selection.PMIC_12V)
+                else if (ina_selection == ADQ_SCU_TS.INA_Selection.INA_12V)
                 {
                     model.Voltage12V = voltage;
                 }

@@ -42,7 +42,7 @@ namespace I2CBoardApplication.Commands.HS_DiffSwitch_Commands
             try
             {
                 ADQ_MCS_7102usb_Link.SwitchPosition position = ToUSBPosition(pos);
-                mux.SetSwitchPosition(position, position == ADQ_MCS_7102usb_Link.SwitchPosition.PortX ? usbVM.Port0SelectedMode.Mode : usbVM.Port1SelectedMode.Mode);
+                mux.SetSwitchPosition(position, position == ADQ_MCS_7102usb_Link.SwitchPosition.TO_USB0 ? usbVM.Port0SelectedMode.Mode : usbVM.Port1SelectedMode.Mode);
                 model.SelectedChannel = pos;
                 vm.EmitSwitched();
             }
@@ -57,11 +57,11 @@ namespace I2CBoardApplication.Commands.HS_DiffSwitch_Commands
             switch (pos)
             {
                 case ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0:
-                    return ADQ_MCS_7102usb_Link.SwitchPosition.PortX;
+                    return ADQ_MCS_7102usb_Link.SwitchPosition.TO_USB0;
                 case ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1:
-                    return ADQ_MCS_7102usb_Link.SwitchPosition.PortY;
+                    return ADQ_MCS_7102usb_Link.SwitchPosition.TO_USB1;
                 case ADQ_MCS_7102_Model.ViewSwitchPosition.OFF:
-                    return ADQ_MCS_7102usb_Link.SwitchPosition.Off;
+                    return ADQ_MCS_7102usb_Link.SwitchPosition.OFF;
                 default:
                     throw new NotSupportedException();
             }
@@ -71,11 +71,11 @@ namespace I2CBoardApplication.Commands.HS_DiffSwitch_Commands
         {
             switch (sp)
             {
-                case ADQ_MCS_7102usb_Link.SwitchPosition.PortX:
+                case ADQ_MCS_7102usb_Link.SwitchPosition.TO_USB0:
                     return ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0;
-                case ADQ_MCS_7102usb_Link.SwitchPosition.PortY:
+                case ADQ_MCS_7102usb_Link.SwitchPosition.TO_USB1:
                     return ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1;
-                case ADQ_MCS_7102usb_Link.SwitchPosition.Off:
+                case ADQ_MCS_7102usb_Link.SwitchPosition.OFF:
                     return ADQ_MCS_7102_Model.ViewSwitchPosition.OFF;
                 default:
                     throw new NotSupportedException();

@@ -57,9 +57,9 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
             switch (pos)
             {
                 case ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0:
-                    return ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_0;
+                    return ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_SINK0;
                 case ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1:
-                    return ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_1;
+                    return ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_SINK1;
                 default:
                     throw new NotSupportedException();
             }
@@ -69,9 +69,9 @@ namespace I2CBoardApplication.Commands.HS_SPDTSwitch_Commands
         {
             switch (sp)
             {
-                case ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_0:
+                case ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_SINK0:
                     return ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0;
-                case ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_PORT_1:
+                case ADQ_MCS_7102hmtd_Link.SwitchPosition.TO_SINK1:
                     return ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1;
                 default:
                     throw new NotSupportedException();

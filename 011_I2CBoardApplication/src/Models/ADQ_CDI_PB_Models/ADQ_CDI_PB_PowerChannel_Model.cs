@@ -133,7 +133,7 @@ namespace I2CBoardApplication.Models.ADQ_CDI_PB_Models
         /// Starts on CoarseProfile, so a new channel reports that profile before any selection is
         /// made.
         /// </summary>
-        GlobalEnums.CalibrationId _selectedProfile = GlobalEnums.CalibrationId.CoarseProfile;
+        GlobalEnums.CalibrationId _selectedProfile = GlobalEnums.CalibrationId.FACTORY;
         public GlobalEnums.CalibrationId SelectedProfile
         {
             get => _selectedProfile;

@@ -110,55 +110,55 @@ namespace I2CBoardApplication.Models.ADQ_SCU_LC_BB_TA_Models
 
 			// Each output view model is created with its own AOChannel value, so eight distinct
 			// instances exist after construction.
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC0 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C0);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC1 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C1);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC2 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C2);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC3 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C3);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC4 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C4);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC5 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C5);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC6 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C6);
-			ADQ_SCU_LC_BB_TA_AOChannelViewModelC7 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.C7);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC0 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch00);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC1 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch01);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC2 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch02);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC3 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch03);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC4 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch04);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC5 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch05);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC6 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch06);
+			ADQ_SCU_LC_BB_TA_AOChannelViewModelC7 = new ADQ_SCU_LC_BB_TA_AOChannelViewModel(mainModel, this, AOChannel.Ch07);
 
 			// Creation order is All, then Zero, then C0 to C7, One, C8 to C15, Two, C16 to C23,
 			// Three and C24 to C31. Each of Zero, One, Two and Three comes just before a block of
 			// eight numbered channels, which gives 37 input view models in all.
 			ADQ_SCU_LC_BB_TA_AIChannelViewModelAll    = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.All);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelZero   = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Zero);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC00  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C0);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC01  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C1);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC02  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C2);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC03  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C3);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC04  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C4);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC05  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C5);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC06  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C6);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC07  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C7);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelOne    = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.One);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC08  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C8);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC09  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C9);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC10 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C10);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC11 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C11);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC12 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C12);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC13 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C13);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC14 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C14);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC15 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C15);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelTwo    = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Two);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC16 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C16);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC17 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C17);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC18 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C18);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC19 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C19);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC20 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C20);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC21 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C21);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC22 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C22);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC23 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C23);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelThree  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Three);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC24 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C24);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC25 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C25);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC26 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C26);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC27 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C27);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC28 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C28);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC29 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C29);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC30 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C30);
-			ADQ_SCU_LC_BB_TA_AIChannelViewModelC31 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.C31);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelZero   = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.ModuleZero);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC00  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch00);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC01  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch01);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC02  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch02);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC03  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch03);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC04  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch04);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC05  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch05);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC06  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch06);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC07  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch07);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelOne    = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.ModuleOne);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC08  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch08);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC09  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch09);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC10 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch10);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC11 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch11);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC12 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch12);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC13 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch13);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC14 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch14);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC15 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch15);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelTwo    = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.ModuleTwo);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC16 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch16);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC17 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch17);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC18 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch18);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC19 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch19);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC20 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch20);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC21 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch21);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC22 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch22);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC23 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch23);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelThree  = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.ModuleThree);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC24 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch24);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC25 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch25);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC26 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch26);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC27 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch27);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC28 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch28);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC29 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch29);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC30 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch30);
+			ADQ_SCU_LC_BB_TA_AIChannelViewModelC31 = new ADQ_SCU_LC_BB_TA_AIChannelViewModel(mainModel, this, AIChannel.Ch31);
 		}
 		//-------Sync all channels-------
 		public void SyncAI()

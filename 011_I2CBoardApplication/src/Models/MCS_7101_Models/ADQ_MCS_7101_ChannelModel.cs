@@ -33,20 +33,20 @@ namespace I2CBoardApplication.Models.MCS_7101_Models
         {
             SolidColorBrush enabledConnectColor = _enabled ? ENABLED_CONNECTED_COLOR : DISABLED_CONNECTED_COLOR;
 
-            LineColors[0] = CurrentPosition == ADQ_MCS_7101_Link.Position._0
+            LineColors[0] = CurrentPosition == ADQ_MCS_7101_Link.Position.S1
               ? enabledConnectColor : DISCONNECTED_COLOR;
-            LineColors[1] = CurrentPosition == ADQ_MCS_7101_Link.Position._1
+            LineColors[1] = CurrentPosition == ADQ_MCS_7101_Link.Position.S2
               ? enabledConnectColor : DISCONNECTED_COLOR;
-            LineColors[2] = CurrentPosition == ADQ_MCS_7101_Link.Position._2
+            LineColors[2] = CurrentPosition == ADQ_MCS_7101_Link.Position.S3
               ? enabledConnectColor : DISCONNECTED_COLOR;
-            LineColors[3] = CurrentPosition == ADQ_MCS_7101_Link.Position._3
+            LineColors[3] = CurrentPosition == ADQ_MCS_7101_Link.Position.S4
               ? enabledConnectColor : DISCONNECTED_COLOR;
             OnPropertyChanged("LineColors");
 
-            ButtonEnabled[0] = CurrentPosition != ADQ_MCS_7101_Link.Position._0;
-            ButtonEnabled[1] = CurrentPosition != ADQ_MCS_7101_Link.Position._1;
-            ButtonEnabled[2] = CurrentPosition != ADQ_MCS_7101_Link.Position._2;
-            ButtonEnabled[3] = CurrentPosition != ADQ_MCS_7101_Link.Position._3;
+            ButtonEnabled[0] = CurrentPosition != ADQ_MCS_7101_Link.Position.S1;
+            ButtonEnabled[1] = CurrentPosition != ADQ_MCS_7101_Link.Position.S2;
+            ButtonEnabled[2] = CurrentPosition != ADQ_MCS_7101_Link.Position.S3;
+            ButtonEnabled[3] = CurrentPosition != ADQ_MCS_7101_Link.Position.S4;
             OnPropertyChanged("ButtonEnabled");
         }
         #endregion power

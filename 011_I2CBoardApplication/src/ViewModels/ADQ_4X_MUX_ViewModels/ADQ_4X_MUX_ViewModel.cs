@@ -43,18 +43,18 @@ namespace I2CBoardApplication.ViewModels.ADQ_4X_MUX_ViewModels
             Model = new ADQ_4X_MUX_Model
             {
                 RailA = new ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>[] {
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.Channel_1),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.Channel_2),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.Channel_3),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.Channel_4),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.Channel_5)
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.IN1),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.IN2),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.IN3),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.IN4),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A, ADQ_4X_MUX.InputChannel.IN5)
                     },
                 RailB = new ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>[] {
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.Channel_1),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.Channel_2),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.Channel_3),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.Channel_4),
-                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.Channel_5)
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.IN1),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.IN2),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.IN3),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.IN4),
+                        ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetInputChannelCommand>.FromInputChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B, ADQ_4X_MUX.InputChannel.IN5)
                     },
                 AUX_A = ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetRailAUXCommand>.AUXChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.A),
                 AUX_B = ADQ_4X_MUX_Model.Channel<ADQ_4X_MUX_SetRailAUXCommand>.AUXChannel(mainModel, this, mux, ADQ_4X_MUX.Rail.B)

@@ -73,10 +73,10 @@ namespace I2CBoardApplication.ViewModels.ADQ_CDI_PB_ViewModels
             // the remaining channels are still created.
             PowerChannel_ViewModels = new ADQ_CDI_PB_PowerChannel_ViewModel[]
             {
-                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.POE, mainModel, board),
-                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.USB, mainModel, board),
-                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.Logic25V, mainModel, board),
-                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.Logic24V, mainModel, board),
+                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.CH02, mainModel, board),
+                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.CH01, mainModel, board),
+                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.CH04, mainModel, board),
+                new ADQ_CDI_PB_PowerChannel_ViewModel(ADQ_CDI_PB.PowerChannel.CH03, mainModel, board),
             };
             // The DO byte offers both a read button and the enable-selection controls.
             DOModel = new ByteModel("DO", null, null);

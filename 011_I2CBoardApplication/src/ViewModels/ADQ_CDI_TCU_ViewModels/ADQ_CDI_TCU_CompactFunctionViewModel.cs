@@ -70,7 +70,7 @@ namespace I2CBoardApplication.ViewModels.ADQ_CDI_TCU_ViewModels
                         color = Colors.Green;
                     else
                         color = Colors.Red;
-                    if(state != ADQ_CDI_TCU.FunctionState.enabled)
+                    if(state != ADQ_CDI_TCU.FunctionState.ENABLED)
                         color = Colors.Transparent;
                     return new SolidColorBrush(color);
                 }
@@ -87,7 +87,7 @@ namespace I2CBoardApplication.ViewModels.ADQ_CDI_TCU_ViewModels
                 set
                 {
                     this.state = value;
-                    this.isEnabled = this.state == ADQ_CDI_TCU.FunctionState.enabled;
+                    this.isEnabled = this.state == ADQ_CDI_TCU.FunctionState.ENABLED;
                     this.OnPropertyChanged(nameof(IsEnabled));
                     this.OnPropertyChanged(nameof(StatusColor));
                 }

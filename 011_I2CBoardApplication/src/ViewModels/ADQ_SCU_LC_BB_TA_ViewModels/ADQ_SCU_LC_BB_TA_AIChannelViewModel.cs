@@ -31,27 +31,27 @@ namespace I2CBoardApplication.ViewModels.ADQ_SCU_LC_BB_TA_ViewModels
             bool flag2 = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == (~aIChannel & aIChannel);
             if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)(-1))
             {
-                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.ADCD;
+                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
             else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)255)
             {
-                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.ADCD;
+                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
             else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)65280)
             {
-                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.ADCD;
+                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
             else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)16711680)
             {
-                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.ADCD;
+                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
             else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)(-16777216))
             {
-                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.ADCD;
+                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
             else
             {
-                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = ((aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) != aIChannel) ? GlobalEnums.Mode.DC : GlobalEnums.Mode.ADCD;
+                ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = ((aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) != aIChannel) ? GlobalEnums.Mode.Off : GlobalEnums.Mode.On;
             }
         }
     }

@@ -27,7 +27,7 @@ namespace I2CBoardApplication.ViewModels.ADQ_SCU_LC_BB_TA_ViewModels
 
         public void Sync()
         {
-            ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = ((aDQ_SCU_LC_BB_TA_Model.AOChannel & aOChannel) != aOChannel) ? GlobalEnums.Mode.DC : GlobalEnums.Mode.ADCD;
+            ADQ_SCU_LC_BB_TA_AOChannelModel.Mode = ((aDQ_SCU_LC_BB_TA_Model.AOChannel & aOChannel) != aOChannel) ? GlobalEnums.Mode.Off : GlobalEnums.Mode.On;
         }
     }
 }

@@ -160,15 +160,15 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
                 // picks a mode while the switch points at port 1, that pick stays selected though
                 // the board reports another. First throws when no entry has the mode, and the
                 // catch logs it.
-                var prevP0Selected = Port0SelectedMode?.Mode ?? ADQ_MCS_7102usb_Link.VBusPowerMode.NONE;
-                Port0SelectedMode = Model.SelectableModesPort0.First(m => m.Mode == (prevP0Selected != ADQ_MCS_7102usb_Link.VBusPowerMode.NONE ? prevP0Selected : usb0Mode));
+                var prevP0Selected = Port0SelectedMode?.Mode ?? ADQ_MCS_7102usb_Link.VBusPowerMode.OFF;
+                Port0SelectedMode = Model.SelectableModesPort0.First(m => m.Mode == (prevP0Selected != ADQ_MCS_7102usb_Link.VBusPowerMode.OFF ? prevP0Selected : usb0Mode));
                 // The notice is raised here as well because the setter skips it on an equal value.
                 OnPropertyChanged("Port0SelectedMode");
 
 
-                var prevP1Selected = Port1SelectedMode?.Mode ?? ADQ_MCS_7102usb_Link.VBusPowerMode.NONE;
+                var prevP1Selected = Port1SelectedMode?.Mode ?? ADQ_MCS_7102usb_Link.VBusPowerMode.OFF;
                 // The same rule applies for port 1, against its own list.
-                Port1SelectedMode = Model.SelectableModesPort1.First(m => m.Mode == (prevP1Selected != ADQ_MCS_7102usb_Link.VBusPowerMode.NONE ? prevP1Selected: usb1Mode));
+                Port1SelectedMode = Model.SelectableModesPort1.First(m => m.Mode == (prevP1Selected != ADQ_MCS_7102usb_Link.VBusPowerMode.OFF ? prevP1Selected: usb1Mode));
                 OnPropertyChanged("Port1SelectedMode");
             }
             catch (Exception e)

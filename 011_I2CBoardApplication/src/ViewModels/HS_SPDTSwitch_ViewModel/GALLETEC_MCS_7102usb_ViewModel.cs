@@ -49,7 +49,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
                     if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0)
                     {
                         // Apply the chosen VBusPowerMode on hardware function Port0
-                        mux.SetPowerMode(Port.Port0, value.Mode);
+                        mux.SetPowerMode(Port.USB0, value.Mode);
                         OnSwitched();
                     }
 
@@ -79,7 +79,7 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
                 {
                     if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1)
                     {
-                        mux.SetPowerMode(Port.Port1, value.Mode);
+                        mux.SetPowerMode(Port.USB1, value.Mode);
                         OnSwitched();
                     }
 
@@ -106,15 +106,15 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
             // --- USB0 INA ---
             var model0 = new INAModel { BusLabel = "", BusUnitLabel = "V", ShuntLabel = "", ShuntUnitLabel = "A" };
             INA_USB0_ViewModel = new INAViewModel(model0,
-                new GALLETEC_MCS_7102usb_INAReadCommand(Port.Port0, mux, model0, mainModel),
-                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.Port0, mainModel, mux),
+                new GALLETEC_MCS_7102usb_INAReadCommand(Port.USB0, mux, model0, mainModel),
+                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.USB0, mainModel, mux),
                 showConversionEn: true, showTangoPower: false);
 
             // --- USB1 INA ---
             var model1 = new INAModel { BusLabel = "", BusUnitLabel = "V", ShuntLabel = "", ShuntUnitLabel = "A" };
             INA_USB1_ViewModel = new INAViewModel(model1,
-                new GALLETEC_MCS_7102usb_INAReadCommand(Port.Port1, mux, model1, mainModel),
-                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.Port1, mainModel, mux),
+                new GALLETEC_MCS_7102usb_INAReadCommand(Port.USB1, mux, model1, mainModel),
+                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.USB1, mainModel, mux),
                 showConversionEn: true, showTangoPower: false);
 
             // Link‐switch portion
@@ -140,18 +140,18 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
                 // Determine which mode we want to re‐select (previous selection or current hardware),
                 // then re‐select it (or fall back to current hardware)
-                var prevP0Selected = Port0SelectedMode?.Mode ?? VBusPowerMode.CrossIgnore;
+                var prevP0Selected = Port0SelectedMode?.Mode ?? VBusPowerMode.OFF;
                 Port0SelectedMode = Model.SelectableModesPort0
                                          .First(m => m.Mode ==
-                                             (prevP0Selected != VBusPowerMode.CrossIgnore
+                                             (prevP0Selected != VBusPowerMode.OFF
                                               ? prevP0Selected
                                               : usb0Mode));
                 OnPropertyChanged(nameof(Port0SelectedMode));
 
-                var prevP1Selected = Port1SelectedMode?.Mode ?? VBusPowerMode.CrossIgnore;
+                var prevP1Selected = Port1SelectedMode?.Mode ?? VBusPowerMode.OFF;
                 Port1SelectedMode = Model.SelectableModesPort1
                                          .First(m => m.Mode ==
-                                             (prevP1Selected != VBusPowerMode.CrossIgnore
+                                             (prevP1Selected != VBusPowerMode.OFF
                                               ? prevP1Selected
                                               : usb1Mode));
                 OnPropertyChanged(nameof(Port1SelectedMode));

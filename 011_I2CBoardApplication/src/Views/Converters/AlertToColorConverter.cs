@@ -15,9 +15,9 @@ namespace I2CBoardApplication.Views.Converters
       if (!Enum.IsDefined(typeof(Alert), value)) { return DependencyProperty.UnsetValue; }
 
       // Active -> Red, OK -> Limegreen, Disabled -> Orange
-      return ((Alert)value == Alert.Active) ? Brushes.Red :
-             ((Alert)value == Alert.OK) ? Brushes.LimeGreen :
-             ((Alert)value == Alert.Disabled) ? Brushes.Orange :
+      return ((Alert)value == Alert.On) ? Brushes.Red :
+             ((Alert)value == Alert.Off) ? Brushes.LimeGreen :
+             ((Alert)value == Alert.Invalid) ? Brushes.Orange :
              throw new NotSupportedException($"The value <{value}> is not supported."); // this should be impossible
     }
 

@@ -14,9 +14,9 @@ namespace I2CBoardApplication.Views.Converters
       if (!Enum.IsDefined(typeof(Alert), value)) { return DependencyProperty.UnsetValue; }
 
       // Active -> "Alert Active", OK -> "Alert OK", Disabled -> "Alert Disabled"
-      return ((Alert)value == Alert.Active) ? "Alert Active" :
-             ((Alert)value == Alert.OK) ? "Alert OK" :
-             ((Alert)value == Alert.Disabled) ? "Alert Disabled" :
+      return ((Alert)value == Alert.On) ? "Alert Active" :
+             ((Alert)value == Alert.Off) ? "Alert OK" :
+             ((Alert)value == Alert.Invalid) ? "Alert Disabled" :
              throw new NotSupportedException($"The value <{value}> is not supported."); // this should be impossible
     }
 

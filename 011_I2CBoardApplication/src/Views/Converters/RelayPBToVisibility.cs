@@ -14,7 +14,7 @@ namespace I2CBoardApplication.Views.Converters
       if (!Enum.IsDefined(typeof(RelayPB), value)) { return DependencyProperty.UnsetValue; }
 
       // if PB0 or PB1 then collapse, else visible
-      return ((RelayPB)value == RelayPB.PB0 || (RelayPB)value == RelayPB.PB1) ? Visibility.Collapsed : Visibility.Visible;
+      return ((RelayPB)value == RelayPB.RUMain0 || (RelayPB)value == RelayPB.RUMain1) ? Visibility.Collapsed : Visibility.Visible;
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

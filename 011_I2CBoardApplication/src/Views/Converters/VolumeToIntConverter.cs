@@ -8,14 +8,14 @@ namespace I2CBoardApplication.Views.Converters
 {
   public class VolumeToIntConverter : IValueConverter
   {
-    private MAX9723.Volume[] volumes = new MAX9723.Volume[32] {MAX9723.Volume.Midscale_6dB, MAX9723.Volume.Midscale_5dB, MAX9723.Volume.Midscale_4dB, MAX9723.Volume.Midscale_3dB, // 0-3
-                                                          MAX9723.Volume.Midscale_2dB, MAX9723.Volume.Midscale_1dB, MAX9723.Volume.Midscale_0dB, MAX9723.Volume.Negative_1dB, // 4-7
-                                                          MAX9723.Volume.Negative_2dB, MAX9723.Volume.Negative_3dB, MAX9723.Volume.Negative_4dB, MAX9723.Volume.Negative_5dB, // 8-11
-                                                          MAX9723.Volume.Negative_6dB, MAX9723.Volume.Negative_7dB, MAX9723.Volume.Negative_8dB, MAX9723.Volume.Negative_9dB, // 12-15
-                                                          MAX9723.Volume.Negative_10dB, MAX9723.Volume.Negative_11dB, MAX9723.Volume.Negative_12dB, MAX9723.Volume.Negative_13dB, // 16-19
-                                                          MAX9723.Volume.Negative_14dB, MAX9723.Volume.Negative_15dB, MAX9723.Volume.Negative_16dB, MAX9723.Volume.Negative_17dB, // 20-23
-                                                          MAX9723.Volume.Negative_18dB, MAX9723.Volume.Negative_19dB, MAX9723.Volume.Negative_20dB, MAX9723.Volume.Negative_21dB, // 24-27
-                                                          MAX9723.Volume.Negative_22dB, MAX9723.Volume.Negative_23dB, MAX9723.Volume.Negative_24dB, MAX9723.Volume.Negative_25dB };
+    private MAX9723.Volume[] volumes = new MAX9723.Volume[32] {MAX9723.Volume.V06, MAX9723.Volume.V05Dot5, MAX9723.Volume.V05, MAX9723.Volume.V04Dot5, // 0-3
+                                                          MAX9723.Volume.V04, MAX9723.Volume.V03Dot5, MAX9723.Volume.V03, MAX9723.Volume.V02, // 4-7
+                                                          MAX9723.Volume.V01, MAX9723.Volume.V00, MAX9723.Volume.VMinus01, MAX9723.Volume.VMinus03, // 8-11
+                                                          MAX9723.Volume.VMinus05, MAX9723.Volume.VMinus07, MAX9723.Volume.VMinus09, MAX9723.Volume.VMinus11, // 12-15
+                                                          MAX9723.Volume.VMinus13, MAX9723.Volume.VMinus15, MAX9723.Volume.VMinus17, MAX9723.Volume.VMinus19, // 16-19
+                                                          MAX9723.Volume.VMinus21, MAX9723.Volume.VMinus23, MAX9723.Volume.VMinus25, MAX9723.Volume.VMinus27, // 20-23
+                                                          MAX9723.Volume.VMinus29, MAX9723.Volume.VMinus31, MAX9723.Volume.VMinus33, MAX9723.Volume.VMinus35, // 24-27
+                                                          MAX9723.Volume.VMinus37, MAX9723.Volume.VMinus39, MAX9723.Volume.VMinus41, MAX9723.Volume.Mute };
 
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {

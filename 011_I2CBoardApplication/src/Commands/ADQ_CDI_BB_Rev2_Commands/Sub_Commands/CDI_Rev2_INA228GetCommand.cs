@@ -32,7 +32,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
             GlobalEnums.INASoftwareAveragingMode softwareAveragingMode = default;
             try
             {
-                aDQ_CDI_BB_Rev2.GetINAConfiguration(aIChannel, ref averagingMode, ref shuntConversionTime, ref busConversionTime, ref softwareAveragingMode);
+                aDQ_CDI_BB_Rev2.GetINAConfiguration(aIChannel, out averagingMode, out shuntConversionTime, out busConversionTime, out softwareAveragingMode);
                 SetView(averagingMode, shuntConversionTime, busConversionTime);
             }
             catch (Exception exep)

@@ -29,7 +29,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
         {
             try
             {
-                aDQ_CDI_BB_Rev2.SetINAConfiguration(aiChannel, (GlobalEnums.INAAveragingMode)iNA228ConfigurationModel.SelectedAveragingMode.EnumValue, (GlobalEnums.INA228ConversionTime)iNA228ConfigurationModel.SelectedShuntConversionTime.EnumValue, (GlobalEnums.INA228ConversionTime)iNA228ConfigurationModel.SelectedBusConversionTime.EnumValue, GlobalEnums.INASoftwareAveragingMode.SWAVG_Disabled);
+                aDQ_CDI_BB_Rev2.SetINAConfiguration(aiChannel, (GlobalEnums.INAAveragingMode)iNA228ConfigurationModel.SelectedAveragingMode.EnumValue, (GlobalEnums.INA228ConversionTime)iNA228ConfigurationModel.SelectedShuntConversionTime.EnumValue, (GlobalEnums.INA228ConversionTime)iNA228ConfigurationModel.SelectedBusConversionTime.EnumValue, GlobalEnums.INASoftwareAveragingMode.SWA1);
             }
             catch (Exception exep)
             {

@@ -36,7 +36,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
                 aDQ_CDI_BB_Rev2.GetTemperatureConfig(out MCP960X.ThermoCoupleType thermoCoupleType, out MCP960X.FilterCoefficient filterCoefficient, out MCP960X.ADCMeasurementResolution aDCMeasurementResolution);
 
                 aDQ_CDI_BB_Rev2.GetTempAndAlertValues(out double tempHot, out double tempCold, out double tempDelta, out bool OpenIsSet, out bool ShortIsSet,
-                    out bool TH0IsSet, out bool TH1IsSet, out bool TH2IsSet, out bool TH3IsSet, out bool Alert0ActiveHi, out bool Alert1ActiveHi, out bool Alert2ActiveHi, out bool Alert3ActiveHi, GlobalEnums.CalibrationId.CAL_3v3);
+                    out bool TH0IsSet, out bool TH1IsSet, out bool TH2IsSet, out bool TH3IsSet, out bool Alert0ActiveHi, out bool Alert1ActiveHi, out bool Alert2ActiveHi, out bool Alert3ActiveHi, GlobalEnums.CalibrationId.FACTORY);
 
                 cDI_Temp_MCP960XModel.TemperatureHot = tempHot;
                 cDI_Temp_MCP960XModel.TemperatureCold = tempCold;
@@ -55,16 +55,16 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
                 bool T0IsActiveHigh = false, T1IsActiveHigh = false, T2IsActiveHigh = false, T3IsActiveHigh = false;
 
                 // Alert Zero
-                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.ALERT0, ref T0IsEnabled, ref T0LimitTemperature, ref T0Hysteresis, ref T0ActiveDirection, ref T0IsActiveHigh, GlobalEnums.CalibrationId.CAL_3v3);
+                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.Alert0, out T0IsEnabled, out T0LimitTemperature, out T0Hysteresis, out T0ActiveDirection, out T0IsActiveHigh, GlobalEnums.CalibrationId.FACTORY);
 
                 // Alert One         
-                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.ALERT1, ref T1IsEnabled, ref T1LimitTemperature, ref T1Hysteresis, ref T1ActiveDirection, ref T1IsActiveHigh, GlobalEnums.CalibrationId.CAL_3v3);
+                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.Alert1, out T1IsEnabled, out T1LimitTemperature, out T1Hysteresis, out T1ActiveDirection, out T1IsActiveHigh, GlobalEnums.CalibrationId.FACTORY);
 
                 // Alert Two
-                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.ALERT2, ref T2IsEnabled, ref T2LimitTemperature, ref T2Hysteresis, ref T2ActiveDirection, ref T2IsActiveHigh, GlobalEnums.CalibrationId.CAL_3v3);
+                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.Alert2, out T2IsEnabled, out T2LimitTemperature, out T2Hysteresis, out T2ActiveDirection, out T2IsActiveHigh, GlobalEnums.CalibrationId.FACTORY);
 
                 // Alert Three
-                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.ALERT3, ref T3IsEnabled, ref T3LimitTemperature, ref T3Hysteresis, ref T3ActiveDirection, ref T3IsActiveHigh, GlobalEnums.CalibrationId.CAL_3v3);
+                aDQ_CDI_BB_Rev2.GetTemperatureAlert(MCP960X.Alerts.Alert3, out T3IsEnabled, out T3LimitTemperature, out T3Hysteresis, out T3ActiveDirection, out T3IsActiveHigh, GlobalEnums.CalibrationId.FACTORY);
 
                 cDI_Temp_MCP960XModel.Alert0ActiveHi = T0IsActiveHigh;
                 cDI_Temp_MCP960XModel.Alert1ActiveHi = T1IsActiveHigh;

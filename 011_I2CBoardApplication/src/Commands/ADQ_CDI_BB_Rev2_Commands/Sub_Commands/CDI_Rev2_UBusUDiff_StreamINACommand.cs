@@ -85,10 +85,10 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
             {
                 await Task.Run(() =>
                 {
-                    aDQ_CDI_BB_Rev2.GetBusVoltage(cDI_UBusUDiffModel.aIChannel, out double tmp, GlobalEnums.CalibrationId.CAL_3v3);
+                    aDQ_CDI_BB_Rev2.GetBusVoltage(cDI_UBusUDiffModel.aIChannel, out double tmp, GlobalEnums.CalibrationId.FACTORY);
                     cDI_UBusUDiffModel.UBusValue = tmp.ToString("0.000000", CultureInfo.InvariantCulture);
 
-                    aDQ_CDI_BB_Rev2.GetDiffVoltage(cDI_UBusUDiffModel.aIChannel, ref tmp, GlobalEnums.CalibrationId.CAL_3v3);
+                    aDQ_CDI_BB_Rev2.GetDiffVoltage(cDI_UBusUDiffModel.aIChannel, out tmp, GlobalEnums.CalibrationId.FACTORY);
                     cDI_UBusUDiffModel.UDiffValue = tmp.ToString("0.000000", CultureInfo.InvariantCulture);
                 });
             }

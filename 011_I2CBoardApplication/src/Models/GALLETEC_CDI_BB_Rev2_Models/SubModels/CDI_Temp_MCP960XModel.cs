@@ -77,14 +77,14 @@ namespace I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels
         #region ThermoCoupleType
         private List<EnumElement> thermoCoupleTypes = new List<EnumElement>
         {
-            new EnumElement(MCP960X.ThermoCoupleType.K_T),
-            new EnumElement(MCP960X.ThermoCoupleType.J_T),
-            new EnumElement(MCP960X.ThermoCoupleType.T_T),
-            new EnumElement(MCP960X.ThermoCoupleType.N_T),
-            new EnumElement(MCP960X.ThermoCoupleType.S_T),
-            new EnumElement(MCP960X.ThermoCoupleType.E_T),
-            new EnumElement(MCP960X.ThermoCoupleType.B_T),
-            new EnumElement(MCP960X.ThermoCoupleType.R_T),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_K),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_J),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_T),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_N),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_S),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_E),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_B),
+            new EnumElement(MCP960X.ThermoCoupleType.Type_R),
         };
         public List<EnumElement> ThermoCoupleTypes
         {
@@ -116,14 +116,14 @@ namespace I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels
         #region FilterCoefficient
         private List<EnumElement> filterCoefficients = new List<EnumElement>
         {
-            new EnumElement(MCP960X.FilterCoefficient.OFF),
-            new EnumElement(MCP960X.FilterCoefficient.M_2),
-            new EnumElement(MCP960X.FilterCoefficient.M_4),
-            new EnumElement(MCP960X.FilterCoefficient.M_8),
-            new EnumElement(MCP960X.FilterCoefficient.M_16),
-            new EnumElement(MCP960X.FilterCoefficient.M_32),
-            new EnumElement(MCP960X.FilterCoefficient.M_64),
-            new EnumElement(MCP960X.FilterCoefficient.M_128),
+            new EnumElement(MCP960X.FilterCoefficient.N_0),
+            new EnumElement(MCP960X.FilterCoefficient.N_1),
+            new EnumElement(MCP960X.FilterCoefficient.N_2),
+            new EnumElement(MCP960X.FilterCoefficient.N_3),
+            new EnumElement(MCP960X.FilterCoefficient.N_4),
+            new EnumElement(MCP960X.FilterCoefficient.N_5),
+            new EnumElement(MCP960X.FilterCoefficient.N_6),
+            new EnumElement(MCP960X.FilterCoefficient.N_7),
         };
         public List<EnumElement> FilterCoefficients
         {
@@ -155,10 +155,10 @@ namespace I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels
         #region ADCMeasurementResolution
         private List<EnumElement> adcMeasurementResolutions = new List<EnumElement>
         {
-            new EnumElement(MCP960X.ADCMeasurementResolution.Bit_18),
-            new EnumElement(MCP960X.ADCMeasurementResolution.Bit_16),
-            new EnumElement(MCP960X.ADCMeasurementResolution.Bit_14),
-            new EnumElement(MCP960X.ADCMeasurementResolution.Bit_12),
+            new EnumElement(MCP960X.ADCMeasurementResolution.Bits18),
+            new EnumElement(MCP960X.ADCMeasurementResolution.Bits16),
+            new EnumElement(MCP960X.ADCMeasurementResolution.Bits14),
+            new EnumElement(MCP960X.ADCMeasurementResolution.Bits12),
         };
         public List<EnumElement> ADCMeasurementResolutions
         {
@@ -443,8 +443,8 @@ namespace I2CBoardApplication.Models.ADQ_CDI_BB_Rev2_Models.SubModels
         #endregion Alert3
         private List<EnumElement> tempDirections = new List<EnumElement>
         {
-            new EnumElement(MCP960X.TemperatureDirection.cross_lower_limit),
-            new EnumElement(MCP960X.TemperatureDirection.cross_upper_limit),
+            new EnumElement(MCP960X.TemperatureDirection.Falling),
+            new EnumElement(MCP960X.TemperatureDirection.Rising),
         };
         public List<EnumElement> TempDirections
         {
