@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands
             {
                 Factory.RemoveI2CBoards();
 
-                foreach (uint id in mainModel.TabItems.Where(tb => tb.ID > 1000).Select(tb => tb.ID).ToList())
+                foreach (uint id in mainModel.TabItems.Where(tb => tb.ID >= 1000).Select(tb => tb.ID).ToList())
                 {
                     mainModel.RemoveTabItem(id);
                 }

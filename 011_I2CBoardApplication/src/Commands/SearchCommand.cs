@@ -2,12 +2,13 @@
  * Searches the attached I2C bus for boards and turns each board found into a tab in the main
  * window. Execute switches the main model to Busy, clears the old tabs and installs a callback
  * that the ADQ-63/153 search calls to set each board's bus functions, either from a saved XML
- * settings file or from a popup. It then runs either the classic or the iterative search. After
+ * settings file or from a popup. It then searches the selected module for I2C boards. After
  * that, CreateViews walks every board list the factory filled, records each board's factory
  * signature, builds a view model and view, and logs devices it could not identify. Finally the
  * registered view models are synced, the elapsed time is logged and the state returns to Idle.
  */
 using PELRERIO.Cards;
+using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Constants;
 using PELRERIO.WPF_Components.Models;
@@ -89,7 +90,7 @@ namespace I2CBoardApplication.Commands
 
         /// <summary>
         /// Builds the delegate that the search calls for each ADQ-63/153 board. Execute installs it
-        /// on the static ADQ_63_153.Callback_ADQ153_63 before searching. That way every board found
+        /// on the static ADQ_63_153.CurrentSearchCallback before searching. That way every board found
         /// gets its bus functions set during the search itself, before CreateViews builds its tab.
         /// </summary>
         ADQ_63_153.SearchCallback ConfigureCallbackADQ153_63()
@@ -167,7 +168,7 @@ namespace I2CBoardApplication.Commands
 
         /// <summary>
         /// Runs the whole search on the calling thread; nothing in the body awaits. The order
-        /// matters: the tabs are cleared and the module selected before CreateViews adds new tabs,
+        /// matters: the board tabs are cleared before CreateViews adds new tabs,
         /// and the callback is installed before the factory search that calls it.
         /// </summary>
         public async override void Execute(object parameter)
@@ -179,11 +180,14 @@ namespace I2CBoardApplication.Commands
                 // Set Busy before any work, so CanExecute returns false and the command is
                 // disabled for the rest of the search.
                 mainModel.CurrentState = MainModel.State.Busy;
-                // Clear tabs on search event
-                mainModel.TabItems.Clear();
-                // CreateID reads SelectedModule for every tab it numbers, so this selection sets
-                // the IDs of all tabs created in this search.
-                mainModel.SelectedModule = mainModel.ModuleInfos[0];
+                try
+                {
+                // Clear the board tabs on search event (IDs from 1000 on; the Overview tab stays)
+                foreach (uint id in mainModel.TabItems.Where(tb => tb.ID >= 1000).Select(tb => tb.ID).ToList())
+                {
+                    mainModel.RemoveTabItem(id);
+                }
+                UISync.Clear();
 
 
                 stopwatch.Restart();
@@ -192,22 +196,11 @@ namespace I2CBoardApplication.Commands
                 // Replaces any callback left from an earlier search with one that closes over this
                 // command's models.
                 ADQ_63_153.CurrentSearchCallback = ConfigureCallbackADQ153_63();
-                bool ret = false;
 
-                // The iterative search is chosen only when IterativeUniqueLocalization is set.
-                // Both paths take the same JTAG, enumeration-level and retry options and both log
-                // their info text. Their boolean results are stored but not used afterwards.
-                if (!boardTreeModel.IterativeUniqueLocalization)
-                {
-                    ret = factory.AutomaticSearch(boardTreeModel.UseJTAG, boardTreeModel.EnumerationLevel, boardTreeModel.NRetries, out string info, ADQ_Factory.SearchMode.ClassicExecution);
-                    mainModel.AddInfo(info);
-
-                }
-                else
-                {
-                    ret = factory.IterativeAutomaticSearch(boardTreeModel.UseJTAG, boardTreeModel.EnumerationLevel, boardTreeModel.NRetries, out string info);
-                    mainModel.AddInfo(info);
-                }
+                // Searches the selected module; the callback set above configures each ADQ-63/153
+                // found.
+                factory.SearchI2CBoards((II2CModule)mainModel.SelectedModule, ADQ_63_153.CurrentSearchCallback);
+                mainModel.AddInfo("Searched I2C boards on " + mainModel.SelectedModule.Name + ".");
                 // Must run after the search, because it reads the board lists the factory fills
                 // during the search.
                 CreateViews();
@@ -224,8 +217,16 @@ namespace I2CBoardApplication.Commands
                 ts.Hours, ts.Minutes, ts.Seconds,
                 ts.Milliseconds / 10);
                 mainModel.AddInfo(" ---> Total time elapsed: " + elapsedTime + " ----");
-                // Returns to Idle only on this normal path, which enables the command again.
-                mainModel.CurrentState = MainModel.State.Idle;
+                }
+                catch (Exception e)
+                {
+                    mainModel.AddInfo(ExceptionToString.Message(e));
+                }
+                finally
+                {
+                    // Returns to Idle on every path, which enables the command again.
+                    mainModel.CurrentState = MainModel.State.Idle;
+                }
             }
         }
 
@@ -249,7 +250,7 @@ namespace I2CBoardApplication.Commands
                     // product name.
                     ADQ_SCU_BB_ViewModel vm = new ADQ_SCU_BB_ViewModel(mainModel, bb);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(bb.i2CModule), "ADQ-SCU-BB")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)bb.i2CModule), "ADQ-SCU-BB")
                     {
                         Content = new ADQ_SCU_BB_View() { DataContext = vm }
                     });
@@ -262,7 +263,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_SCU_BB_LC_ViewModel vm = new ADQ_SCU_BB_LC_ViewModel(mainModel, bb);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(bb.i2CModule), "ADQ-SCU-BB-LC")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)bb.i2CModule), "ADQ-SCU-BB-LC")
                     {
                         Content = new ADQ_SCU_BB_LC_View() { DataContext = vm }
                     });
@@ -275,7 +276,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_CDI_BB_Rev2_ViewModel vm = new ADQ_CDI_BB_Rev2_ViewModel(mainModel, bb);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(bb.i2CModule), "ADQ-CDI-BB 2.0")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)bb.i2CModule), "ADQ-CDI-BB 2.0")
                     {
                         Content = new ADQ_CDI_BB_Rev2_View() { DataContext = vm }
                     });
@@ -289,7 +290,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_CDI_AB_ViewModel vm = new ADQ_CDI_AB_ViewModel(mainModel, ab);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(ab.i2CModule), "ADQ-CDI-AB")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)ab.i2CModule), "ADQ-CDI-AB")
                     {
                         Content = new ADQ_CDI_AB_View() { DataContext = vm }
                     });
@@ -302,7 +303,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_CDI_TCU_ViewModel vm = new ADQ_CDI_TCU_ViewModel(mainModel, tcu);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(tcu.i2CModule), "ADQ-CDI-TCU/1")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)tcu.i2CModule), "ADQ-CDI-TCU/1")
                     {
                         Content = new ADQ_CDI_TCU_View() { DataContext = vm }
                     });
@@ -315,7 +316,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_CDI_TCU_LC_ViewModel vm = new ADQ_CDI_TCU_LC_ViewModel(mainModel, tcu);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(tcu.i2CModule), "ADQ-CDI-TCU/1-LC")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)tcu.i2CModule), "ADQ-CDI-TCU/1-LC")
                     {
                         Content = new ADQ_CDI_TCU_LC_View() { DataContext = vm }
                     });
@@ -328,7 +329,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_SCU_PB_50_ViewModel vm = new ADQ_SCU_PB_50_ViewModel(mainModel, pb_50);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(pb_50.i2CModule), "ADQ-SCU-PB-50")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)pb_50.i2CModule), "ADQ-SCU-PB-50")
                     {
                         Content = new ADQ_SCU_PB_50_View() { DataContext = vm }
                     });
@@ -343,7 +344,7 @@ namespace I2CBoardApplication.Commands
                     UISync.Add(vm);
                     // Revision and variant families take their header from the board's Version
                     // description instead of a fixed string.
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(pb_50.i2CModule), pb_50.Version.GetDescription())
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)pb_50.i2CModule), pb_50.Version.GetDescription())
                     {
                         Content = new ADQ_SCU_PB_50_Rev2_View() { DataContext = vm }
                     });
@@ -357,7 +358,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_SCU_RB_X_ViewModel vm = new ADQ_SCU_RB_X_ViewModel(mainModel, rb_xx);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(rb_xx.i2CModule), rb_xx.Version.GetDescription())
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)rb_xx.i2CModule), rb_xx.Version.GetDescription())
                     {
                         Content = new ADQ_SCU_RB_X_View() { DataContext = vm }
                     });
@@ -371,7 +372,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_4X_ViewModel vm = new ADQ_4X_ViewModel(mainModel, adq4x);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(adq4x.i2CModule), adq4x.Version.GetDescription())
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adq4x.i2CModule), adq4x.Version.GetDescription())
                     {
                         Content = new ADQ_4X_View() { DataContext = vm }
                     });
@@ -385,7 +386,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_61_ViewModel vm = new ADQ_61_ViewModel(mainModel, adq61);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(adq61.i2CModule), "ADQ-61")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adq61.i2CModule), "ADQ-61")
                     {
                         Content = new ADQ_61_View() { DataContext = vm }
                     });
@@ -403,7 +404,7 @@ namespace I2CBoardApplication.Commands
 
                     // The view model receives an empty string and two flags. It is created after
                     // the search callback has already set the board's functions.
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(adq63.i2CModule), adq63.FactorySignature.StringProductFamily)
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adq63.i2CModule), adq63.FactorySignature.StringProductFamily)
                     {
                         Content = new ADQ_63_View() { DataContext = new ADQ_63_153_ViewModel(mainModel, adq63, "", true, false) }
                     });
@@ -417,7 +418,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_UCM_X_ViewModel vm = new ADQ_UCM_X_ViewModel(mainModel, adq_ucm);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(adq_ucm.i2CModule), adq_ucm.Version.GetDescription())
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adq_ucm.i2CModule), adq_ucm.Version.GetDescription())
                     {
                         Content = new ADQ_UCM_X_View() { DataContext = vm }
                     });
@@ -433,7 +434,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_LB_UCM_ViewModel vm = new ADQ_LB_UCM_ViewModel(mainModel, lb_ucm);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(lb_ucm.i2CModule), "ADQ-LB-UCM")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)lb_ucm.i2CModule), "ADQ-LB-UCM")
                     {
                         Content = new ADQ_LB_UCM_View() { DataContext = vm }
                     });
@@ -447,7 +448,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_SCU_ADJ_ViewModel vm = new ADQ_SCU_ADJ_ViewModel(mainModel, adj);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(adj.i2CModule), "ADQ-SCU-ADJ")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adj.i2CModule), "ADQ-SCU-ADJ")
                     {
                         Content = new ADQ_SCU_ADJ_View() { DataContext = vm }
                     });
@@ -461,7 +462,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_LB_BB_ViewModel vm = new ADQ_LB_BB_ViewModel(mainModel, lb_bb);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(lb_bb.i2CModule), "ADQ-LB-BB")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)lb_bb.i2CModule), "ADQ-LB-BB")
                     {
                         Content = new ADQ_LB_BB_View() { DataContext = vm }
                     });
@@ -475,7 +476,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_63_TA_ViewModel vm = new ADQ_63_TA_ViewModel(mainModel, ta);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(ta.i2CModule), "ADQ-63-TA")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)ta.i2CModule), "ADQ-63-TA")
                     {
                         Content = new ADQ_63_TA_View() { DataContext = vm }
                     });
@@ -490,7 +491,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_SCU_LC_BB_TA_ViewModel vm = new ADQ_SCU_LC_BB_TA_ViewModel(mainModel, scu_lc_bb_ta);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(scu_lc_bb_ta.i2CModule), "ADQ-SCU/LC-BB-TA")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)scu_lc_bb_ta.i2CModule), "ADQ-SCU/LC-BB-TA")
                     {
                         Content = new ADQ_SCU_LC_BB_TA_View() { DataContext = vm }
                     });
@@ -505,7 +506,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_SCU_TS_ViewModel vm = new ADQ_SCU_TS_ViewModel(mainModel, scu_ts);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(scu_ts.i2CModule), "ADQ-SCU-TS")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)scu_ts.i2CModule), "ADQ-SCU-TS")
                     {
                         Content = new ADQ_SCU_TS_View() { DataContext = vm }
                     });
@@ -519,7 +520,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_LB_BB_UCM_TA_ViewModel vm = new ADQ_LB_BB_UCM_TA_ViewModel(mainModel, lbbbucmta);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(lbbbucmta.i2CModule), "ADQ-LB-BB-UCM-TA")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)lbbbucmta.i2CModule), "ADQ-LB-BB-UCM-TA")
                     {
                         Content = new ADQ_LB_BB_UCM_TA_View() { DataContext = vm }
                     });
@@ -533,7 +534,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_CDI_PB_ViewModel vm = new ADQ_CDI_PB_ViewModel(mainModel, cdipb);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(cdipb.i2CModule), "ADQ-CDI-PB")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)cdipb.i2CModule), "ADQ-CDI-PB")
                     {
                         Content = new ADQ_CDI_PB_View() { DataContext = vm }
                     });
@@ -547,7 +548,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_4X_MUX_ViewModel vm = new ADQ_4X_MUX_ViewModel(mainModel, adq4xmux);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(adq4xmux.i2CModule), "ADQ-4X-MUX")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adq4xmux.i2CModule), "ADQ-4X-MUX")
                     {
                         Content = new ADQ_4X_MUX_View() { DataContext = vm }
                     });
@@ -561,7 +562,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_MCS_7102_ViewModel vm = new ADQ_MCS_7102_ViewModel(mainModel, mcs7102);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(mcs7102.i2CModule), "MCS-7102hmtd-Link")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)mcs7102.i2CModule), "MCS-7102hmtd-Link")
                     {
                         Content = new ADQ_MCS_7102_View() { DataContext = vm }
                     });
@@ -575,7 +576,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_MCS_7102usb_ViewModel vm = new ADQ_MCS_7102usb_ViewModel(mainModel, mcs7102);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(mcs7102.i2CModule), "MCS-7102usb-Link")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)mcs7102.i2CModule), "MCS-7102usb-Link")
                     {
                         Content = new ADQ_MCS_7102usb_View() { DataContext = vm }
                     });
@@ -589,7 +590,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_MCS_1301_ViewModel vm = new ADQ_MCS_1301_ViewModel(mainModel, mcs1301);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(mcs1301.i2CModule), "MCS-1301-Link")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)mcs1301.i2CModule), "MCS-1301-Link")
                     {
                         Content = new ADQ_MCS_1301_View() { DataContext = vm }
                     });
@@ -603,7 +604,7 @@ namespace I2CBoardApplication.Commands
                 {
                     ADQ_MCS_7101_ViewModel vm = new ADQ_MCS_7101_ViewModel(mainModel, mcs7101);
                     UISync.Add(vm);
-                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule(mcs7101.i2CModule), "MCS-7101-Link")
+                    mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)mcs7101.i2CModule), "MCS-7101-Link")
                     {
                         Content = new ADQ_MCS_7101_View() { DataContext = vm }
                     });

@@ -4,6 +4,7 @@
  * new values.
  */
 using PELRERIO.Cards;
+using PELRERIO.Cards.Path;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Models;
 using System;
@@ -26,7 +27,7 @@ namespace I2CBoardApplication.Models
             set
             {
                 uBusValue = value;
-                OnPropertyChanged(nameof(uBusValue));
+                OnPropertyChanged(nameof(UBusValue));
             }
         }
 
@@ -36,7 +37,7 @@ namespace I2CBoardApplication.Models
             set
             {
                 uDiffValue = value;
-                OnPropertyChanged(nameof(uDiffValue));
+                OnPropertyChanged(nameof(UDiffValue));
 
             }
         }
@@ -46,6 +47,38 @@ namespace I2CBoardApplication.Models
                 OnPropertyChanged(nameof(StrHeader));
                 
             }
+        }
+
+        // Joined from CDI_UBusUDiffModel.2.cs: the DUT, its I2C path and the streaming button text.
+        private I2CPath i2cPath { get; set; }
+        public ADQ_CDI_BB.DUT Dut;
+        private String strButtonContent = String.Empty;
+        public String StrButtonContent
+        {
+            get => this.strButtonContent;
+            set
+            {
+                this.strButtonContent = value;
+                OnPropertyChanged("StrButtonContent");
+            }
+        }
+        public CDI_UBusUDiffModel(ADQ_CDI_BB.DUT dut, UInt32 num, I2CPath i2cPath, String strHeader = "")
+        {
+            this.Dut = dut;
+            this.Num = num;
+            this.i2cPath = i2cPath;
+            this.StrHeader = dut == ADQ_CDI_BB.DUT.SingleDut ? "#" + num.ToString() : "DuT " + dut + " / #" + num;
+            this.StrHeader = !string.IsNullOrEmpty(strHeader) ? strHeader : this.StrHeader;
+            this.StrButtonContent = "refresh";
+        }
+
+        public void EnterPath()
+        {
+            if(this.i2cPath != null) this.i2cPath.Enter();
+        }
+        public void LeavePath()
+        {
+            if(i2cPath != null) this.i2cPath.Leave();
         }
 
         private string multiReadLabel = "Streaming";

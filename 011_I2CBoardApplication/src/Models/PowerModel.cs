@@ -4,6 +4,7 @@
  * also updates Range and the unit text, and when it drops to Low it clears Overflow.
  */
 using PELRERIO.Cards;
+using PELRERIO.Cards.Path;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -98,6 +99,42 @@ namespace I2CBoardApplication.Models
             BoolRange = true;
             PowerRelay = false;
         }
+        // Joined from PowerModel.2.cs: the DUT, its I2C path and the streaming button text.
+        private I2CPath i2cPath { get; set; }
+        public ADQ_CDI_BB.DUT Dut;
+        private ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2;
+        private String strButtonContent = "run";
+        public PowerModel(ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2, ADQ_CDI_BB.DUT dut, String strTitle, I2CPath i2cPath = null)
+        {
+            this.Dut = dut;
+            this.StrTitle = dut == ADQ_CDI_BB.DUT.SingleDut ? strTitle : strTitle + " DuT " + dut;
+            this.i2cPath = i2cPath;
+            this.StrButtonContent = "run";
+            this.Overflow = false;
+            this.aDQ_CDI_BB_Rev2 = aDQ_CDI_BB_Rev2;
+
+            this.BoolRange = true;
+            this.PowerRelay = false;
+        }
+        public String StrButtonContent
+        {
+            get => strButtonContent;
+            set
+            {
+                this.strButtonContent = value;
+                OnPropertyChanged("StrButtonContent");
+            }
+        }
+
+        public void EnterPath()
+        {
+            if (this.i2cPath != null) this.i2cPath.Enter();
+        }
+        public void LeavePath()
+        {
+            if (this.i2cPath != null) this.i2cPath.Leave();
+        }
+
         public string MultiReadLabel
         {
             get { return multiReadLabel; }
