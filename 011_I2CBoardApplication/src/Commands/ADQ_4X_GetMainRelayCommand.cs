@@ -34,7 +34,7 @@ namespace I2CBoardApplication.Commands
             {
                 aDQ_4X.GetMainRelay(aDQ_4X_ChannelModel.Channel, out GlobalEnums.RelayValue value);
                 aDQ_4X_ChannelModel.MainRelay = value;
-                if (aDQ_4X_ChannelModel.MainRelay is GlobalEnums.RelayValue.OFF)
+                if (aDQ_4X_ChannelModel.MainRelay is GlobalEnums.RelayValue.Off)
                 {
                     aDQ_4X_ChannelModel.DAC = 0;
                 }

@@ -58,14 +58,14 @@ namespace I2CBoardApplication.Commands
                 // Each flag is tested separately and placed at its own bit, so the byte does not
                 // depend on the numeric values of the Relay enum. For example, with Relay1 and
                 // Relay3 set the byte is 0b00000101, which is 5.
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay1) ? (1 << 0) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay2) ? (1 << 1) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay3) ? (1 << 2) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay4) ? (1 << 3) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay5) ? (1 << 4) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay6) ? (1 << 5) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay7) ? (1 << 6) : 0);
-                newByte |= (byte)(readRelays.HasFlag(Relay.Relay8) ? (1 << 7) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay0) ? (1 << 0) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay1) ? (1 << 1) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay2) ? (1 << 2) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay3) ? (1 << 3) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay4) ? (1 << 4) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay5) ? (1 << 5) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay6) ? (1 << 6) : 0);
+                newByte |= (byte)(readRelays.HasFlag(Relay.Relay7) ? (1 << 7) : 0);
 
                 // The byte model is written only after all eight bits are built, so a failing read
                 // leaves the previous value in place.
@@ -108,14 +108,14 @@ namespace I2CBoardApplication.Commands
 
                 switch (this.digitalPortType)
                 {
-                    case GlobalEnums.DigitalPortType.Output:
+                    case GlobalEnums.DigitalPortType.DO:
 
-                        aDQ_CDI_BB_Rev2.GetDigitalPort(GlobalEnums.DigitalPortType.Output, out byte outputValue);
+                        aDQ_CDI_BB_Rev2.GetDigitalPort(GlobalEnums.DigitalPortType.DO, out byte outputValue);
                         this.byteModel.ByteValue = outputValue;
                         break;
-                    case GlobalEnums.DigitalPortType.Input:
+                    case GlobalEnums.DigitalPortType.DI:
 
-                        aDQ_CDI_BB_Rev2.GetDigitalPort(GlobalEnums.DigitalPortType.Input, out byte inputValue);
+                        aDQ_CDI_BB_Rev2.GetDigitalPort(GlobalEnums.DigitalPortType.DI, out byte inputValue);
                         this.byteModel.ByteValue = inputValue;
                         break;
 
@@ -305,16 +305,16 @@ namespace I2CBoardApplication.Commands
                 // A set bit adds its relay flag and a clear bit adds nothing. For example, a byte
                 // of 0x81 selects Relay1 and Relay8 and leaves out the other six, and a byte of 0
                 // passes an empty set.
-                relaysToSet |= (byteModel.ByteValue & (1 << 0)) > 0 ? Relay.Relay1 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 1)) > 0 ? Relay.Relay2 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 2)) > 0 ? Relay.Relay3 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 3)) > 0 ? Relay.Relay4 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 4)) > 0 ? Relay.Relay5 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 5)) > 0 ? Relay.Relay6 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 6)) > 0 ? Relay.Relay7 : 0;
-                relaysToSet |= (byteModel.ByteValue & (1 << 7)) > 0 ? Relay.Relay8 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 0)) > 0 ? Relay.Relay0 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 1)) > 0 ? Relay.Relay1 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 2)) > 0 ? Relay.Relay2 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 3)) > 0 ? Relay.Relay3 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 4)) > 0 ? Relay.Relay4 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 5)) > 0 ? Relay.Relay5 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 6)) > 0 ? Relay.Relay6 : 0;
+                relaysToSet |= (byteModel.ByteValue & (1 << 7)) > 0 ? Relay.Relay7 : 0;
 
-                aDQ_CDI_BB_Rev2.SetRelays(relaysToSet, GlobalEnums.Mode.Average);
+                aDQ_CDI_BB_Rev2.SetRelays(relaysToSet, GlobalEnums.Mode.OnExclusiv);
             }
             catch (Exception ex)
             {
@@ -322,6 +322,8 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
+    // The four CDI_Rev2_Power_* classes below repeat the single-class files of the same names, which are the ones built.
+#if ADQ_CDI_BB_REV2_GET_SET_REPEATS
     /// <summary>
     /// Reads the INA configuration of the CDI channel from the board and pushes it into the INA226
     /// configuration model through the base class's SetView.
@@ -567,4 +569,5 @@ namespace I2CBoardApplication.Commands
 
 
     }
+#endif
 }

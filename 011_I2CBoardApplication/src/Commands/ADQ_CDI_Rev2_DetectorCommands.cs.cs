@@ -29,6 +29,8 @@ using System.Windows.Threading;
 
 namespace I2CBoardApplication.Commands
 {
+    // Only CDI_Rev2_UBusUDiff_OpenConfigPopupINACommand is built from this file; the other classes repeat the single-class files of the same names, which are the ones built.
+#if ADQ_CDI_REV2_DETECTOR_REPEATS
 	/// <summary>
 	/// Pushes PowerModel.PowerRelay to the board when executed.
 	/// </summary>
@@ -319,6 +321,7 @@ namespace I2CBoardApplication.Commands
         }
     }
 
+#endif
     /// <summary>
     /// Opens a modal INA configuration dialog for the channel in cDI_UBusUDiffModel, choosing the
     /// INA228 or INA226 variant by the board's factory revision.
@@ -393,6 +396,7 @@ namespace I2CBoardApplication.Commands
         }
     }
 
+#if ADQ_CDI_REV2_DETECTOR_REPEATS
     /// <summary>
     /// Reads the channel's averaging mode and conversion times from the board and pushes them into
     /// the dialog model through SetView.
@@ -429,4 +433,5 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
+#endif
 }

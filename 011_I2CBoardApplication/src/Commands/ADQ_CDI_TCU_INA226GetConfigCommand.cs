@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands
             GlobalEnums.INAAveragingMode averagingMode;
             GlobalEnums.INA226ConversionTime voltageConversionTime, shuntConversionTime;
             tcu.GetINAConfiguration(inaChip,out averagingMode, out voltageConversionTime, out shuntConversionTime);
-            SetView(averagingMode, shuntConversionTime, voltageConversionTime, INA226.AlertFunction.None);
+            SetView((PELRERIO.Circuits.Chips.INA226.INA226.AveragingMode)averagingMode, (PELRERIO.Circuits.Chips.INA226.INA226.ConversionTime)shuntConversionTime, (PELRERIO.Circuits.Chips.INA226.INA226.ConversionTime)voltageConversionTime, INA226.AlertFunction.None, 0);
         }
     }
 }

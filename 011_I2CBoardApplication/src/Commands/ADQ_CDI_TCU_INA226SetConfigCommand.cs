@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            aDQ_CDI_TCU.SetINAConfiguration(inaChip, iNA226ConfigurationModel.SelectedAveragingMode.AveragingMode, iNA226ConfigurationModel.SelectedShuntConversionTime.ConversionTime, iNA226ConfigurationModel.SelectedBusConversionTime.ConversionTime);
+            aDQ_CDI_TCU.SetINAConfiguration(inaChip, (PELRERIO.Cards.Constants.GlobalEnums.INAAveragingMode)iNA226ConfigurationModel.SelectedAveragingMode.AveragingMode, (PELRERIO.Cards.Constants.GlobalEnums.INA226ConversionTime)iNA226ConfigurationModel.SelectedShuntConversionTime.ConversionTime, (PELRERIO.Cards.Constants.GlobalEnums.INA226ConversionTime)iNA226ConfigurationModel.SelectedBusConversionTime.ConversionTime);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                this.aDQ_LB_BB.LB_BM_Rev2_Modules[(int)this.aDQ_LB_BM_Model.Module].GetID(this.aDQ_LB_BB.URef, this.aDQ_LB_BM_Model.Module, out double[] resistor, out double[] power);
+                this.aDQ_LB_BB.GetID(this.aDQ_LB_BM_Model.Module, out double[] resistor, out double[] power);
 
                 this.aDQ_LB_BM_Model.LM_ViewModel0.ADQ_LB_LM_Model.Resistor = new double[] { resistor[0], resistor[1], resistor[2], resistor[3] };
                 this.aDQ_LB_BM_Model.LM_ViewModel1.ADQ_LB_LM_Model.Resistor = new double[] { resistor[4], resistor[5], resistor[6], resistor[7] };

@@ -13,15 +13,13 @@ namespace I2CBoardApplication.Commands
         private readonly ADQ_LB_BB aDQ_LB_BB;
         private readonly ADQ_LB_FanStatusModel aDQ_LB_FanStatusModel;
         private readonly ADQ_LB_BB.Fan fan;
-        private readonly uint connectedBMModule;
 
-        public ADQ_LB_BB_UpdateFanStatusCommand(MainModel mainModel, uint connectedBMModule, ADQ_LB_BB.Fan fan, ADQ_LB_BB aDQ_LB_BB, ADQ_LB_FanStatusModel aDQ_LB_FanStatusModel)
+        public ADQ_LB_BB_UpdateFanStatusCommand(MainModel mainModel, ADQ_LB_BB.Fan fan, ADQ_LB_BB aDQ_LB_BB, ADQ_LB_FanStatusModel aDQ_LB_FanStatusModel)
         {
             this.mainModel = mainModel;
             this.aDQ_LB_BB = aDQ_LB_BB;
             this.aDQ_LB_FanStatusModel = aDQ_LB_FanStatusModel;
             this.fan = fan;
-            this.connectedBMModule = connectedBMModule;
         }
 
         public override bool CanExecute(object parameter)
@@ -33,7 +31,7 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                aDQ_LB_BB.GetFanStatus(fan, connectedBMModule, out ADQ_LB_BB.FanStatus fanStatus);
+                aDQ_LB_BB.GetFanStatus(fan, out ADQ_LB_BB.FanStatus fanStatus);
                 aDQ_LB_FanStatusModel.FanStatus = fanStatus;
             }
             catch (Exception exception)

@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands
             try
             {
                 aDQ_LB_UCM.Reset();
-                aDQ_LB_UCM_ViewModel.Synchronize();
+                aDQ_LB_UCM_ViewModel.Sync();
             }
             catch (Exception exception)
             {

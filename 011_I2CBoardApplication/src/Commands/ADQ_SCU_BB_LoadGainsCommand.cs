@@ -65,14 +65,14 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc />
         public override void Execute(object parameter)
         {
-            if (this.aDQ_SCU_BB_AIModel.SelectedUserId == ADQ_SCU_UserGains.CalibrationId.CalibrationValueFromFactory)
+            if (this.aDQ_SCU_BB_AIModel.SelectedUserId == PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY)
                 return;
 
             uint userId = ADQ_SCU_UserGains.GetUserIdFromCalibrationId(this.aDQ_SCU_BB_AIModel.SelectedUserId);
 
             this.aDQ_SCU_BB.ReadGainsFromEEPROM(out ADQ_SCU_UserGains.StructADQ_SCU_Gains gains, userId);
 
-            for (uint channel = 0; channel <= (int)ADQ_SCU_BB.Channel.Channel31; channel++)
+            for (uint channel = 0; channel <= 31; channel++)
             {
                 this.aDQ_SCU_BB_AIModel.Attenuations[channel] = (bool)gains.Gains[channel].AIAttenuation
                                 ? ADQ_SCU_BB.Attenuation.High

@@ -71,14 +71,14 @@ namespace I2CBoardApplication.Commands
                 Gains = new ADQ_SCU_UserGains.StructADQ_SCU_Gain[32]
             };
 
-            for (uint channel = 0; channel <= (int)ADQ_SCU_BB.Channel.Channel31; channel++)
+            for (uint channel = 0; channel <= 31; channel++)
             {
                 gains.Gains[channel].AIAnalogInputGain = (bool)this.aDQ_SCU_BB_AIModel.AIGains[channel].Equals(ADQ_SCU_BB.AIGain.High);
                 gains.Gains[channel].AIAttenuation     = (bool)this.aDQ_SCU_BB_AIModel.Attenuations[channel].Equals(ADQ_SCU_BB.Attenuation.High);
                 gains.Gains[channel].AIGain            = this.aDQ_SCU_BB_AIModel.Gains[channel];
             }
 
-            if (this.aDQ_SCU_BB_AIModel.SelectedUserId == ADQ_SCU_UserGains.CalibrationId.CalibrationValueFromFactory)
+            if (this.aDQ_SCU_BB_AIModel.SelectedUserId == PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY)
                 return;
 
             uint userId = ADQ_SCU_UserGains.GetUserIdFromCalibrationId(this.aDQ_SCU_BB_AIModel.SelectedUserId);

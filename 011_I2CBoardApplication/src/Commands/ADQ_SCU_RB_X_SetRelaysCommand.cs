@@ -53,9 +53,9 @@ namespace I2CBoardApplication.Commands
                     // Parameter 0x55 (85) first switches the odd group off and then the even group
                     // on.
                     case 0x55:
-                        ADQ_31_RB_X.RelayRB r1 = ADQ_31_RB_X.RelayRB.odd;
+                        ADQ_31_RB_X.RelayRB r1 = (ADQ_31_RB_X.RelayRB)0x1111_5555;
                         aDQ_31_RB_X.SetRelays(r1, GlobalEnums.Mode.Off);
-                        r1 = ADQ_31_RB_X.RelayRB.even;
+                        r1 = (ADQ_31_RB_X.RelayRB)0x4444_AAAA;
                         aDQ_31_RB_X.SetRelays(r1, GlobalEnums.Mode.On);
                         aDQ_SCU_RB_X_ViewModel.ADQ_SCU_RB_X_GetRelayCommand.Execute(null);
 
@@ -63,16 +63,16 @@ namespace I2CBoardApplication.Commands
                     // Parameter 0xAA (170) does the reverse: even off first, then odd on. For
                     // example, the string "170" converts to 0xAA and lands here.
                     case 0xAA:
-                        ADQ_31_RB_X.RelayRB re1 = ADQ_31_RB_X.RelayRB.even;
+                        ADQ_31_RB_X.RelayRB re1 = (ADQ_31_RB_X.RelayRB)0x4444_AAAA;
                         aDQ_31_RB_X.SetRelays(re1, GlobalEnums.Mode.Off);
-                        re1 = ADQ_31_RB_X.RelayRB.odd;
+                        re1 = (ADQ_31_RB_X.RelayRB)0x1111_5555;
                         aDQ_31_RB_X.SetRelays(re1, GlobalEnums.Mode.On);
                         aDQ_SCU_RB_X_ViewModel.ADQ_SCU_RB_X_GetRelayCommand.Execute(null);
                         break;
                     // Any other value, including the 0 from a failed conversion, switches all
-                    // relays on through RelayRB.allOn.
+                    // relays on through the all-relays mask.
                     default:
-                        ADQ_31_RB_X.RelayRB re = ADQ_31_RB_X.RelayRB.allOn;
+                        ADQ_31_RB_X.RelayRB re = (ADQ_31_RB_X.RelayRB)0x5555_FFFF;
                         aDQ_31_RB_X.SetRelays(re, GlobalEnums.Mode.On);
                         aDQ_SCU_RB_X_ViewModel.ADQ_SCU_RB_X_GetRelayCommand.Execute(null);
                         break;

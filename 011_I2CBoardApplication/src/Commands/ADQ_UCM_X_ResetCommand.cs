@@ -30,7 +30,7 @@ namespace I2CBoardApplication.Commands
             try
             {
                 aDQ_UCM_X.Reset();
-                aDQ_UCM_X_ViewModel.Synchronize(aDQ_UCM_X.Version);
+                aDQ_UCM_X_ViewModel.Sync();
             }
             catch (Exception ex)
             {

@@ -42,12 +42,12 @@ namespace I2CBoardApplication.Commands
                 // des INA226 ausgelesen
 
                 // erst einmal die internen Variablen in der Card auslesen lassen
-                aDQ_CDI_BB_Rev2.GetINAConfiguration(num, out INA226.AveragingMode averagingMode, out INA226.ConversionTime shuntConversionTime, out INA226.ConversionTime busConversionTime, out PELRERIO.Cards.Constants.GlobalEnums.INASoftwareAveragingMode softwareAveragingMode); 
+                aDQ_CDI_BB_Rev2.GetINAConfiguration((ADQ_CDI_BB_Rev2.AIChannel)num, out PELRERIO.Cards.Constants.GlobalEnums.INAAveragingMode averagingMode, out PELRERIO.Cards.Constants.GlobalEnums.INA226ConversionTime shuntConversionTime, out PELRERIO.Cards.Constants.GlobalEnums.INA226ConversionTime busConversionTime, out PELRERIO.Cards.Constants.GlobalEnums.INASoftwareAveragingMode softwareAveragingMode); 
 
                 // nun die internen Models updaten. Die View zieht sich die Änderungen
-                iNA226ConfigurationModel.AveragingMode              = averagingMode;
-                iNA226ConfigurationModel.ShuntConversionTime        = shuntConversionTime;
-                iNA226ConfigurationModel.BusConversionTime          = busConversionTime;
+                iNA226ConfigurationModel.AveragingMode              = (INA226.AveragingMode)averagingMode;
+                iNA226ConfigurationModel.ShuntConversionTime        = (INA226.ConversionTime)shuntConversionTime;
+                iNA226ConfigurationModel.BusConversionTime          = (INA226.ConversionTime)busConversionTime;
             }
             catch (System.Exception e)
             {

@@ -30,8 +30,8 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                this.aDQ_CDI_BB_Rev2.SetINAConfiguration(num, iNA226ConfigurationModel.SelectedAveragingMode.AveragingMode,
-                iNA226ConfigurationModel.SelectedShuntConversionTime.ConversionTime, iNA226ConfigurationModel.SelectedBusConversionTime.ConversionTime);
+                this.aDQ_CDI_BB_Rev2.SetINAConfiguration((ADQ_CDI_BB_Rev2.AIChannel)num, (PELRERIO.Cards.Constants.GlobalEnums.INAAveragingMode)iNA226ConfigurationModel.SelectedAveragingMode.AveragingMode,
+                (PELRERIO.Cards.Constants.GlobalEnums.INA226ConversionTime)iNA226ConfigurationModel.SelectedShuntConversionTime.ConversionTime, (PELRERIO.Cards.Constants.GlobalEnums.INA226ConversionTime)iNA226ConfigurationModel.SelectedBusConversionTime.ConversionTime, PELRERIO.Cards.Constants.GlobalEnums.INASoftwareAveragingMode.SWA1);
             }
             catch (Exception ex)
             {

@@ -41,19 +41,19 @@ namespace I2CBoardApplication.Commands
                 case GlobalEnums.DigitalPortType.DIO:
                     this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Dut0, out var outConfig, out var outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut0ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
-                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSink :
+                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.Sink ? GlobalEnums.DigitalPortConfiguration.OutputSink :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSource;
                     this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Dut1, out outConfig, out outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut1ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
-                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSink :
+                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.Sink ? GlobalEnums.DigitalPortConfiguration.OutputSink :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSource;
                     this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Dut2, out outConfig, out outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut2ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
-                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSink :
+                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.Sink ? GlobalEnums.DigitalPortConfiguration.OutputSink :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSource;
                     this.galleTec_CDI_BB.GetConfigDigitalPort(ADQ_CDI_BB.DUT.Dut3, out outConfig, out outStruConfig);
                     this.galleTec_CDI_BB_DigitalPortsModel.DIODut3ByteExtViewModel.ByteExtModel.PortConfiguration = outConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutConfig.Input ? GlobalEnums.DigitalPortConfiguration.Input :
-                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.OpenDrain ? GlobalEnums.DigitalPortConfiguration.OutputSink :
+                                                                                                               outStruConfig == PELRERIO.Circuits.Chips.PCA9698.PCA9698.OutStructureConfig.Sink ? GlobalEnums.DigitalPortConfiguration.OutputSink :
                                                                                                                GlobalEnums.DigitalPortConfiguration.OutputSource;
                     break;
                 default:

@@ -618,7 +618,7 @@ namespace I2CBoardApplication.Commands
                 // no log line.
                 switch (device.State)
                 {
-                    case UnidentifiedDevice.IdentificationState.Unknown:
+                    case UnidentifiedDevice.IdentificationState.Eeprom52Unformated:
                         mainModel.AddInfo($"Found non-CYNOTEC-device (unknown EEPROM signature) @ { device.i2CModule.Name }, path { device.StringI2CPath } ! ");
                         break;
                     case UnidentifiedDevice.IdentificationState.Eeprom50NoneDetected:

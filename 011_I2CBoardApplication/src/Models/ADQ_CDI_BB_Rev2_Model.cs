@@ -9,6 +9,7 @@
 using I2CBoardApplication.Commands;
 using I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands;
 using I2CBoardApplication.ViewModels;
+using I2CBoardApplication.ViewModels.ADQ_CDI_BB_Rev2_ViewModels.SubViewModels;
 using PELRERIO.Cards;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Utilities;
@@ -197,7 +198,7 @@ namespace I2CBoardApplication.Models
             getSingleValueCommand = new ADQ_CDI_BB_Rev2_GetLM75ACommand(mainModel, aDQ_CDI_BB_Rev2, lM75AModel);
             lM75AGetTemperatureCommand = new ADQ_CDI_BB_Rev2_GetLM75ATemperatureCommand(mainModel, aDQ_CDI_BB_Rev2, lM75AModel);
             setLM75ACommand = new ADQ_CDI_BB_Rev2_SetLM75ACommand(mainModel, aDQ_CDI_BB_Rev2, lM75AModel);
-            LM75AViewModel = new LM75AViewModel(lM75AModel, getSingleValueCommand, lM75AGetTemperatureCommand, setLM75ACommand);
+            LM75AViewModel = new LM75AViewModel(lM75AModel, (GetLM75ACommand)getSingleValueCommand, (GetLM75ATemperatureCommand)lM75AGetTemperatureCommand, (SetLM75ACommand)setLM75ACommand);
             #endregion
         }
         /// <summary>

@@ -161,37 +161,37 @@ namespace I2CBoardApplication.Models
                 return 0;
             switch (el.EnumValue)
             {
-                case ADQ_SCU_BB.Gain.G6Dot0dB:
+                case ADQ_SCU_BB.Gain.G0Dot0dB:
                     return 0;
-                case ADQ_SCU_BB.Gain.G9Dot5dB:
+                case ADQ_SCU_BB.Gain.G6Dot0dB:
                     return 6;
-                case ADQ_SCU_BB.Gain.G12Dot0dB:
+                case ADQ_SCU_BB.Gain.G9Dot5dB:
                     return 9.5;
-                case ADQ_SCU_BB.Gain.G14Dot0dB:
+                case ADQ_SCU_BB.Gain.G12Dot0dB:
                     return 12;
-                case ADQ_SCU_BB.Gain.G15Dot6dB:
+                case ADQ_SCU_BB.Gain.G14Dot0dB:
                     return 14;
-                case ADQ_SCU_BB.Gain.G16Dot9dB:
+                case ADQ_SCU_BB.Gain.G15Dot6dB:
                     return 15.6;
-                case ADQ_SCU_BB.Gain.G18Dot1dB:
+                case ADQ_SCU_BB.Gain.G16Dot9dB:
                     return 16.9;
-                case ADQ_SCU_BB.Gain.G19Dot1dB:
+                case ADQ_SCU_BB.Gain.G18Dot1dB:
                     return 18.1;
-                case ADQ_SCU_BB.Gain.G20Dot0dB:
+                case ADQ_SCU_BB.Gain.G19Dot1dB:
                     return 19.1;
-                case ADQ_SCU_BB.Gain.G20Dot8dB:
+                case ADQ_SCU_BB.Gain.G20Dot0dB:
                     return 20.0;
-                case ADQ_SCU_BB.Gain.G21Dot6dB:
+                case ADQ_SCU_BB.Gain.G20Dot8dB:
                     return 20.8;
-                case ADQ_SCU_BB.Gain.G22Dot3dB:
+                case ADQ_SCU_BB.Gain.G21Dot6dB:
                     return 21.6;
-                case ADQ_SCU_BB.Gain.G22Dot9dB:
+                case ADQ_SCU_BB.Gain.G22Dot3dB:
                     return 22.3;
-                case ADQ_SCU_BB.Gain.G23Dot5dB:
+                case ADQ_SCU_BB.Gain.G22Dot9dB:
                     return 22.9;
-                case ADQ_SCU_BB.Gain.G24Dot1dB:
+                case ADQ_SCU_BB.Gain.G23Dot5dB:
                     return 23.5;
-                case ADQ_SCU_BB.Gain.Gain_16:
+                case ADQ_SCU_BB.Gain.G24Dot1dB:
                     return 24.1;
                 default:
                     return 0;
@@ -200,6 +200,7 @@ namespace I2CBoardApplication.Models
 
         private static List<EnumElement> gains = new List<EnumElement>
         {
+            new EnumElement(ADQ_SCU_BB.Gain.G0Dot0dB),
             new EnumElement(ADQ_SCU_BB.Gain.G6Dot0dB),
             new EnumElement(ADQ_SCU_BB.Gain.G9Dot5dB),
             new EnumElement(ADQ_SCU_BB.Gain.G12Dot0dB),
@@ -214,8 +215,7 @@ namespace I2CBoardApplication.Models
             new EnumElement(ADQ_SCU_BB.Gain.G22Dot3dB),
             new EnumElement(ADQ_SCU_BB.Gain.G22Dot9dB),
             new EnumElement(ADQ_SCU_BB.Gain.G23Dot5dB),
-            new EnumElement(ADQ_SCU_BB.Gain.G24Dot1dB),
-            new EnumElement(ADQ_SCU_BB.Gain.Gain_16)
+            new EnumElement(ADQ_SCU_BB.Gain.G24Dot1dB)
         };
         public List<EnumElement> Gains
         {

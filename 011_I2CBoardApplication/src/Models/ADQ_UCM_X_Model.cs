@@ -125,6 +125,7 @@ namespace I2CBoardApplication.Models
 
 
         public LM75AViewModel LM75AViewModel { get; }
+        public ADQ_UCM_00_A_Model GALLETEC_UCM_00_A_Model { get; } = new ADQ_UCM_00_A_Model();
 
         public ADQ_UCM_X_Model(MainModel mainModel, ADQ_UCM_X aDQ_UCM_X)
         {

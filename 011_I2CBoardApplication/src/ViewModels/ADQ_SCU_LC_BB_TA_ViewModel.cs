@@ -11,6 +11,7 @@ using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 
 using I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands;
+using I2CBoardApplication.Commands.GALLETEC_SCU_LC_BB_TA_Commands;
 using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models.ADQ_SCU_LC_BB_TA_Models;
 

@@ -40,7 +40,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
             {
                 ADQ_CDI_PB_INA228Configuration_ViewModel viewModel = new ADQ_CDI_PB_INA228Configuration_ViewModel(
                     channel: channel,
-                    main_model: mainModel,
+                    mainModel: mainModel,
                     board: board);
 
                 PopUpWindow popUpWindow = new PopUpWindow();

@@ -48,7 +48,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
                 aDQ_LB_BB_UCM_TA.SetOpenCollectorB(model.OpenCollectorB);
                 aDQ_LB_BB_UCM_TA.SetLED1(model.LED1);
                 aDQ_LB_BB_UCM_TA.SetLED2(model.LED2);
-                aDQ_LB_BB_UCM_TA.ReadPorts(out var port0, out var port1, out var port2, out var port3, out var port4);
+                aDQ_LB_BB_UCM_TA.ReadPorts(out bool[] port0, out bool[] port1, out bool[] port2, out bool[] port3, out bool[] port4);
                 model.Port4Values = port4;
             }
             catch (Exception ex)

@@ -38,7 +38,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
                 aDQ_SCU_LC_BB_TA_Model.aDQ_SCU_LC_BB_TA.SetBNCToEXT(aDQ_SCU_LC_BB_TA_Model.BNCToEXT);
 
                 // When BNC To EXT is BNC and AOChannel is not off move it off
-                if (aDQ_SCU_LC_BB_TA_Model.BNCToEXT == PELRERIO.Cards.ADQ_SCU_LC_BB_TA.BNCToEXT.BNC &&
+                if (aDQ_SCU_LC_BB_TA_Model.BNCToEXT == PELRERIO.Cards.Constants.GlobalEnums.RelayValue.Off &&
                     aDQ_SCU_LC_BB_TA_Model.AOChannel != PELRERIO.Cards.ADQ_SCU_BB.AOChannel.None)
                 {
                     // Reached only when BNC was just selected and AOChannel holds any value other

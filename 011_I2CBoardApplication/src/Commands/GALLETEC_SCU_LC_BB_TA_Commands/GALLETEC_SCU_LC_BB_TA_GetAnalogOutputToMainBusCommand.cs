@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands.GALLETEC_SCU_LC_BB_TA_Commands
             PELRERIO.Cards.ADQ_SCU_BB.AOChannel channel = default;
             try
             {
-                galleTec_SCU_LC_BB_TA_Model.galleTec_SCU_LC_BB_TA.GetAnalogOutputToMainBus(ref channel);
+                galleTec_SCU_LC_BB_TA_Model.aDQ_SCU_LC_BB_TA.GetAnalogOutputToMainBus(out channel);
                 galleTec_SCU_LC_BB_TA_Model.AOChannel = channel;
             }
             catch (Exception e)

@@ -29,7 +29,7 @@ namespace I2CBoardApplication.ViewModels.ADQ_SCU_LC_BB_TA_ViewModels
         {
             bool flag = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == aIChannel;
             bool flag2 = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == (~aIChannel & aIChannel);
-            if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)(-1))
+            if (!flag && !flag2 && aIChannel == unchecked((ADQ_SCU_BB.AIChannel)(-1)))
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
@@ -45,7 +45,7 @@ namespace I2CBoardApplication.ViewModels.ADQ_SCU_LC_BB_TA_ViewModels
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
-            else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)(-16777216))
+            else if (!flag && !flag2 && aIChannel == unchecked((ADQ_SCU_BB.AIChannel)(-16777216)))
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }

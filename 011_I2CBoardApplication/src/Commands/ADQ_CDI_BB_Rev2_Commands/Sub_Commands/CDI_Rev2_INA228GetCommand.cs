@@ -33,7 +33,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
             try
             {
                 aDQ_CDI_BB_Rev2.GetINAConfiguration(aIChannel, out averagingMode, out shuntConversionTime, out busConversionTime, out softwareAveragingMode);
-                SetView(averagingMode, shuntConversionTime, busConversionTime);
+                SetView((PELRERIO.Circuits.Chips.INA228.INA228.AveragingMode)averagingMode, (PELRERIO.Circuits.Chips.INA228.INA228.ConversionTime)shuntConversionTime, (PELRERIO.Circuits.Chips.INA228.INA228.ConversionTime)busConversionTime);
             }
             catch (Exception exep)
             {

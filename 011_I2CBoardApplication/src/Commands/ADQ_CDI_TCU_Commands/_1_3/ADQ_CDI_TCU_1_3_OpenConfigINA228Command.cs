@@ -36,9 +36,9 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands._1_3
             try
             {
                 INA228ConfigViewModel viewModel = new INA228ConfigViewModel(
-                    model_Load: mainModel,
-                    set_model: model => tcu.SetINAConfiguration(inaChip, model.SelectedAvgMode, model.SelectedShuntConversion, model.SelectedBusConversion, model.SelectedSoftwareAvgMode),
-                    load_model: model =>
+                    mainModel: mainModel,
+                    setINAConfig: model => tcu.SetINAConfiguration(inaChip, model.SelectedAvgMode, model.SelectedShuntConversion, model.SelectedBusConversion, model.SelectedSoftwareAvgMode),
+                    getINAConfig: model =>
                     {
                         tcu.GetINAConfiguration(inaChip, out INAAveragingMode mode, out INA228ConversionTime shuntConversion, out INA228ConversionTime busConversion, out INASoftwareAveragingMode softwareAveragingMode);
                         model.SelectedAvgMode = mode;
@@ -46,10 +46,10 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands._1_3
                         model.SelectedBusConversion = busConversion;
                         model.SelectedSoftwareAvgMode = softwareAveragingMode;
                     },
-                    label1: "BUS ",
-                    label2: "DIFF",
+                    busLabel: "BUS ",
+                    shuntLabel: "DIFF",
                     shuntVisibility: System.Windows.Visibility.Visible,
-                    busVisbility: System.Windows.Visibility.Visible
+                    busVisibility: System.Windows.Visibility.Visible
                     );
 
                 PopUpWindow popUpWindow = new PopUpWindow();

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace I2CBoardApplication.Views.ADQ_CDI_PB_Views
+{
+    public partial class ADQ_CDI_PB_INA228Configuration : UserControl
+    {
+        public ADQ_CDI_PB_INA228Configuration()
+        {
+            InitializeComponent();
+        }
+    }
+}
