@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState.Equals(MainModel.State.Connected);
+            return mainModel.CurrentState.Equals(MainModel.State.Idle);
         }
 
         public override void Execute(object parameter)
@@ -58,7 +58,7 @@ namespace I2CBoardApplication.Commands
             if (TimerInaAlert.IsEnabled)
             {
                 TimerInaAlert.Stop();
-                aDQ_4X_Model.UpdateInaAlert(Enumerable.Repeat(ADQ_4X.Alert.StateX, 8).ToArray());
+                aDQ_4X_Model.UpdateInaAlert(Enumerable.Repeat(ADQ_4X.Alert.Invalid, 8).ToArray());
                 aDQ_4X_Model.InaAlertLabel = "Disabled";
             }
         }

@@ -56,7 +56,7 @@ namespace I2CBoardApplication.Commands
         ///   <see langword="true" /> if this command can be executed; otherwise, <see langword="false" />.
         /// </returns>
         /// <inheritdoc />
-        public override bool CanExecute(object parameter) => this.mainModel.CurrentState == MainModel.State.Connected;
+        public override bool CanExecute(object parameter) => this.mainModel.CurrentState == MainModel.State.Idle;
 
         /// <summary>
         /// Defines the method to be called when the command is invoked.
@@ -65,22 +65,22 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc />
         public override void Execute(object parameter)
         {
-            if (this.aDQ_SCU_BB_AIModel.SelectedUserId == ADQ_SCU_UserGains.CalibrationId.CalibrationValueFromFactory)
+            if (this.aDQ_SCU_BB_AIModel.SelectedUserId == PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY)
                 return;
 
             uint userId = ADQ_SCU_UserGains.GetUserIdFromCalibrationId(this.aDQ_SCU_BB_AIModel.SelectedUserId);
 
             this.aDQ_SCU_BB.ReadGainsFromEEPROM(out ADQ_SCU_UserGains.StructADQ_SCU_Gains gains, userId);
 
-            for (uint channel = 0; channel <= (int)ADQ_SCU_BB.Channel.Channel31; channel++)
+            for (uint channel = 0; channel <= 31; channel++)
             {
                 this.aDQ_SCU_BB_AIModel.Attenuations[channel] = (bool)gains.Gains[channel].AIAttenuation
-                                ? ADQ_SCU_BB.Attenuation.Attenuation3To1
-                                : ADQ_SCU_BB.Attenuation.Attenuation1To1;
+                                ? ADQ_SCU_BB.Attenuation.High
+                                : ADQ_SCU_BB.Attenuation.Low;
 
                 this.aDQ_SCU_BB_AIModel.AIGains[channel] = (bool)gains.Gains[channel].AIAnalogInputGain
-                                ? ADQ_SCU_BB.AIGain.Gainx2
-                                : ADQ_SCU_BB.AIGain.GainUnity;
+                                ? ADQ_SCU_BB.AIGain.High
+                                : ADQ_SCU_BB.AIGain.Low;
 
                 this.aDQ_SCU_BB_AIModel.Gains[channel] = gains.Gains[channel].AIGain;
             }

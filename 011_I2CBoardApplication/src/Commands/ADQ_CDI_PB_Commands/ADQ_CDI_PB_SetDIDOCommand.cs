@@ -35,7 +35,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -44,8 +44,8 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
             {
                 switch (digitalBoardType)
                 {
-                    case GlobalEnums.DigitalPortType.DO_BOARD:
-                    case GlobalEnums.DigitalPortType.DIDO_BOARD:
+                    case GlobalEnums.DigitalPortType.DO:
+                    case GlobalEnums.DigitalPortType.DIO:
                         {
                             board.WriteDO(doModel.ByteValue);
                             break;
