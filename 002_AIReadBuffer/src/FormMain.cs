@@ -172,6 +172,7 @@ namespace AIReadBuffer
                 return;
             }
 
+            textBoxActualFrequency.Text = textBoxSampleTime.Text = textBoxDuration.Text = String.Empty;
             try
             {
                 _selectedAiModule.DesiredSampleFrequency = ParseDoubleValue(textBoxSampleFrequency.Text);
