@@ -56,8 +56,8 @@ namespace I2CBoardsA.Tests
 
         /// <summary>The boards of part A (the other families' EEPROMs stay blank here).</summary>
         static bool Ours(Signatures.Entry e) =>
-            new[] { "ADQ-4", "ADQ-31-RB-", "ADQ-SCU-RB-", "ADQ-61", "ADQ-63", "ADQ-153", "ADQ-LB-BB-UCM-TA", "MCS-" }.Any(e.Board.StartsWith) ||
-            e.Board.StartsWith("ADQ-UCM-") && !e.Keys.ContainsKey("usedas");
+            new[] { "ADQ-4", "ADQ-31-RB-", "ADQ-SCU-RB-", "ADQ-61", "ADQ-63", "ADQ-153", "ADQ-LB-", "MCS-" }.Any(e.Board.StartsWith) ||
+            e.Board.StartsWith("ADQ-UCM-") && !(e.Keys.TryGetValue("usedas", out string u) && u.StartsWith("ADQ_SCU_LC_BB_TA"));
 
         internal static I2CModule Module => Factory.GetI2CModule(1, 2);
 
