@@ -144,6 +144,7 @@ namespace I2CBoardsA.Tests
             // a second search reads the stored numbers from the EEPROM
             Bus.Factory.RemoveI2CBoards(Bus.Module);
             Bus.Factory.SearchI2CBoards(Bus.Module);
+            Assert.Single(Bus.Factory.ADQ_63_TAs);   // the module's boards were removed before, each kind
             Ucm("ADQ-UCM-0/0A").GetAndCheckURNSerialNumbers(out _, out ok2, out _, out ok4, out _, out ok8);
             Assert.Equal((true, true, false), (ok2, ok4, ok8));
             Assert.Throws<NotSupportedException>(() => Ucm("ADQ-UCM-24/16").SetURNSerialNumbers(default));

@@ -656,9 +656,9 @@ namespace PELRERIO.Cards
       {
         ADQ_LB_UCMs.Remove(adqLbUcm);
       }
-      foreach (ADQ_LB_UCM adqLbUcm in ADQ_LB_UCMs.Where(m => m.ConnectedViaModule(i2cModule)).ToList())
+      foreach (ADQ_63_TA adq63Ta in ADQ_63_TAs.Where(m => m.ConnectedViaModule(i2cModule)).ToList())
       {
-        ADQ_LB_UCMs.Remove(adqLbUcm);
+        ADQ_63_TAs.Remove(adq63Ta);
       }
       foreach (ADQ_SCU_ADJ adqScuAdj in ADQ_SCU_ADJs.Where(m => m.ConnectedViaModule(i2cModule)).ToList())
       {
