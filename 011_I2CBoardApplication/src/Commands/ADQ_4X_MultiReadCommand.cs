@@ -31,7 +31,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Default;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -69,7 +69,7 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FactoryCalibration);
+                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FACTORY);
                 aDQ_4X_ChannelModel.Current = ampValue.ToString();
                 aDQ_4X_ChannelModel.Voltage = voltValue.ToString();
             }

@@ -25,14 +25,14 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Default;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
         {
             try
             {
-                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FactoryCalibration);
+                aDQ_4X.GetMeasurement(aDQ_4X_ChannelModel.Channel, out double voltValue, out double ampValue, GlobalEnums.CalibrationId.FACTORY);
                 aDQ_4X_ChannelModel.Current = ampValue.ToString();
                 aDQ_4X_ChannelModel.Voltage = voltValue.ToString();
             }

@@ -5,7 +5,7 @@
  * construction, whether this load module is present.
  */
 using PELRERIO.Cards;
-using PELRERIO.Cards.ADQ_LB_UCM;
+using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.Cards.Constants;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Commands;
@@ -74,9 +74,9 @@ namespace I2CBoardApplication.Models
         for (int n = 0; n < 4; n++)
         {
           if (value.HasFlag(aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.Channel))
-            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.closedVoltmeter;
+            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.On;
           else
-            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.open;
+            aDQ_LB_LoadRelay_ChannelViewModels[n].ChannelModel.RelayValueLoad = GlobalEnums.RelayValue.Off;
         }
       }
     }
