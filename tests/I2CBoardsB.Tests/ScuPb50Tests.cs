@@ -89,9 +89,10 @@ namespace I2CBoardsB.Tests
             Assert.True(double.IsNaN(voltage));
             pb40.GetFactoryCalibrationDate(out date);
             Assert.Equal(new DateTime(), date);
+            // a relay without INAs throws inside the board's path, which the next call leaves again
+            Assert.Throws<ArgumentException>(() => pb40.GetMeasurement(ADQ_SCU_PB_50_Rev2.RelayPB.RUMain0, out _, out _, CalibrationId.NONE));
             pb40.GetMeasurement(ADQ_SCU_PB_50_Rev2.RelayPB.RUAux2, out voltage, out _, CalibrationId.NONE);
             Assert.Equal(24.0, voltage, 2);
-            Assert.Throws<ArgumentException>(() => pb40.GetMeasurement(ADQ_SCU_PB_50_Rev2.RelayPB.RUMain0, out _, out _, CalibrationId.NONE));
         }
 
         [Fact]
