@@ -165,7 +165,7 @@ EXPORT uint32_t adqAIReadContinuousStart(uint32_t b, uint32_t m, uint32_t notify
     if (e) return e;
     if (!ai_configured(md, s)) return sim_err(2, SIM_E_FREQUENCY_NOT_SET);
     if (notifyAfterFrames == 0) return sim_err(3, SIM_E_INVALID_PARAMETER);
-    if (callback) return sim_err(5, SIM_E_UNSUPPORTED);    /* only the polling form is simulated */
+    if (callback) return sim_cb_read_start(md, b, m, notifyAfterFrames, stopAfterFrames, s->nacq, callback, userContext, 1);
     sim_begin(md);
     pthread_mutex_lock(&md->lock);
     double now = sim_now();
@@ -284,4 +284,21 @@ EXPORT uint32_t adqAISetChannelHardwareRange(uint32_t b, uint32_t m, uint32_t ch
     snprintf(k, sizeof k, "hwrange%u", ch);
     sim_state_set(md, k, range);
     return 0;
+}
+
+/* the continuous acquisition, for adqAIReadContinuousStatus and adqGetNumberOfValuesTransferred (modules.c) */
+int sim_ai_cont_status(sim_module *m, unsigned long long *available, unsigned long long *acquired, unsigned *framelen, double *t0)
+{
+    ai_state *s = ai_get(m);
+    pthread_mutex_lock(&m->lock);
+    int run = s->cont;
+    double k = run ? floor((sim_now() - s->t0) * s->freq) : (double)s->delivered;
+    if (k < (double)s->delivered) k = (double)s->delivered;      /* a pending start trigger */
+    if (s->stop_after && k > (double)s->stop_after) k = (double)s->stop_after;
+    *acquired = (unsigned long long)k;
+    *available = *acquired - s->delivered;
+    *framelen = s->nacq;
+    *t0 = s->t0;
+    pthread_mutex_unlock(&m->lock);
+    return run;
 }

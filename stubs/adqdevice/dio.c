@@ -48,8 +48,8 @@ EXPORT uint32_t adqReadContinuousStart(uint32_t b, uint32_t m, uint32_t notifyAf
     if (md->type == SIM_DIO && sim_state_get(md, "direction", SIM_DIO_INPUT) != SIM_DIO_INPUT)
         return sim_err(2, SIM_E_NOT_INPUT_MODULE);
     if (notifyAfterValues == 0) return sim_err(3, SIM_E_INVALID_PARAMETER);
-    if (callback) return sim_err(5, SIM_E_UNSUPPORTED);   /* these programs read without a callback */
     if (md->frequency <= 0) return sim_err(2, SIM_E_FREQUENCY_NOT_SET);
+    if (callback) return sim_cb_read_start(md, b, m, notifyAfterValues, stopAfterValues, 1, callback, userContext, 0);
 
     dio_state *s = state_of(md);
     sim_begin(md);

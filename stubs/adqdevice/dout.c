@@ -1,6 +1,6 @@
 /*
  * Simulated ADQ board driver (stand-in for adqDevice_64.dll), written for these programs: buffered
- * digital output. adqWriteBuffer takes the values into the module's buffer (bufsize values) and
+ * digital output (and AO output, whose width= gives its code range). adqWriteBuffer takes the values into the module's buffer (bufsize values) and
  * returns; a thread of its own then outputs them repeatBuffer times at the frequency set with
  * adqSetFrequency, i.e. for values x repeats / frequency seconds, setting the module's output
  * (the persistent "out" state that adqWriteSingle also sets, so the board's DI/DIO inputs read the
@@ -51,7 +51,7 @@ static uint32_t dout_check(uint32_t b, uint32_t m, sim_module **pm)
     uint32_t e = sim_check(b, m, NULL, pm);
     if (e) return e;
     sim_module *md = *pm;
-    if (md->type != SIM_DO && !(md->type == SIM_DIO && sim_state_get(md, "direction", SIM_DIO_INPUT) == SIM_DIO_OUTPUT))
+    if (md->type != SIM_DO && md->type != SIM_AO && md->type != SIM_I2SO && !(md->type == SIM_DIO && sim_state_get(md, "direction", SIM_DIO_INPUT) == SIM_DIO_OUTPUT))
         return sim_err(2, SIM_E_NOT_OUTPUT_MODULE);
     return 0;
 }
@@ -105,7 +105,7 @@ EXPORT uint32_t adqWriteContinuousStatus(uint32_t b, uint32_t m, int32_t waitFor
     while (waitForIdle && md->running) pthread_cond_wait(&md->cond, &md->lock);
     int r = md->running;
     pthread_mutex_unlock(&md->lock);
-    if (acceptable) *acceptable = r ? 0 : (uint32_t)sim_conf_num(md, "bufsize", 0);
+    if (acceptable) *acceptable = r ? sim_wc_free(md) : (uint32_t)sim_conf_num(md, "bufsize", 0);
     if (running) *running = r;
     return 0;
 }

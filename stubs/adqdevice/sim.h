@@ -85,6 +85,7 @@ typedef struct sim_module {
     double cntr_t0;
     void *ext[8];             /* free slots for other files (name the slot in a comment here) */
                               /* ext[1]: ai.c (AI channel list, continuous acquisition, trigger) */
+                              /* ext[3]: modules.c (continuous writes, PWM, I2SO, calibration, averaging) */
 } sim_module;
 
 typedef struct sim_board {
@@ -135,6 +136,12 @@ unsigned sim_port_mask(sim_module *m);    /* (1<<PortWidthBits)-1 */
 /* ranges "rangeN=digmin,digmax,unit,physmin,physmax" (unit V, A, Ohm or a number) of AI/AO modules */
 int sim_range_count(sim_module *m);
 int sim_range_get(sim_module *m, unsigned r, unsigned *digmin, unsigned *digmax, unsigned *unit, double *pmin, double *pmax);
+
+/* modules.c: continuous reads handed a callback (ai.c, dio.c); free space of a continuous write (dout.c) */
+uint32_t sim_cb_read_start(sim_module *m, unsigned b, unsigned mi, unsigned notify, unsigned long long stop, unsigned framelen, void *cb, void *ctx, int ai);
+unsigned sim_wc_free(sim_module *m);
+/* ai.c: the continuous acquisition (frames available and acquired, frame length, start time); non-zero while it runs */
+int sim_ai_cont_status(sim_module *m, unsigned long long *available, unsigned long long *acquired, unsigned *framelen, double *t0);
 
 /* UTF-16 helper: copies s into dst of n characters (zero terminated) */
 void sim_wstr(wchar16 *dst, const char *s, int n);

@@ -30,7 +30,7 @@ namespace PELRERIO.Cards.Modules
         /// The two out values report how many more values the module can accept and whether it is
         /// running; the driver is always called with false as the third argument.
         /// </summary>
-        protected void WriteContinuousStatus(out uint numValuesAcceptable, out bool moduleRunning)
+        public void WriteContinuousStatus(out uint numValuesAcceptable, out bool moduleRunning)
         {
             var ret = AdqDriver.adqWriteContinuousStatus(BoardIndex, ModuleIndex, false, out numValuesAcceptable, out moduleRunning);
             if (ret != AdqErrors.ADQ_ERROR_NONE)
@@ -41,7 +41,7 @@ namespace PELRERIO.Cards.Modules
         /// Left and right channels take the same four settings but are set independently;
         /// actualOutputFrequency receives the output frequency the driver reports having set.
         /// </summary>
-        protected void I2SOSineConfig(double nominalOutFreqency,
+        public void I2SOSineConfig(double nominalOutFreqency,
                                       uint leftPrecisionBits, bool leftTwosComplement, double leftSignalFrequency, double leftAmplitude,
                                       uint rightPrecisionBits, bool rightTwosComplement, double rightSignalFrequency, double rightAmplitude,
                                       out double actualOutputFrequency)
@@ -61,7 +61,7 @@ namespace PELRERIO.Cards.Modules
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
-        protected void I2SOSineStart()
+        public void I2SOSineStart()
         {
             var ret = AdqDriver.adqI2SOSineStart(BoardIndex, ModuleIndex);
             if (ret != AdqErrors.ADQ_ERROR_NONE)
@@ -72,14 +72,14 @@ namespace PELRERIO.Cards.Modules
         /// Passes only tone frequencies and amplitudes, so precision, format and output frequency
         /// cannot be changed here, and both channels must be given even if one stays the same.
         /// </summary>
-        protected void I2SPSineModify(double leftSignalFrequency, double leftAmplitude, double rightSignalFrequency, double rightAmplitude)
+        public void I2SPSineModify(double leftSignalFrequency, double leftAmplitude, double rightSignalFrequency, double rightAmplitude)
         {
             var ret = AdqDriver.adqI2SOSineModify(BoardIndex, ModuleIndex, leftSignalFrequency, leftAmplitude, rightSignalFrequency, rightAmplitude);
             if (ret != AdqErrors.ADQ_ERROR_NONE)
                 throw new AdqDriverException(ret, BoardIndex, ModuleIndex);
         }
 
-        protected void I2SOSineStop()
+        public void I2SOSineStop()
         {
             var ret = AdqDriver.adqI2SOSineStop(BoardIndex, ModuleIndex);
             if (ret != AdqErrors.ADQ_ERROR_NONE)

@@ -1,0 +1,54 @@
+/*
+ * PELRERIO's example: opens the board driver through ADQ_Factory, lists the boards and their modules,
+ * reads one AI value and writes one DO value. Each step is one method, so more steps can follow.
+ */
+using System;
+using System.Linq;
+using PELRERIO.Cards;
+using PELRERIO.Cards.Modules;
+
+namespace PelrerioExample
+{
+    internal static class Program
+    {
+        private static int Main()
+        {
+            ADQ_Factory factory = ADQ_Factory.Factory;     // opens the driver on first use
+            ListBoardsAndModules(factory);
+            ReadOneAIValue(factory);
+            WriteOneDOValue(factory);
+            return 0;
+        }
+
+        private static void ListBoardsAndModules(ADQ_Factory factory)
+        {
+            Console.WriteLine($"Driver version {factory.DLLVersionAsString}, {factory.ADQBoards.Count} board(s)");
+            foreach (ADQBoard board in factory.ADQBoards)
+            {
+                Console.WriteLine($"Board {board.BoardIndex}: {board.BoardName}, serial {board.SerialNumber}, {board.BusTypeAsString}");
+                foreach (Module module in factory.GetModules<Module>(board.BoardIndex))
+                    Console.WriteLine($"  Module {module.ModuleIndex}: {module.TypeAsString,-6} {module.Description}");
+            }
+        }
+
+        private static void ReadOneAIValue(ADQ_Factory factory)
+        {
+            AIModule ai = factory.AIModules.FirstOrDefault();
+            if (ai == null) { Console.WriteLine("No AI module."); return; }
+            ai.ReadSingleValue(0, 0, out uint code);
+            AnalogRange.AnalogRangeInfo range = ai.GetRangeInfo(0);
+            double volts = range.PhysicalMin + (double)(code - range.DigitalMin) / (range.DigitalMax - range.DigitalMin) * (range.PhysicalMax - range.PhysicalMin);
+            Console.WriteLine($"AI board {ai.BoardIndex} module {ai.ModuleIndex}, channel 0: code {code} = {volts:F3} {AnalogRange.GetRangeUnitSymbol(range)}");
+        }
+
+        private static void WriteOneDOValue(ADQ_Factory factory)
+        {
+            DOModule dout = factory.GetModules<DOModule>().FirstOrDefault();
+            if (dout == null) { Console.WriteLine("No DO module."); return; }
+            uint value = 0x55;
+            dout.WriteSingle(value);
+            dout.ReadSingle(out uint readBack);
+            Console.WriteLine($"DO board {dout.BoardIndex} module {dout.ModuleIndex}: wrote 0x{value:X2}, port reads 0x{readBack:X2}");
+        }
+    }
+}
