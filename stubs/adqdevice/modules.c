@@ -337,8 +337,8 @@ static void *write_thread(void *arg)
     s->wc_active = 0;
     s->len = 0;
     pthread_mutex_unlock(&m->lock);
-    if (j->cb) { uint32_t w = 0; j->cb(j->b, j->mi, 0, tmp, &w, stopped ? sim_err(0, SIM_E_NO_DATA) : 0, j->ctx, CALLED_FOR_STOP); }
     sim_end(m);
+    if (j->cb) { uint32_t w = 0; j->cb(j->b, j->mi, 0, tmp, &w, stopped ? sim_err(0, SIM_E_NO_DATA) : 0, j->ctx, CALLED_FOR_STOP); }
     free(tmp);
     free(j);
     return NULL;
