@@ -16,8 +16,8 @@ namespace PELRERIO.Modules.Tests
     {
         private const uint Called_for_start = 1, Called_for_data = 2, Called_for_stop = 4;
         private static AIModule Ai => Sim.Module<AIModule>(1001, 5);          // 8 channels, 16 bit, +-10 V
-        private static AIModule Ai300 => Sim.Module<AIModule>(1007, 0);       // ADQ-300: 4 channels, 8 gains
-        private static AOModule Ao => Sim.Module<AOModule>(1007, 1);          // clocked, 16 bit
+        private static AIModule Ai300 => Sim.Module<AIModule>(1008, 0);       // ADQ-300: 4 channels, 8 gains
+        private static AOModule Ao => Sim.Module<AOModule>(1008, 1);          // clocked, 16 bit
 
         [Fact]
         public void AI_reads_a_channel_a_frame_of_the_channel_list_and_a_buffer()

@@ -156,7 +156,7 @@ namespace PELRERIO.Modules.Tests
         [Fact]
         public void Counter_32_bit_count_down_counts_from_its_start_value()
         {
-            var cntr = Sim.Module<CNTRCountdown32BitModule>(1007, 2);
+            var cntr = Sim.Module<CNTRCountdown32BitModule>(1008, 2);
             cntr.Configure(CNTRModule.ClockSource.INTERNAL_10_MHZ, 100000000, 0, false, 0, false, false, false);
             cntr.Enable();
             Thread.Sleep(50);

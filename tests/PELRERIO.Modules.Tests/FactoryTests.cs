@@ -17,7 +17,7 @@ namespace PELRERIO.Modules.Tests
             ADQ_Factory f = Sim.Factory;
 
             Assert.Equal("02.01.03.00", f.DLLVersionAsString);
-            Assert.Equal(new uint[] { 1001, 1002, 1004, 1005, 1006, 1007 },
+            Assert.Equal(new uint[] { 1001, 1002, 1004, 1005, 1006, 1007, 1008 },
                          f.ADQBoards.Where(b => b.SerialNumber < 2000 && !b.Remote).Select(b => b.SerialNumber));
             uint b0 = Sim.Board(1001).BoardIndex;
             Assert.IsType<AIModule>(f.GetModule<AIModule>(b0, 5));
