@@ -25,14 +25,14 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Default;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
         {
             try
             {
-                aDQ_4X.SetDac(aDQ_4X_ChannelModel.Channel, aDQ_4X_ChannelModel.DAC, GlobalEnums.CalibrationId.FactoryCalibration);
+                aDQ_4X.SetDac(aDQ_4X_ChannelModel.Channel, aDQ_4X_ChannelModel.DAC, GlobalEnums.CalibrationId.FACTORY);
             }
             catch (System.Exception e)
             {

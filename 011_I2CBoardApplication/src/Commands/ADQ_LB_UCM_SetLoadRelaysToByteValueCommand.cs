@@ -1,5 +1,5 @@
 using PELRERIO.Cards;
-using PELRERIO.Cards.ADQ_LB_UCM;
+using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -35,8 +35,8 @@ namespace I2CBoardApplication.Commands
             {
                 relays |= ((_int & (1 << i)) == 0 ? ((ChannelLB)0) : ((ChannelLB)((byte)(1 << i))));
             }
-            loadBoxDevice.SetLoadRelay(module, ChannelLB.ALL_CHANNELS, RelayValue.OFF);
-            loadBoxDevice.SetLoadRelay(module, relays, RelayValue.ON);
+            loadBoxDevice.SetLoadRelay(module, ChannelLB.All, RelayValue.Off);
+            loadBoxDevice.SetLoadRelay(module, relays, RelayValue.On);
             moduleModel.LoadRelays = relays;
         }
     }

@@ -4,7 +4,6 @@ using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using PELRERIO.Utilities;
 using I2CBoardApplication.Models;
-using PELRERIO.Circuits.Buses.Interfaces;
 using System;
 
 namespace I2CBoardApplication.Commands
@@ -24,7 +23,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready ? true : false;
+            return mainModel.CurrentState == MainModel.State.Idle ? true : false;
         }
 
         public override void Execute(object parameter)
@@ -36,10 +35,10 @@ namespace I2CBoardApplication.Commands
                 aDQ_SCU_PB_50.GetRelays(out ADQ_SCU_PB_50.RelayPB relays);
 
                 if (relays.HasFlag(aDQ_SCU_PB_50_RelayINAModel.Relay))
-                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.OFF;
+                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.Off;
 
                 else
-                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.ON;
+                    aDQ_SCU_PB_50_RelayINAModel.Mode = GlobalEnums.Mode.On;
             }
             catch (Exception e)
             {

@@ -4,6 +4,7 @@
  * also updates Range and the unit text, and when it drops to Low it clears Overflow.
  */
 using PELRERIO.Cards;
+using PELRERIO.Cards.Path;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -34,12 +35,12 @@ namespace I2CBoardApplication.Models
         public bool BoolRange { get => boolRange; set
             {
                 boolRange = value;
-                range = value ? ADQ_CDI_BB_Rev2.CurrentRange.High : ADQ_CDI_BB_Rev2.CurrentRange.Low;
+                range = value ? ADQ_CDI_BB_Rev2.CurrentRange._10A : ADQ_CDI_BB_Rev2.CurrentRange._2mA;
                 CurrentUnit = value ? "A" : "mA";
 
                 // Moving to the Low range clears a pending Overflow; moving to High leaves the
                 // flag as it was.
-                if(range == ADQ_CDI_BB_Rev2.CurrentRange.Low && Overflow)
+                if(range == ADQ_CDI_BB_Rev2.CurrentRange._2mA && Overflow)
                 {
                     Overflow = false;
                 }
@@ -98,6 +99,42 @@ namespace I2CBoardApplication.Models
             BoolRange = true;
             PowerRelay = false;
         }
+        // Joined from PowerModel.2.cs: the DUT, its I2C path and the streaming button text.
+        private I2CPath i2cPath { get; set; }
+        public ADQ_CDI_BB.DUT Dut;
+        private ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2;
+        private String strButtonContent = "run";
+        public PowerModel(ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2, ADQ_CDI_BB.DUT dut, String strTitle, I2CPath i2cPath = null)
+        {
+            this.Dut = dut;
+            this.StrTitle = dut == ADQ_CDI_BB.DUT.SingleDut ? strTitle : strTitle + " DuT " + dut;
+            this.i2cPath = i2cPath;
+            this.StrButtonContent = "run";
+            this.Overflow = false;
+            this.aDQ_CDI_BB_Rev2 = aDQ_CDI_BB_Rev2;
+
+            this.BoolRange = true;
+            this.PowerRelay = false;
+        }
+        public String StrButtonContent
+        {
+            get => strButtonContent;
+            set
+            {
+                this.strButtonContent = value;
+                OnPropertyChanged("StrButtonContent");
+            }
+        }
+
+        public void EnterPath()
+        {
+            if (this.i2cPath != null) this.i2cPath.Enter();
+        }
+        public void LeavePath()
+        {
+            if (this.i2cPath != null) this.i2cPath.Leave();
+        }
+
         public string MultiReadLabel
         {
             get { return multiReadLabel; }

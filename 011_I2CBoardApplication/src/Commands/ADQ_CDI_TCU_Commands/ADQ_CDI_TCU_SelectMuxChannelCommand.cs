@@ -29,7 +29,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -74,9 +74,9 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands
         {
             switch (chip)
             {
-                case ADQ_CDI_TCU.MultiplexerChip.INA0:
+                case ADQ_CDI_TCU.MultiplexerChip.Chip_0_U3:
                     return model.INA0Channels;
-                case ADQ_CDI_TCU.MultiplexerChip.INA1:
+                case ADQ_CDI_TCU.MultiplexerChip.Chip_1_U9:
                     return model.INA1Channels;
                 default:
                     return null;

@@ -32,8 +32,8 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_BB_Rev2_Commands.Sub_Commands
             GlobalEnums.INASoftwareAveragingMode softwareAveragingMode = default;
             try
             {
-                aDQ_CDI_BB_Rev2.GetINAConfiguration(aIChannel, ref averagingMode, ref shuntConversionTime, ref busConversionTime, ref softwareAveragingMode);
-                SetView(averagingMode, shuntConversionTime, busConversionTime);
+                aDQ_CDI_BB_Rev2.GetINAConfiguration(aIChannel, out averagingMode, out shuntConversionTime, out busConversionTime, out softwareAveragingMode);
+                SetView((PELRERIO.Circuits.Chips.INA228.INA228.AveragingMode)averagingMode, (PELRERIO.Circuits.Chips.INA228.INA228.ConversionTime)shuntConversionTime, (PELRERIO.Circuits.Chips.INA228.INA228.ConversionTime)busConversionTime);
             }
             catch (Exception exep)
             {
