@@ -1,0 +1,94 @@
+/*
+ * The board tabs' jobs of I2CBoardApplication (011) that run under Mono: view models and commands
+ * driven as the tabs bind them, on the boards SearchI2CBoards finds on the simulated I2C bus
+ * (stubs/i2cbus.topo). MainModel holds WPF tab items and cannot be created under Mono; the
+ * commands run through Execute with no main model, as their paths here never reach it. Once Mono
+ * has JIT-compiled a call on MainModel it fails every class that holds one in a field, so all the
+ * tabs' objects are built up front, before any command runs.
+ */
+using I2CBoards.Tests;
+using I2CBoardApplication.Commands;
+using I2CBoardApplication.Models;
+using I2CBoardApplication.ViewModels;
+using PELRERIO.Cards;
+using PELRERIO.Cards.Constants;
+using PELRERIO.Cards.Modules;
+using PELRERIO.Cards.Modules.USB_Modules;
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace I2CBoardApplication.Tests
+{
+    /// <summary>Module 1/2 and the ADQ-151 box searched once, with the signatures of the boards
+    /// tested here written, and the tabs' objects for them.</summary>
+    internal static class Tabs
+    {
+        internal static readonly ADQ_31_RB_X Rb;
+        internal static readonly ADQ_SCU_RB_X_ViewModel RbTab;
+        internal static readonly ADQ_61 Adq61;
+        internal static readonly ADQ_61_Model Adq61Model, Adq61Shown;
+        internal static readonly ADQ_61_WriteDOCommand Adq61Write;
+        internal static readonly ADQ_61_ReadDOCommand Adq61Read;
+
+        static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
+        static McpI2CModule Box => ADQ_Factory.Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith("ADQ-151"));
+
+        static Tabs()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
+            string eeproms = Path.Combine(dir, "eeprom");
+            if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
+            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
+
+            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32");
+            Signatures.WriteAll(Box, "usb ADQ-151", e => e.Board == "ADQ-61");
+            ADQ_Factory.Factory.RemoveI2CBoards();
+            ADQ_Factory.Factory.SearchI2CBoards(Module);
+            ADQ_Factory.Factory.SearchI2CBoards(Box);
+
+            Rb = ADQ_Factory.Factory.ADQ_31_RB_Xes.Single();
+            RbTab = new ADQ_SCU_RB_X_ViewModel(null, Rb);
+            // the ADQ-61 tab's model and its write and read commands (its view model also builds
+            // the signature popup command, whose WPF window Mono cannot load)
+            Adq61 = ADQ_Factory.Factory.ADQ_61s.Single();
+            Adq61Model = new ADQ_61_Model(Adq61);
+            Adq61Shown = new ADQ_61_Model(Adq61);
+            Adq61Write = new ADQ_61_WriteDOCommand(null, Adq61Model);
+            Adq61Read = new ADQ_61_ReadDOCommand(null, Adq61Shown);
+        }
+    }
+
+    public class BoardTabTests
+    {
+        [Fact]
+        public void Adq61TabWritesTheDoByteAndReadsItBack()
+        {
+            Tabs.Adq61Model.ValueDO = 0x5A;
+            Tabs.Adq61Write.Execute(null);
+
+            Tabs.Adq61Read.Execute(null);
+            Assert.Equal(0x5A, Tabs.Adq61Shown.ValueDO);
+            Tabs.Adq61.ReadDO(out byte onBoard);
+            Assert.Equal(0x5A, onBoard);
+        }
+
+        [Theory]
+        [InlineData("85", 0x4444_AAAAu)]   // odd group off, even group on
+        [InlineData("170", 0x1111_5555u)]  // the reverse
+        [InlineData("0", 0x5555_FFFFu)]    // any other button: all on
+        public void RelayBoardPatternButtonsSwitchTheRelayMasks(string button, uint expected)
+        {
+            Tabs.Rb.SetRelays(ADQ_31_RB_X.RelayRB.All, GlobalEnums.Mode.Off);
+
+            Tabs.RbTab.SetRelaysCommand.Execute(button);
+
+            Tabs.Rb.GetRelays(out ADQ_31_RB_X.RelayRB relays);
+            Assert.Equal(expected, (uint)relays);
+        }
+    }
+}
