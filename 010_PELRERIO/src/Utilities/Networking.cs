@@ -43,7 +43,7 @@ namespace PELRERIO.Utilities
                 }
                 else
                 {
-                    DebugManager.Debug.WarningWriteLine("Networking", $"Invalid IP address in match: {match.ToString()}");
+                    DebugManager.Debug.WarningWriteLine($"Invalid IP address in match: {match.ToString()}", "Networking");
                 }
             }
 
