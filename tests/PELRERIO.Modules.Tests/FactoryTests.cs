@@ -65,10 +65,15 @@ namespace PELRERIO.Modules.Tests
                 var remote = f.ADQBoards.Where(b => b.Remote && b.RemoteIPAddressOrHostName == "simhost").ToList();
                 Assert.Contains(remote, b => b.SerialNumber == 1003);   // served to remote hosts only
                 Assert.Contains(f.Modules, m => m.ADQBoard.SerialNumber == 1003 && m is AIModule);
+
+                f.HostNameOrIPAddress.Add("simhost2");                  // a host added after a first open
+                f.OpenRemote();
+                Assert.Contains(f.ADQBoards, b => b.Remote && b.RemoteIPAddressOrHostName == "simhost2" && b.SerialNumber == 1003);
             }
             finally
             {
                 f.HostNameOrIPAddress.Remove("simhost");
+                f.HostNameOrIPAddress.Remove("simhost2");
                 Reopen();
             }
         }

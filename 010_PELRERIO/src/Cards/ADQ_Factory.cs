@@ -220,7 +220,7 @@ namespace PELRERIO.Cards
           adq_error_code = AdqDriver.adqClose();
           //ADQ Drivers do not close up on failure to open remote addresses.
           var hostNames = HostNameOrIPAddress.ToArray();
-          hostNames.Append("");
+          hostNames = hostNames.Where(h => h != "").Append("").ToArray();
           // The driver receives a copy of the hosts followed by one trailing null. For a set
           // holding "hostA" and "" the array has those two entries and then null, three entries in
           // all.
