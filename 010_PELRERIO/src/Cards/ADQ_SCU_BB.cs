@@ -1101,8 +1101,8 @@ namespace PELRERIO.Cards
             GetAnalogInputAnalogInputGain(out aiGains);
             GetAnalogInputGain(out gains);
             overallGain = atts
-                .SelectMany((att) => aiGains, (att, ada) => new { att, ada })
-                .SelectMany(b => gains, (b, amp) => (((b.att == Attenuation.Low) ? _analogInputAttenuationLow : _analogInputAttenuationHigh) * ((b.ada == AIGain.Low) ? _analogInputGainLow : _analogInputGainHigh) * Tools.GetFactorFromdBV(getGainValueFromEnum(amp)))).ToArray();
+                .Zip(aiGains, (att, ada) => new { att, ada })
+                .Zip(gains, (b, amp) => (((b.att == Attenuation.Low) ? _analogInputAttenuationLow : _analogInputAttenuationHigh) * ((b.ada == AIGain.Low) ? _analogInputGainLow : _analogInputGainHigh) * Tools.GetFactorFromdBV(getGainValueFromEnum(amp)))).ToArray();
         }
 
         /// <summary>
@@ -1606,7 +1606,7 @@ namespace PELRERIO.Cards
             AOGain[] analogOutputGains;
             GetAnalogOutputGain(out analogOutputGains);
             GetAnalogOutputMute(out mutes);
-            overallGain = analogOutputGains.SelectMany(amp => mutes, (amp, mut) =>
+            overallGain = analogOutputGains.Zip(mutes, (amp, mut) =>
             (mut == Mute.On) ? -100.0 : ((amp == AOGain.Low) ? _analogOutputGainLow : _analogOutputGainHigh)).ToArray();
         }
 

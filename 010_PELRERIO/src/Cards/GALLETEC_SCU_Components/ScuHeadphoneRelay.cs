@@ -72,8 +72,8 @@ namespace PELRERIO.Cards.ADQ_SCU_Components
             // This reads the same port Four byte the setter writes: bit 0 gives the left value and
             // bit 1 the right.
             pCA9698.GetPort(PCA9698.Port.Four, out byte portRelayLeftRight);
-            left = (BitOperations.GetBit(portRelayLeftRight, 0) ? GlobalEnums.RelayValue.Off : GlobalEnums.RelayValue.On);
-            right = (BitOperations.GetBit(portRelayLeftRight, 1) ? GlobalEnums.RelayValue.Off : GlobalEnums.RelayValue.On);
+            left = (BitOperations.GetBit(portRelayLeftRight, 0) ? GlobalEnums.RelayValue.On : GlobalEnums.RelayValue.Off);
+            right = (BitOperations.GetBit(portRelayLeftRight, 1) ? GlobalEnums.RelayValue.On : GlobalEnums.RelayValue.Off);
             LeaveSCU();
         }
 
@@ -103,7 +103,7 @@ namespace PELRERIO.Cards.ADQ_SCU_Components
             EnterSCU();
             // Bit 2 of port Four is the bit SetAOtoAIGNDRelay writes.
             pCA9698.GetPort(PCA9698.Port.Four, out byte portRelayLeftRight);
-            ai_gnd_to_ao_gnd = (BitOperations.GetBit(portRelayLeftRight, 2) ? GlobalEnums.RelayValue.Off : GlobalEnums.RelayValue.On);
+            ai_gnd_to_ao_gnd = (BitOperations.GetBit(portRelayLeftRight, 2) ? GlobalEnums.RelayValue.On : GlobalEnums.RelayValue.Off);
             LeaveSCU();
         }
 
