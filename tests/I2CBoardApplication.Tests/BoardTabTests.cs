@@ -33,6 +33,8 @@ namespace I2CBoardApplication.Tests
         internal static readonly ADQ_61_Model Adq61Model, Adq61Shown;
         internal static readonly ADQ_61_WriteDOCommand Adq61Write;
         internal static readonly ADQ_61_ReadDOCommand Adq61Read;
+        internal static readonly ADQ_SCU_BB ScuBb;
+        internal static readonly ADQ_SCU_BB_AIViewModel ScuBbAi, ScuBbAiShown;
 
         static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
         static McpI2CModule Box => ADQ_Factory.Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith("ADQ-151"));
@@ -45,7 +47,7 @@ namespace I2CBoardApplication.Tests
             if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
             Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
 
-            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32");
+            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB");
             Signatures.WriteAll(Box, "usb ADQ-151", e => e.Board == "ADQ-61");
             ADQ_Factory.Factory.RemoveI2CBoards();
             ADQ_Factory.Factory.SearchI2CBoards(Module);
@@ -60,6 +62,9 @@ namespace I2CBoardApplication.Tests
             Adq61Shown = new ADQ_61_Model(Adq61);
             Adq61Write = new ADQ_61_WriteDOCommand(null, Adq61Model);
             Adq61Read = new ADQ_61_ReadDOCommand(null, Adq61Shown);
+            ScuBb = ADQ_Factory.Factory.ADQ_SCU_BBs.Single();
+            ScuBbAi = new ADQ_SCU_BB_AIViewModel(null, ScuBb);
+            ScuBbAiShown = new ADQ_SCU_BB_AIViewModel(null, ScuBb);
         }
     }
 
@@ -75,6 +80,26 @@ namespace I2CBoardApplication.Tests
             Assert.Equal(0x5A, Tabs.Adq61Shown.ValueDO);
             Tabs.Adq61.ReadDO(out byte onBoard);
             Assert.Equal(0x5A, onBoard);
+        }
+
+        [Fact]
+        public void ScuBbModuleGainIsSetOnItsEightChannelsAndShownAfterSync()
+        {
+            // module 1 = channels 8..15, as its row in the SCU-BB tab
+            var module = Tabs.ScuBbAi.ADQ_SCU_BB_AIModel.ModuleViewModels[1];
+            var gain = module.ADQ_SCU_BB_AIChannelModel.Gains.First(g => (ADQ_SCU_BB.Gain)g.EnumValue == ADQ_SCU_BB.Gain.G12Dot0dB);
+            module.ADQ_SCU_BB_AIChannelModel.SelectedGain = gain;
+            module.ADQ_SCU_BB_SetAnalogInputGainCommand.Execute(null);
+
+            Tabs.ScuBb.GetAnalogInputGain(out ADQ_SCU_BB.Gain[] gains);
+            Assert.All(gains.Skip(8).Take(8), g => Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, g));
+            Assert.NotEqual(ADQ_SCU_BB.Gain.G12Dot0dB, gains[7]);
+
+            // a fresh tab after the search's sync shows it on channel 9 and on module 1
+            Tabs.ScuBbAiShown.Synchronize();
+            var shown = Tabs.ScuBbAiShown.ADQ_SCU_BB_AIModel;
+            Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ChannelViewModels[9].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
+            Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ModuleViewModels[1].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
         }
 
         [Theory]
