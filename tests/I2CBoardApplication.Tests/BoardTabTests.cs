@@ -114,6 +114,10 @@ namespace I2CBoardApplication.Tests
 
             Tabs.Rb.GetRelays(out ADQ_31_RB_X.RelayRB relays);
             Assert.Equal(expected, (uint)relays);
+            // the tab reads the relays back and shows each one's state
+            var first16 = Tabs.RbTab.ADQ_SCU_RB_X_Model.ADQ_SCU_RB_X_16RelaysViewModelC0.ADQ_SCU_RB_X_16RelayModel;
+            Assert.Equal((expected & 1) != 0 ? GlobalEnums.Mode.On : GlobalEnums.Mode.Off, first16.ADQ_SCU_RB_X_RelayViewModelR0.ADQ_SCU_RB_X_RelayModel.Mode);
+            Assert.Equal((expected & 2) != 0 ? GlobalEnums.Mode.On : GlobalEnums.Mode.Off, first16.ADQ_SCU_RB_X_RelayViewModelR1.ADQ_SCU_RB_X_RelayModel.Mode);
         }
     }
 }

@@ -84,11 +84,11 @@ namespace I2CBoardApplication.Models
                 // opens, and R5 has no effect here.
                 if (relayRB.HasFlag(aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Relay))
                 {
-                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.Off;
+                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.On;
                 }
                 else
                 {
-                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.On;
+                    aDQ_SCU_RB_X_RelayViewModels[i].ADQ_SCU_RB_X_RelayModel.Mode = GlobalEnums.Mode.Off;
                 }
             }
         }
