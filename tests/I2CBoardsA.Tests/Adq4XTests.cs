@@ -1,5 +1,5 @@
 /*
- * ADQ_4X (ADQ-48 behind 0x71/1, 0x74; ADQ-42 on the ADQ-153 box) with its Adq40Channels: DAC
+ * ADQ_4X (ADQ-48 behind 0x71/1, 0x74; ADQ-42 and ADQ-44 on the ADQ-153 box) with its Adq40Channels: DAC
  * (LTC2606), measurement and its configuration (INA226), bridge, main relay, fan, alerts (PCA9698),
  * temperature (TC74), calibration data in the EEPROM.
  */
@@ -24,7 +24,9 @@ namespace I2CBoardsA.Tests
         {
             Adq48.GetChannelNumbers(out var ch48);
             Adq42.GetChannelNumbers(out var ch42);
+            Bus.Factory.ADQ_4Xes.Single(b => b.FactorySignature.StringProductFamily == "ADQ-44").GetChannelNumbers(out var ch44);
             Assert.Equal(new uint[] { 0, 1, 2, 3, 4, 5, 6, 7 }, ch48);
+            Assert.Equal(new uint[] { 2, 3, 4, 5 }, ch44);
             Assert.Equal(new uint[] { 3, 4 }, ch42);
             Assert.Throws<ArgumentException>(() => Adq42.GetMainRelay(0, out _));
             Assert.Throws<ArgumentException>(() => Adq48.SetBridge(8, ADQ_4X.Bridge.One));
