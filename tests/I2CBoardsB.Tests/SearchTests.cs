@@ -24,7 +24,10 @@ namespace I2CBoardsB.Tests
             Assert.Single(f.ADQ_CDI_BB_Rev2s);
             Assert.Single(f.ADQ_CDI_ABs);
             Assert.Single(f.ADQ_CDI_PBs);
-            Assert.IsType<ADQ_CDI_TCU_1_3>(Assert.Single(f.ADQ_CDI_TCUs));
+            Assert.Equal(new[] { "1.3", "1.4", "1.3", "1.2" }, f.ADQ_CDI_TCUs.Select(t => $"{t.FactorySignature.majorRevisionNumber}.{t.FactorySignature.minorRevisionNumber}"));
+            Assert.Equal(new[] { typeof(ADQ_CDI_TCU_EXT1), typeof(ADQ_CDI_TCU_EXT2), typeof(ADQ_CDI_TCU_EXT3) },
+                f.ADQ_CDI_TCUs.OfType<ADQ_CDI_TCU_1_3>().Select(t => t.Extension.GetType()));
+            Assert.IsType<ADQ_CDI_TCU_Legacy>(f.ADQ_CDI_TCUs[3]);
             Assert.Single(f.ADQ_CDI_TCU_LCs);
         }
     }

@@ -274,11 +274,11 @@ namespace PELRERIO.Cards.ADQ_CDI_TCU_Components
 
             switch (signature.Signature.StringProductFamily)
             {
-                case "GALLETEC-CDI-TCU/1-EXT1":
+                case "ADQ-CDI-TCU/1-EXT1":
                     return new ADQ_CDI_TCU_EXT1(path, data, this);
-                case "GALLETEC-CDI-TCU/1-EXT2":
+                case "ADQ-CDI-TCU/1-EXT2":
                     return new ADQ_CDI_TCU_EXT2(path, data, this);
-                case "GALLETEC-CDI-TCU/1-EXT3":
+                case "ADQ-CDI-TCU/1-EXT3":
                     return new ADQ_CDI_TCU_EXT3(path, data, this);
                 default:
                     return null;
