@@ -48,17 +48,17 @@ namespace I2CBoardApplication.Commands
 
             try
             {
-                if (device.i2CModule.GetType() == typeof(PELRERIO.Cards.Modules.I2CModule))
+                if (device.i2CModule is PELRERIO.Cards.Modules.DriverModules.DriverI2CModule)
                 {
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.FACTORY, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_1, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_2, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_3, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_4, ref adq300BbUserAdq300CalDatas);
 
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.FACTORY, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_1, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_2, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_3, adq300BbUserAdq300CalDatas);
+                    device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_4, adq300BbUserAdq300CalDatas);
                 }
                 mainModel.AddInfo("Calibration data has been written from the ADQ-300 card to the EEProm of the SCU !\n");
             }
