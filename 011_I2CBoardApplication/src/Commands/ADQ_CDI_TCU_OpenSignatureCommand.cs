@@ -30,7 +30,7 @@ namespace I2CBoardApplication.Commands
             // Determine the type of the device
             FactorySignatureModel factorySignatureModel = null;
 
-            if (i2cDevice.GetType() == typeof(ADQ_CDI_TCU)) // CDI TCU
+            if (i2cDevice is ADQ_CDI_TCU) // CDI TCU
             {
                 factorySignatureModel = new FactorySignatureModel(((ADQ_CDI_TCU)i2cDevice).BoardInformation) { HeaderContent = "ADQ CDI TCU" };
             }
