@@ -44,6 +44,9 @@ namespace I2CBoardsA.Tests
             Adq48.GetCalibrationData(out var back, out DateTime date, CalibrationId.USER_2);
             Assert.Equal(cal, back);
             Assert.Equal(DateTime.Today, date);
+            Adq48.SetCalibrationData(cal, CalibrationId.FACTORY);
+            Adq48.GetFactoryCalibrationDate(out DateTime factoryDate);
+            Assert.Equal(DateTime.Today, factoryDate);
 
             // channel 6 behind 0x74 channel 1: 10 V and 100 mA at its INA226s
             Adq48.GetMeasurement(6, out double v, out double i, CalibrationId.USER_2);
