@@ -37,7 +37,7 @@ namespace I2CBoardApplication.Commands
         /// </summary>
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Idle;
+            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Viewing;
         }
 
         public override void Execute(object parameter)

@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands
         #region Methods
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Idle;
+            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Viewing;
         }
 
         public override void Execute(object parameter)

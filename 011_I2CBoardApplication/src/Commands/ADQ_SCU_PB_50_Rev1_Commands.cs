@@ -22,7 +22,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_PB_50_Rev2_AuxRelayModel = aDQ_SCU_PB_50_Rev2_AuxRelayModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.Idle;
+            => mainModel.CurrentState == MainModel.State.IDLE;
         public override void Execute(object parameter)
         {
             try
@@ -52,7 +52,7 @@ namespace I2CBoardApplication.Commands
             this.relayModel = relayModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.Idle;
+            => mainModel.CurrentState == MainModel.State.IDLE;
         public override void Execute(object parameter)
         {
             try
@@ -89,7 +89,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_PB_50_Rev2_AuxRelayModel = aDQ_SCU_PB_50_Rev2_AuxRelayModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.Idle;
+            => mainModel.CurrentState == MainModel.State.IDLE;
         public override void Execute(object parameter)
         {
 
@@ -127,7 +127,7 @@ namespace I2CBoardApplication.Commands
             this.aDQ_SCU_PB_50_Rev2_AuxRelayModel = aDQ_SCU_PB_50_Rev2_AuxRelayModel;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.Idle;
+            => mainModel.CurrentState == MainModel.State.IDLE;
         public override void Execute(object parameter)
         {
             try
@@ -183,7 +183,7 @@ namespace I2CBoardApplication.Commands
             TimerInaRead.Tick += Event_InaUpdate;
         }
         public override bool CanExecute(object parameter)
-            => mainModel.CurrentState == MainModel.State.Idle;
+            => mainModel.CurrentState == MainModel.State.IDLE;
         public override void Execute(object parameter)
         {
             try

@@ -34,7 +34,7 @@ namespace I2CBoardApplication.Commands
                 INA226ConfigurationModel iNA226ConfigurationModel = new INA226ConfigurationModel("Ubus conversion time",
                     "Udiff conversion time");
                 INA226ConfigurationViewModel iNA226ConfigurationViewModel = new INA226ConfigurationViewModel(iNA226ConfigurationModel,
-                    setCommand: new CDI_Rev2_UBus_SetConfigINACommand(mainModel, aDQ_CDI_BB_Rev2, num, iNA226ConfigurationModel), getCommand: new CDI_Rev2_UBus_GetConfigINACommand(mainModel, aDQ_CDI_BB_Rev2, num, iNA226ConfigurationModel));
+                    setConfigurationCommand: new CDI_Rev2_UBus_SetConfigINACommand(mainModel, aDQ_CDI_BB_Rev2, num, iNA226ConfigurationModel), getConfigurationCommand: new CDI_Rev2_UBus_GetConfigINACommand(mainModel, aDQ_CDI_BB_Rev2, num, iNA226ConfigurationModel));
                 System.Windows.Window popUp = new PopUpWindow();
                 popUp.Title = "INA Configuration";
 

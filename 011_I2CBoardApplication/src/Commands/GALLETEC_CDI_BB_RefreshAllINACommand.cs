@@ -10,9 +10,9 @@ namespace I2CBoardApplication.Commands
     public class GALLETEC_CDI_BB_RefreshAllINACommand : Command
     {
         private readonly MainModel mainModel;
-        private readonly ADQ_CDI_BB_UBusUDiffModel model;
+        private readonly GALLETEC_CDI_BB_UBusUDiffModel model;
 
-        public GALLETEC_CDI_BB_RefreshAllINACommand(MainModel mainModel, ADQ_CDI_BB_UBusUDiffModel model)
+        public GALLETEC_CDI_BB_RefreshAllINACommand(MainModel mainModel, GALLETEC_CDI_BB_UBusUDiffModel model)
         {
             this.mainModel = mainModel;
             this.model = model;
@@ -21,7 +21,7 @@ namespace I2CBoardApplication.Commands
         /// <inheritdoc/>
         public override bool CanExecute(object parameter)
         {
-            return this.mainModel.CurrentState == MainModel.State.Idle;
+            return this.mainModel.CurrentState == MainModel.State.Init;
         }
 
         /// <inheritdoc/>

@@ -26,9 +26,9 @@ namespace I2CBoardApplication.Models
 
             LM75AModel lM75AModel = new LM75AModel();
             LM75AViewModel = new LM75AViewModel(lM75AModel,
-                new GALLETEC_CDI_BB_GetLM75ACommand(mainModel, aDQ_CDI_BB, lM75AModel),
-                new GALLETEC_CDI_BB_GetLM75ATemperatureCommand(mainModel, aDQ_CDI_BB, lM75AModel),
-                new GALLETEC_CDI_BB_SetLM75ACommand(mainModel, aDQ_CDI_BB, lM75AModel));
+                new ADQ_CDI_BB_GetLM75ACommand(mainModel, aDQ_CDI_BB, lM75AModel),
+                new ADQ_CDI_BB_GetLM75ATemperatureCommand(mainModel, aDQ_CDI_BB, lM75AModel),
+                new ADQ_CDI_BB_SetLM75ACommand(mainModel, aDQ_CDI_BB, lM75AModel));
 
             DS1374Model dS1374Model = new DS1374Model();
             DS1374ViewModel = new DS1374ViewModel(dS1374Model,

@@ -1,4 +1,5 @@
 using PELRERIO.Cards;
+using PELRERIO.Circuits.Chips.TI_INA226;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Views;
 using I2CBoardApplication.ViewModels;
@@ -6,6 +7,7 @@ using I2CBoardApplication.Commands;
 using static PELRERIO.Cards.ADQ_CDI_BB;
 using System.Windows.Input;
 using PELRERIO.Cards.Constants;
+using PELRERIO.WPF_Components.Input.Commands;
 using PELRERIO.WPF_Components.ViewModels;
 
 namespace I2CBoardApplication.Models {
@@ -32,9 +34,9 @@ namespace I2CBoardApplication.Models {
 
             ADQ_CDI_BB_Rev2 = aDQ_CDI_BB_Rev2;
 
-            var uBusUDiff0Model = new CDI_UBusUDiffModel(DUT.SingleDut, 0, aDQ_CDI_BB_Rev2.I2CPath, "");
-            var uBusUDiff1Model = new CDI_UBusUDiffModel(DUT.SingleDut, 1, aDQ_CDI_BB_Rev2.I2CPath, "");
-            var uBusUDiff2Model = new CDI_UBusUDiffModel(DUT.SingleDut, 2, aDQ_CDI_BB_Rev2.I2CPath, "");
+            var uBusUDiff0Model = new CDI_UBusUDiffModel(DUT.CDI, 0, aDQ_CDI_BB_Rev2.I2CPath, "");
+            var uBusUDiff1Model = new CDI_UBusUDiffModel(DUT.CDI, 1, aDQ_CDI_BB_Rev2.I2CPath, "");
+            var uBusUDiff2Model = new CDI_UBusUDiffModel(DUT.CDI, 2, aDQ_CDI_BB_Rev2.I2CPath, "");
 
             //UBusUDiff
             ICommand uBusUDiffGetSingleValueINACommand0 = new CDI_Rev2_UBusUDiff_GetSingleValueINACommand(mainModel,uBusUDiff0Model, aDQ_CDI_BB_Rev2);
@@ -49,7 +51,7 @@ namespace I2CBoardApplication.Models {
             U1_ViewModel = new CDI_UBusUDiffViewModel(mainModel, uBusUDiff1Model, uBusUDiffGetSingleValueINACommand1, uBusUDiffOpenConfigPopupINACommand1);
             U2_ViewModel = new CDI_UBusUDiffViewModel(mainModel, uBusUDiff2Model, uBusUDiffGetSingleValueINACommand2, uBusUDiffOpenConfigPopupINACommand2);
 
-            var powerModel = new PowerModel(aDQ_CDI_BB_Rev2, ADQ_CDI_BB.DUT.SingleDut, "Power", aDQ_CDI_BB_Rev2.I2CPath);
+            var powerModel = new PowerModel(aDQ_CDI_BB_Rev2, ADQ_CDI_BB.DUT.CDI, "Power", aDQ_CDI_BB_Rev2.I2CPath);
 
             //Power
             ICommand CDI_Rev2_Power_StreamCommand = new CDI_Rev2_Power_StreamCommand(mainModel, powerModel, aDQ_CDI_BB_Rev2);
@@ -57,7 +59,7 @@ namespace I2CBoardApplication.Models {
             ICommand CDI_Rev2_Power_SetRangeCommand = new CDI_Rev2_Power_SetRangeCommand(mainModel, powerModel, aDQ_CDI_BB_Rev2); ;
             ICommand CDI_Rev2_Power_SetPowerRelayCommand = new CDI_Rev2_Power_SetPowerRelayCommand(mainModel, powerModel, aDQ_CDI_BB_Rev2);
             ICommand CDI_Rev2_Power_OpenConfigPopupINACommand = new CDI_Rev2_Power_OpenConfigPopupINACommand(mainModel, aDQ_CDI_BB_Rev2);
-            ICommand CDI_Rev2_Power_GetSingleValueINACommand = new CDI_Rev2_Power_GetSingleValueINACommand(mainModel, powerModel, aDQ_CDI_BB_Rev2, GlobalEnums.CalibrationId.FACTORY);
+            ICommand CDI_Rev2_Power_GetSingleValueINACommand = new CDI_Rev2_Power_GetSingleValueINACommand(mainModel, powerModel, aDQ_CDI_BB_Rev2, GlobalEnums.CalibrationId.CDI_Rev2_Power_INA);
 
             Power_ViewModel = new PowerViewModel(mainModel, powerModel, CDI_Rev2_Power_StreamCommand, CDI_Rev2_Power_StopStreamingCommand, CDI_Rev2_Power_SetRangeCommand, CDI_Rev2_Power_SetPowerRelayCommand, CDI_Rev2_Power_OpenConfigPopupINACommand, CDI_Rev2_Power_GetSingleValueINACommand);
 

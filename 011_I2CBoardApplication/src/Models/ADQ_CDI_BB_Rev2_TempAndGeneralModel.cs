@@ -1,4 +1,5 @@
 using PELRERIO.Cards;
+using PELRERIO.Circuits.Chips.TI_INA226;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Views;
 using I2CBoardApplication.ViewModels;
@@ -6,6 +7,7 @@ using I2CBoardApplication.Commands;
 using static PELRERIO.Cards.ADQ_CDI_BB;
 using System.Windows.Input;
 using PELRERIO.Cards.Constants;
+using PELRERIO.WPF_Components.Input.Commands;
 using PELRERIO.Circuits.Chips.MCP960X;
 
 namespace I2CBoardApplication.Models {

@@ -16,7 +16,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_0_0_0;
             ICommand getSingleValueINACommand_0_0_0;
             ICommand openConfigPopupINACommand_0_0_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut0, 0, this.ADQ_CDI_BB, out model_0_0_0, out getSingleValueINACommand_0_0_0, out openConfigPopupINACommand_0_0_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_0, 0, this.ADQ_CDI_BB, out model_0_0_0, out getSingleValueINACommand_0_0_0, out openConfigPopupINACommand_0_0_0);
             this.U_Dut0_0_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_0_0_0, getSingleValueINACommand_0_0_0, openConfigPopupINACommand_0_0_0);
 
             //Dut 1
@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_1_0_0;
             ICommand getSingleValueINACommand_1_0_0;
             ICommand openConfigPopupINACommand_1_0_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut1, 0, this.ADQ_CDI_BB, out model_1_0_0, out getSingleValueINACommand_1_0_0, out openConfigPopupINACommand_1_0_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_1, 0, this.ADQ_CDI_BB, out model_1_0_0, out getSingleValueINACommand_1_0_0, out openConfigPopupINACommand_1_0_0);
             this.U_Dut1_0_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_1_0_0, getSingleValueINACommand_1_0_0, openConfigPopupINACommand_1_0_0);
 
             //Dut 2
@@ -32,7 +32,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_2_0_0;
             ICommand getSingleValueINACommand_2_0_0;
             ICommand openConfigPopupINACommand_2_0_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut2, 0, this.ADQ_CDI_BB, out model_2_0_0, out getSingleValueINACommand_2_0_0, out openConfigPopupINACommand_2_0_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_2, 0, this.ADQ_CDI_BB, out model_2_0_0, out getSingleValueINACommand_2_0_0, out openConfigPopupINACommand_2_0_0);
             this.U_Dut2_0_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_2_0_0, getSingleValueINACommand_2_0_0, openConfigPopupINACommand_2_0_0);
 
             //Dut 3
@@ -40,7 +40,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_3_0_0;
             ICommand getSingleValueINACommand_3_0_0;
             ICommand openConfigPopupINACommand_3_0_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut3, 0, this.ADQ_CDI_BB, out model_3_0_0, out getSingleValueINACommand_3_0_0, out openConfigPopupINACommand_3_0_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_3, 0, this.ADQ_CDI_BB, out model_3_0_0, out getSingleValueINACommand_3_0_0, out openConfigPopupINACommand_3_0_0);
             this.U_Dut3_0_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_3_0_0, getSingleValueINACommand_3_0_0, openConfigPopupINACommand_3_0_0);
 
             //Dut 0
@@ -48,7 +48,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_0_1_0;
             ICommand getSingleValueINACommand_0_1_0;
             ICommand openConfigPopupINACommand_0_1_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut0, 1, this.ADQ_CDI_BB, out model_0_1_0, out getSingleValueINACommand_0_1_0, out openConfigPopupINACommand_0_1_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_0, 1, this.ADQ_CDI_BB, out model_0_1_0, out getSingleValueINACommand_0_1_0, out openConfigPopupINACommand_0_1_0);
             this.U_Dut0_1_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_0_1_0, getSingleValueINACommand_0_1_0, openConfigPopupINACommand_0_1_0);
 
             //Dut 1
@@ -56,7 +56,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_1_1_0;
             ICommand getSingleValueINACommand_1_1_0;
             ICommand openConfigPopupINACommand_1_1_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut1, 1, this.ADQ_CDI_BB, out model_1_1_0, out getSingleValueINACommand_1_1_0, out openConfigPopupINACommand_1_1_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_1, 1, this.ADQ_CDI_BB, out model_1_1_0, out getSingleValueINACommand_1_1_0, out openConfigPopupINACommand_1_1_0);
             this.U_Dut1_1_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_1_1_0, getSingleValueINACommand_1_1_0, openConfigPopupINACommand_1_1_0);
 
             //Dut 2
@@ -64,7 +64,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_2_1_0;
             ICommand getSingleValueINACommand_2_1_0;
             ICommand openConfigPopupINACommand_2_1_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut2, 1, this.ADQ_CDI_BB, out model_2_1_0, out getSingleValueINACommand_2_1_0, out openConfigPopupINACommand_2_1_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_2, 1, this.ADQ_CDI_BB, out model_2_1_0, out getSingleValueINACommand_2_1_0, out openConfigPopupINACommand_2_1_0);
             this.U_Dut2_1_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_2_1_0, getSingleValueINACommand_2_1_0, openConfigPopupINACommand_2_1_0);
 
             //Dut 3
@@ -72,7 +72,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_3_1_0;
             ICommand getSingleValueINACommand_3_1_0;
             ICommand openConfigPopupINACommand_3_1_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut3, 1, this.ADQ_CDI_BB, out model_3_1_0, out getSingleValueINACommand_3_1_0, out openConfigPopupINACommand_3_1_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_3, 1, this.ADQ_CDI_BB, out model_3_1_0, out getSingleValueINACommand_3_1_0, out openConfigPopupINACommand_3_1_0);
             this.U_Dut3_1_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_3_1_0, getSingleValueINACommand_3_1_0, openConfigPopupINACommand_3_1_0);
 
             //Dut 0
@@ -80,7 +80,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_0_2_0;
             ICommand getSingleValueINACommand_0_2_0;
             ICommand openConfigPopupINACommand_0_2_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut0, 2, this.ADQ_CDI_BB, out model_0_2_0, out getSingleValueINACommand_0_2_0, out openConfigPopupINACommand_0_2_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_0, 2, this.ADQ_CDI_BB, out model_0_2_0, out getSingleValueINACommand_0_2_0, out openConfigPopupINACommand_0_2_0);
             this.U_Dut0_2_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_0_2_0, getSingleValueINACommand_0_2_0, openConfigPopupINACommand_0_2_0);
 
             //Dut 1
@@ -88,7 +88,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_1_2_0;
             ICommand getSingleValueINACommand_1_2_0;
             ICommand openConfigPopupINACommand_1_2_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut1, 2, this.ADQ_CDI_BB, out model_1_2_0, out getSingleValueINACommand_1_2_0, out openConfigPopupINACommand_1_2_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_1, 2, this.ADQ_CDI_BB, out model_1_2_0, out getSingleValueINACommand_1_2_0, out openConfigPopupINACommand_1_2_0);
             this.U_Dut1_2_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_1_2_0, getSingleValueINACommand_1_2_0, openConfigPopupINACommand_1_2_0);
 
             //Dut 2
@@ -96,7 +96,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_2_2_0;
             ICommand getSingleValueINACommand_2_2_0;
             ICommand openConfigPopupINACommand_2_2_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut2, 2, this.ADQ_CDI_BB, out model_2_2_0, out getSingleValueINACommand_2_2_0, out openConfigPopupINACommand_2_2_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_2, 2, this.ADQ_CDI_BB, out model_2_2_0, out getSingleValueINACommand_2_2_0, out openConfigPopupINACommand_2_2_0);
             this.U_Dut2_2_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_2_2_0, getSingleValueINACommand_2_2_0, openConfigPopupINACommand_2_2_0);
 
             //Dut 3
@@ -104,7 +104,7 @@ namespace I2CBoardApplication.Models
             CDI_UBusUDiffModel model_3_2_0;
             ICommand getSingleValueINACommand_3_2_0;
             ICommand openConfigPopupINACommand_3_2_0;
-            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.Dut3, 2, this.ADQ_CDI_BB, out model_3_2_0, out getSingleValueINACommand_3_2_0, out openConfigPopupINACommand_3_2_0);
+            this.createModelAndCommands(mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT.DUT_3, 2, this.ADQ_CDI_BB, out model_3_2_0, out getSingleValueINACommand_3_2_0, out openConfigPopupINACommand_3_2_0);
             this.U_Dut3_2_ViewModel = new CDI_UBusUDiffViewModel(mainModel, model_3_2_0, getSingleValueINACommand_3_2_0, openConfigPopupINACommand_3_2_0);
         }
         private void createModelAndCommands(MainModel mainModel, PELRERIO.Cards.ADQ_CDI_BB.DUT dut, uint num, PELRERIO.Cards.ADQ_CDI_BB aDQ_CDI_BB,

@@ -2,6 +2,7 @@
  * Holds only an ADQ_CDI_AB_DirectModel built from mainModel and the board. It has no commands and
  * does not implement ISync, so it has no Sync method to refresh it.
  */
+using PELRERIO.Cards.Component;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models;

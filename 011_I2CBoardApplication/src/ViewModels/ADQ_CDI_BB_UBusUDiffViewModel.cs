@@ -12,14 +12,14 @@ namespace I2CBoardApplication.ViewModels
         public ADQ_CDI_BB_UBusUDiffModel ADQ_CDI_BB_UBusUDiffModel { get; private set; }
 
         // Command associated with this view model dealing with getting single value from INA219s inside Power Mezzanine
-        public GALLETEC_CDI_BB_RefreshAllINACommand RefreshAllINACommand { get;  }
+        public ADQ_CDI_BB_RefreshAllINACommand RefreshAllINACommand { get;  }
 
         public ADQ_CDI_BB_UBusUDiffViewModel(MainModel mainModel, ADQ_CDI_BB aDQ_CDI_BB)
         {
 
             ADQ_CDI_BB_UBusUDiffModel = new ADQ_CDI_BB_UBusUDiffModel(mainModel, aDQ_CDI_BB);
 
-            RefreshAllINACommand = new GALLETEC_CDI_BB_RefreshAllINACommand(mainModel, ADQ_CDI_BB_UBusUDiffModel);
+            RefreshAllINACommand = new ADQ_CDI_BB_RefreshAllINACommand(mainModel, ADQ_CDI_BB_UBusUDiffModel);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace I2CBoardApplication.Commands.ADQ_63_Commands
 		}
 		public override bool CanExecute(object parameter)
 		{
-			return mainModel.CurrentState == MainModel.State.Idle;
+			return mainModel.CurrentState == MainModel.State.Ready;
 		}
 
 		public override void Execute(object parameter)

@@ -8,7 +8,7 @@ using I2CBoardApplication.Interfaces;
 using I2CBoardApplication.Models.HS_SPDTSwitch_Models;
 using System;
 using System.Linq;
-using static PELRERIO.Cards.ADQ_MCS_7102usb_Link;
+using static PELRERIO.Cards.GALLETEC_MCS_7102usb_Link;
 
 namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 {
@@ -21,22 +21,22 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
         public INAViewModel INA_USB0_ViewModel { get; set; }
         public INAViewModel INA_USB1_ViewModel { get; set; }
         private readonly MainModel mainModel;
-        private readonly ADQ_MCS_7102usb_Link mux;
-        private ADQ_MCS_7102usb_SetChannelCommand setChannelCommand;
+        private readonly GALLETEC_MCS_7102usb_Link mux;
+        private GALLETEC_MCS_7102usb_SetChannelCommand setChannelCommand;
 
-        public ADQ_MCS_7102_ViewModel HS_DiffSwitch_ViewModel { get; set; }
+        public GALLETEC_MCS_7102_ViewModel HS_DiffSwitch_ViewModel { get; set; }
 
         /// <summary>
         /// Expose the model so the View can read
         /// the current power modes and selectable lists.
         /// </summary>
-        public ADQ_MCS_7102usb_Model Model { get; set; }
+        public GALLETEC_MCS_7102usb_Model Model { get; set; }
         
-        private ADQ_MCS_7102usb_Model.PowerModeItemSource port0SelectedMode;
+        private GALLETEC_MCS_7102usb_Model.PowerModeItemSource port0SelectedMode;
         /// <summary>
         /// The mode currently selected for port 0.
         /// </summary>
-        public ADQ_MCS_7102usb_Model.PowerModeItemSource Port0SelectedMode
+        public GALLETEC_MCS_7102usb_Model.PowerModeItemSource Port0SelectedMode
         {
             get => port0SelectedMode;
             set
@@ -46,10 +46,10 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
                 try
                 {
-                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0)
+                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_0)
                     {
                         // Apply the chosen VBusPowerMode on hardware function Port0
-                        mux.SetPowerMode(Port.USB0, value.Mode);
+                        mux.SetPowerMode(Port.Port0, value.Mode);
                         OnSwitched();
                     }
 
@@ -63,11 +63,11 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
                 }
             }
         }
-        private ADQ_MCS_7102usb_Model.PowerModeItemSource port1SelectedMode;
+        private GALLETEC_MCS_7102usb_Model.PowerModeItemSource port1SelectedMode;
         /// <summary>
         /// The mode currently selected for port 1.  Same logic as Port0SelectedMode.
         /// </summary>
-        public ADQ_MCS_7102usb_Model.PowerModeItemSource Port1SelectedMode
+        public GALLETEC_MCS_7102usb_Model.PowerModeItemSource Port1SelectedMode
         {
             get => port1SelectedMode;
             set
@@ -77,9 +77,9 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
                 try
                 {
-                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == ADQ_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1)
+                    if (HS_DiffSwitch_ViewModel.Model.SelectedChannel == GALLETEC_MCS_7102_Model.ViewSwitchPosition.TO_PORT_1)
                     {
-                        mux.SetPowerMode(Port.USB1, value.Mode);
+                        mux.SetPowerMode(Port.Port1, value.Mode);
                         OnSwitched();
                     }
 
@@ -96,29 +96,29 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
         #region Constructor
 
-        public GALLETEC_MCS_7102usb_ViewModel(MainModel mainModel, ADQ_MCS_7102usb_Link mux)
+        public GALLETEC_MCS_7102usb_ViewModel(MainModel mainModel, GALLETEC_MCS_7102usb_Link mux)
         {
             this.mainModel = mainModel;
             this.mux = mux;
 
-            Model = new ADQ_MCS_7102usb_Model();
+            Model = new GALLETEC_MCS_7102usb_Model();
 
             // --- USB0 INA ---
             var model0 = new INAModel { BusLabel = "", BusUnitLabel = "V", ShuntLabel = "", ShuntUnitLabel = "A" };
             INA_USB0_ViewModel = new INAViewModel(model0,
-                new GALLETEC_MCS_7102usb_INAReadCommand(Port.USB0, mux, model0, mainModel),
-                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.USB0, mainModel, mux),
+                new GALLETEC_MCS_7102usb_INAReadCommand(Port.Port0, mux, model0, mainModel),
+                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.Port0, mainModel, mux),
                 showConversionEn: true, showTangoPower: false);
 
             // --- USB1 INA ---
             var model1 = new INAModel { BusLabel = "", BusUnitLabel = "V", ShuntLabel = "", ShuntUnitLabel = "A" };
             INA_USB1_ViewModel = new INAViewModel(model1,
-                new GALLETEC_MCS_7102usb_INAReadCommand(Port.USB1, mux, model1, mainModel),
-                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.USB1, mainModel, mux),
+                new GALLETEC_MCS_7102usb_INAReadCommand(Port.Port1, mux, model1, mainModel),
+                new GALLETEC_MCS_7102usb_OpenINAConfigCommand(Port.Port1, mainModel, mux),
                 showConversionEn: true, showTangoPower: false);
 
             // Link‐switch portion
-            HS_DiffSwitch_ViewModel = new ADQ_MCS_7102_ViewModel(mainModel, mux, this);
+            HS_DiffSwitch_ViewModel = new GALLETEC_MCS_7102_ViewModel(mainModel, mux, this);
             HS_DiffSwitch_ViewModel.Switched += OnSwitched;
         }
         private void OnSwitched()
@@ -140,18 +140,18 @@ namespace I2CBoardApplication.ViewModels.HS_SPDTSwitch_ViewModel
 
                 // Determine which mode we want to re‐select (previous selection or current hardware),
                 // then re‐select it (or fall back to current hardware)
-                var prevP0Selected = Port0SelectedMode?.Mode ?? VBusPowerMode.OFF;
+                var prevP0Selected = Port0SelectedMode?.Mode ?? VBusPowerMode.CrossIgnore;
                 Port0SelectedMode = Model.SelectableModesPort0
                                          .First(m => m.Mode ==
-                                             (prevP0Selected != VBusPowerMode.OFF
+                                             (prevP0Selected != VBusPowerMode.CrossIgnore
                                               ? prevP0Selected
                                               : usb0Mode));
                 OnPropertyChanged(nameof(Port0SelectedMode));
 
-                var prevP1Selected = Port1SelectedMode?.Mode ?? VBusPowerMode.OFF;
+                var prevP1Selected = Port1SelectedMode?.Mode ?? VBusPowerMode.CrossIgnore;
                 Port1SelectedMode = Model.SelectableModesPort1
                                          .First(m => m.Mode ==
-                                             (prevP1Selected != VBusPowerMode.OFF
+                                             (prevP1Selected != VBusPowerMode.CrossIgnore
                                               ? prevP1Selected
                                               : usb1Mode));
                 OnPropertyChanged(nameof(Port1SelectedMode));

@@ -1,5 +1,5 @@
 using System;
-using static PELRERIO.Cards.ADQ_CDI_BB_Rev2;
+using PELRERIO.Cards.ADQ_CDI_BB_Rev2;
 using App = PELRERIO.Circuits.Chips.INA226.INA226;
 using INA228 = PELRERIO.Circuits.Chips.INA228.INA228;
 
