@@ -15,7 +15,6 @@ namespace I2CBoardApplication.Models
     {
         public ADQ_4X ADQ_4X { get; }
         public List<ADQ_4X_ChannelViewModel> ChannelViewModels { get; } = new List<ADQ_4X_ChannelViewModel>();
-        public List<int> InaTimers { get; } = new List<int> { 100, 250, 500, 1000, 2000 };
 
         private GlobalEnums.RelayValue fan;
         public GlobalEnums.RelayValue Fan { get => fan; set { fan = value; OnPropertyChanged(nameof(Fan)); } }
