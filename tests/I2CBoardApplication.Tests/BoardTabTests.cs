@@ -11,10 +11,13 @@ using I2CBoardApplication.Commands;
 using I2CBoardApplication.Models;
 using I2CBoardApplication.ViewModels;
 using PELRERIO.Cards;
+using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Constants;
+using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -35,6 +38,9 @@ namespace I2CBoardApplication.Tests
         internal static readonly ADQ_61_ReadDOCommand Adq61Read;
         internal static readonly ADQ_SCU_BB ScuBb;
         internal static readonly ADQ_SCU_BB_AIViewModel ScuBbAi, ScuBbAiShown;
+        internal static readonly ADQ_CDI_BB_Rev2 CdiBb;
+        internal static readonly PowerModel CdiPower;
+        internal static readonly CDI_Rev2_Power_SetRangeCommand CdiSetRange;
 
         static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
         static McpI2CModule Box => ADQ_Factory.Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith("ADQ-151"));
@@ -47,7 +53,11 @@ namespace I2CBoardApplication.Tests
             if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
             Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
 
-            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB");
+            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB" || e.Board == "ADQ-CDI-BB");
+            // the CDI-BB reads its factory calibration when it is created
+            var cdi = new ADQ_CDI_2_5();
+            cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
+            new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.2/74.0")).SaveDataAdmin(new List<ItemHeader> { cdi });
             Signatures.WriteAll(Box, "usb ADQ-151", e => e.Board == "ADQ-61");
             ADQ_Factory.Factory.RemoveI2CBoards();
             ADQ_Factory.Factory.SearchI2CBoards(Module);
@@ -65,6 +75,9 @@ namespace I2CBoardApplication.Tests
             ScuBb = ADQ_Factory.Factory.ADQ_SCU_BBs.Single();
             ScuBbAi = new ADQ_SCU_BB_AIViewModel(null, ScuBb);
             ScuBbAiShown = new ADQ_SCU_BB_AIViewModel(null, ScuBb);
+            CdiBb = ADQ_Factory.Factory.ADQ_CDI_BB_Rev2s.Single();
+            CdiPower = new PowerModel("Power");
+            CdiSetRange = new CDI_Rev2_Power_SetRangeCommand(null, CdiPower, CdiBb);
         }
     }
 
@@ -100,6 +113,18 @@ namespace I2CBoardApplication.Tests
             var shown = Tabs.ScuBbAiShown.ADQ_SCU_BB_AIModel;
             Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ChannelViewModels[9].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
             Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ModuleViewModels[1].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
+        }
+
+        [Fact]
+        public void CdiBbRev2PowerLowRangeButtonSetsTheEightMilliampRange()
+        {
+            Tabs.CdiBb.SetCurrentRange(ADQ_CDI_BB_Rev2.CurrentRange._10A);
+
+            Tabs.CdiPower.BoolRange = false;
+            Tabs.CdiSetRange.Execute(null);
+
+            Tabs.CdiBb.GetCurrentRange(out ADQ_CDI_BB_Rev2.CurrentRange range);
+            Assert.Equal(ADQ_CDI_BB_Rev2.CurrentRange._8mA, range);
         }
 
         [Theory]

@@ -35,12 +35,12 @@ namespace I2CBoardApplication.Models
         public bool BoolRange { get => boolRange; set
             {
                 boolRange = value;
-                range = value ? ADQ_CDI_BB_Rev2.CurrentRange._10A : ADQ_CDI_BB_Rev2.CurrentRange._2mA;
+                range = value ? ADQ_CDI_BB_Rev2.CurrentRange._10A : ADQ_CDI_BB_Rev2.CurrentRange._8mA;
                 CurrentUnit = value ? "A" : "mA";
 
                 // Moving to the Low range clears a pending Overflow; moving to High leaves the
                 // flag as it was.
-                if(range == ADQ_CDI_BB_Rev2.CurrentRange._2mA && Overflow)
+                if(range == ADQ_CDI_BB_Rev2.CurrentRange._8mA && Overflow)
                 {
                     Overflow = false;
                 }
