@@ -71,6 +71,7 @@ namespace I2CBoardsB.Tests
             var cdi = new ADQ_CDI_2_5();
             cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
             cdi.ADQCDI25.initUdut = 0x40;
+            cdi.ADQCDI25.udut = new ADQ_Calibration_4MXT(0, 0, 0, 16, -72);   // potentiometer 0..224 for 4.5..18.5 V
             Module.Acquire();
             try
             {
