@@ -20,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -115,16 +116,21 @@ namespace I2CBoardApplication.Tests
             Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ModuleViewModels[1].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
         }
 
+        [DllImport("adqDevice_64.dll")]
+        static extern int i2cbus_peek(string bus, string path, uint address, uint register, byte[] value, uint n);
+
         [Fact]
-        public void CdiBbRev2PowerLowRangeButtonSetsTheEightMilliampRange()
+        public void CdiBbRev2PowerLowRangeButtonSwitchesTheEightMilliampRelay()
         {
             Tabs.CdiBb.SetCurrentRange(ADQ_CDI_BB_Rev2.CurrentRange._10A);
 
             Tabs.CdiPower.BoolRange = false;
             Tabs.CdiSetRange.Execute(null);
 
-            Tabs.CdiBb.GetCurrentRange(out ADQ_CDI_BB_Rev2.CurrentRange range);
-            Assert.Equal(ADQ_CDI_BB_Rev2.CurrentRange._8mA, range);
+            // the 8 mA range relay, bit 5 of the expander's port 2 (the range read back is wired to 10 A)
+            var port2 = new byte[1];
+            Assert.Equal(0, i2cbus_peek("module1-2", "/71.2/74.0", 0x58, 0x0A, port2, 1));
+            Assert.Equal(0x20, port2[0] & 0x20);
         }
 
         [Theory]
