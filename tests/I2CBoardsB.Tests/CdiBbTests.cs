@@ -8,7 +8,9 @@ using PELRERIO.Cards;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Circuits.Chips.LM75A;
 using PELRERIO.Circuits.Chips.MCP960X;
+using PELRERIO.Circuits.Chips.INA226;
 using System;
+using System.Linq;
 using Xunit;
 using static PELRERIO.Cards.ADQ_CDI_BB_Rev2;
 using static PELRERIO.Cards.Constants.GlobalEnums;
@@ -17,7 +19,7 @@ namespace I2CBoardsB.Tests
 {
     public class CdiBbTests
     {
-        static ADQ_CDI_BB_Rev2 Cdi => Assert.Single(Bus.Factory.ADQ_CDI_BB_Rev2s);
+        static ADQ_CDI_BB_Rev2 Cdi => Bus.Factory.ADQ_CDI_BB_Rev2s.Single(c => c.IsVersion(2, 7));
         const string Path = "/71.2/74.0";
 
         [Fact]
@@ -124,6 +126,41 @@ namespace I2CBoardsB.Tests
             cdi.GetPowerVoltage(out double power, CalibrationId.USER_2);
             Assert.Equal(24.0, power, 3);
             Assert.Throws<ArgumentException>(() => cdi.GetPowerVoltage(out _, CalibrationId.USER_4));
+        }
+    
+
+        [Fact]
+        public void Revision23MeasuresWithINA226AndTheCalibrationBlock()
+        {
+            ADQ_CDI_BB_Rev2 cdi = Bus.Factory.ADQ_CDI_BB_Rev2s.Single(c => c.IsVersion(2, 3));
+            Assert.False(cdi.VersionIsTwoFiveOrTwoSix());
+            Assert.Throws<NotSupportedException>(() => cdi.SetUDut(12.0, out _));
+            Assert.Throws<ArgumentException>(() => cdi.GetCalibration(out _, CalibrationId.FACTORY));   // no ADQ_CDI_2_5 items
+
+            ADQ_CDI.CalibrationData cal = ADQ_CDI.Default_CalibrationData();
+            cal.corrFactorCurrentHighSlope = 2.0;
+            cal.corrFactor_UVBus1_Intercept = 0.2;
+            cdi.SetCalibrationData(new[] { cal }, CalibrationId.FACTORY);
+            cdi.GetCalibrationData(out ADQ_CDI.CalibrationData[] back, out DateTime date);
+            Assert.Equal((2.0, DateTime.Today), (back[0].corrFactorCurrentHighSlope, date));
+            cdi.GetFactoryCalibrationDate(out date);
+            Assert.Equal(DateTime.Today, date);
+
+            cdi.GetPowerVoltage(out double power);
+            cdi.GetPowerCurrent(out double current, out CurrentRange range);
+            cdi.GetBusVoltage(AIChannel.U1, out double u1);
+            Assert.Equal((24.0, CurrentRange._10A), (Math.Round(power, 3), range));
+            Assert.Equal(2.0 * 4000 * 0.0025 / 7.99, current, 4);   // 10 mV: 4000 LSB of 2.5 uV
+            Assert.Equal(3.5, u1, 3);
+
+            cdi.SetPowerINAConfiguration(INA226.AveragingMode.A64, INA226.ConversionTime.CT588MicroSec, INA226.ConversionTime.CT204MicroSec);
+            cdi.GetPowerINAConfiguration(out INA226.AveragingMode avg, out INA226.ConversionTime sct, out INA226.ConversionTime bct);
+            Assert.Equal((INA226.AveragingMode.A64, INA226.ConversionTime.CT588MicroSec, INA226.ConversionTime.CT204MicroSec), (avg, sct, bct));
+            Assert.Throws<NotSupportedException>(() => cdi.GetINAConfiguration(AIChannel.U0, out _, out INA228ConversionTime _, out _, out _));
+
+            cdi.SetTemperatureCorrection(-1.5);
+            cdi.GetTemperatureCorrection(out double correction);
+            Assert.Equal(-1.5, correction);
         }
     }
 }
