@@ -54,7 +54,7 @@ namespace I2CBoardApplication.Tests
             if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
             Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
 
-            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB" || e.Board == "ADQ-CDI-BB");
+            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB" || e.Path == "/71.2/74.0");   // the CDI-BB 2.7
             // the CDI-BB reads its factory calibration when it is created
             var cdi = new ADQ_CDI_2_5();
             cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
