@@ -3,9 +3,11 @@
  * PELRERIO's own EEPROM code (Eeprom.AddOrOverrideFactoryData: chained items with their hash), the
  * way a board leaves the factory. The keys board= major= minor= sn= (and usedas= for the ADQ_UCM
  * item of an ADQ-UCM-40) on an EEPROM line of the topology say what to write; the simulated chips
- * never read them. Used by the tests; the library's example program may compile this file too.
+ * never read them. Boards that read more factory data when they are created get it too (see
+ * Write). Used by the tests; the library's example program may compile this file too.
  */
 using PELRERIO.Cards.Components;
+using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules.Interfaces;
 using PELRERIO.Cards.Path;
@@ -83,7 +85,10 @@ namespace I2CBoards.Tests
             return sig;
         }
 
-        /// <summary>Writes the signature of one topology entry through the given I2C module.</summary>
+        /// <summary>Writes the signature of one topology entry through the given I2C module, with the
+        /// factory items besides the signature that a board leaves the factory with: the CDI-BB 2.5-2.7
+        /// reads its factory calibration (U_DUT start value) when it is created; the SCU-ADJ carries a
+        /// voltage block at 0x3FC1 (its date is text, which Mono cannot read from blank 0xFF bytes).</summary>
         internal static void Write(II2CModule module, Entry e)
         {
             var eeprom = new Eeprom(module, e.Address, PathOf(module, e.Path));
@@ -97,6 +102,14 @@ namespace I2CBoards.Tests
                 ucm.Data.usedAs = (ADQ_UCM.UsedAs)Enum.Parse(typeof(ADQ_UCM.UsedAs), usedAs);
                 items.Add(ucm);
             }
+            if (e.Board == "ADQ-CDI-BB" && e.Keys["major"] == "2" && new[] { "5", "6", "7" }.Contains(e.Keys["minor"]))
+            {
+                var cdi = new ADQ_CDI_2_5();
+                cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
+                cdi.ADQCDI25.initUdut = 0x40;
+                cdi.ADQCDI25.udut = new ADQ_Calibration_4MXT(0, 0, 0, 16, -72);   // potentiometer 0..224 for 4.5..18.5 V
+                items.Add(cdi);
+            }
             module.Acquire();
             try
             {
@@ -104,6 +117,7 @@ namespace I2CBoards.Tests
                 // saved as on an empty EEPROM
                 eeprom.WriteAdmin(0x0040, Enumerable.Repeat((byte)0xFF, 12).ToArray());
                 eeprom.SaveDataAdmin(items);
+                if (e.Board == "ADQ-SCU-ADJ") eeprom.Write(0x3FC1, new ADQ_SCU_Voltages().GetBytes());
             }
             finally
             {

@@ -45,7 +45,6 @@ namespace I2CBoardsB.Tests
                         searched = true;
                         ADQ_Factory f = ADQ_Factory.Factory;
                         Signatures.WriteAll(Module, "module 1 2", Ours);
-                        WriteFactoryItems();
                         Signatures.WriteAll(LcModule, "module 5 0", Ours);
                         Search();
                     }
@@ -60,28 +59,6 @@ namespace I2CBoardsB.Tests
             ADQ_Factory.Factory.RemoveI2CBoards();
             ADQ_Factory.Factory.SearchI2CBoards(Module);
             ADQ_Factory.Factory.SearchI2CBoards(LcModule);
-        }
-
-        /// <summary>Factory items besides the signature that a board leaves the factory with: the
-        /// CDI-BB 2.5 reads its factory calibration (U_DUT start value) when it is created; the SCU-ADJ
-        /// carries a voltage block at 0x3FC1 (its date is text, which Mono cannot read from blank
-        /// 0xFF bytes).</summary>
-        static void WriteFactoryItems()
-        {
-            var cdi = new ADQ_CDI_2_5();
-            cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
-            cdi.ADQCDI25.initUdut = 0x40;
-            cdi.ADQCDI25.udut = new ADQ_Calibration_4MXT(0, 0, 0, 16, -72);   // potentiometer 0..224 for 4.5..18.5 V
-            Module.Acquire();
-            try
-            {
-                new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.2/74.0")).SaveDataAdmin(new List<ItemHeader> { cdi });
-                new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.1/76.0")).Write(0x3FC1, new ADQ_SCU_Voltages().GetBytes());
-            }
-            finally
-            {
-                Module.Release();
-            }
         }
 
         /// <summary>The boards of part B (the other families' EEPROMs stay blank here).</summary>

@@ -35,6 +35,13 @@ namespace I2CBoardsB.Tests
             Assert.IsType<ADQ_CDI_TCU_Legacy>(f.ADQ_CDI_TCUs[3]);
             Assert.Single(f.ADQ_CDI_TCU_LCs);
         }
+
+        [Fact]
+        public void TheScuBbPathHoldsItsOwnSwitchOnce()
+        {
+            // the search reaches the SCU-BB's EEPROM through its switch 0x70, which the board adds itself
+            Assert.Equal("path: 0x71|2->0x70|1", Assert.Single(Bus.Factory.ADQ_SCU_BBs).StringI2CPath());
+        }
     
 
         [Fact]

@@ -1456,8 +1456,8 @@ namespace PELRERIO.Cards
         // when construction throws.
         factorySignatures.Add(factorySignature);
         // The trimmed path is the device path one element shorter: for 0x70/0x02 then 0x71/0x04 it
-        // holds only 0x70/0x02. Most boards receive this trimmed path, while SCU-BB, SCU-BB-LC,
-        // CDI-BB, CDI-AB, CDI-TCU-LC and LB-BB receive the full path.
+        // holds only 0x70/0x02. Most boards receive this trimmed path (the SCU-BB adds its own
+        // switch 0x70 to it), while SCU-BB-LC, CDI-BB, CDI-AB, CDI-TCU-LC and LB-BB receive the full path.
         I2CPath newI2CPath = new I2CPath(i2CModule);
         newI2CPath.InsertFront(i2CPath);
         newI2CPath.RemoveLast();
@@ -1467,7 +1467,7 @@ namespace PELRERIO.Cards
         {
           case "ADQ-SCU-BB":
             DebugManager.Debug.InfoWriteLine("Found ADQ-SCU-BB board.", "New I2C board");
-            device = new ADQ_SCU_BB(i2CModule, data, i2CPath);
+            device = new ADQ_SCU_BB(i2CModule, data, newI2CPath);
             ADQ_SCU_BBs.Add((ADQ_SCU_BB)device);
             break;
           case "ADQ-SCU-BB-LC":
