@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.InteropServices;
 
 namespace PELRERIO.Cards.Constants
@@ -26,36 +25,12 @@ namespace PELRERIO.Cards.Constants
 
             public static FactorySignature FromArray(byte[] array)
             {
-                int size = Marshal.SizeOf(typeof(FactorySignature));
-                if (array == null || array.Length < size)
-                    throw new ArgumentException("Invalid size.", nameof(array));
-                IntPtr ptr = Marshal.AllocHGlobal(size);
-                try
-                {
-                    Marshal.Copy(array, 0, ptr, size);
-                    return Marshal.PtrToStructure<FactorySignature>(ptr);
-                }
-                finally
-                {
-                    Marshal.FreeHGlobal(ptr);
-                }
+                return Structures.ItemHeader.FromBytes<FactorySignature>(array);
             }
 
             public byte[] ToArray()
             {
-                int size = Marshal.SizeOf(typeof(FactorySignature));
-                byte[] array = new byte[size];
-                IntPtr ptr = Marshal.AllocHGlobal(size);
-                try
-                {
-                    Marshal.StructureToPtr(this, ptr, false);
-                    Marshal.Copy(ptr, array, 0, size);
-                }
-                finally
-                {
-                    Marshal.FreeHGlobal(ptr);
-                }
-                return array;
+                return Structures.ItemHeader.GetBytes(this);
             }
 
             public override string ToString()

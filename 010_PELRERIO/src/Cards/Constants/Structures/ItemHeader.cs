@@ -240,7 +240,7 @@ namespace PELRERIO.Cards.Constants.Structures
         /// <typeparam name="T">Structure which should be converted.</typeparam>
         /// <param name="data">Structure which should be converted.</param>
         /// <returns>Returns byte[] with the value.</returns>
-        protected static byte[] GetBytes<T>(T data)
+        protected internal static byte[] GetBytes<T>(T data)
         {
             int size = Marshal.SizeOf<T>();
             byte[] dataBytes = new byte[size];
@@ -262,7 +262,7 @@ namespace PELRERIO.Cards.Constants.Structures
         /// <typeparam name="T">Value which the byte should be converted to.</typeparam>
         /// <param name="array">Byte of data.</param>
         /// <returns>Value of the byte.</returns>
-        protected static T FromBytes<T>(byte[] array)
+        protected internal static T FromBytes<T>(byte[] array)
         {
             // Get the size of the UserData structure and only use that amount of data from the array if the array is larger.
             int size = Marshal.SizeOf<T>();
