@@ -457,8 +457,8 @@ namespace PELRERIO.Cards
         };
 
         /// <summary>
-        /// Load relays run in reverse inside each group of four: _001–_004 map to FINDER3 down to
-        /// FINDER0, and _005–_008 map to FINDER7 down to FINDER4. The same FINDER lines carry the
+        /// Load relays run in reverse inside each group of four: C0–C3 map to FINDER3 down to
+        /// FINDER0, and C4–C7 map to FINDER7 down to FINDER4. The same FINDER lines carry the
         /// K2 and K6 resistor codes in GetBMxPortFromVLMResistorValue, so on a VLM position the
         /// load-relay state and the resistor setting share bits.
         /// </summary>
@@ -566,7 +566,7 @@ namespace PELRERIO.Cards
 
         /// <summary>
         /// Reads every line of the module and reports, as a ChannelLB set, the reference channels
-        /// whose FTR bit is set. Example: FTR0 and FTR2 high give _001 | _003.
+        /// whose FTR bit is set. Example: FTR0 and FTR2 high give C0 | C2.
         /// </summary>
         public override void GetRefRelay(uint module, out ADQ_LB_UCM.ChannelLB channel)
         {
@@ -605,7 +605,7 @@ namespace PELRERIO.Cards
         }
         /// <summary>
         /// Sets reference relays from an array. relay_values[i] goes to the i-th port of
-        /// RefRelaysMapping as enumerated, so with its entries listed _001 to _008, element 0
+        /// RefRelaysMapping as enumerated, so with its entries listed C0 to C7, element 0
         /// drives Mx_FTR0. Fewer than eight values leave the remaining relays untouched. More than
         /// eight make ElementAt throw before anything is written, and a null array throws inside
         /// the try, so the lock is still released.
@@ -630,7 +630,7 @@ namespace PELRERIO.Cards
 
         /// <summary>
         /// Same as GetRefRelay but over the FINDER lines; because the mapping is reversed, a high
-        /// Mx_FINDER0 reports _004.
+        /// Mx_FINDER0 reports C3.
         /// </summary>
         public override void GetLoadRelay(uint module, out ADQ_LB_UCM.ChannelLB channel)
         {
@@ -665,7 +665,7 @@ namespace PELRERIO.Cards
         }
 
         /// <summary>
-        /// Element 0 goes to the first port of LoadRelaysMapping, Mx_FINDER3 for _001, and element
+        /// Element 0 goes to the first port of LoadRelaysMapping, Mx_FINDER3 for C0, and element
         /// 3 goes to Mx_FINDER0.
         /// </summary>
         public void SetLoadRelay(uint module, bool[] relay_values)
