@@ -128,7 +128,7 @@ namespace PELRERIO.Circuits.Chips.INA226
             /// </summary>
             [Description("BUL")] BUL,
             /// <summary>
-            /// Power limit - ignored
+            /// Power limit
             /// </summary>
             [Description("POL")] POL,
             /// <summary>
