@@ -11,13 +11,10 @@ using I2CBoardApplication.Commands;
 using I2CBoardApplication.Models;
 using I2CBoardApplication.ViewModels;
 using PELRERIO.Cards;
-using PELRERIO.Cards.Components;
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -55,10 +52,6 @@ namespace I2CBoardApplication.Tests
             Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
 
             Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB" || e.Path == "/71.2/74.0");   // the CDI-BB 2.7
-            // the CDI-BB reads its factory calibration when it is created
-            var cdi = new ADQ_CDI_2_5();
-            cdi.ADQCDI25.calibrationId = GlobalEnums.CalibrationId.FACTORY;
-            new Eeprom(Module, 0x50, Signatures.PathOf(Module, "/71.2/74.0")).SaveDataAdmin(new List<ItemHeader> { cdi });
             Signatures.WriteAll(Box, "usb ADQ-151", e => e.Board == "ADQ-61");
             ADQ_Factory.Factory.RemoveI2CBoards();
             ADQ_Factory.Factory.SearchI2CBoards(Module);
