@@ -19,7 +19,7 @@ namespace WpfSamples.Tests
             foreach (uint value in values)
             {
                 Assert.Equal(0u, AdqDriver.adqWriteSingle(Board, DoModule, value));
-                Thread.Sleep(30);
+                Thread.Sleep(100);   // longer than the stand-in's input polling, even on a loaded machine
             }
         }
 
