@@ -70,6 +70,10 @@ namespace AIPrograms.Tests
                 var toggle = Find<Button>(form, "btnToggleRangeCh1");
                 var channels = Find<ListView>(form, "lvChannelList");
                 Assert.True(toggle.Enabled);
+                // Selecting the module sets channel 0 only; channel 1 keeps what an earlier test (autorange) left.
+                var module = (AIReadContinuous.CYNOTEC.AnalogInputModule)typeof(FormMain)
+                    .GetField("_selectedAiModule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                module.SetRange(1, 0);
 
                 toggle.PerformClick();
                 Assert.Equal("ch1 : 25 mA", toggle.Text);
