@@ -110,9 +110,9 @@ namespace PELRERIO.Modules.Tests
             ai.AISetChannelListAndFrequency(1000, out _, channelsToUse: 0x01);
             ai.HWTrigger.Enable(1, 0, 0, 0, false, false, 0);
             ai.AIReadContinuousStart(10, 0, null, IntPtr.Zero);
-            Thread.Sleep(100);
+            Thread.Sleep(20);    // well before the simulated trigger fires (200 ms after Enable), even on a loaded machine
             ai.AIReadContinuousStatus(false, out uint before, out _);
-            Thread.Sleep(250);
+            Thread.Sleep(330);
             ai.AIReadContinuousStatus(false, out uint after, out _);
             ai.Stop();
             ai.HWTrigger.Disable();
