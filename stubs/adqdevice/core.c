@@ -674,7 +674,7 @@ EXPORT uint32_t adqGetModuleType(uint32_t b, uint32_t m, uint32_t *t)
 }
 
 /* ---------------------------------------------------------------- module info */
-static int is_clocked(sim_module *m) { return (unsigned)sim_conf_num(m, "clock", SIM_CLOCK_NONE) != SIM_CLOCK_NONE; }
+int sim_is_clocked(sim_module *m) { return (unsigned)sim_conf_num(m, "clock", SIM_CLOCK_NONE) != SIM_CLOCK_NONE; }
 
 static void fill_ranges(sim_module *m, ADQAIRange *r, uint32_t *n)
 {
@@ -786,7 +786,7 @@ EXPORT uint32_t adqSetFrequency(uint32_t b, uint32_t m, double nominal, double *
     sim_module *md;
     uint32_t e = sim_check(b, m, NULL, &md);
     if (e) return e;
-    if (!is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
+    if (!sim_is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
     double base = sim_conf_num(md, "base_hz", 1e6);
     double mindiv = sim_conf_num(md, "min_div", 1), maxdiv = sim_conf_num(md, "max_div", 4294967295.0);
     if (!(nominal > 0)) return sim_err(3, SIM_E_FREQUENCY_INVALID);
@@ -805,7 +805,7 @@ EXPORT uint32_t adqGetMaximumSampleFrequency(uint32_t b, uint32_t m, uint32_t nc
     sim_module *md;
     uint32_t e = sim_check(b, m, NULL, &md);
     if (e) return e;
-    if (!is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
+    if (!sim_is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
     double f = sim_conf_num(md, "base_hz", 1e6) / sim_conf_num(md, "min_div", 1);
     if (md->type == SIM_AI) {
         unsigned chans = (unsigned)sim_conf_num(md, "channels", 8);

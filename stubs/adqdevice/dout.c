@@ -62,7 +62,7 @@ EXPORT uint32_t adqWriteBuffer(uint32_t b, uint32_t m, uint32_t n, const uint32_
     if (written) *written = 0;
     uint32_t e = dout_check(b, m, &md);
     if (e) return e;
-    if (sim_conf_num(md, "clock", 0x80000) == 0x80000) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
+    if (!sim_is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
     if (n == 0 || !values) return sim_err(3, SIM_E_INVALID_PARAMETER);
     if (n > (uint32_t)sim_conf_num(md, "bufsize", 0)) return sim_err(3, E_TOO_MUCH_DATA_SENT);
     unsigned mask = sim_port_mask(md);

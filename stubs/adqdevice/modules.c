@@ -90,7 +90,6 @@ static uint32_t get(uint32_t b, uint32_t m, sim_module **pm, unsigned type)
 }
 
 static unsigned channels(sim_module *m) { return (unsigned)sim_conf_num(m, "channels", m->type == SIM_AI ? 8 : 1); }
-static int is_clocked(sim_module *m) { return (unsigned)sim_conf_num(m, "clock", SIM_CLOCK_NONE) != SIM_CLOCK_NONE; }
 
 /* ---------------------------------------------------------------- board synchronous start */
 typedef struct sync_board { struct sync_board *next; sim_board *b; uint32_t map[32]; unsigned gen[32]; } sync_board;
@@ -112,7 +111,7 @@ static uint32_t sync_modules(sim_board *b)
 {
     uint32_t map = 0;
     for (unsigned i = 0; i < b->nmodules && i < 32; i++)
-        if (is_clocked(&b->modules[i])) map |= 1u << i;
+        if (sim_is_clocked(&b->modules[i])) map |= 1u << i;
     return map;
 }
 
@@ -351,7 +350,7 @@ EXPORT uint32_t adqWriteContinuousStart(uint32_t b, uint32_t m, uint32_t n, cons
     if (written) *written = 0;
     uint32_t e = out_check(b, m, &md);
     if (e) return e;
-    if (!is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
+    if (!sim_is_clocked(md)) return sim_err(2, SIM_E_MODULE_HAS_NO_CLOCK);
     unsigned cap = (unsigned)sim_conf_num(md, "bufsize", 0), mask = sim_port_mask(md);
     if ((n && !values) || (!n && !cb)) return sim_err(4, SIM_E_INVALID_PARAMETER);
     for (uint32_t i = 0; i < n; i++)

@@ -133,6 +133,7 @@ unsigned sim_ai_code(sim_module *m, unsigned ch, unsigned range, double t);
 unsigned sim_di_value(sim_module *m, double t);
 unsigned long long sim_cntr_value(sim_module *m, double t);
 unsigned sim_port_mask(sim_module *m);    /* (1<<PortWidthBits)-1 */
+int sim_is_clocked(sim_module *m);        /* clock= other than none (the module takes a frequency) */
 
 /* ranges "rangeN=digmin,digmax,unit,physmin,physmax" (unit V, A, Ohm or a number) of AI/AO modules */
 int sim_range_count(sim_module *m);
