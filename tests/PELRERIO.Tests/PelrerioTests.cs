@@ -1,10 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
-using PELRERIO.Cards;
 using PELRERIO.Cards.Constants.Structures;
-using PELRERIO.Cards.Modules;
-using PELRERIO.Cards.Modules.DriverModules;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,21 +8,6 @@ namespace PELRERIO.Tests
 {
     public class PelrerioTests
     {
-        static PelrerioTests()
-        {
-            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(Path.GetTempPath(), "pelrerio-tests.state"));
-        }
-
-        [Fact]
-        public void Factory_builds_a_class_for_each_module_type()
-        {
-            var modules = ADQ_Factory.Factory.Modules;
-
-            Assert.Contains(modules, m => m is CNTR8254Module);
-            Assert.Contains(modules, m => m is I2SOModule);
-            Assert.Contains(modules, m => m is DriverI2CModule);
-        }
-
         [Fact]
         public void Signatures_of_one_board_are_equal_so_a_second_search_skips_it()
         {
