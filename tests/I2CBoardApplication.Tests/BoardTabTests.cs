@@ -15,7 +15,6 @@ using PELRERIO.Cards.Constants;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -41,12 +40,7 @@ namespace I2CBoardApplication.Tests
 
         static Tabs()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
-            string eeproms = Path.Combine(dir, "eeprom");
-            if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
-            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
-
+            Signatures.UseOwnFiles();
             Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB");
             Signatures.WriteAll(Box, "usb ADQ-151", e => e.Board == "ADQ-61");
             ADQ_Factory.Factory.RemoveI2CBoards();

@@ -27,11 +27,7 @@ namespace I2CBoards.Tests
 
         static SearchTests()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
-            EepromDir = Path.Combine(dir, "eeprom");
-            if (Directory.Exists(EepromDir)) Directory.Delete(EepromDir, true);
-            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", EepromDir);
+            EepromDir = Signatures.UseOwnFiles();
         }
 
         static ADQ_Factory Factory => ADQ_Factory.Factory;

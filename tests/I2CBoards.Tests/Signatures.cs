@@ -27,6 +27,18 @@ namespace I2CBoards.Tests
             public string Board => Keys["board"];
         }
 
+        /// <summary>Points the simulated device, before its first call, at a state file and at blank EEPROMs
+        /// in the test assembly's folder; returns the EEPROM folder.</summary>
+        internal static string UseOwnFiles()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.SetEnvironmentVariable("ADQSIM_STATE", System.IO.Path.Combine(dir, "adqsim.state"));
+            string eeproms = System.IO.Path.Combine(dir, "eeprom");
+            if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
+            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
+            return eeproms;
+        }
+
         /// <summary>The topology file the simulated bus reads (env ADQSIM_I2C_TOPOLOGY, else stubs/i2cbus.topo).</summary>
         internal static string TopologyFile()
         {

@@ -8,7 +8,6 @@ using PELRERIO.Cards;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
 using System;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
@@ -23,11 +22,7 @@ namespace I2CBoardsA.Tests
 
         static Bus()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
-            string eeproms = Path.Combine(dir, "eeprom");
-            if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
-            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
+            Signatures.UseOwnFiles();
         }
 
         internal static ADQ_Factory Factory

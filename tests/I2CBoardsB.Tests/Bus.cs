@@ -12,7 +12,6 @@ using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules;
 using System.Collections.Generic;
 using System;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
@@ -27,11 +26,7 @@ namespace I2CBoardsB.Tests
 
         static Bus()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            Environment.SetEnvironmentVariable("ADQSIM_STATE", Path.Combine(dir, "adqsim.state"));
-            string eeproms = Path.Combine(dir, "eeprom");
-            if (Directory.Exists(eeproms)) Directory.Delete(eeproms, true);
-            Environment.SetEnvironmentVariable("ADQSIM_EEPROM_DIR", eeproms);
+            Signatures.UseOwnFiles();
         }
 
         internal static ADQ_Factory Factory
