@@ -36,8 +36,9 @@ namespace I2CBoardApplication.Tests
         internal static readonly ADQ_SCU_BB ScuBb;
         internal static readonly ADQ_SCU_BB_AIViewModel ScuBbAi, ScuBbAiShown;
         internal static readonly ADQ_CDI_BB_Rev2 CdiBb;
-        internal static readonly PowerModel CdiPower;
+        internal static readonly PowerModel CdiPower, CdiPowerShown;
         internal static readonly CDI_Rev2_Power_SetRangeCommand CdiSetRange;
+        internal static readonly CDI_Rev2_Power_GetSingleValueINACommand CdiGetPower;
 
         static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
         static McpI2CModule Box => ADQ_Factory.Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith("ADQ-151"));
@@ -66,6 +67,8 @@ namespace I2CBoardApplication.Tests
             CdiBb = ADQ_Factory.Factory.ADQ_CDI_BB_Rev2s.Single();
             CdiPower = new PowerModel("Power");
             CdiSetRange = new CDI_Rev2_Power_SetRangeCommand(null, CdiPower, CdiBb);
+            CdiPowerShown = new PowerModel("Power");
+            CdiGetPower = new CDI_Rev2_Power_GetSingleValueINACommand(null, CdiPowerShown, CdiBb, GlobalEnums.CalibrationId.FACTORY);
         }
     }
 
@@ -118,6 +121,18 @@ namespace I2CBoardApplication.Tests
             var port2 = new byte[1];
             Assert.Equal(0, i2cbus_peek("module1-2", "/71.2/74.0", 0x58, 0x0A, port2, 1));
             Assert.Equal(0x20, port2[0] & 0x20);
+        }
+
+        [Fact]
+        public void CdiBbRev2PowerGetSingleValueShowsTheSupplyOfTheTwoSevenBoard()
+        {
+            Tabs.CdiBb.SetCurrentRange(ADQ_CDI_BB_Rev2.CurrentRange._10A);
+
+            Tabs.CdiGetPower.Execute(null);
+
+            // 12 V supply, 10 mV on the 4 mOhm shunt in the 10 A range (as the board's own read gives)
+            Assert.Equal("12.0000", Tabs.CdiPowerShown.VoltageValue);
+            Assert.Equal("2.5000", Tabs.CdiPowerShown.CurrentValue);
         }
 
         [Theory]

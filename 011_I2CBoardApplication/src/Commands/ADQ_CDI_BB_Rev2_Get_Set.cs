@@ -322,7 +322,7 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
-    // The four CDI_Rev2_Power_* classes below repeat the single-class files of the same names, which are the ones built.
+    // CDI_Rev2_Power_GetConfigINACommand and CDI_Rev2_Power_SetConfigINACommand below repeat the single-class files of the same names, which are the ones built.
 #if ADQ_CDI_BB_REV2_GET_SET_REPEATS
     /// <summary>
     /// Reads the INA configuration of the CDI channel from the board and pushes it into the INA226
@@ -364,6 +364,7 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
+#endif
     /// <summary>
     /// Reads supply voltage and current and stores both as text in the power model. It flags an
     /// overflow when the model expects the small current range but the board measured in the large
@@ -382,7 +383,7 @@ namespace I2CBoardApplication.Commands
         public CDI_Rev2_Power_GetSingleValueINACommand(MainModel mainModel,
                                                        PowerModel powerModel,
                                                        ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2,
-                                                       GlobalEnums.CalibrationId calibrationId = GlobalEnums.CalibrationId.Calibration)
+                                                       GlobalEnums.CalibrationId calibrationId = GlobalEnums.CalibrationId.FACTORY)
         {
             this.mainModel = mainModel;
             this.powerModel = powerModel;
@@ -401,15 +402,15 @@ namespace I2CBoardApplication.Commands
             {
               
 
-                aDQ_CDI_BB_Rev2.GetPowerVoltage(out double voltage, GlobalEnums.CalibrationId.Calibration);
-                aDQ_CDI_BB_Rev2.GetPowerCurrent(out double current, out currentRange, GlobalEnums.CalibrationId.Calibration);
+                aDQ_CDI_BB_Rev2.GetPowerVoltage(out double voltage, GlobalEnums.CalibrationId.FACTORY);
+                aDQ_CDI_BB_Rev2.GetPowerCurrent(out double current, out currentRange, GlobalEnums.CalibrationId.FACTORY);
 
 
-                // Overflow is reported only for this one combination: the model's range is CDI_1mA
-                // while the board measured in CDI_8A. In that case BoolRange is also set to true
+                // Overflow is reported only for this one combination: the model's range is 8 mA
+                // while the board measured in 10 A. In that case BoolRange is also set to true
                 // and an info message is added. Every other combination clears Overflow and leaves
                 // BoolRange as it was.
-                if (powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange.CDI_1mA && currentRange == ADQ_CDI_BB_Rev2.CurrentRange.CDI_8A)
+                if (powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange._8mA && currentRange == ADQ_CDI_BB_Rev2.CurrentRange._10A)
                 {
                     powerModel.Overflow = true;
                     powerModel.BoolRange = true;
@@ -421,10 +422,10 @@ namespace I2CBoardApplication.Commands
 
                 }
 
-                // Current from the CDI_1mA range is multiplied by 1000 before display, so a
+                // Current from the 8 mA range is multiplied by 1000 before display, so a
                 // reading of 0.00042 is shown as 0.4200. Values from other ranges are shown
                 // unscaled.
-                if (currentRange == ADQ_CDI_BB_Rev2.CurrentRange.CDI_1mA)
+                if (currentRange == ADQ_CDI_BB_Rev2.CurrentRange._8mA)
                 {
                     current *= 1000;
                 }
@@ -480,11 +481,11 @@ namespace I2CBoardApplication.Commands
                         = new INA228ConfigurationViewModel(iNA228ConfigurationModel,
                             new CDI_Rev2_INA228SetCommand(mainModel,
                                                           aDQ_CDI_BB_Rev2,
-                                                          AIChannel.CDI, iNA228ConfigurationModel),
+                                                          AIChannel.Power, iNA228ConfigurationModel),
 
                             new CDI_Rev2_INA228GetCommand(mainModel,
                                                           aDQ_CDI_BB_Rev2,
-                                                          AIChannel.CDI, iNA228ConfigurationModel));
+                                                          AIChannel.Power, iNA228ConfigurationModel));
 
                     Window window = new PopUpWindow();
                     window.Title = "INA Configuration";
@@ -500,7 +501,7 @@ namespace I2CBoardApplication.Commands
                 else
                 {
                     // The INA226 branch uses the same wiring: one model shared by the view model
-                    // and the CDI set and get commands defined in this file.
+                    // and the CDI set and get commands (their single-class files).
                     INA226ConfigurationModel iNA226ConfigurationModel = new INA226ConfigurationModel("Voltage conversion time", "Current conversion time");
 
                 
@@ -529,6 +530,7 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
+#if ADQ_CDI_BB_REV2_GET_SET_REPEATS
     /// <summary>
     /// Writes the averaging mode and the shunt and bus conversion times selected in the INA226
     /// configuration model to the CDI channel of the board.

@@ -29,8 +29,7 @@ using System.Windows.Threading;
 
 namespace I2CBoardApplication.Commands
 {
-    // Only CDI_Rev2_UBusUDiff_OpenConfigPopupINACommand is built from this file; the other classes repeat the single-class files of the same names, which are the ones built.
-#if ADQ_CDI_REV2_DETECTOR_REPEATS
+    // CDI_Rev2_Power_SetPowerRelayCommand, CDI_Rev2_Power_StreamCommand and CDI_Rev2_UBusUDiff_OpenConfigPopupINACommand are built from this file; the other classes repeat the single-class files of the same names, which are the ones built.
 	/// <summary>
 	/// Pushes PowerModel.PowerRelay to the board when executed.
 	/// </summary>
@@ -67,6 +66,7 @@ namespace I2CBoardApplication.Commands
         }
     }
 
+#if ADQ_CDI_REV2_DETECTOR_REPEATS
     /// <summary>
     /// Pushes PowerModel.Range to the board; Overflow is cleared first, as in the relay command.
     /// </summary>
@@ -100,6 +100,7 @@ namespace I2CBoardApplication.Commands
             }
         }
     }
+#endif
 
     /// <summary>
     /// Toggles periodic reading of power voltage and current: the same Execute starts and stops the
@@ -202,16 +203,16 @@ namespace I2CBoardApplication.Commands
                 // is rethrown at this await and lands in the catch below, which stops the stream.
                 await Task.Run(() =>
             {
-                aDQ_CDI_BB_Rev2.GetPowerVoltage(out double busvoltage, GlobalEnums.CalibrationId.MinusFivePercent);
+                aDQ_CDI_BB_Rev2.GetPowerVoltage(out double busvoltage, GlobalEnums.CalibrationId.FACTORY);
                 // The board reports the current range it actually used in chosenCurrentRange,
                 // which can differ from the range selected in PowerModel.
-                aDQ_CDI_BB_Rev2.GetPowerCurrent(out double current, out ADQ_CDI_BB_Rev2.CurrentRange chosenCurrentRange, GlobalEnums.CalibrationId.MinusFivePercent);
+                aDQ_CDI_BB_Rev2.GetPowerCurrent(out double current, out ADQ_CDI_BB_Rev2.CurrentRange chosenCurrentRange, GlobalEnums.CalibrationId.FACTORY);
 
                 // Overflow is flagged only when Low was selected but the reading came from High;
                 // every other pairing clears it. For example, selected Low with chosen High sets
                 // Overflow and BoolRange and logs a message, while selected High with chosen High
                 // just clears Overflow.
-                if (powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange.Low && chosenCurrentRange == ADQ_CDI_BB_Rev2.CurrentRange.High)
+                if (powerModel.Range == ADQ_CDI_BB_Rev2.CurrentRange._8mA && chosenCurrentRange == ADQ_CDI_BB_Rev2.CurrentRange._10A)
                 {
                     powerModel.Overflow = true;
                     powerModel.BoolRange = true;
@@ -221,7 +222,7 @@ namespace I2CBoardApplication.Commands
 
                 // Low-range readings are multiplied by 1000 before display, so a returned 0.0025
                 // shows as 2.5000; High-range readings are shown as returned.
-                if (chosenCurrentRange == ADQ_CDI_BB_Rev2.CurrentRange.Low) { current = current * 1000.0; }
+                if (chosenCurrentRange == ADQ_CDI_BB_Rev2.CurrentRange._8mA) { current = current * 1000.0; }
 
                 // InvariantCulture keeps a dot as decimal separator on every system locale, and
                 // "0.0000" rounds to four places, so 12.34567 shows as 12.3457.
@@ -245,6 +246,7 @@ namespace I2CBoardApplication.Commands
         }
     }
 
+#if ADQ_CDI_REV2_DETECTOR_REPEATS
     /// <summary>
     /// Reads one bus voltage and one differential voltage from the channel in model.aIChannel and
     /// shows both with six decimals.
