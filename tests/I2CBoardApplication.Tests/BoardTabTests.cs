@@ -38,6 +38,8 @@ namespace I2CBoardApplication.Tests
         internal static readonly ADQ_CDI_BB_Rev2 CdiBb;
         internal static readonly PowerModel CdiPower;
         internal static readonly CDI_Rev2_Power_SetRangeCommand CdiSetRange;
+        internal static readonly ADQ_CDI_AB CdiAb;
+        internal static readonly ADQ_CDI_AB_ViewModel CdiAbTab;
 
         static I2CModule Module => ADQ_Factory.Factory.GetI2CModule(1, 2);
         static McpI2CModule Box => ADQ_Factory.Factory.I2CModules.OfType<McpI2CModule>().Single(m => m.Description.StartsWith("ADQ-151"));
@@ -45,7 +47,7 @@ namespace I2CBoardApplication.Tests
         static Tabs()
         {
             Signatures.UseOwnFiles();
-            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB" || e.Path == "/71.2/74.0");   // the CDI-BB 2.7
+            Signatures.WriteAll(Module, "module 1 2", e => e.Board == "ADQ-31-RB-32" || e.Board == "ADQ-SCU-BB" || e.Board == "ADQ-CDI-AB" || e.Path == "/71.2/74.0");   // the CDI-BB 2.7
             Signatures.WriteAll(Box, "usb ADQ-151", e => e.Board == "ADQ-61");
             ADQ_Factory.Factory.RemoveI2CBoards();
             ADQ_Factory.Factory.SearchI2CBoards(Module);
@@ -66,6 +68,8 @@ namespace I2CBoardApplication.Tests
             CdiBb = ADQ_Factory.Factory.ADQ_CDI_BB_Rev2s.Single();
             CdiPower = new PowerModel("Power");
             CdiSetRange = new CDI_Rev2_Power_SetRangeCommand(null, CdiPower, CdiBb);
+            CdiAb = ADQ_Factory.Factory.ADQ_CDI_ABs.Single();
+            CdiAbTab = new ADQ_CDI_AB_ViewModel(null, CdiAb);
         }
     }
 
@@ -101,6 +105,15 @@ namespace I2CBoardApplication.Tests
             var shown = Tabs.ScuBbAiShown.ADQ_SCU_BB_AIModel;
             Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ChannelViewModels[9].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
             Assert.Equal(ADQ_SCU_BB.Gain.G12Dot0dB, (ADQ_SCU_BB.Gain)shown.ModuleViewModels[1].ADQ_SCU_BB_AIChannelModel.SelectedGain.EnumValue);
+        }
+
+        [Fact]
+        public void CdiAbSetCalibrationDataIsStoredInTheEeprom()
+        {
+            Tabs.CdiAbTab.SetCalibrationDataCommand.Execute(null);
+
+            Tabs.CdiAb.GetCalibrationData(out var stored, out _, GlobalEnums.CalibrationId.FACTORY);
+            Assert.Equal((-0.456, 0.787), (stored.corrFactor_HPL_Intercept, stored.corrFactor_HPL_Slope));
         }
 
         [DllImport("adqDevice_64.dll")]

@@ -37,7 +37,7 @@ namespace I2CBoardApplication.Commands
                 Title = "Factory Signature",
                 Content = new FactorySignatureView
                 {
-                    DataContext = new FactorySignatureViewModel(factorySignatureModel)
+                    DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_4X_ReadFactorySignatureCommand(mainModel, aDQ_4X, factorySignatureModel))
                 }
             };
             window.ShowDialog();

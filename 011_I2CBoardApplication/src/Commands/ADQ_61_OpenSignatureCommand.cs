@@ -65,7 +65,7 @@ namespace I2CBoardApplication.Commands
                 Title = "Factory Signature",
                 Content = new FactorySignatureView()
                 {
-                    DataContext = new FactorySignatureViewModel(factorySignatureModel)
+                    DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_61_ReadFactorySignatureCommand(mainModel, aDQ_61, factorySignatureModel))
                 }
             };
 

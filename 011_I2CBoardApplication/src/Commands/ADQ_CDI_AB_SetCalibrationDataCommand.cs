@@ -35,7 +35,7 @@ namespace I2CBoardApplication.Commands
             calibrationData.corrFactor_HPL_Intercept = -0.456;
             calibrationData.corrFactor_HPL_Slope = 0.787;
 
-            aDQ_CDI_AB.SetCalibrationData(calibrationData, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.CalibrationId_HPL);
+            aDQ_CDI_AB.SetCalibrationData(calibrationData, PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY);
         }
 
         #endregion

@@ -33,7 +33,7 @@ namespace I2CBoardApplication.Commands
             Window popUp = new PopUpWindow()
             {
                 Title = "Factory Signature",
-                Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(factorySignatureModel) },
+                Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_SCU_BB_LC_ReadFactorySignatureCommand(mainModel, aDQ_SCU_BB_LC, factorySignatureModel)) },
             };
 
             popUp.ShowDialog();

@@ -57,7 +57,7 @@ namespace I2CBoardApplication.Commands
                 Title = "Factory Signature",
                 Content = new FactorySignatureView()
                 {
-                    DataContext = new FactorySignatureViewModel(factorySignatureModel)
+                    DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_SCU_BB_ReadFactorySignatureCommand(mainModel, aDQ_SCU_BB, factorySignatureModel))
                 }
             };
 

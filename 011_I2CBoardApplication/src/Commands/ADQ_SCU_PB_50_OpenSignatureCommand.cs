@@ -28,7 +28,7 @@ namespace I2CBoardApplication.Commands
 
             var popup = new PopUpWindow();
             popup.Title = "Factory Signature";
-            popup.Content = new FactorySignatureView { DataContext = new FactorySignatureViewModel(factorySignatureModel) };
+            popup.Content = new FactorySignatureView { DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_SCU_PB_50_ReadFactorySignatureCommand(mainModel, aDQ_SCU_PB_50, factorySignatureModel)) };
             popup.ShowDialog();
         }
     }

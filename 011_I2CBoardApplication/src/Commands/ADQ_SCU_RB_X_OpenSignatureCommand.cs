@@ -29,7 +29,7 @@ namespace I2CBoardApplication.Commands
 
             var popup = new PopUpWindow();
             popup.Title = "Factory Signature";
-            popup.Content = new FactorySignatureView { DataContext = new FactorySignatureViewModel(factorySignatureModel) };
+            popup.Content = new FactorySignatureView { DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_SCU_RB_X_ReadFactorySignatureCommand(mainModel, aDQ_31_RB_X, factorySignatureModel)) };
             popup.ShowDialog();
         }
     }

@@ -34,7 +34,7 @@ namespace I2CBoardApplication.Commands
             Window popUp = new PopUpWindow()
             {
                 Title = "Factory Signature",
-                Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(factorySignatureModel) },
+                Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(factorySignatureModel, new ADQ_UCM_X_ReadFactorySignatureCommand(mainModel, aDQ_UCM_X, factorySignatureModel)) },
             };
 
             popUp.ShowDialog();

@@ -402,11 +402,11 @@ namespace I2CBoardApplication.Commands
                 if (AddFactorySignature(adq63.FactorySignature))
                 {
 
-                    // The view model receives an empty string and two flags. It is created after
-                    // the search callback has already set the board's functions.
+                    // The view model receives the search pop-up's settings file and two flags. It is created
+                    // after the search callback has already set the board's functions.
                     mainModel.TabItems.Add(new TabItemHeaderModel(CreateID(mainModel.SelectedModule), ViewColors.GetColorWithModule((PELRERIO.Cards.Modules.Module)adq63.i2CModule), adq63.FactorySignature.StringProductFamily)
                     {
-                        Content = new ADQ_63_View() { DataContext = new ADQ_63_153_ViewModel(mainModel, adq63, "", true, false) }
+                        Content = new ADQ_63_View() { DataContext = new ADQ_63_153_ViewModel(mainModel, adq63, Settings.Default.ADQ63_153_Settings_Path, true, false) }
                     });
                 }
             }

@@ -54,7 +54,7 @@ namespace I2CBoardApplication.ViewModels
 
             // Only REV_00_A gets the URN serial number commands; on every other revision both
             // properties stay null.
-            if (aDQ_UCM_X.Version == ADQ_UCM_X.AdqUCMXBoardVersion.SerialNumber)
+            if (aDQ_UCM_X.Version == ADQ_UCM_X.AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand = new GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand(mainModel, ADQ_UCM_X_Model, aDQ_UCM_X);
                 GALLETEC_UCM_00_A_SetURNSerialNumbersCommand = new GALLETEC_UCM_00_A_SetURNSerialNumbersCommand(mainModel, ADQ_UCM_X_Model, aDQ_UCM_X);
@@ -65,7 +65,7 @@ namespace I2CBoardApplication.ViewModels
         {
             // Port zero byte and output structure are read on every revision except REV_00_A and
             // REV_01_E; a REV_01_F board, for example, reads them and its hardware id as well.
-            if (aDQ_UCM_X.Version != ADQ_UCM_X.AdqUCMXBoardVersion.SerialNumber && aDQ_UCM_X.Version != ADQ_UCM_X.AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs)
+            if (aDQ_UCM_X.Version != ADQ_UCM_X.AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers && aDQ_UCM_X.Version != ADQ_UCM_X.AdqUCMXBoardVersion.SixteenOutputsAndTwentyFourInputs)
             {
                 ((Command)ADQ_UCM_X_Model.PortZeroByteViewModel.GetByteCommand).Execute();
                 ((Command)GetOutStructureConfigCommand).Execute();
@@ -77,7 +77,7 @@ namespace I2CBoardApplication.ViewModels
             }
             // This uses the same revision test as the constructor, so the cast never reaches a
             // null command; widening one condition without the other would throw here.
-            if(aDQ_UCM_X.Version == ADQ_UCM_X.AdqUCMXBoardVersion.SerialNumber)
+            if(aDQ_UCM_X.Version == ADQ_UCM_X.AdqUCMXBoardVersion.ZeroIOsThreeSerialNumbers)
             {
                 ((Command)GALLETEC_UCM_00_A_GetAndCheckURNSerialNumbersCommand).Execute();
             }

@@ -273,9 +273,6 @@ namespace PELRERIO.Cards.Constants
 
             [Description("None")]
             NONE = 0x7FFFF,
-
-            [Description("HPL")]
-            CalibrationId_HPL = 0x70005,
         }
     }
 }

@@ -45,9 +45,9 @@ namespace I2CBoardApplication.Views.Converters
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      // Value is the return from the GUI. Used only to be passed along (and incrementally updated); practically unused
+      // Value is the return from the GUI: whether the box is ticked
       // Parameter is the int mask determining the GPIO and desired state
-      // Return SetBit(Value, bit, state)
+      // Return SetBit(Value, bit, state) when ticked, SetBit(Value, bit, !state) when not
 
       // Input validation
       // No input -> UnsetValue
@@ -64,7 +64,7 @@ namespace I2CBoardApplication.Views.Converters
       // Return the updated variable
       var GPIO = (uint)par[0];
       var state = par[1] == 1;
-      return Value.SetBit(GPIO, state);
+      return Value.SetBit(GPIO, (bool)value ? state : !state);
     }
   }
 }
