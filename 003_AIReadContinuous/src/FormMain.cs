@@ -1136,7 +1136,7 @@ namespace AIReadContinuous
         private bool CheckChanListPerTriggerCondition()
         {
             // Channel list per trigger needs hardware support and at least one start edge.
-            return (_selectedAiModule.HardwareTrigger.SupportsChannelListPerTrigger
+            return (_selectedAiModule.HardwareTrigger != null && _selectedAiModule.HardwareTrigger.SupportsChannelListPerTrigger
                 && (chkBoxTriggerStartRisingEdge0.Checked || chkBoxTriggerStartRisingEdge1.Checked || chkBoxTriggerStartFallingEdge0.Checked || chkBoxTriggerStartFallingEdge1.Checked));            
         }
 

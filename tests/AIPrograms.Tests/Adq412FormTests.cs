@@ -37,6 +37,8 @@ namespace AIPrograms.Tests
                     form.Show();
                     Pump(() => false, 300);
                     var modules = Find<ComboBox>(form, "coBoxModules");
+                    // A start edge checked on the first module (ADQ-SIM-1), then the ADQ-412, which has no hardware trigger.
+                    Find<CheckBox>(form, "chkBoxTriggerStartRisingEdge0").Checked = true;
                     modules.SelectedIndex = modules.Items.Cast<string>().ToList().FindIndex(s => s.StartsWith("ADQ-412"));
                     Pump(() => false, 100);
                     test(form);
