@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using AIReadInterval.CYNOTEC;
 using AIReadInterval.Utility;
 using Xunit;
@@ -79,6 +81,30 @@ namespace AIReadInterval.Tests
                     Assert.Equal(range.DigitalToPhysical(module.Frames[i]) / 2.0, module.PhysicalFrames[i], 9);
                 }
             });
+        }
+
+        [Fact]
+        public void RemoteOpensTheHostsTypedAndListsTheirModules()
+        {
+            var form = new FormMain();
+            T Field<T>(string name) => (T)typeof(FormMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            try
+            {
+                typeof(FormMain).GetMethod("FormMain_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                var modules = Field<ComboBox>("coBoxModules");
+                int local = modules.Items.Count;
+                Field<TextBox>("textBoxIPAddresses").Text = "hostA;hostB";
+                typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field<Button>("buttonRemote"), new object[] { EventArgs.Empty });
+                // Each host serves the local boards and the LAN board ADQ-SIM-3 (host=*) with its AI module.
+                Assert.Equal(2 * (local + 1), modules.Items.Count);
+                Assert.Contains(modules.Items.Cast<string>(), m => m.StartsWith("ADQ-SIM-3"));
+                Assert.Same(Field<List<AnalogInputModule>>("_aiModules")[0], Field<AnalogInputModule>("_selectedAiModule"));
+            }
+            finally
+            {
+                Field<ModuleLocator>("_moduleLocator").CloseAdqDriver();
+                form.Dispose();
+            }
         }
 
         [Fact]

@@ -267,6 +267,7 @@ namespace AIReadInterval
             this.label13 = new Label { Text = "IP addresses:", Location = new Point(8, 23), AutoSize = true };
             this.textBoxIPAddresses = new TextBox { Location = new Point(110, 20), Size = new Size(170, 20) };
             this.buttonRemote = new Button { Text = "Remote", Location = new Point(290, 18), Size = new Size(80, 24) };
+            this.buttonRemote.Click += new System.EventHandler(this.ButtonRemote_Click);
             this.groupBox6.Controls.AddRange(new Control[] { this.label13, this.textBoxIPAddresses, this.buttonRemote });
             this.tpSettings.Controls.AddRange(new Control[] { this.groupBox5, this.groupBox1, this.groupBox2, this.groupBox3, this.groupBox7, this.groupBox4, this.groupBox6 });
 

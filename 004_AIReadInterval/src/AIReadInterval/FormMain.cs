@@ -378,6 +378,26 @@ namespace AIReadInterval
             }
         }
 
+        private void ButtonRemote_Click(object sender, EventArgs e)
+        {
+            // Hosts are split on semicolons; the list ends with "" and null, as the driver expects.
+            string[] hosts = (textBoxIPAddresses.Text + ";").Split(';');
+            Array.Resize(ref hosts, hosts.Length + 1);
+            CloseAdqDriver();
+            uint adqError = PELRERIO.Devices.Boards.AdqDriver.adqOpenEx(hosts);
+            if (adqError != 0)
+            {
+                textBoxInfo.AppendText($"API-function adqOpenEx returned Error number: 0x{adqError:X}{Environment.NewLine}");
+                return;
+            }
+            coBoxModules.SelectedIndex = -1;   // releases the old module, so that index 0 selects the new one
+            _aiModules.Clear();
+            _moduleLocator.FindModulesWithOutOpenAdqDriver();
+            FillModuleCombobox();
+            SelectFirstComboboxItem(coBoxModules);
+            textBoxInfo.AppendText($"Number of analog input modules found: {_aiModules.Count}{Environment.NewLine}");
+        }
+
         private void InitRangeComboBox()
         {
             _coBoxRanges.DropDownStyle = ComboBoxStyle.DropDownList;
