@@ -84,6 +84,16 @@ namespace AIReadInterval.Tests
         }
 
         [Fact]
+        public void NoSwitchBackOnAModuleWithoutHardwareRangesReportsTheDriversError()
+        {
+            WithOneInterval(1.0, (module, values) =>
+            {
+                module.ReadValuesFromModule(true, 1.0);   // the next interval, "No switch back" checked
+                Assert.NotEqual(0u, module.AdqError);     // ADQ-SIM-1 has no hardware ranges
+            });
+        }
+
+        [Fact]
         public void RemoteOpensTheHostsTypedAndListsTheirModules()
         {
             var form = new FormMain();

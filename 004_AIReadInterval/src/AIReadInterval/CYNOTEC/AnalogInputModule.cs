@@ -333,6 +333,7 @@ namespace AIReadInterval.CYNOTEC
 
                     if (adqError != AdqErrors.ADQ_ERROR_NONE)
                     {
+                        AdqError = adqError;
                         gcHandle.Free();
                         return;
                     }
