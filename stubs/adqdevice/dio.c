@@ -4,9 +4,9 @@
  * Samples are taken at the frequency set by adqSetFrequency from the signal model of sim.h
  * (sim_di_value: what the board's output port last wrote, undriven bits counting slowly).
  * adqReadContinuous blocks until the requested values would have been sampled; the call that
- * completes the stop count returns ACQUISITION_NOT_RUNNING_AND_NO_DATA_AVAILABLE with the
- * values that make the count up; adqStop / adqResetModule end a waiting read, which then returns
- * the values sampled so far.
+ * completes the stop count returns the values that make the count up with success, the next one
+ * ACQUISITION_NOT_RUNNING_AND_NO_DATA_AVAILABLE with no values; adqStop / adqResetModule end a
+ * waiting read, which then returns the values sampled so far.
  */
 #include <stdlib.h>
 #include <math.h>
@@ -95,9 +95,11 @@ EXPORT uint32_t adqReadContinuous(uint32_t b, uint32_t m, uint32_t numberOfValue
     *numberOfValuesReturned = (uint32_t)n;
 
     if ((s->stop_after && s->delivered >= s->stop_after) || (stopped_before && n == 0)) {
-        /* the stop count is made up, or a stopped acquisition has nothing left: it ends */
-        s->active = 0;
+        /* the stop count is made up, or a stopped acquisition has nothing left: it ends (the read
+           that makes the count up returns its values first) */
         sim_end(md);
+        if (n) return 0;
+        s->active = 0;
         return sim_err(0, SIM_E_NO_DATA);
     }
     return 0;

@@ -83,6 +83,7 @@ namespace DIReadContinuous.Tests
 
             Assert.True(_ended.Wait(5000));
             Assert.Equal(250u, module.TotalValuesAcquired);
+            Assert.Equal(250u, module.TotalValuesDisplayed + module.TotalValuesSkipped);   // the last block too
             Assert.Equal(250u, module.DisplayBufferNumberOfValues);   // never more to display than will come
             Assert.Equal(1000.0, module.ActualSampleFrequency);
             Assert.Contains(PropertyType.DisplayBuffer, _events);
