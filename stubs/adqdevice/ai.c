@@ -186,8 +186,9 @@ static void ai_cont_end(sim_module *md, ai_state *s)
     sim_end(md);
 }
 
-/* returns the next frames (blocking up to their acquisition time when waitForData); non-zero once
-   the stop count is reached (with the last frames) or after adqStop */
+/* returns the next frames (blocking up to their acquisition time when waitForData); the read that
+   completes the stop count returns its frames with success, the next one
+   ACQUISITION_NOT_RUNNING_AND_NO_DATA_AVAILABLE with no frames, as does a read ended by adqStop */
 EXPORT uint32_t adqAIReadContinuous(uint32_t b, uint32_t m, uint32_t frameLength, uint32_t nFrames, uint32_t *frames,
                                     int32_t waitForData, uint32_t *framesReturned)
 {
@@ -210,7 +211,7 @@ EXPORT uint32_t adqAIReadContinuous(uint32_t b, uint32_t m, uint32_t frameLength
     ai_fill(md, s, frames, (unsigned)n, s->delivered, s->t0);
     s->delivered += n;
     if (framesReturned) *framesReturned = (uint32_t)n;
-    if (s->stop_after && s->delivered >= s->stop_after) { ai_cont_end(md, s); return sim_err(0, SIM_E_NO_DATA); }
+    if (s->stop_after && s->delivered >= s->stop_after) ai_cont_end(md, s);
     return 0;
 }
 

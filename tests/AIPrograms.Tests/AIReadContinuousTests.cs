@@ -86,11 +86,12 @@ namespace AIPrograms.Tests
         public void StopAfterFrames_EndsTheAcquisitionByItselfAtThatCount()
         {
             Configure(2000, 0.1, 0);
-            _module.StopAfterFrames = 300;
+            _module.StopAfterFrames = 400;
             Start();
 
             Assert.True(SpinWait.SpinUntil(() => Raised(AdqCommon.PropertyType.AcquisitionEnded), 3000));
-            Assert.Equal(300ul, _module.TotalFramesAcquired);
+            Assert.Equal(400ul, _module.TotalFramesAcquired);
+            Assert.Equal(400ul, _module.TotalFramesDisplayed + _module.TotalFramesSkipped);   // the last block too
             Assert.False(Raised(AdqCommon.PropertyType.AcquisitionErrorOccurred));
         }
 
