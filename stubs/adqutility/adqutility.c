@@ -287,15 +287,18 @@ static long peak(const double *s, long lo, long hi)
     return p;
 }
 
-/* fundamental lobe [*fa, *fb] and its frequency; harmonic h's lobe power, or -1 beyond hi */
-static double harmonic_power(const double *s, long lo, long hi, double f0bins, int h, long fa, long fb)
+/* harmonic h's lobe power, or -1 beyond hi; [fa, *fb]: the fundamental's lobe and the harmonics' counted
+   before, where a peak is not counted again; a lobe counted starts after *fb and moves *fb to its end */
+static double harmonic_power(const double *s, long lo, long hi, double f0bins, int h, long fa, long *fb)
 {
     long c = (long)floor(h * f0bins + 0.5);
     if (c > hi) return -1;
     long a0 = c - 2 < lo ? lo : c - 2, b0 = c + 2 > hi ? hi : c + 2;
     long pk = peak(s, a0, b0), a, b;
+    if (pk >= fa && pk <= *fb) return 0;
     lobe(s, lo, hi, pk, &a, &b);
-    if (a <= fb && b >= fa) return 0;
+    if (a <= *fb) a = *fb + 1;
+    *fb = b;
     return power(s, a, b);
 }
 
@@ -325,7 +328,7 @@ EXPORT u32 adqUtilityCalculateCharacteristicValuesFromFrequencySpectrum(double *
     for (long j = a; j <= b; j++) centre += j * s[j] * s[j];
     centre /= fund;
     double harm = 0, ph;
-    for (int h = 2; (ph = harmonic_power(s, lo, hi, centre, h, a, b)) >= 0; h++) harm += ph;
+    for (int h = 2; (ph = harmonic_power(s, lo, hi, centre, h, a, &b)) >= 0; h++) harm += ph;
     *mainFrequencyHz = centre * frequencyStep;
     *proportionMainFrequency = fund / total;
     *THD = sqrt(harm / fund);
@@ -353,7 +356,7 @@ EXPORT u32 adqUtilityCalculateTHDSelectiveFromFrequencySpectrum(double *frequenc
     if (fund <= 0) return OK;
     for (long j = a; j <= b; j++) centre += j * s[j] * s[j];
     centre /= fund;
-    for (int h = 2; (ph = harmonic_power(s, lo, hi, centre, h, a, b)) >= 0; h++) {
+    for (int h = 2; (ph = harmonic_power(s, lo, hi, centre, h, a, &b)) >= 0; h++) {
         int listed = 0;
         for (u32 i = 0; i < uiNumberOfHarmonics && thdSelectiveMode <= 1; i++) if (harmonics[i] == (u32)h) listed = 1;
         if ((thdSelectiveMode == 0 && listed) || (thdSelectiveMode == 1 && !listed) ||

@@ -75,6 +75,14 @@ namespace AIReadInterval.Tests
             Assert.Equal(0.1, third, 3);
             Assert.True(even < 0.001);
 
+            // 5 Hz in 1024 bins of 4 kHz: the fundamental's lobe runs down to the valley where the 7th harmonic's begins
+            uint[] low = Codes(4096, Sine(4000, (5, 8), (35, 0.5)));
+            FiltersAndMathFunctions.FrequencySpectrum(4000, low, 0, 1, 4096, DMin, DMax, PMin, PMax, spectrum, out double lowStep, 1024,
+                AdqUtilityConstants.FFT_WINDOW_FUNCTION_HANN, 0.5);
+            FiltersAndMathFunctions.CalculateCharacteristicValuesFromFrequencySpectrum(spectrum, lowStep, 1024, 1, 0,
+                out _, out _, out double lowThd, out _, out _, out _);
+            Assert.Equal(0.0625, lowThd, 4);
+
             // coherent sampling: a whole number of 1 kHz periods per segment puts the sine on one bin
             FiltersAndMathFunctions.FrequencySpectrumCoherentSampling(100000, 1000, codes, 0, 1, 32768, DMin, DMax, PMin, PMax, spectrum,
                 out double coherentStep, 4096, AdqUtilityConstants.FFT_WINDOW_FUNCTION_RECTANGULAR, 0);

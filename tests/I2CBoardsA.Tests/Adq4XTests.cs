@@ -114,7 +114,7 @@ namespace I2CBoardsA.Tests
 
             Adq48.GetTemperature(out double t48);
             Adq42.GetTemperature(out double t42);
-            Assert.Equal((29.0, 28.0), (t48, t42));
+            Assert.Equal((29.0, -5.0), (t48, t42));   // two's complement below 0 degrees
         }
 
         [Fact]

@@ -42,6 +42,7 @@ namespace I2CBoardsA.Tests
         public void LbBbUcmTaReadsPortsSwitchesOutputsAndMeasuresSupplies()
         {
             ADQ_LB_BB_UCM_TA ta = Assert.Single(Bus.Factory.ADQ_LB_BB_UCM_TAs);
+            Assert.Equal("path: 0x72|8->0x76|1", ta.StringI2CPath());   // its switch once, as in the topology
             ta.ReadRefRelais(out byte refRelays);
             Assert.Equal(0xA5, refRelays);   // inputs are low active: 0x5A on the pins
             Assert.Equal(new[] { true, false, true, false, false, true, false, true }, ta.ReadRefRelais());

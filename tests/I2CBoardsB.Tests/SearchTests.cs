@@ -37,10 +37,11 @@ namespace I2CBoardsB.Tests
         }
 
         [Fact]
-        public void TheScuBbPathHoldsItsOwnSwitchOnce()
+        public void BoardPathsHoldTheirOwnSwitchOnce()
         {
             // the search reaches the SCU-BB's EEPROM through its switch 0x70, which the board adds itself
             Assert.Equal("path: 0x71|2->0x70|1", Assert.Single(Bus.Factory.ADQ_SCU_BBs).StringI2CPath());
+            Assert.Equal("path: 0x71|8->0x75|1", Assert.Single(Bus.Factory.ADQ_SCU_PB_50s).StringI2CPath());
         }
     
 

@@ -209,11 +209,22 @@ namespace PELRERIO.Modules.Tests
             bool bufferRunning = ao.Running;
             Assert.True(Sim.Until(() => !ao.Running));
 
-            ao.WriteContinuousStartAsync(Enumerable.Range(0, 200).Select(i => (uint)i * 300).ToArray(), 3, 100, null, 4000, out double actual);
+            var reasons = new List<uint>();
+            adqWriteContinuousCallback cb = (uint b, uint m, uint acceptable, IntPtr values, out uint w, uint e, IntPtr ctx, uint reason) =>
+            {
+                lock (reasons) reasons.Add(reason);
+                w = 0;   // the repeats of the values fill the buffer
+                return 0;
+            };
+            ao.WriteContinuousStartAsync(Enumerable.Range(0, 200).Select(i => (uint)i * 300).ToArray(), 3, 100, cb, 4000, out double actual);
             bool streamRunning = ao.Running;
             var t = DateTime.Now;
             Assert.True(Sim.Until(() => !ao.Running));
             double seconds = (DateTime.Now - t).TotalSeconds;
+            Assert.True(Sim.Until(() => { lock (reasons) return reasons.Contains(Called_for_stop); }));
+            Assert.Equal(Called_for_start, reasons.First());
+            Assert.Contains(Called_for_data, reasons);   // called while the output runs
+            GC.KeepAlive(cb);
 
             Assert.Equal(2000, f);
             Assert.Equal(100u, written);

@@ -93,7 +93,7 @@ namespace PELRERIO.Cards
             ina_u5 = new INA226(i2CModule, 0x44);
             ina_u6 = new INA226(i2CModule, 0x45);
             DebugManager.Debug.InfoWriteLine("ADQ SCU PB 50 constructor.", "Function exit");
-            I2CPath = i2CPath;
+            I2CPath = pathBoard;
         }
         /// <summary>
         /// Switches all six outputs off, leaving bits 6 and 7 of the expander as they were read.

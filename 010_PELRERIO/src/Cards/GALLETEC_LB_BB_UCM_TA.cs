@@ -26,7 +26,7 @@ namespace PELRERIO.Cards
 			this.i2CModule = i2CModule;
 			this.data = data;
 
-			this.ucm = new ADQ_UCM_X(i2CModule, i2CPath, i2CAddressMuxer, ADQ_UCM_X.AdqUCMXBoardVersion.FortyIOs, this.data);
+			this.ucm = new ADQ_UCM_X(i2CModule, (I2CPath)i2CPath?.Clone(), i2CAddressMuxer, ADQ_UCM_X.AdqUCMXBoardVersion.FortyIOs, this.data);
 
 			foreach (ItemHeader header in this.data)
 			{

@@ -116,7 +116,7 @@ namespace PELRERIO.Cards.Modules
 
 
 		/// <summary>
-		/// Unlike WriteContinuousStartAsync, this passes the caller's numValues, callback and
+		/// Unlike WriteContinuousStartAsync, this passes the caller's numValues and
 		/// context straight through and leaves the sampling rate unchanged.
 		/// </summary>
 		public void WriteContinuousStart(UInt32[] values, UInt32 numValues, UInt32 notifyAfterValues,
@@ -319,7 +319,7 @@ namespace PELRERIO.Cards.Modules
 			// Queues the first copy of values; numRepeats counts this copy, which is why the loop
 			// below decrements before it tests.
 			adqret = AdqDriver.adqWriteContinuousStart(BoardIndex, ModuleIndex, (uint)values.Length, values, 1, false, numValuesNotify,
-								   out numValuesWritten, null, IntPtr.Zero);
+								   out numValuesWritten, delWcbFunc, IntPtr.Zero);
 
 
 			if (adqret != 0)

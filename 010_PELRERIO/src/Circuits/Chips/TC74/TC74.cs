@@ -55,8 +55,8 @@ namespace PELRERIO.Circuits.Chips.TC74
                 I2CModule.SetSlaveAddress(I2CAddress);
                 I2CModule.Write(new byte[1] { commandReadTemperature });
                 I2CModule.Read(1, out byte[] Data);
-                // The byte is stored with no scaling. An empty read throws here.
-                temperature = Data[0];
+                // The byte is two's complement, stored with no scaling. An empty read throws here.
+                temperature = (sbyte)Data[0];
             }
             catch (AdqDriverException adqDriverException)
             {
