@@ -104,21 +104,28 @@ namespace ExcelInterface
         /// </summary>
         public void Open()
         {
-            if (_pathAndFileName != null || System.IO.File.Exists(_pathAndFileName))
+            if (_pathAndFileName != null && System.IO.File.Exists(_pathAndFileName))
             {
+                if (_execlApp != null)
+                {
+                    _execlApp.Quit();
+                }
                 _execlApp = new Excel.Application();
                 if (_execlApp == null)
                 {
                     throw new Exception("execl sheet could not be created !");
                 }
                 _wb = _execlApp.Workbooks.Open(_pathAndFileName, 0, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                _ws = _wb.Worksheets[1];
             }
         }
 
         public void Close()
         {
-            // Only the workbook is closed; the Excel application stays referenced in _execlApp.
+            // The workbook is closed, then the Excel application is quit.
             _wb.Close();
+            _execlApp.Quit();
+            _execlApp = null;
         }
 
     }
