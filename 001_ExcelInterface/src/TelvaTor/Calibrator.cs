@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using PELRERIO.Cards;
@@ -77,7 +78,7 @@ namespace TelvaTor
         /// </summary>
         private string _powerSupplySearchString;
         /// <summary>
-        /// Chooses the command set for both current and voltage readings: SCPI CONF/READ? for usb,
+        /// Chooses the command set for current readings: SCPI CONF/READ? for usb,
         /// FUNC queries for gpib. It is derived only from the current search string.
         /// </summary>
         private VISA_SESSION_TYPE _multimeterVisaSessionType;
@@ -280,6 +281,8 @@ namespace TelvaTor
             corrFactor_Slope_INA_V = 1.0;
             corrFactor_Intercept_INA_V = 0.0;
 
+            try
+            {
             // connect multimeter
             if (!string.IsNullOrEmpty(_multimeterCurrentSearchString))
             {
@@ -399,6 +402,14 @@ namespace TelvaTor
             _adq4X.SetMainRelay(channel, GlobalEnums.RelayValue.OPEN);
 
             bar.BeginInvoke(new Action(() => { bar.Value += 1000 / numChannels; }));
+            }
+            finally
+            {
+                // return the card to a safe state and release the instrument on every exit
+                _adq4X.SetDac(channel, 0, _calibrationId);
+                _adq4X.SetMainRelay(channel, GlobalEnums.RelayValue.OPEN);
+                visaDisconnect(_visa);
+            }
         }
 
         /// <summary>
@@ -467,7 +478,8 @@ namespace TelvaTor
                 // applied here.
                 _adq4X.SetDac(channel, (uint)setCurrent, _calibrationId);
 
-                bar.BeginInvoke(new Action(() => { bar.Value += (int)((setCurrent - currentLo) / (currentHi - currentLo)) * (3000 / numChannels); }));
+                int progressStep = (int)((double)currentStep / (currentHi - currentLo + currentStep) * (3000 / numChannels));
+                bar.BeginInvoke(new Action(() => { bar.Value += progressStep; }));
 
 
                 // measure MM
@@ -513,14 +525,10 @@ namespace TelvaTor
             // voltage
             foreach (double voltageLine_V in lstVoltages_V)
             {
-                // set power supply
-                setPowerSupplyVoltage(voltageLine_V);
-
                 // measure MM
                 double measVoltageLine_V;
-                // When the supply is not controlled by hand, it is set twice per entry: once above
-                // and once inside measureVoltage. With manual control, the automatic set above
-                // still runs before the prompt. measureVoltage takes millivolts and returns volts.
+                // measureVoltage sets the supply, or prompts for it when it is controlled by hand.
+                // measureVoltage takes millivolts and returns volts.
                 measureVoltage(voltageLine_V * 1000, out measVoltageLine_V);
 
                 // measure ADQ412
@@ -560,7 +568,7 @@ namespace TelvaTor
             do
             {
                 // set requested voltage
-                _visa.Write("CH1:VOLTage " + voltage.ToString());
+                _visa.Write("CH1:VOLTage " + voltage.ToString(CultureInfo.InvariantCulture));
                 // Waits 500 ms after the set command and again after the query before reading the
                 // reply.
                 System.Threading.Thread.Sleep(500);
@@ -574,10 +582,10 @@ namespace TelvaTor
 
                 try
                 {
-                    // The readback is divided by 100 before it is compared with the request. A
+                    // The readback is compared with the request in both directions. A
                     // reply that does not parse throws inside the try, leaving voltageSet false,
                     // so another attempt follows.
-                    voltageSet = ((Convert.ToDouble(result) / 100.0 - voltage) <= 0.001);
+                    voltageSet = Math.Abs(Convert.ToDouble(result, CultureInfo.InvariantCulture) - voltage) <= 0.001;
                 }
                 catch
                 {
@@ -610,7 +618,7 @@ namespace TelvaTor
         /// <summary>
         /// Sets the DAC through the current factors at both targets, reads the delivered current
         /// and fits a line from delivered to requested current, then multiplies the slopes and adds
-        /// the intercepts. Example, starting from identity with targets 500 and 2000 reading 510
+        /// the slope-scaled fitted intercept. Example, starting from identity with targets 500 and 2000 reading 510
         /// and 2030: slope 1500 / 1520 ≈ 0.98684 and intercept 500 − 510 × 0.98684 ≈ −3.29. The
         /// next pass then writes (uint)(500 × 0.98684 − 3.29) = 490 for the low point.
         /// </summary>
@@ -655,7 +663,7 @@ namespace TelvaTor
 
             // new cal factors
             newCorrFactor_Slope = actCorrFactor_Slope * tempCorrFactor_Slope;
-            newCorrFactor_Intercept = actCorrFactor_Intercept + tempCorrFactor_Intercept;
+            newCorrFactor_Intercept = actCorrFactor_Intercept + actCorrFactor_Slope * tempCorrFactor_Intercept;
         }
 
         /// <summary>
@@ -1003,7 +1011,7 @@ namespace TelvaTor
         /// <summary>
         /// Opens and closes its own session on the shared Visa object for each reading. calibrate
         /// and measure release the current meter before their voltage steps, so this connect starts
-        /// on a released object. The command set follows the current meter's session type. USB
+        /// on a released object. The command set follows the voltage meter's session type. USB
         /// waits 1.5 s after the range command, and other types return 0.
         /// </summary>
         private void measureVoltageWithMultimeter(out double voltage)
@@ -1011,7 +1019,7 @@ namespace TelvaTor
             // connect to instrument
             visaConnectInstrument(_visa, _multimeterVoltageSearchString);
 
-            switch (_multimeterVisaSessionType)
+            switch (getMultimeterVisaSessionType(_multimeterVoltageSearchString))
             {
                 case VISA_SESSION_TYPE.usb:
                     {
@@ -1048,7 +1056,7 @@ namespace TelvaTor
         /// <summary>
         /// Connects with the power supply search string, writes the channel 1 voltage, reads it
         /// back and retries until the check passes. It then resets and disconnects the supply via
-        /// visaDisconnect. voltage.ToString() follows the current culture.
+        /// visaDisconnect. The voltage is formatted with the invariant culture.
         /// </summary>
         private void setPowerSupplyVoltage(double voltage)
         {
@@ -1063,7 +1071,7 @@ namespace TelvaTor
             do
             {
                 // set requested voltage
-                _visa.Write("CH1:VOLTage " + voltage.ToString());
+                _visa.Write("CH1:VOLTage " + voltage.ToString(CultureInfo.InvariantCulture));
                 System.Threading.Thread.Sleep(500);
 
                 // get set voltage
@@ -1075,9 +1083,9 @@ namespace TelvaTor
 
                 try
                 {
-                    // The readback is divided by 100 before the comparison. Replies that do not
+                    // The readback is compared with the request in both directions. Replies that do not
                     // parse are ignored and the attempt is retried.
-                    voltageSet = ((Convert.ToDouble(result) / 100.0 - voltage) <= 0.001);
+                    voltageSet = Math.Abs(Convert.ToDouble(result, CultureInfo.InvariantCulture) - voltage) <= 0.001;
                 }
                 catch
                 {
@@ -1089,6 +1097,9 @@ namespace TelvaTor
 
             // disconnect to instrument
             visaDisconnect(_visa);
+
+            if (!voltageSet)
+                throw new Exception("Power supply voltage could not be set !");
         }
 
         /// <summary>
