@@ -95,6 +95,12 @@ namespace AIReadBuffer.CYNOTEC
             }
 
             SetChannelListAndFrequency();
+
+            if (AdqError != 0)
+            {
+                return;
+            }
+
             SampleTime = 1.0 / _actualSampleFrequency;
 
             AdqError = 0;
@@ -140,6 +146,8 @@ namespace AIReadBuffer.CYNOTEC
             // to make sure that we get the correct "actual sampling frequency"
             uint result = adqAISetChannelListAndFrequency(BoardIndex, ModuleIndex, _channelList, NumberOfChannels, DesiredSampleFrequency,
                 out _actualSampleFrequency);
+
+            AdqError = result;
 
             if (result != 0)
             {
