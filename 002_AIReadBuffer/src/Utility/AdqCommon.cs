@@ -160,7 +160,7 @@ namespace AIReadBuffer.Utility
 
             if (seconds < _oneMicrosecond)
             {
-                formattedString = $"{(seconds * 1.0e9):0##}ns";
+                formattedString = string.Format(CultureInfo.InvariantCulture, "{0:0.#######}ns", seconds * 1.0e9);
             }
             else if (seconds < _oneMillisecond)
             {
