@@ -777,7 +777,7 @@ namespace AIReadContinuous
                 if (_selectedAiModule.ModelName.Equals("ADQ-412"))
                 {
                     _selectedAiModule.SetRange(0, 0);// Current range 50 A
-                    _selectedAiModule.SetRange(0, 1);// Current range 25 mA
+                    _selectedAiModule.SetRange(1, 1);// Current range 25 mA
                 }
             }
 
@@ -1481,8 +1481,10 @@ namespace AIReadContinuous
 
         private void BtnInfo_Click(object sender, EventArgs e)
         {
-            var aboutBox = new AboutBox();
-            aboutBox.ShowDialog();
+            using (var aboutBox = new AboutBox())
+            {
+                aboutBox.ShowDialog();
+            }
         }
 
         private string GetImageFileName(AnalogInputModule aiModule, string fileExt)
@@ -1541,7 +1543,10 @@ namespace AIReadContinuous
             {
                 // The chart is rendered to PNG in memory and loaded as a Bitmap for the clipboard.
                 chart1.SaveImage(imageStream, ChartImageFormat.Png);
-                Clipboard.SetImage(new Bitmap(imageStream));
+                using (var bitmap = new Bitmap(imageStream))
+                {
+                    Clipboard.SetImage(bitmap);
+                }
             }
         }
 

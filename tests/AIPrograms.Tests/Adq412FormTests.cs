@@ -72,7 +72,7 @@ namespace AIPrograms.Tests
                 var toggle = Find<Button>(form, "btnToggleRangeCh1");
                 var channels = Find<ListView>(form, "lvChannelList");
                 Assert.True(toggle.Enabled);
-                // Selecting the module sets channel 0 only; channel 1 keeps what an earlier test (autorange) left.
+                // Selecting the module puts channel 1 in the 25 mA range; the toggle starts here from 50 A.
                 var module = (AIReadContinuous.CYNOTEC.AnalogInputModule)typeof(FormMain)
                     .GetField("_selectedAiModule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
                 module.SetRange(1, 0);
