@@ -283,12 +283,12 @@ namespace AIReadInterval.CYNOTEC
                 WriteCsvFileCalculatedValues();
             }
 
-            if (_saveFftValues)
+            if (_saveFftValues && _signalUtility != null)
             {
                 WriteCsvFileFftValues(CsvFileNameFftValues, _signalUtility.FrequencySpectrums, _signalUtility.SpectrumSize, _signalUtility.FrequencyStep);
             }
 
-            if (_saveFftCoherentValues)
+            if (_saveFftCoherentValues && _signalUtility != null)
             {
                 WriteCsvFileFftValues(_csvFileNameFftCoherentValues, _signalUtility.FrequencySpectrumsCoherent, _signalUtility.SpectrumSize, _signalUtility.FrequencyStepCoherent);
             }
