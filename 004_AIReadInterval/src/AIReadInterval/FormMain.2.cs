@@ -313,7 +313,8 @@ namespace AIReadInterval
             {
                 AddInfoTextLine($"Gain value can not be converted to a double value !");
                 EnableChartsTooltipFunctions();
-                return;
+                if (!_isIntervalReading)
+                    return;
             }
             else
             {
