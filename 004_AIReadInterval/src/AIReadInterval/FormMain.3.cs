@@ -196,7 +196,7 @@ namespace AIReadInterval
             chartUserConfigurable.Titles.Add(title);
             InitTitle(title, chartAreaDBU, _titleDBU);
             title.Position.X = 0.5f;
-            title.Position.Y = 100f;
+            title.Position.Y = 50f;
             title.Position.Width = 5f;
             title.Position.Height = 50f;
             title.Alignment = ContentAlignment.TopCenter;
