@@ -554,6 +554,13 @@ namespace AIReadInterval
             {
                 return;
             }
+            if (e.Error != null)
+            {
+                _moduleIsBusy = false;
+                StopReading();
+                DisplayExceptionMessage(e.Error);
+                return;
+            }
             var aiModule = e.Result as AnalogInputModule;
             _moduleIsBusy = false;
             if (aiModule.AdqError == 0u)
@@ -648,8 +655,10 @@ namespace AIReadInterval
 
         private void BtnInfo_Click(object sender, EventArgs e)
         {
-            AboutBox abt = new AboutBox();
-            abt.ShowDialog();
+            using (AboutBox abt = new AboutBox())
+            {
+                abt.ShowDialog();
+            }
         }
 
         private void TsMnuItemSelectAll_Click(object sender, EventArgs e)
@@ -737,7 +746,10 @@ namespace AIReadInterval
             using (var imageStream = new MemoryStream())
             {
                 ((Chart)contextMnuStripChart.SourceControl).SaveImage(imageStream, ChartImageFormat.Png);
-                Clipboard.SetImage(new Bitmap(imageStream));
+                using (var bitmap = new Bitmap(imageStream))
+                {
+                    Clipboard.SetImage(bitmap);
+                }
             }
         }
 
