@@ -198,6 +198,12 @@ namespace Counter8254.CYNOTEC
         }
       }
 
+      // A scan stopped early keeps the group that is already open.
+      if (counterIndex > 0)
+      {
+        _counter8254Modules.Add(counter8254Modules);
+      }
+
       // This is the last driver status seen, or ADQ_OK when the board has no modules.
       return error;
     }
