@@ -850,10 +850,12 @@ namespace Counter8254
         /// </summary>
         private void BtnInfo_Click(object sender, EventArgs e)
         {
-            AboutBox formInfo = new AboutBox();
-            // ShowDialog is modal and blocks the main form until the info box is closed. Timer
-            // ticks still run, since they come through the same message loop.
-            formInfo.ShowDialog();
+            using (AboutBox formInfo = new AboutBox())
+            {
+                // ShowDialog is modal and blocks the main form until the info box is closed. Timer
+                // ticks still run, since they come through the same message loop.
+                formInfo.ShowDialog();
+            }
         }
 
         /// <summary>
