@@ -33,7 +33,7 @@ namespace I2CBoardsA.Tests
             Assert.Equal(RelayRB.R03 | RelayRB.R31, relays);
             rb32.SetRelays(RelayRB.R07, Mode.OnExclusiv);
             rb32.GetRelays(out relays);
-            Assert.Equal(RelayRB.R07 | RelayRB.R31, relays);   // exclusive within the ports it touches
+            Assert.Equal(RelayRB.R07, relays);
             rb32.Reset();
             rb32.GetRelays(out relays);
             Assert.Equal(RelayRB.None, relays);

@@ -303,12 +303,16 @@ namespace PELRERIO.Cards {
                     case GlobalEnums.Mode.OnExclusiv:
                         // The local copies start from zero, so each port written back holds only
                         // the selected relays' bits. WriteRelayToByte writes only the ports that
-                        // contain a selected relay.
+                        // contain a selected relay, so all four relay ports are written afterwards.
                         pa_0 = 0;
                         pa_1 = 0;
                         pa_3 = 0;
                         pa_4 = 0;
                         WriteRelayToByte(relay, ref pa_0, ref pa_1, ref pa_3, ref pa_4, true);
+                        pCA9698.SetPort(PCA9698.Port.Zero, pa_0);
+                        pCA9698.SetPort(PCA9698.Port.One, pa_1);
+                        pCA9698.SetPort(PCA9698.Port.Three, pa_3);
+                        pCA9698.SetPort(PCA9698.Port.Four, pa_4);
                         break;
                     default:
                         // Any other mode reads the ports and writes nothing.
