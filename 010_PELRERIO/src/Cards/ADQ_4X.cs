@@ -706,8 +706,12 @@ namespace PELRERIO.Cards
             // below.
             var calibration = new Adq4Structure(); //The calibration container
                                 
+            try
+            {
+            i2CModule.Acquire();
+
             // We read the calibration in order to keep the other sets of calibration in place.
-            ReadEeprom(0x3FC1, calibration.Header.size, out var eeprom);
+            this.eeprom.Read(0x3FC1, calibration.Header.size, out var eeprom);
 
             // Parsing the present EEPROM content first means the four other sets and their dates
             // are written back unchanged.
@@ -751,9 +755,14 @@ namespace PELRERIO.Cards
                     break;
             }
 
-            // ReadEeprom and WriteEeprom each acquire and release the module, so the read and the
-            // write are two separate acquired operations.
-            WriteEeprom(0x3FC1, calibration.GetBytes());
+            // The module stays acquired from the read through the write, so the block is read and
+            // written back as one acquired operation.
+            this.eeprom.Write(0x3FC1, calibration.GetBytes());
+            }
+            finally
+            {
+                i2CModule.Release();
+            }
         }
 
         /// <summary>
