@@ -170,7 +170,7 @@ namespace PELRERIO.Cards.ADQ_4X_Components
             INA226.INA226.ConversionTime conversionTime, INA226.INA226.AlertFunction alertFunktion, double limit)
         {
             adcCurrent.SetConfig(averagingMode, conversionTime, INA226.INA226.ConversionTime.CT140MicroSec);
-            short rawData = (short)((2.048 + 380e-6 * limit) / 4.096 * 65536);
+            short rawData = unchecked((short)(ushort)((2.048 + 380e-6 * limit) / 4.096 * 65536));
             adcCurrent.SetConfig(alertFunktion, rawData);
         }
 
