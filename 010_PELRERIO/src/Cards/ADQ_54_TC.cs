@@ -42,7 +42,9 @@ namespace PELRERIO.Cards
             try
             {
                 i2CModule.Acquire();
+                i2CPath.Enter();
                 mCP960X.SetConfig(thermoCoupleType, filterCoefficient, adcMeasurementResolution);
+                i2CPath.Leave();
             }
             catch (Exception e)
             {
@@ -60,7 +62,9 @@ namespace PELRERIO.Cards
             try
             {
                 i2CModule.Acquire();
+                i2CPath.Enter();
                 mCP960X.GetConfig(out thermoCoupleType, out filterCoefficient, out adcMeasurementResolution);
+                i2CPath.Leave();
             }
             finally
             {
@@ -74,7 +78,9 @@ namespace PELRERIO.Cards
             try
             {
                 i2CModule.Acquire();
+                i2CPath.Enter();
                 mCP960X.GetTemperature(out temperature, tempType);
+                i2CPath.Leave();
 
             }
             finally
