@@ -42,10 +42,13 @@ namespace PELRERIO.Cards
             eeprom = new Eeprom(i2CModule, 0x50, i2CPath);
 
             cYBC9520A = new CYBC9520A(i2CModule, 0x20);
+            // The factory holds the module while it builds the card, so only the path is entered here.
+            this.i2CPath.Enter();
             // Initialize I/O Expander chip to do what we need. Doing it here instead of in the DLL allow the flexibility to do what we want at higher level of abstraction
             // Set 4 lower bits as outputs and 4 higher bits as inputs
             cYBC9520A.SetOutConfig(0, 0x0F);
             cYBC9520A.SetOutConfig(1, 0x0F);
+            this.i2CPath.Leave();
         }
         public void Reset()
         {
