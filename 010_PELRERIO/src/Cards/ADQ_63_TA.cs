@@ -179,6 +179,8 @@ namespace PELRERIO.Cards
 				busSelect = BusSelect.None;
 
 				pathCommon.Enter ();
+				try
+				{
 
 				byte data;
 				pCA9698.GetPort (PCA9698.Port.Zero, out data);
@@ -219,8 +221,11 @@ namespace PELRERIO.Cards
 				{
 					throw new AdqDriverException ("Invalid state of the ADQ-63-TA board. Multiple buses of the ADQ-63 are selected.");
 				}
-
-				pathCommon.Leave ();
+				}
+				finally
+				{
+					pathCommon.Leave ();
+				}
 			}
 			finally
 			{
