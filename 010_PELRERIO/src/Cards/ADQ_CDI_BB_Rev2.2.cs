@@ -143,8 +143,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.GetHysteresisTemperature(out hysteresisTemperature);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.GetHysteresisTemperature(out hysteresisTemperature);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -162,8 +168,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.GetOverTemperatureShutdown(out overTemperatureShutdown);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.GetOverTemperatureShutdown(out overTemperatureShutdown);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -181,8 +193,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.GetPolarityOverTemperatureShutdown(out polarity);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.GetPolarityOverTemperatureShutdown(out polarity);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -200,8 +218,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.GetTemperature(out temperature);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.GetTemperature(out temperature);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -219,8 +243,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.SetPolarityOverTemperatureShutdown(polarity);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.SetPolarityOverTemperatureShutdown(polarity);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -239,9 +269,15 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.SetHysteresisTemperature(desiredHysteresisTemperature,
-                    out realHysteresisTemperature);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.SetHysteresisTemperature(desiredHysteresisTemperature,
+                        out realHysteresisTemperature);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -260,8 +296,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.SetOverTemperatureShutdown(desiredOverTemperature, out realOverTemperature);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.SetOverTemperatureShutdown(desiredOverTemperature, out realOverTemperature);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -283,9 +325,15 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                boardTemperatureChip.SetOverTemperatureAndHysteresis(desiredOverTemperature,
-                    desiredHysteresisTemperature, out realOverTemperature, out realHysteresisTemperature);
-                I2CPath.Leave();
+                try
+                {
+                    boardTemperatureChip.SetOverTemperatureAndHysteresis(desiredOverTemperature,
+                        desiredHysteresisTemperature, out realOverTemperature, out realHysteresisTemperature);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -961,7 +1009,7 @@ namespace PELRERIO.Cards
             GlobalEnums.INASoftwareAveragingMode softwareAveragingMode)
         {
             SoftwareAveragingMode_PowerINA = softwareAveragingMode;
-            cdiINA.SetPowerConfiguration(averagingMode, shuntConversionTime, busConversionTime);
+            SetPowerINAConfiguration(averagingMode, shuntConversionTime, busConversionTime);
         }
 
         /// <summary>
