@@ -1096,6 +1096,7 @@ namespace PELRERIO.Cards
                 i2CModule.Acquire();
                 I2CPath.Enter();
                 mCP4551.Get(out ushort value);
+                I2CPath.Leave();
 
                 GetLocalCalibrationData(calibrationId, out ADQ_CDI_2_5 adq);
                 ADQ_Calibration_4MXT udut = adq.ADQCDI25.udut;
@@ -1109,8 +1110,6 @@ namespace PELRERIO.Cards
                     value);
 
                 DebugManager.Debug.VerboseWriteLine($"CDI get expected U DUT: {expectedVoltage} <- {value:X2} (potentiometer value)");
-
-                I2CPath.Leave();
             }
             finally
             {
@@ -1832,6 +1831,7 @@ namespace PELRERIO.Cards
                 if (double.IsNaN(intercept) || double.IsInfinity(intercept))
                 {
                     DebugManager.Debug.WarningWriteLine("CDI has no valid temperature correction factor set. Setting correction value to 0.");
+                    _TemperatureCorrectionData[0].corrFactorIntercept = 0;
                 }
             }
 
