@@ -99,7 +99,7 @@ namespace PELRERIO.Cards
             }
             // The file name comes only from the first ADQ_63s entry and is put in the directory of
             // the executing assembly. Every board is then looked up in that one document.
-            string strFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase), ADQ_63s.First().XMLConfigFileName);
+            string strFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), ADQ_63s.First().XMLConfigFileName);
             // When the flag is off or the file does not exist, the method does nothing and still
             // returns zero.
             if (ADQ63_153_UseXMLFile && (File.Exists(strFilePath)))
@@ -272,6 +272,11 @@ namespace PELRERIO.Cards
         /// List of used signature numbers.
         /// </summary>
         private List<FactorySignature> factorySignatures = new List<FactorySignature> { };
+
+        /// <summary>
+        /// Signature under which each created device was recorded.
+        /// </summary>
+        private Dictionary<I2CDevice, FactorySignature> deviceSignatures = new Dictionary<I2CDevice, FactorySignature>();
         #endregion Properties
 
         #region Constructors
@@ -370,6 +375,8 @@ namespace PELRERIO.Cards
                 NumberOfBoards = version.NumberOfBoards;
 
                 // Builds board and module objects from the NumberOfBoards just reported.
+                this.ADQBoards.Clear();
+                this.Modules.Clear();
                 this.InitModules();
             }
             catch (Exception) { }
@@ -482,8 +489,8 @@ namespace PELRERIO.Cards
             // ADQ_4X
             //
             List<ADQ_4X> lstElementsToRemove = this.ADQ_4Xes.Where(m => m.ConnectedViaModule(i2cModule)).ToList();
-            // Every signature is cleared, including those of boards on other modules, but only
-            // devices connected through the given module are removed. Each list of matches is
+            // Every signature is cleared, and those of the devices that stay are restored at the
+            // end; only devices connected through the given module are removed. Each list of matches is
             // built with ToList before anything is removed, because removing from a List while
             // enumerating it throws InvalidOperationException.
             foreach (ADQ_4X element in lstElementsToRemove)
@@ -635,7 +642,9 @@ namespace PELRERIO.Cards
             foreach (I2CDevice element in list17)
             {
                 this.I2CDevices.Remove(element);
+                this.deviceSignatures.Remove(element);
             }
+            this.factorySignatures.AddRange(this.I2CDevices.Where(d => this.deviceSignatures.ContainsKey(d)).Select(d => this.deviceSignatures[d]));
         }
 
         /// <summary>
@@ -1349,6 +1358,7 @@ namespace PELRERIO.Cards
             if (device != null)
             {
                 this.I2CDevices.Add(device);
+                this.deviceSignatures[device] = sig;
                 if (device.GetType() == typeof(ADQ_SCU_BB) || device.GetType() == typeof(ADQ_SCU_BB_LC))
                 {
                     // For these two families the full channel path is assigned, and the
