@@ -258,9 +258,11 @@ namespace PELRERIO.Cards
         DLLVersion = adqSystemInfo.DLLVersion;
         NumberOfBoards = adqSystemInfo.NumberOfBoards;
         // Create the modules, since the ADQ driver opened successfully
+        ADQBoards.Clear();
+        Modules.Clear();
         InitModules();
-        // InitModules and InitUSBModules append to ADQBoards and Modules without clearing them, so
-        // entries built by the constructor remain next to the new ones.
+        // InitModules and InitUSBModules append to ADQBoards and Modules, so both lists are cleared
+        // first and entries built by the constructor are replaced by the new ones.
         InitUSBModules();
         DebugManager.Debug.InfoWriteLine("Open ADQ driver.", "Function exit");
       }
@@ -388,6 +390,10 @@ namespace PELRERIO.Cards
     /// List of the factory signatures of the boards already found.
     /// </summary>
     private readonly List<FactorySignature> factorySignatures = new List<FactorySignature>();
+    /// <summary>
+    /// Signature under which each created device was recorded.
+    /// </summary>
+    private readonly Dictionary<I2CDevice, FactorySignature> deviceSignatures = new Dictionary<I2CDevice, FactorySignature>();
     #endregion
     #region Open
     /// <summary>
@@ -565,6 +571,7 @@ namespace PELRERIO.Cards
       // Clearing the signature record lets the next search create objects again for boards already
       // seen; otherwise every board would be reported as already found.
       factorySignatures.Clear();
+      deviceSignatures.Clear();
       ADQ_4Xes.Clear();
       ADQ_SCU_BB_LCs.Clear();
       ADQ_SCU_BBs.Clear();
@@ -604,9 +611,8 @@ namespace PELRERIO.Cards
     public void RemoveI2CBoards(II2CModule i2cModule)
     {
       DebugManager.Debug.InfoWriteLine("Remove I2C boards.", "Function call");
-      // The whole signature record is cleared, not only the entries of this module's boards, so a
-      // later search on any module creates objects again for every board it finds, including ones
-      // still in the lists.
+      // The whole signature record is cleared, and those of the devices that stay are restored at
+      // the end, so a later search creates objects again only for this module's boards.
       factorySignatures.Clear();
       // ToList takes a snapshot of the matching boards before the loop, because removing from a
       // List while its Where query is being enumerated would throw InvalidOperationException. Each
@@ -720,7 +726,9 @@ namespace PELRERIO.Cards
       foreach (I2CDevice device in I2CDevices.Where(m => m.ConnectedViaModule(i2cModule)).ToList())
       {
         I2CDevices.Remove(device);
+        deviceSignatures.Remove(device);
       }
+      factorySignatures.AddRange(I2CDevices.Where(d => deviceSignatures.ContainsKey(d)).Select(d => deviceSignatures[d]));
       DebugManager.Debug.InfoWriteLine("Remove I2C boards connected to i2c module " + i2cModule.Name + ".", "Function exit");
     }
     #endregion
@@ -1717,7 +1725,10 @@ namespace PELRERIO.Cards
             break;
         }
         if (device != null)
+        {
           I2CDevices.Add(device);
+          deviceSignatures[device] = factorySignature;
+        }
         // For SCU-BB and SCU-BB-LC boards, matched by exact type, the full path is stored on the
         // device and then, when a mux callback was given, it runs with the device so connected
         // switches can be added to it.
