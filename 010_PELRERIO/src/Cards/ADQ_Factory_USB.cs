@@ -139,6 +139,8 @@ namespace PELRERIO.Cards
 
             MCP2221.GetConnectedDevices(VID, PID, ref num_connected_devices);
             usbFactoryMutex.WaitOne();
+            try
+            {
             for (uint mcp_index = 0U; mcp_index < num_connected_devices; mcp_index++)
             {
                 int error_code = GetSNfromIndex(mcp_index, VID, PID, out string serial);
@@ -170,7 +172,11 @@ namespace PELRERIO.Cards
                 nextBoardIndex++;
                 num_added++;
             }
-            usbFactoryMutex.ReleaseMutex();
+            }
+            finally
+            {
+                usbFactoryMutex.ReleaseMutex();
+            }
         }
 
         private int GetSNfromIndex(uint mcp_index, uint vid, uint pid, out string serial_number)
