@@ -68,16 +68,22 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
         public void GetPhysicalID(out double[] voltage, out double tolerance)
         {
             pathINAChips.Enter();
-            GetINA226WithCannel(ADQ_LB_UCM.ChannelLB.C0).GetBusVoltageRegister(out short voltageINAZero);
-            GetINA226WithCannel(ADQ_LB_UCM.ChannelLB.C4).GetBusVoltageRegister(out short voltageINAOne);
-
-            voltage = new double[8];
-            for (int i = 0; i < 4; i++)
+            try
             {
-                voltage[i] = voltageINAZero * 1.25 / 1000;
-                voltage[i + 4] = voltageINAOne * 1.25 / 1000;
+                GetINA226WithCannel(ADQ_LB_UCM.ChannelLB.C0).GetBusVoltageRegister(out short voltageINAZero);
+                GetINA226WithCannel(ADQ_LB_UCM.ChannelLB.C4).GetBusVoltageRegister(out short voltageINAOne);
+
+                voltage = new double[8];
+                for (int i = 0; i < 4; i++)
+                {
+                    voltage[i] = voltageINAZero * 1.25 / 1000;
+                    voltage[i + 4] = voltageINAOne * 1.25 / 1000;
+                }
             }
-            pathINAChips.Leave();
+            finally
+            {
+                pathINAChips.Leave();
+            }
             tolerance = TOLERANCE;
         }
 
@@ -166,33 +172,54 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
             switch (portLoad)
             {
                 case PCA9698.Port.Zero:
-                    valueLoad = port0;
+                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port0, 3));
+                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port0, 2));
+                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port0, 1));
+                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port0, 0));
+                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port0, 7));
+                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port0, 6));
+                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port0, 5));
+                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port0, 4));
                     break;
                 case PCA9698.Port.One:
-                    valueLoad = port1;
+                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port1, 3));
+                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port1, 2));
+                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port1, 1));
+                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port1, 0));
+                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port1, 7));
+                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port1, 6));
+                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port1, 5));
+                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port1, 4));
                     break;
                 case PCA9698.Port.Two:
-                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port2, 0));
-                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port2, 1));
-                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port2, 2));
-                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port2, 3));
-                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port2, 7));
-                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port2, 6));
-                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port2, 5));
-                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port2, 4));
+                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port2, 3));
+                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port2, 2));
+                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port2, 1));
+                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port2, 0));
+                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port2, 4));
+                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port2, 5));
+                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port2, 6));
+                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port2, 7));
                     break;
                 case PCA9698.Port.Three:
-                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port3, 7));
-                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port3, 6));
-                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port3, 5));
-                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port3, 4));
-                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port3, 3));
-                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port3, 2));
-                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port3, 1));
-                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port3, 0));
+                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port3, 4));
+                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port3, 5));
+                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port3, 6));
+                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port3, 7));
+                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port3, 0));
+                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port3, 1));
+                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port3, 2));
+                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port3, 3));
                     break;
                 case PCA9698.Port.Four:
-                    valueLoad = port4;
+                    valueLoad = BitOperations.SetBit(valueLoad, 0, BitOperations.GetBit(port4, 3));
+                    valueLoad = BitOperations.SetBit(valueLoad, 1, BitOperations.GetBit(port4, 2));
+                    valueLoad = BitOperations.SetBit(valueLoad, 2, BitOperations.GetBit(port4, 1));
+                    valueLoad = BitOperations.SetBit(valueLoad, 3, BitOperations.GetBit(port4, 0));
+                    valueLoad = BitOperations.SetBit(valueLoad, 4, BitOperations.GetBit(port4, 7));
+                    valueLoad = BitOperations.SetBit(valueLoad, 5, BitOperations.GetBit(port4, 6));
+                    valueLoad = BitOperations.SetBit(valueLoad, 6, BitOperations.GetBit(port4, 5));
+                    valueLoad = BitOperations.SetBit(valueLoad, 7, BitOperations.GetBit(port4, 4));
                     break;
             }
             bitsPortLoad = (ADQ_LB_UCM.ChannelLB)valueLoad;
@@ -220,11 +247,11 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
             valuePort = 0;
             switch (portLoad)
             {
-                case PCA9698.Port.Zero: valuePort = SetBitsInByte(bitsPortLoad, port0, new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, setBitOn); break;
-                case PCA9698.Port.One: valuePort = SetBitsInByte(bitsPortLoad, port1, new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, setBitOn); break;
-                case PCA9698.Port.Two: valuePort = SetBitsInByte(bitsPortLoad, port2, new byte[] { 0, 1, 2, 3, 7, 6, 5, 4 }, setBitOn); break;
-                case PCA9698.Port.Three: valuePort = SetBitsInByte(bitsPortLoad, port3, new byte[] { 7, 6, 5, 4, 3, 2, 1, 0 }, setBitOn); break;
-                case PCA9698.Port.Four: valuePort = SetBitsInByte(bitsPortLoad, port4, new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, setBitOn); break;
+                case PCA9698.Port.Zero: valuePort = SetBitsInByte(bitsPortLoad, port0, new byte[] { 3, 2, 1, 0, 7, 6, 5, 4 }, setBitOn); break;
+                case PCA9698.Port.One: valuePort = SetBitsInByte(bitsPortLoad, port1, new byte[] { 3, 2, 1, 0, 7, 6, 5, 4 }, setBitOn); break;
+                case PCA9698.Port.Two: valuePort = SetBitsInByte(bitsPortLoad, port2, new byte[] { 3, 2, 1, 0, 4, 5, 6, 7 }, setBitOn); break;
+                case PCA9698.Port.Three: valuePort = SetBitsInByte(bitsPortLoad, port3, new byte[] { 4, 5, 6, 7, 0, 1, 2, 3 }, setBitOn); break;
+                case PCA9698.Port.Four: valuePort = SetBitsInByte(bitsPortLoad, port4, new byte[] { 3, 2, 1, 0, 7, 6, 5, 4 }, setBitOn); break;
             }
             aDQ_UCM_X_B.SetPort(portLoad, valuePort);
         }
