@@ -201,6 +201,8 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 		{
 			// Both chip reads happen between Enter and Leave on the same path.
 			pathINAChips.Enter();
+			try
+			{
 
 			// C0 lies only in the low nibble and C4 only in the high one, so these calls select
 			// the channels 0–3 chip and the channels 4–7 chip respectively.
@@ -217,7 +219,11 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 				voltage[i+4] = voltage2 * 1.25 / 1000;
 			}
 
-			pathINAChips.Leave();
+			}
+			finally
+			{
+				pathINAChips.Leave();
+			}
 			// The tolerance returned is always the fixed TOLERANCE constant.
 			tolerance = TOLERANCE;
 		}
