@@ -59,8 +59,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.GetTemperature(out temperature);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.GetTemperature(out temperature);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
@@ -74,8 +80,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.SetOverTemperatureShutdown(desiredOverTemperatureShutdown, out realOverTemperatureShutdown);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.SetOverTemperatureShutdown(desiredOverTemperatureShutdown, out realOverTemperatureShutdown);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
@@ -89,8 +101,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.GetOverTemperatureShutdown(out overTemperatureShutdown);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.GetOverTemperatureShutdown(out overTemperatureShutdown);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
@@ -104,8 +122,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.SetHysteresisTemperature(desiredHysteresisTemperature, out realHysteresisTemperature);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.SetHysteresisTemperature(desiredHysteresisTemperature, out realHysteresisTemperature);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
@@ -119,8 +143,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.GetHysteresisTemperature(out hysteresisTemperature);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.GetHysteresisTemperature(out hysteresisTemperature);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
@@ -134,8 +164,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.SetPolarityOverTemperatureShutdown(polarity);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.SetPolarityOverTemperatureShutdown(polarity);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
@@ -149,8 +185,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 baseBoard.Enter();
-                tempSensor.GetPolarityOverTemperatureShutdown(out polarity);
-                baseBoard.Leave();
+                try
+                {
+                    tempSensor.GetPolarityOverTemperatureShutdown(out polarity);
+                }
+                finally
+                {
+                    baseBoard.Leave();
+                }
             }
             finally
             {
