@@ -134,16 +134,22 @@ namespace PELRERIO.Cards
         public void GetTemperature(out double temperature)
         {
             // Acquire, then Enter, read and Leave, with Release in finally. The bus lock is freed
-            // even when the read throws. Leave is skipped in that case, though, because it is not
-            // inside the finally block.
+            // even when the read throws. Leave also runs in that case, because it is inside an
+            // inner finally block.
             try
             {
                 this.i2CModule.Acquire();
                 this.baseBoard.Enter();
-                // The reading arrives in Celsius through the out parameter; no conversion happens
-                // here.
-                this.tempSensor.GetTemperature(out temperature);
-                this.baseBoard.Leave();
+                try
+                {
+                    // The reading arrives in Celsius through the out parameter; no conversion happens
+                    // here.
+                    this.tempSensor.GetTemperature(out temperature);
+                }
+                finally
+                {
+                    this.baseBoard.Leave();
+                }
             }
             finally
             {
