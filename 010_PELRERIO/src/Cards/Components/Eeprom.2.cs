@@ -124,9 +124,7 @@ namespace PELRERIO.Cards.Components
                 catch (Exception)
                 {
                     GlobalStructs.FactorySignature fs;
-                    ReadFactorySignature(out fs);
-
-                    EnterPath();
+                    ReadFactorySignatureWithoutPath(out fs);
 
                     List<Constants.Structures.ItemHeader> list = new List<Constants.Structures.ItemHeader>();
                     Constants.Structures.FactorySignature factorySignature = new Constants.Structures.FactorySignature();
@@ -176,12 +174,11 @@ namespace PELRERIO.Cards.Components
 
         public void LoadOldFactoryData(out List<ItemHeader> data)
         {
+            EnterPath();
             try
             {
                 GlobalStructs.FactorySignature fs;
-                ReadFactorySignature(out fs);
-
-                EnterPath();
+                ReadFactorySignatureWithoutPath(out fs);
 
                 List<Constants.Structures.ItemHeader> list = new List<Constants.Structures.ItemHeader>();
                 Constants.Structures.FactorySignature factorySignature = new Constants.Structures.FactorySignature();
@@ -245,7 +242,18 @@ namespace PELRERIO.Cards.Components
         public void ReadFactorySignature(out GlobalStructs.FactorySignature factorySignature)
         {
             EnterPath();
+            try
+            {
+                ReadFactorySignatureWithoutPath(out factorySignature);
+            }
+            finally
+            {
+                LeavePath();
+            }
+        }
 
+        private void ReadFactorySignatureWithoutPath(out GlobalStructs.FactorySignature factorySignature)
+        {
             byte[] values;
             this.storageCompletely.Load(factorySignatureAddress, (uint)Marshal.SizeOf(typeof(GlobalStructs.FactorySignature)), out values);
             factorySignature = GlobalStructs.FactorySignature.FromArray(values);
@@ -265,8 +273,6 @@ namespace PELRERIO.Cards.Components
                 factorySignature.hash[2] = old[2];
                 factorySignature.hash[3] = old[3];
             }
-
-            LeavePath();
         }
 
         /// <summary>
@@ -278,10 +284,14 @@ namespace PELRERIO.Cards.Components
         public void Read(ushort address, uint bytesToRead, out byte[] values)
         {
             EnterPath();
-
-            this.storageCompletely.Load(address, bytesToRead, out values);
-
-            LeavePath();
+            try
+            {
+                this.storageCompletely.Load(address, bytesToRead, out values);
+            }
+            finally
+            {
+                LeavePath();
+            }
         }
 
         /// <summary>
@@ -291,11 +301,15 @@ namespace PELRERIO.Cards.Components
         public void Write(ushort address, byte[] values)
         {
             EnterPath();
-
-            this.CheckAddress(address);
-            this.storageCompletely.Save(address, values);
-
-            LeavePath();
+            try
+            {
+                this.CheckAddress(address);
+                this.storageCompletely.Save(address, values);
+            }
+            finally
+            {
+                LeavePath();
+            }
         }
 
         /// <summary>
@@ -305,8 +319,14 @@ namespace PELRERIO.Cards.Components
         public void WriteAdmin(ushort address, byte[] values)
         {
             EnterPath();
-            this.storageCompletely.Save(address, values);
-            LeavePath();
+            try
+            {
+                this.storageCompletely.Save(address, values);
+            }
+            finally
+            {
+                LeavePath();
+            }
         }
 
         /// <summary>
