@@ -138,8 +138,7 @@ namespace PELRERIO.Cards.Components
                     Constants.GlobalStructs.FactorySignature factorySignature;
                     // Reads and checks the legacy signature. An invalid hash throws
                     // AdqDriverException out of LoadData, because this catch body is not guarded.
-                    ReadFactorySignature(out factorySignature);
-                    EnterPath();
+                    ReadFactorySignatureWithoutPath(out factorySignature);
                     List<Structures.ItemHeader> headerData = new List<Structures.ItemHeader>();
                     Structures.FactorySignature factorySignatureStruct = new Structures.FactorySignature();
                     factorySignatureStruct.Signature.ProductFamily = factorySignature.productName;
@@ -229,8 +228,8 @@ namespace PELRERIO.Cards.Components
             {
                 Utilities.DebugManager.Debug.VerboseWriteLine($"Try loading data from EEPROM (old factory).");
                 Constants.GlobalStructs.FactorySignature factorySignature;
-                ReadFactorySignature(out factorySignature);
                 EnterPath();
+                ReadFactorySignatureWithoutPath(out factorySignature);
                 List<Structures.ItemHeader> headerData = new List<Structures.ItemHeader>();
                 Structures.FactorySignature factorySignatureStruct = new Structures.FactorySignature();
                 factorySignatureStruct.Signature.ProductFamily = factorySignature.productName;
@@ -445,6 +444,21 @@ namespace PELRERIO.Cards.Components
         public void ReadFactorySignature(out Constants.GlobalStructs.FactorySignature factorySignature)
         {
             EnterPath();
+            try
+            {
+                ReadFactorySignatureWithoutPath(out factorySignature);
+            }
+            finally
+            {
+                LeavePath();
+            }
+        }
+
+        /// <summary>
+        /// Leaves path handling to the caller, so it can run inside a path that is already entered.
+        /// </summary>
+        private void ReadFactorySignatureWithoutPath(out Constants.GlobalStructs.FactorySignature factorySignature)
+        {
             // Reads the marshalled size of the legacy struct from address 0 through the unbounded
             // view.
             storageCompletely.Load(factorySignatureAddress, (uint)Marshal.SizeOf(typeof(Constants.GlobalStructs.FactorySignature)), out byte[] array);
@@ -475,7 +489,6 @@ namespace PELRERIO.Cards.Components
                 }
             }
             Utilities.DebugManager.Debug.VerboseWriteLine($"Factory signature: {factorySignature.ToString()}");
-            LeavePath();
         }
 
         /// <summary>
@@ -487,10 +500,15 @@ namespace PELRERIO.Cards.Components
         public void Read(ushort address, uint bytesToRead, out byte[] values)
         {
             EnterPath();
-            // There is no address check, so any address of the chip can be read.
-            storageCompletely.Load(address, bytesToRead, out values);
-
-            LeavePath();
+            try
+            {
+                // There is no address check, so any address of the chip can be read.
+                storageCompletely.Load(address, bytesToRead, out values);
+            }
+            finally
+            {
+                LeavePath();
+            }
         }
 
         /// <summary>
@@ -501,10 +519,16 @@ namespace PELRERIO.Cards.Components
         public void Write(ushort address, byte[] values)
         {
             EnterPath();
-            CheckAddress(address);
-            // Goes through the view that starts at 0x3FC0.
-            storageUserUnmanaged.Save(address, values);
-            LeavePath();
+            try
+            {
+                CheckAddress(address);
+                // Goes through the view that starts at 0x3FC0.
+                storageUserUnmanaged.Save(address, values);
+            }
+            finally
+            {
+                LeavePath();
+            }
         }
 
         /// <summary>
@@ -517,8 +541,14 @@ namespace PELRERIO.Cards.Components
             EnterPath();
             // There is no address check, so this can overwrite either chain or the legacy
             // signature.
-            storageCompletely.Save(address, values);
-            LeavePath();
+            try
+            {
+                storageCompletely.Save(address, values);
+            }
+            finally
+            {
+                LeavePath();
+            }
         }
 
         /// <summary>
