@@ -15,6 +15,8 @@ namespace PELRERIO.Cards.Components
 
         private readonly List<ItemHeader> data;
 
+        private readonly object counterLock = new object();
+
         internal IDCounterComponent(II2CModule i2CModule, Eeprom eeprom, List<ItemHeader> data)
         {
             this.i2CModule = i2CModule;
@@ -86,7 +88,7 @@ namespace PELRERIO.Cards.Components
                     {
                         eeprom.OverrideUserData(idCounter, idCounterElem.Header.UintHash);
                         data.RemoveAll(x => x.Header.type == ItemType.ID_Counter && ((IDCounter)x).Counter.id == id);
-                        data.Add(idCounterElem);
+                        data.Add(idCounter);
                         return;
                     }
                 }
@@ -125,26 +127,32 @@ namespace PELRERIO.Cards.Components
         {
             CheckCounterIndex(counterIndex);
 
-            GetAllCounter(id, out StructIDCounter idCounter);
+            lock (counterLock)
+            {
+                GetAllCounter(id, out StructIDCounter idCounter);
 
-            idCounter.counter[counterIndex] = idCounter.counter[counterIndex] + 1;
+                idCounter.counter[counterIndex] = idCounter.counter[counterIndex] + 1;
 
-            newCounterValue = idCounter.counter[counterIndex];
+                newCounterValue = idCounter.counter[counterIndex];
 
-            SetAllCounter(id, idCounter);
+                SetAllCounter(id, idCounter);
+            }
         }
 
         public void DecrementCounter(int id, uint counterIndex, out int newCounterValue)
         {
             CheckCounterIndex(counterIndex);
 
-            GetAllCounter(id, out StructIDCounter idCounter);
+            lock (counterLock)
+            {
+                GetAllCounter(id, out StructIDCounter idCounter);
 
-            idCounter.counter[counterIndex] = idCounter.counter[counterIndex] - 1;
+                idCounter.counter[counterIndex] = idCounter.counter[counterIndex] - 1;
 
-            newCounterValue = idCounter.counter[counterIndex];
+                newCounterValue = idCounter.counter[counterIndex];
 
-            SetAllCounter(id, idCounter);
+                SetAllCounter(id, idCounter);
+            }
         }
 
         private bool CheckCounterIndex(uint counterIndex)
