@@ -29,6 +29,7 @@ namespace PELRERIO.Cards.Components
         /// touched ID is replaced, so the list mirrors what the EEPROM holds.
         /// </summary>
         private readonly List<Structures.ItemHeader> data;
+        private readonly object counterUpdateLock = new object();
 
         internal IDCounterComponent(II2CModule i2CModule, Eeprom eeprom, List<Structures.ItemHeader> data)
         {
@@ -170,12 +171,15 @@ namespace PELRERIO.Cards.Components
         {
             CheckCounterIndex(counterIndex);
             Structures.IDCounter.StructIDCounter iDCounter;
-            GetAllCounter(id, out iDCounter);
-            // The value returned is the one written back. For example, a slot holding 5 returns 6
-            // and stores 6.
-            iDCounter.counter[counterIndex] += 1;
-            newCounterValue = iDCounter.counter[counterIndex];
-            SetAllCounter(id, iDCounter);
+            lock (counterUpdateLock)
+            {
+                GetAllCounter(id, out iDCounter);
+                // The value returned is the one written back. For example, a slot holding 5 returns 6
+                // and stores 6.
+                iDCounter.counter[counterIndex] += 1;
+                newCounterValue = iDCounter.counter[counterIndex];
+                SetAllCounter(id, iDCounter);
+            }
         }
 
         /// <summary>
@@ -188,12 +192,15 @@ namespace PELRERIO.Cards.Components
         {
             CheckCounterIndex(counterIndex);
             Structures.IDCounter.StructIDCounter iDCounter;
-            GetAllCounter(id, out iDCounter);
-            // Same read-modify-write as IncrementCounter, so a slot holding 5 returns and stores
-            // 4.
-            iDCounter.counter[counterIndex] -= 1;
-            newCounterValue = iDCounter.counter[counterIndex];
-            SetAllCounter(id, iDCounter);
+            lock (counterUpdateLock)
+            {
+                GetAllCounter(id, out iDCounter);
+                // Same read-modify-write as IncrementCounter, so a slot holding 5 returns and stores
+                // 4.
+                iDCounter.counter[counterIndex] -= 1;
+                newCounterValue = iDCounter.counter[counterIndex];
+                SetAllCounter(id, iDCounter);
+            }
         }
 
         /// <summary>
