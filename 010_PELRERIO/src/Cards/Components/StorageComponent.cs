@@ -56,6 +56,10 @@ namespace PELRERIO.Cards.Components
             {
                 throw new ArgumentNullException(nameof(data));
             }
+            if (data.Count == 0)
+            {
+                return;
+            }
 
             // Both start at StartAddress, which is where writing begins when no chain exists yet.
             uint nextHeaderAddress = StartAddress;
@@ -115,7 +119,6 @@ namespace PELRERIO.Cards.Components
                 }
             }
 
-            // With an empty list, nothing is written after the relink step.
             for (int i = 0; i < data.Count; i++)
             {
                 // The last new item gets next address 0 to close the chain. Example: sizes 40 and
