@@ -62,6 +62,7 @@ namespace PELRERIO.Cards.Constants.Structures
             {
                 return new CalibrationData()
                 {
+                    byteArrDate = new byte[8],
                     VoltageCalibration = new[]
                     {
                         new ADQ_Calibration_MXT(1, 0),
