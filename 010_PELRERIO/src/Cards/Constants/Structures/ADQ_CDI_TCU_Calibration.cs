@@ -36,7 +36,7 @@ namespace PELRERIO.Cards.Constants.Structures
 
 		private void Init()
 		{
-			Data = new CDI_TCU_1_3_CalibrationData();
+			Data = CDI_TCU_1_3_CalibrationData.Default();
 			Header.type = ItemType.ADQ_TCU_Calibration;
 		}
 		#endregion
