@@ -32,7 +32,7 @@ namespace PELRERIO.Cards.Constants.Structures
         public static double CalculateX(double minX, double maxX, double step, double m1, double m2, double m3, double m4, double t, double y)
         {
             double closestX = 0;
-            double closestY = 0;
+            double closestY = double.PositiveInfinity;
 
             for(double targetX = minX; targetX < maxX; targetX += step)
             {
