@@ -83,19 +83,31 @@ namespace PELRERIO.Cards.Constants.Structures
             // dateFactory
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             public byte[] byteArrDateFactory;
-            public string dateFactory { get { return Encoding.ASCII.GetString(byteArrDateFactory); } set { byteArrDateFactory = Encoding.ASCII.GetBytes(value); } }
+            public string dateFactory { get { return ReadDate(byteArrDateFactory); } set { byteArrDateFactory = WriteDate(value); } }
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             public byte[] byteArrDateUser1;
-            public string dateUser1 { get { return Encoding.ASCII.GetString(byteArrDateUser1); } set { byteArrDateUser1 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser1 { get { return ReadDate(byteArrDateUser1); } set { byteArrDateUser1 = WriteDate(value); } } // time format as "mm-yy"
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             public byte[] byteArrDateUser2;
-            public string dateUser2 { get { return Encoding.ASCII.GetString(byteArrDateUser2); } set { byteArrDateUser2 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser2 { get { return ReadDate(byteArrDateUser2); } set { byteArrDateUser2 = WriteDate(value); } } // time format as "mm-yy"
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             public byte[] byteArrDateUser3;
-            public string dateUser3 { get { return Encoding.ASCII.GetString(byteArrDateUser3); } set { byteArrDateUser3 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser3 { get { return ReadDate(byteArrDateUser3); } set { byteArrDateUser3 = WriteDate(value); } } // time format as "mm-yy"
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             public byte[] byteArrDateUser4;
-            public string dateUser4 { get { return Encoding.ASCII.GetString(byteArrDateUser4); } set { byteArrDateUser4 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser4 { get { return ReadDate(byteArrDateUser4); } set { byteArrDateUser4 = WriteDate(value); } } // time format as "mm-yy"
+
+            private static string ReadDate(byte[] arr)
+            {
+                return arr == null ? string.Empty : Encoding.ASCII.GetString(arr).TrimEnd('\0');
+            }
+
+            private static byte[] WriteDate(string value)
+            {
+                byte[] arr = new byte[8];
+                Encoding.ASCII.GetBytes(value, 0, Math.Min(value.Length, arr.Length), arr, 0);
+                return arr;
+            }
         }
 
         public struct CalibrationData
