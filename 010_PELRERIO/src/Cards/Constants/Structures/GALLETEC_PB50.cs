@@ -82,19 +82,27 @@ namespace PELRERIO.Cards.Constants.Structures
             // dateFactory
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             private byte[] byteArrDateFactory;
-            public string dateFactory { get { return Encoding.ASCII.GetString(byteArrDateFactory); } set { byteArrDateFactory = Encoding.ASCII.GetBytes(value); } }
+            public string dateFactory { get { return Encoding.ASCII.GetString(byteArrDateFactory); } set { byteArrDateFactory = ToFixedDateBytes(value); } }
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             private byte[] byteArrDateUser1;
-            public string dateUser1 { get { return Encoding.ASCII.GetString(byteArrDateUser1); } set { byteArrDateUser1 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser1 { get { return Encoding.ASCII.GetString(byteArrDateUser1); } set { byteArrDateUser1 = ToFixedDateBytes(value); } } // time format as "mm-yy"
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             private byte[] byteArrDateUser2;
-            public string dateUser2 { get { return Encoding.ASCII.GetString(byteArrDateUser2); } set { byteArrDateUser2 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser2 { get { return Encoding.ASCII.GetString(byteArrDateUser2); } set { byteArrDateUser2 = ToFixedDateBytes(value); } } // time format as "mm-yy"
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             private byte[] byteArrDateUser3;
-            public string dateUser3 { get { return Encoding.ASCII.GetString(byteArrDateUser3); } set { byteArrDateUser3 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser3 { get { return Encoding.ASCII.GetString(byteArrDateUser3); } set { byteArrDateUser3 = ToFixedDateBytes(value); } } // time format as "mm-yy"
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
             private byte[] byteArrDateUser4;
-            public string dateUser4 { get { return Encoding.ASCII.GetString(byteArrDateUser4); } set { byteArrDateUser4 = Encoding.ASCII.GetBytes(value); } } // time format as "mm-yy"
+            public string dateUser4 { get { return Encoding.ASCII.GetString(byteArrDateUser4); } set { byteArrDateUser4 = ToFixedDateBytes(value); } } // time format as "mm-yy"
+
+            private static byte[] ToFixedDateBytes(string value)
+            {
+                byte[] result = new byte[8];
+                byte[] src = Encoding.ASCII.GetBytes(value);
+                Array.Copy(src, result, Math.Min(src.Length, result.Length));
+                return result;
+            }
         }
 
         public struct CalibrationData
