@@ -58,7 +58,7 @@ namespace PELRERIO.Cards.Constants.Structures
 				for (int i = 0; i < 32; i++)
 				{
 					res += $"{i}: {counter[i]}; ";
-					if (i % 8 == 0 && i != 0)
+					if ((i + 1) % 8 == 0)
 					{
 						res += Environment.NewLine;
 					}
