@@ -36,7 +36,7 @@ namespace PELRERIO.Cards.Constants.Structures
             /// </summary>
             public DateTime Date
             {
-                get => DateTime.TryParseExact(Encoding.ASCII.GetString(byteArrDate), DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dateTime) ? dateTime : new DateTime();
+                get => byteArrDate != null && DateTime.TryParseExact(Encoding.ASCII.GetString(byteArrDate), DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dateTime) ? dateTime : new DateTime();
                 set => byteArrDate = Encoding.ASCII.GetBytes(value.ToString(DATE_FORMAT, CultureInfo.InvariantCulture));
             }
             /// <summary>
