@@ -124,7 +124,7 @@ namespace PELRERIO.Cards.Exceptions
             // exception is later thrown.
             DebugManager.Debug.ErrorWriteLine(Message, "Exception");
         }
-        public AdqDriverException(string message, Exception innerException) : base(message)
+        public AdqDriverException(string message, Exception innerException) : base(message, innerException)
         {
             // Assigned before logging so that the logged Message already contains the inner
             // exception's text.
