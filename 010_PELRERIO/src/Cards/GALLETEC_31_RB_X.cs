@@ -341,6 +341,10 @@ namespace PELRERIO.Cards
                     case Constants.GlobalEnums.Mode.OnExclusiv:
                         port0 = port1 = port3 = port4 = 0;
                         WriteRelayToByte(relay, ref port0, ref port1, ref port3, ref port4, true);
+                        pCA9698.SetPort(PCA9698.Port.Zero, port0);
+                        pCA9698.SetPort(PCA9698.Port.One, port1);
+                        pCA9698.SetPort(PCA9698.Port.Three, port3);
+                        pCA9698.SetPort(PCA9698.Port.Four, port4);
                         break;
                 }
                 i2CPath.Leave();
