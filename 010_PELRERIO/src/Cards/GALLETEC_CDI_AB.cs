@@ -100,11 +100,17 @@ namespace PELRERIO.Cards
                 this.i2CModule.Acquire();
 
                 EnterAB();
-                byte value;
-                pCA9698.GetPort(PCA9698.Port.Zero, out value);
-                value = (byte)((value & ~0x07) | channel);
-                pCA9698.SetPort(PCA9698.Port.Zero, value);
-                LeaveAB();
+                try
+                {
+                    byte value;
+                    pCA9698.GetPort(PCA9698.Port.Zero, out value);
+                    value = (byte)((value & ~0x07) | channel);
+                    pCA9698.SetPort(PCA9698.Port.Zero, value);
+                }
+                finally
+                {
+                    LeaveAB();
+                }
             }
             finally
             {
