@@ -101,7 +101,7 @@ namespace PELRERIO.Cards.GALLETEC_CDI_Rev2_Components
                 MCP960X.ConvertDigitalToAnalog(digitaltemperature, out double temperaturetmp, MCP960X.TemperatureType.Hot);
                 MCP960X.ConvertDigitalToAnalog(digitalhysteresis, out double hysteresistmp, MCP960X.TemperatureType.Hot);
                 temperature = (short)temperaturetmp;
-                hysteresis = (short)hysteresistmp;
+                hysteresis = digitalhysteresis;
             }
             finally
             {
