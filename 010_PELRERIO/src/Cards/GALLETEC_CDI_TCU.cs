@@ -45,7 +45,7 @@ namespace PELRERIO.Cards
             Func_23 = 15,
 
             Func_24 = 16,
-            Func_25 = 16,
+            Func_25 = 17,
             Func_26 = 18,
             Func_27 = 19,
             Func_28 = 20,
