@@ -477,8 +477,8 @@ namespace PELRERIO.Cards
         /// <summary>
         /// Builds the routes and chip objects, reads the factory signature, detects the module
         /// types and finally configures the expanders. The caller's path is stored only as clones,
-        /// and a null path means a fresh I2CPath on i2CModule. No bus lock is taken during
-        /// construction.
+        /// and a null path means a fresh I2CPath on i2CModule. During construction the bus lock is
+        /// taken only by module detection.
         /// </summary>
         public ADQ_LB_BB(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
         {
@@ -705,7 +705,7 @@ namespace PELRERIO.Cards
 
         /// <summary>
         /// Detects the modules fitted at one position again and overwrites both BMOccupancy entries
-        /// for it. It takes no lock of its own, unlike GetPhysicalID; the constructor calls it for
+        /// for it. Like GetPhysicalID, it holds the bus lock for the exchange; the constructor calls it for
         /// positions 0–5.
         /// </summary>
         public void CheckConnectedModules(uint module)
@@ -717,13 +717,21 @@ namespace PELRERIO.Cards
 
             double tolerance;
 
-            this.LB_BM_Rev2_Modules[module].GetPhysicalID(out voltage, out tolerance);
+            try
+            {
+                this.i2CModule.Acquire();
+                this.LB_BM_Rev2_Modules[module].GetPhysicalID(out voltage, out tolerance);
 
-            // Only the eight voltages decide the type; tolerance is not used.
-            this.GetModuleTypeFromVoltage(voltage, out typeFirstLM, out typeSecondLM);
+                // Only the eight voltages decide the type; tolerance is not used.
+                this.GetModuleTypeFromVoltage(voltage, out typeFirstLM, out typeSecondLM);
 
-            BMOccupancy[module, 0] = typeFirstLM;
-            BMOccupancy[module, 1] = typeSecondLM;
+                BMOccupancy[module, 0] = typeFirstLM;
+                BMOccupancy[module, 1] = typeSecondLM;
+            }
+            finally
+            {
+                this.i2CModule.Release();
+            }
         }
 
         /// <summary>
