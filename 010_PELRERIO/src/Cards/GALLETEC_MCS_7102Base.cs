@@ -74,8 +74,14 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                _40BitChip.TogglePin(ENABLE_LINK_OUT_PIN, enabled);
-                I2CPath.Leave();
+                try
+                {
+                    _40BitChip.TogglePin(ENABLE_LINK_OUT_PIN, enabled);
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
@@ -89,9 +95,15 @@ namespace PELRERIO.Cards
             {
                 i2CModule.Acquire();
                 I2CPath.Enter();
-                bool enabled = _40BitChip.GetPinToggled(ENABLE_LINK_OUT_PIN);
-                I2CPath.Leave();
-                return enabled;
+                try
+                {
+                    bool enabled = _40BitChip.GetPinToggled(ENABLE_LINK_OUT_PIN);
+                    return enabled;
+                }
+                finally
+                {
+                    I2CPath.Leave();
+                }
             }
             finally
             {
