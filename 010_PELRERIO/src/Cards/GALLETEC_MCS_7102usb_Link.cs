@@ -89,6 +89,7 @@ namespace PELRERIO.Cards
                         default:
                             throw new ArgumentException("Invalid Position Enum: " + position.ToString());
                     }
+                    OnSwitchPositionChanged(position);
                 }
                 I2CPath.Leave();
             }
