@@ -139,7 +139,13 @@ namespace PELRERIO.Cards {
             // Fills the five calibration caches before any measurement can index them. An EEPROM
             // read or parse failure makes the constructor throw, and the parsed structure itself
             // is discarded.
-            ReadCalibrationFromEEPROMToLocal(out _);
+            try {
+                i2CModule.Acquire();
+                ReadCalibrationFromEEPROMToLocal(out _);
+            }
+            finally {
+                i2CModule.Release();
+            }
 
             DebugManager.Debug.InfoWriteLine("GALLETEC SCU PB 50 constructor.", "Function exit");
         }
@@ -291,8 +297,8 @@ namespace PELRERIO.Cards {
                 pca9698.GetPort(PCA9698.Port.Two, out dataP2); // Current costate
                 pca9698.GetPort(PCA9698.Port.Three, out dataP3); // current costate
 
-                // PortBytesToRelay decodes with inverted sense: a relay is reported when its bit
-                // reads 0.
+                // PortBytesToRelay decodes with the same sense as SetRelays: a relay is reported
+                // when its bit reads 1.
                 PortBytesToRelay(dataP2, dataP3, out relay);
 
                 pathBoard.Leave();
@@ -770,51 +776,51 @@ namespace PELRERIO.Cards {
         }
 
         /// <summary>
-        /// Reports a relay when its port bit reads 0 and omits it when the bit is 1, the opposite
-        /// polarity of RelayToPortBytes with bitOn true. Example: dataP2 = 0xFE and dataP3 = 0xFF
+        /// Reports a relay when its port bit reads 1 and omits it when the bit is 0, the same
+        /// polarity as RelayToPortBytes with bitOn true. Example: dataP2 = 0x01 and dataP3 = 0x00
         /// give only RUAux2; bits 2..7 of port three are ignored.
         /// </summary>
         private void PortBytesToRelay(byte dataP2, byte dataP3, out RelayPB relay)
         {
             relay = RelayPB.None;
 
-            if (!BitOperations.GetBit(dataP2, 0))
+            if (BitOperations.GetBit(dataP2, 0))
             {
                 relay |= RelayPB.RUAux2;
             }
-            if (!BitOperations.GetBit(dataP2, 1))
+            if (BitOperations.GetBit(dataP2, 1))
             {
                 relay |= RelayPB.RUAux3;
             }
-            if (!BitOperations.GetBit(dataP2, 2))
+            if (BitOperations.GetBit(dataP2, 2))
             {
                 relay |= RelayPB.RUAux4;
             }
-            if (!BitOperations.GetBit(dataP2, 3))
+            if (BitOperations.GetBit(dataP2, 3))
             {
                 relay |= RelayPB.RUAux5;
             }
-            if (!BitOperations.GetBit(dataP2, 4))
+            if (BitOperations.GetBit(dataP2, 4))
             {
                 relay |= RelayPB.RUSense0;
             }
-            if (!BitOperations.GetBit(dataP2, 5))
+            if (BitOperations.GetBit(dataP2, 5))
             {
                 relay |= RelayPB.RUSense1;
             }
-            if (!BitOperations.GetBit(dataP2, 6))
+            if (BitOperations.GetBit(dataP2, 6))
             {
                 relay |= RelayPB.RUMain0;
             }
-            if (!BitOperations.GetBit(dataP2, 7))
+            if (BitOperations.GetBit(dataP2, 7))
             {
                 relay |= RelayPB.RUMain1;
             }
-            if (!BitOperations.GetBit(dataP3, 0))
+            if (BitOperations.GetBit(dataP3, 0))
             {
                 relay |= RelayPB.RUSink0;
             }
-            if (!BitOperations.GetBit(dataP3, 1))
+            if (BitOperations.GetBit(dataP3, 1))
             {
                 relay |= RelayPB.RUSink1;
             }
