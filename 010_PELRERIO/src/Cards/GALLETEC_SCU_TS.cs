@@ -77,11 +77,17 @@ namespace PELRERIO.Cards
 			{
 				this.i2CModule.Acquire();
 				this.pathINA.Enter();
-				short rawsVbus;
-				_ina.GetBusVoltageRegister(out rawsVbus);
-				const double VbusSens = 1.25E-3;
-				voltage = (Int16)rawsVbus * VbusSens;
-				this.pathINA.Leave();
+				try
+				{
+					short rawsVbus;
+					_ina.GetBusVoltageRegister(out rawsVbus);
+					const double VbusSens = 1.25E-3;
+					voltage = (Int16)rawsVbus * VbusSens;
+				}
+				finally
+				{
+					this.pathINA.Leave();
+				}
 			}
 			finally
 			{
