@@ -120,7 +120,7 @@ namespace PELRERIO.Cards
 		/// </summary>
 		public string StringI2CPath()
 		{
-			if (this.I2CPath == null) return "-";
+			if (this.i2cPath == null) return "-";
 			else
 			{
 				string ret = "";
