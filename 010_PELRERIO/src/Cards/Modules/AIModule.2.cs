@@ -17,6 +17,11 @@ namespace PELRERIO.Cards.Modules
         public ADQDIModuleInfo AnalogModuleInfo;
 
         /// <summary>
+        /// Delegate handed to the driver for continuous acquisition
+        /// </summary>
+        private adqAIReadContinuousCallback continuousCallback;
+
+        /// <summary>
         /// Arraylist from 8
         /// </summary>
 	    public volatile List<UInt32>[] arrListData = new List<UInt32>[8];
@@ -385,6 +390,8 @@ namespace PELRERIO.Cards.Modules
                                                 0, 
                                                 delCbFunc, 
                                                 IntPtr.Zero);
+
+            this.continuousCallback = delCbFunc;
 
             if (ret != 0)
 
