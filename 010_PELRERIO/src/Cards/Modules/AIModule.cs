@@ -64,6 +64,10 @@ namespace PELRERIO.Cards.Modules
         /// for that call.
         /// </summary>
         public volatile List<uint> lstNumFrames = new List<uint>();
+        /// <summary>
+        /// Keeps the callback passed to AIReadContinuousStartAsync reachable while the driver may call it.
+        /// </summary>
+        private adqAIReadContinuousCallback continuousCallback;
 
         #endregion
 
@@ -288,7 +292,7 @@ namespace PELRERIO.Cards.Modules
         /// </summary>
         public void AIReadContinuousStart(uint notifyAfterFrames, uint stopAfterFrames, adqAIReadContinuousCallback callback, System.IntPtr userContext)
         {
-            
+            continuousCallback = callback;
             var status = AdqDriver.adqAIReadContinuousStart(BoardIndex, ModuleIndex, notifyAfterFrames, stopAfterFrames, callback, userContext);
             if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
@@ -428,7 +432,8 @@ namespace PELRERIO.Cards.Modules
         {
             // The board's device ID decides whether the transfer counters can be queried at all.
             var boardInfo = new ADQBoardInfo();
-            AdqDriver.adqGetBoardInfo(BoardIndex, ref boardInfo);
+            var infoStatus = AdqDriver.adqGetBoardInfo(BoardIndex, ref boardInfo);
+            if (infoStatus != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(infoStatus, BoardIndex, ModuleIndex);
             // FMC-214
             if (!boardInfo.DeviceID.ToString("X").Equals("A348") && // FMC214C
                 !boardInfo.DeviceID.ToString("X").Equals("A344")) // PCIe-214C
@@ -520,6 +525,7 @@ namespace PELRERIO.Cards.Modules
 
             // Passes 0 as the stop frame count and no user context; the callback is the only
             // consumer of the data.
+            continuousCallback = delCbFunc;
             var status = AdqDriver.adqAIReadContinuousStart(BoardIndex, ModuleIndex, numFramesNotify, 0, delCbFunc, System.IntPtr.Zero);
             if (status != AdqErrors.ADQ_ERROR_NONE) throw new AdqDriverException(status, BoardIndex, ModuleIndex);
         }
