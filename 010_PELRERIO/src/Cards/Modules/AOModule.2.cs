@@ -20,8 +20,8 @@ namespace PELRERIO.Cards.Modules
         {
             this.DigitalMax = digitalMax;
 
-            // Use of the correct default range, depending on our UTA-AO16 to use
-            this.Range = (board.DeviceID.ToString("X").Equals("A344")) ? ANALOG_RANGE.PLUSMINUS_10V24 : ANALOG_RANGE.PLUSMINUS_5V12;
+            // Use the given range, or the correct default range depending on our UTA-AO16 to use
+            this.Range = (range != ANALOG_RANGE.PLUSMINUS_10V24) ? range : (board.DeviceID.ToString("X").Equals("A344")) ? ANALOG_RANGE.PLUSMINUS_10V24 : ANALOG_RANGE.PLUSMINUS_5V12;
         }
 
         #region Funktionen Async AOModule
@@ -32,9 +32,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.WriteSingle(value);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -44,9 +44,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.WriteContinuousStart(values, numValues, notifyAfterValues, out numValuesWritten, callback, userContext);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -56,9 +56,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.WriteContinuousStatus(out numValuesAcceptable, out moduleRunning);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -68,9 +68,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.WriteContinuous(values, numValues, out numValuesWritten);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -80,9 +80,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.AnalogGetSelectedCalibration(out calibrationId);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -92,9 +92,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.AnalogSelectCalibration(calibrationId);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -104,9 +104,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.AnalogSetTemporaryCalibration(channelIndex, rangeIndex, nominalPhysicalValue1, actualPhysicalValue1, nominalPhysicalValue2, actualPhysicalValue2);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -116,9 +116,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.AnalogGetNumberOfUserCalibrations(out numUserCalibrations);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -128,9 +128,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.AISetCalibrationZero(channelIndex, rangeIndex);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -140,9 +140,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.AnalogGetCalibrationFactorAndConstant(channelIndex, rangeIndex, calibrationId, out calibrationFactor, out calibrationConstant);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -152,9 +152,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.SetFrequency(nominalFrequency, out actualFrequency);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -164,9 +164,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.EnableHardwareTrigger(startRisingEdge, startFallingEdge, stopRisingEdge, stopFallingEdge, autoRearm, supportChannelListPerTrigger, timeOut);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -176,9 +176,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.DisableHardwareTrigger();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }        
 
@@ -188,9 +188,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.SendPulse(rangeIndex, basePhysicalValue, baseWidthMilliseconds, pulsePhysicalValue, pulseWidthMilliseconds, repeatPulse);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -200,9 +200,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.GetBoardSynchronStartInfo(ref boardSynchronStartInfo);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -212,9 +212,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.ConfigBoardSynchronStart(groupIndex, moduleMap);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
@@ -224,9 +224,9 @@ namespace PELRERIO.Cards.Modules
             {
                 base.BoardSynchronStart(groupIndex);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message, ex);
+                throw;
             }
         }
 
