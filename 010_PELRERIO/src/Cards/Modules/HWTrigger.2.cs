@@ -20,7 +20,7 @@ namespace PELRERIO.Cards.Modules
             uint rc = AdqDriver.adqGetHWTriggerInfo(boardIndex, moduleIndex, ref hw_trig_info);
             if (rc != AdqDriver.ADQ_RC_SUCCESS)
             {
-                return;
+                throw new AdqDriverException(rc, boardIndex, moduleIndex);
             }
             else
             {
