@@ -54,6 +54,7 @@ namespace PELRERIO.Cards.Modules
 			uint status = AdqDriver.adqGetHWTriggerInfo(boardIndex, moduleIndex, ref triggerInfo);
 			if (status != 0)
 			{
+				throw new AdqDriverException(status, boardIndex, moduleIndex);
 			}
 			else
 			{
