@@ -314,14 +314,17 @@ namespace PELRERIO.Cards.Modules
             mutex.WaitOne();
         }
         /// <summary>
-        /// Blocks execution until this Module can be accessed exclusively after calling a function on the module. Un-blocks once the module is released by the Module that aquired it or the specified timeout is elapsed.
+        /// Blocks execution until this Module can be accessed exclusively after calling a function on the module. Un-blocks once the module is released by the Module that aquired it; throws a TimeoutException once the specified timeout is elapsed.
         /// </summary>
         /// <param name="timeout">The timeout in milliseconds. Use -1 for infinite block</param>
         public virtual void Acquire(int timeout)
         {
             // Waits at most timeout milliseconds; -1 waits without limit, as the parameterless
             // overload does.
-            mutex.WaitOne(timeout);
+            if (!mutex.WaitOne(timeout))
+            {
+                throw new TimeoutException($"Module could not be acquired within {timeout} ms.");
+            }
         }
         /// <summary>
         /// Releases the module so that it can be Acquired by a different function.
