@@ -105,7 +105,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
             {
                 i2cModule.Acquire();
                 i2cModule.SetSlaveAddress(DIO_SLAVE_ADDRESS);
-                i2cModule.Write(new byte[] { DIO_INPUT_REG });
+                i2cModule.Write(new byte[] { DIO_OUTPUT_REG });
                 byte[] component;
                 i2cModule.Read(1, out component);
                 byte reg = component[0];
