@@ -166,8 +166,8 @@ namespace PELRERIO.Cards.Modules.USB_Modules
                 i2cModule.SetSlaveAddress(DIO_SLAVE_ADDRESS);
 
                 //first copy existing config
-                i2cModule.Write(new byte[] { DIO_INPUT_REG });
-                // Reads the input register's current byte as the base value. Only this module's
+                i2cModule.Write(new byte[] { DIO_OUTPUT_REG });
+                // Reads the output register's current byte as the base value. Only this module's
                 // bit is then changed, and the resulting byte is written to the output register.
                 i2cModule.Read(1, out byte[] data);
                 // Example: with a read byte of 0x0F, ModuleIndex 1 and value 0, the mask ~0x02
