@@ -192,6 +192,7 @@ namespace PELRERIO.Cards.Modules.USB_Modules
             if (status != (int)mcpStatusCode.SUCCESS)
             {
                 DebugManager.Debug.ErrorWriteLine("FAILED SetFrequency: Error occured. Error " + MCP2221.MCPErrorAsString(status));
+                throw new AdqDriverException("FAILED SetFrequency: Error occured. Error " + MCP2221.MCPErrorAsString(status));
             }
             DebugManager.Debug.InfoWriteLine(string.Format("Set Frequency: requested: {0} - actual: {1}", nominalFrequency, actualFrequency), "I2C");
         }
