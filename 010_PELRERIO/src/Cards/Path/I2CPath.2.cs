@@ -234,7 +234,12 @@ namespace PELRERIO.Cards.Path
         {
             var hashCode = -120934722;
             hashCode = hashCode * -1521134295 + EqualityComparer<Interface_I2CModule>.Default.GetHashCode(i2CModule);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<I2CPathElement>>.Default.GetHashCode(pathElements);
+            foreach (var element in pathElements)
+            {
+                hashCode = hashCode * -1521134295 + element.address.GetHashCode();
+                hashCode = hashCode * -1521134295 + element.enter.GetHashCode();
+                hashCode = hashCode * -1521134295 + element.leave.GetHashCode();
+            }
             return hashCode;
         }
         #endregion
