@@ -178,7 +178,8 @@ namespace PELRERIO.Cards.Path
 		{
 			int hashCode = -120934722;
 			hashCode = hashCode * -1521134295 + EqualityComparer<II2CModule>.Default.GetHashCode(i2CModule);
-			hashCode = hashCode * -1521134295 + EqualityComparer<List<I2CPathElement>>.Default.GetHashCode(pathElements);
+			foreach (I2CPathElement pathElement in pathElements)
+				hashCode = hashCode * -1521134295 + EqualityComparer<I2CPathElement>.Default.GetHashCode(pathElement);
 			return hashCode;
 		}
 
