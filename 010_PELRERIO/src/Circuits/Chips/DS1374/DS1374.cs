@@ -101,6 +101,7 @@ namespace PELRERIO.Circuits.Chips.DS1374
                 i2cModule.SetSlaveAddress(I2CAddress);
 
                 //Read the control register
+                i2cModule.Write(new byte[] { controlRegister });
                 i2cModule.Read(1, out byte[] data);
 
                 // Sets bit 6 (0x40) and keeps the other bits, so 0x29 becomes 0x69.
@@ -126,6 +127,7 @@ namespace PELRERIO.Circuits.Chips.DS1374
                 i2cModule.SetSlaveAddress(I2CAddress);
 
                 //Read the control register
+                i2cModule.Write(new byte[] { controlRegister });
                 i2cModule.Read(1, out byte[] data);
 
                 // Clears bit 6 only, so 0x69 goes back to 0x29.
@@ -185,13 +187,15 @@ namespace PELRERIO.Circuits.Chips.DS1374
                 i2cModule.SetSlaveAddress(I2CAddress);
 
                 //Write the register
-                i2cModule.Write(new byte[] { WatchdogAlarmCounterByte1Register });
+                i2cModule.Write(new byte[] { WatchdogAlarmCounterByte0Register });
 
                 //Read Bytes
-                i2cModule.Read(1, out byte[] data);
+                i2cModule.Read(3, out byte[] data);
 
                 //Store the bytes
-                counts |= (uint)(data[0] << 8);
+                counts |= (uint)data[0];
+                counts |= (uint)(data[1] << 8);
+                counts |= (uint)(data[2] << 16);
             }
             catch (AdqDriverException ex)
             {
