@@ -156,6 +156,15 @@ namespace PELRERIO.Circuits.Chips.INA226
                     case AlertFunction.SUL:
                         configurationData[0] = (byte)(configurationData[0] | (1 << 6));
                         break;
+                    case AlertFunction.BOL:
+                        configurationData[0] = (byte)(configurationData[0] | (1 << 5));
+                        break;
+                    case AlertFunction.BUL:
+                        configurationData[0] = (byte)(configurationData[0] | (1 << 4));
+                        break;
+                    case AlertFunction.POL:
+                        configurationData[0] = (byte)(configurationData[0] | (1 << 3));
+                        break;
                     case AlertFunction.None:
                         configurationData[0] = (byte)(configurationData[0] | (0 << 0));
                         break;
@@ -209,7 +218,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 //
                 I2CModule.Write(new byte[] { alertConfigurationRegister });
                 I2CModule.Read(2, out byte[] configurationData);
-                configurationData[0] = (byte)(configurationData[0] & (byte)((1 << 7) | (1 << 6)));
+                configurationData[0] = (byte)(configurationData[0] & (byte)((1 << 7) | (1 << 6) | (1 << 5) | (1 << 4) | (1 << 3)));
                 switch (configurationData[0])
                 {
                     case (1 << 7):
