@@ -127,7 +127,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
 
 
                 byte config = 0x00;
-                config = (temperatureDirection == TemperatureDirection.Falling) ? (byte)(config | 0x08) : (byte)(config & ~0x08);
+                config = (temperatureDirection == TemperatureDirection.Rising) ? (byte)(config | 0x08) : (byte)(config & ~0x08);
                 config = activeHigh ? (byte)(config | 0x04) : (byte)(config & ~0x04);
                 config = enableAlert ? (byte)(config | 0x01) : (byte)(config & ~0x01);
                 
@@ -160,14 +160,14 @@ namespace PELRERIO.Circuits.Chips.MCP960X
 
                 i2cModule.Write(new byte[] { regHysteresis });
                 
-                i2cModule.Read(2, out buffer);
-                alertHysteresis = (short)((buffer[0] << 8) | (buffer[1]));
+                i2cModule.Read(1, out buffer);
+                alertHysteresis = (short)(buffer[0]);
 
 
                 i2cModule.Write(new byte[] { regConfig });
                 
                 i2cModule.Read(1, out byte[] buffer2);
-                temperatureDirection = ((buffer2[0] & 0x08) == 0x08) ? TemperatureDirection.Falling : TemperatureDirection.Rising;
+                temperatureDirection = ((buffer2[0] & 0x08) == 0x08) ? TemperatureDirection.Rising : TemperatureDirection.Falling;
                 activeHigh = (buffer2[0] & 0x04) == 0x04;
                 enableAlert = (buffer2[0] & 0x01) == 0x01;
             }
@@ -252,7 +252,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
             {
                 case TemperatureType.Hot:
                 case TemperatureType.Delta:
-                    digitalValue = (short)(digitalValue & 0xEFFF);
+                    digitalValue = (short)(digitalValue & 0xFFFF);
                     break;
                 default:
                     digitalValue = (short)(digitalValue & 0x0FFF);
@@ -262,7 +262,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
             int sign = (byte)((digitalValue & 0x8000) >> 15);
             if (sign > 0)
             {
-                analogValue = (double)((digitalValue - (UInt16.MaxValue + 1)) * lsb);
+                analogValue = (double)(digitalValue * lsb);
             }
             else
             {
@@ -282,7 +282,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
                     break;
                 case TemperatureType.Cold:
 
-                    analogValue = (double)((digitalValue & 0x0FFF) * lsb);
+                    analogValue = (double)(digitalValue * lsb);
                     break;
                 case TemperatureType.Delta:
                 default:
