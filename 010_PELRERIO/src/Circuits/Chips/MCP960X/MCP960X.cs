@@ -101,7 +101,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
 
         /// <summary>
         /// These numbers are never written as they stand: SetAlertConfig sets bit 3 (0x08) for
-        /// Falling and clears it for Rising, the inverse of the enum values.
+        /// Rising and clears it for Falling.
         /// </summary>
         public enum TemperatureDirection : uint
         {
@@ -179,8 +179,8 @@ namespace PELRERIO.Circuits.Chips.MCP960X
 
             // Set Alerts
             ConvertAnalogToDigital(MCP960X.MIN_TEMP_CELSIUS, 0.0625, out short alertTemperature);
-            // -3200 is sent as bytes 0xF3, 0x80; each call also writes config byte 0x08, since
-            // only the Falling bit is set.
+            // -3200 is sent as bytes 0xF3, 0x80; each call also writes config byte 0x00, since
+            // Falling leaves bit 3 clear.
             SetAlertConfig(Alerts.Alert0, alertTemperature, 0, TemperatureDirection.Falling, false, false);
             SetAlertConfig(Alerts.Alert1, alertTemperature, 0, TemperatureDirection.Falling, false, false);
             SetAlertConfig(Alerts.Alert2, alertTemperature, 0, TemperatureDirection.Falling, false, false);
@@ -280,9 +280,9 @@ namespace PELRERIO.Circuits.Chips.MCP960X
                 // Set the temperature alert parameters
                 byte configByte = 0x00;
                 // configByte starts at zero, so the clearing branches leave bits clear; bit 3
-                // marks Falling, bit 2 active-high and bit 0 enable, and all other bits are always
-                // written as zero. Example: Rising, active-high, enabled gives 0x05.
-                configByte = (temperatureDirection == TemperatureDirection.Falling) ? (byte)(configByte | 0x08) : (byte)(configByte & ~0x08);
+                // marks Rising, bit 2 active-high and bit 0 enable, and all other bits are always
+                // written as zero. Example: Rising, active-high, enabled gives 0x0D.
+                configByte = (temperatureDirection == TemperatureDirection.Rising) ? (byte)(configByte | 0x08) : (byte)(configByte & ~0x08);
                 configByte = activeHigh ? (byte)(configByte | 0x04) : (byte)(configByte & ~0x04);
                 configByte = enableAlert ? (byte)(configByte | 0x01) : (byte)(configByte & ~0x01);
                 i2cModule.Write(new byte[] { regConfig, configByte });
@@ -341,7 +341,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
 
                 // Decodes the same bits SetAlertConfig writes, so a set-then-get round trip
                 // returns the same direction and flags.
-                temperatureDirection = ((data[0] & 0x08) == 0x08) ? TemperatureDirection.Falling : TemperatureDirection.Rising;
+                temperatureDirection = ((data[0] & 0x08) == 0x08) ? TemperatureDirection.Rising : TemperatureDirection.Falling;
 
                 activeHigh = (data[0] & 0x04) == 0x04;
 
@@ -471,15 +471,16 @@ namespace PELRERIO.Circuits.Chips.MCP960X
 
 
         /// <summary>
-        /// Scales raw counts by 0.0625. For Cold only the low 12 bits count, so raw 0x1190 gives
-        /// 0x190 = 400, i.e. 25.0. Hot and Delta use the full signed value, so -32 gives -2.0.
+        /// Scales raw counts by 0.0625. For Cold only the low 12 bits count, read as signed, so raw
+        /// 0x1190 gives 0x190 = 400, i.e. 25.0. Hot and Delta use the full signed value, so -32
+        /// gives -2.0.
         /// </summary>
         public static void ConvertDigitalToAnalog(short digitalValue, out double analogValue, TemperatureType type = TemperatureType.Hot)
         {
             double lsb = 0.0625;
             if (type == TemperatureType.Cold)
             {
-                analogValue = (digitalValue & 0x0FFF) * lsb;
+                analogValue = (((short)(digitalValue << 4)) >> 4) * lsb;
 
             }
             else {
@@ -494,7 +495,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
             {
                 case TemperatureType.Hot:
                 case TemperatureType.Delta:
-                    digitalValue = (short)(digitalValue & 0xEFFF);
+                    digitalValue = (short)(digitalValue & 0xFFFF);
                     break;
                 default:
                     digitalValue = (short)(digitalValue & 0x0FFF);
@@ -503,7 +504,7 @@ namespace PELRERIO.Circuits.Chips.MCP960X
             byte sign = (byte)((digitalValue & 0x8000) >> 15);
             if (sign > 0)
             {
-                analogValue = ((int)digitalValue - 65536) * lsb;
+                analogValue = (((int)digitalValue & 0xFFFF) - 65536) * lsb;
             }
             else
             {
