@@ -1199,9 +1199,9 @@ namespace PELRERIO.Devices.Boards
 			}
 
 			
-			public static ADQHWTriggerInfo Default()
+			public static ADQHWTriggerEnable Default()
 			{
-				return new ADQHWTriggerInfo(ADQHWTriggerEnable_ID);
+				return new ADQHWTriggerEnable(ADQHWTriggerEnable_ID);
 			}
         }
 
@@ -1410,13 +1410,13 @@ namespace PELRERIO.Devices.Boards
 		[StructLayout(LayoutKind.Sequential, Pack = 4)]
 		public struct ADQBoardSynchronStartInfo
 		{
-			UInt32 Size;
-			UInt32 ID;
+			public UInt32 Size;
+			public UInt32 ID;
 
-			UInt32 NumberOfGroups;
-			UInt32 SizeOfGroup;
+			public UInt32 NumberOfGroups;
+			public UInt32 SizeOfGroup;
 
-			UInt32 ModuleMap;
+			public UInt32 ModuleMap;
 
 			/* Constructor */
 			public ADQBoardSynchronStartInfo(UInt32 ID)
