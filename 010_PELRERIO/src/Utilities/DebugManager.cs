@@ -106,7 +106,7 @@ namespace PELRERIO.Utilities
             System.Diagnostics.Debug.WriteLine("User Domain Name: " + Environment.UserDomainName);
             System.Diagnostics.Debug.WriteLine("User Name: " + Environment.UserName);
             System.Diagnostics.Debug.WriteLine("Current Directory: " + Environment.CurrentDirectory);
-            System.Diagnostics.Debug.WriteLine("Command Line Arguments: " + Environment.GetCommandLineArgs()?.ToString());
+            System.Diagnostics.Debug.WriteLine("Command Line Arguments: " + string.Join(" ", Environment.GetCommandLineArgs()));
             System.Diagnostics.Debug.Unindent();
             System.Diagnostics.Debug.WriteLine("");
         }
