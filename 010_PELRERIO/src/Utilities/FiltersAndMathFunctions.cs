@@ -144,7 +144,7 @@ namespace PELRERIO.Utilities
 
         public static void FilterFIRGenerateBandStopCoefficients(double samplingRateHz, double filterOutFromHz, double filterOutToHz, double[] filterCoefficients, uint filterOrder)
         {
-            uint return_value = AdqUtility.adqUtilityFilterFIRGenerateBandStopCoefficients(samplingRateHz, filterOutToHz, filterOutFromHz, filterCoefficients, filterOrder);
+            uint return_value = AdqUtility.adqUtilityFilterFIRGenerateBandStopCoefficients(samplingRateHz, filterOutFromHz, filterOutToHz, filterCoefficients, filterOrder);
 
             if (return_value != 0)
                 throw new AdqDriverException(return_value, "AdqUtility.adqUtilityFilterFIRGenerateBandStopCoefficients");
