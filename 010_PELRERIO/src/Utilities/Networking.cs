@@ -27,6 +27,7 @@ namespace PELRERIO.Utilities
             pProcess.Start();
             //Get result
             string result = pProcess.StandardOutput.ReadToEnd();
+            pProcess.Dispose();
 
             // Four groups of one to three digits, each optionally followed by a dot.
             // IPAddress.TryParse below is what actually filters out tokens that are not valid
