@@ -47,12 +47,12 @@ namespace PELRERIO.WPF_Components.Models
         public bool AllBits
         {
             get => ByteValue == 255;
-            set { ByteValue = 0xFF; }
+            set { if (value) ByteValue = 0xFF; }
         }
         public bool NoBits
         {
             get => ByteValue == 0;
-            set { ByteValue = 0x00; }
+            set { if (value) ByteValue = 0x00; }
         }
 
         public bool BitZero
