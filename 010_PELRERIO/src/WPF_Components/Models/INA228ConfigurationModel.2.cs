@@ -93,7 +93,7 @@ namespace PELRERIO.WPF_Components.Models
         {
             get
             {
-                return busConversionTimes;
+                return shuntConversionTimes;
             }
         }
         private EnumElement selectedShuntConversionTime;
