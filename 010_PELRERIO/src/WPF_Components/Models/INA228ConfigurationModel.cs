@@ -99,7 +99,7 @@ namespace PELRERIO.WPF_Components.Models
             }
         }
 
-        public List<EnumElement> ShuntConversionTimes => busConversionTimes;
+        public List<EnumElement> ShuntConversionTimes => shuntConversionTimes;
         private EnumElement selectedShuntConversionTime;
         public EnumElement SelectedShuntConversionTime
         {
