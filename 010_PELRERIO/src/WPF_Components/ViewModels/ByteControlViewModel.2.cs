@@ -51,8 +51,17 @@ namespace PELRERIO.WPF_Components.ViewModels
             // The set command must be stored before Byte is assigned, because the Byte setter
             // executes it. An initialByte of 0 runs nothing, since bt already starts at 0, while a
             // value of 0x10 runs the command once inside the constructor.
+            this.ByteControlModel = byteControlModel;
             this._setByteCommand = setByteCommand;
             this.GetByteCommand = getByteCommand;
+            this.bit0 = (initialByte & (1 << 0)) != 0;
+            this.bit1 = (initialByte & (1 << 1)) != 0;
+            this.bit2 = (initialByte & (1 << 2)) != 0;
+            this.bit3 = (initialByte & (1 << 3)) != 0;
+            this.bit4 = (initialByte & (1 << 4)) != 0;
+            this.bit5 = (initialByte & (1 << 5)) != 0;
+            this.bit6 = (initialByte & (1 << 6)) != 0;
+            this.bit7 = (initialByte & (1 << 7)) != 0;
             this.Byte = initialByte;
             this.CanOutput = canOutput;
         }
@@ -67,6 +76,10 @@ namespace PELRERIO.WPF_Components.ViewModels
                 // runs once per changed bit. From 0x0F it runs four times, with 0x1F, 0x3F, 0x7F
                 // and 0xFF.
                 this.allBits = value;
+                if (value == false)
+                {
+                    return;
+                }
 
                 if (Bit0 == false)
                 {
@@ -120,6 +133,10 @@ namespace PELRERIO.WPF_Components.ViewModels
                 // Each bit that is still true is cleared through its property. From 0x03 the
                 // command runs twice, with 0x02 and then 0x00.
                 this.noBits = value;
+                if (value == false)
+                {
+                    return;
+                }
 
                 if (Bit0 == true)
                 {
