@@ -2,7 +2,7 @@
  * Keeps a byte and its eight bits in step for a bit-toggle control. Setting any BitN rewrites Byte
  * through ChangeByte. The Byte setter then sends the new value through the set-byte command and
  * raises notifications for Byte, AllBits and NoBits. AllBits and NoBits are computed from the bit
- * fields, and assigning either one changes the bits one at a time. As a result, every bit that
+ * fields, and assigning true to either one changes the bits one at a time. As a result, every bit that
  * changes runs the set command once.
  */
 using PELRERIO.WPF_Components.Models;
@@ -19,6 +19,7 @@ namespace PELRERIO.WPF_Components.ViewModels
         /// </summary>
         public ByteControlViewModel(ByteControlModel byteControlModel, ICommand setByteCommand, ICommand getByteCommand, byte initialByte, bool canOutput) 
         {
+            ByteControlModel = byteControlModel;
             _setByteCommand = setByteCommand;
             GetByteCommand = getByteCommand;
             Byte = initialByte;
@@ -35,7 +36,7 @@ namespace PELRERIO.WPF_Components.ViewModels
          //bit controls
         private bool allBits = false;
         /// <summary>
-        /// True only when all eight bit fields are set. Assigning it turns on each clear bit in
+        /// True only when all eight bit fields are set. Assigning true turns on each clear bit in
         /// order from 0 to 7, with one set-command call per bit. Example: from Byte = 15, four
         /// calls follow, sending 31, 63, 127 and 255.
         /// </summary>
@@ -45,6 +46,10 @@ namespace PELRERIO.WPF_Components.ViewModels
             set
             {
                 allBits = value;
+                if (!value)
+                {
+                    return;
+                }
 
                 if (!Bit0)
                 {
@@ -83,7 +88,7 @@ namespace PELRERIO.WPF_Components.ViewModels
         }
         private bool noBits = false;
         /// <summary>
-        /// True only when all eight bit fields are clear. Assigning it clears each set bit in order
+        /// True only when all eight bit fields are clear. Assigning true clears each set bit in order
         /// from 0 to 7, with one set-command call per bit it clears.
         /// </summary>
         public bool NoBits
@@ -92,6 +97,10 @@ namespace PELRERIO.WPF_Components.ViewModels
             set
             {
                 noBits = value;
+                if (!value)
+                {
+                    return;
+                }
                 if (Bit0)
                 {
                     Bit0 = false;
@@ -235,8 +244,24 @@ namespace PELRERIO.WPF_Components.ViewModels
                 if (bt != value)
                 {
                     bt = value;
+                    bit0 = (bt & 1) != 0;
+                    bit1 = (bt & 2) != 0;
+                    bit2 = (bt & 4) != 0;
+                    bit3 = (bt & 8) != 0;
+                    bit4 = (bt & 16) != 0;
+                    bit5 = (bt & 32) != 0;
+                    bit6 = (bt & 64) != 0;
+                    bit7 = (bt & 128) != 0;
                     _setByteCommand.Execute(bt);
                     OnPropertyChanged("Byte");
+                    OnPropertyChanged("Bit0");
+                    OnPropertyChanged("Bit1");
+                    OnPropertyChanged("Bit2");
+                    OnPropertyChanged("Bit3");
+                    OnPropertyChanged("Bit4");
+                    OnPropertyChanged("Bit5");
+                    OnPropertyChanged("Bit6");
+                    OnPropertyChanged("Bit7");
                     OnPropertyChanged("AllBits");
                     OnPropertyChanged("NoBits");
                 }
