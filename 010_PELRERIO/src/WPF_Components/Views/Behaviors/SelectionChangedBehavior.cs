@@ -34,6 +34,7 @@ namespace PELRERIO.WPF_Components.Views.Behaviors
 
             if (selector != null)
             {
+                selector.SelectionChanged -= SelectionChanged;
                 selector.SelectionChanged += SelectionChanged;
             }
         }
