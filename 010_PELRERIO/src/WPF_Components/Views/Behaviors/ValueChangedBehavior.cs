@@ -29,6 +29,7 @@ namespace PELRERIO.WPF_Components.Views.Behaviors
 
             if (slider != null)
             {
+                slider.ValueChanged -= ValueChanged;
                 slider.ValueChanged += ValueChanged;
             }
         }
