@@ -31,7 +31,7 @@ namespace PELRERIO.WPF_Components.Views.Converters
         {
             var unused = System.Convert.ToUInt32(parameter);
 
-            return parameter;
+            return value is bool isChecked && isChecked ? unused : Binding.DoNothing;
         }
     }
 }
