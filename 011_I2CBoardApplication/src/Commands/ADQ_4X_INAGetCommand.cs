@@ -2,6 +2,8 @@ using I2CBoardApplication.Models;
 using PELRERIO.Cards;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
+using PELRERIO.Utilities;
+using System;
 
 namespace I2CBoardApplication.Commands
 {
@@ -30,6 +32,8 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
+            try
+            {
             if (isVoltage)
             {
                 aDQ_4X.GetVoltageMeasurementConfig(aDQ_4X_ChannelModel.Channel, out var cAveraging, out var cConversion, out var cAlertFunction, out var cAlertLimit);
@@ -39,6 +43,11 @@ namespace I2CBoardApplication.Commands
             {
                 aDQ_4X.GetCurrentMeasurementConfig(aDQ_4X_ChannelModel.Channel, out var cAveraging, out var cConversion, out var cAlertFunction, out var cAlertLimit);
                 SetView(cAveraging, cConversion, cAlertFunction, cAlertLimit);
+            }
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
             }
         }
     }
