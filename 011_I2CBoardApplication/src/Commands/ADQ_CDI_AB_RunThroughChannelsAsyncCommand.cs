@@ -15,6 +15,7 @@ namespace I2CBoardApplication.Commands
         private MainModel mainModel;
         private ADQ_CDI_AB aDQ_CDI_AB;
         private FortyChannelSelect_Model fortyChannelSelect_Model;
+        private static readonly object sweepLock = new object();
 
         public ADQ_CDI_AB_RunThroughChannelsAsyncCommand(MainModel mainModel, FortyChannelSelect_Model fortyChannelSelect_Model, ADQ_CDI_AB aDQ_CDI_AB)
         {
@@ -32,6 +33,8 @@ namespace I2CBoardApplication.Commands
         {
             await Task.Run(() =>
             {
+                lock (sweepLock)
+                {
                 UInt16 p = 0;
                 try
                 {
@@ -102,6 +105,7 @@ namespace I2CBoardApplication.Commands
 
                 selectChannelGroup(ADQ_CDI_AB.ChannelGroup.Off);
                 fortyChannelSelect_Model.Channel = ABChannels.Off;
+                }
             });
         }
 
