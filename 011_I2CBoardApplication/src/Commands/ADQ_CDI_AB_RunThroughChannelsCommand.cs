@@ -5,6 +5,7 @@ using I2CBoardApplication.Models;
 using I2CBoardApplication.Views;
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace I2CBoardApplication.Commands
 {
@@ -27,7 +28,7 @@ namespace I2CBoardApplication.Commands
             return mainModel.CurrentState == MainModel.State.Idle;
         }
 
-        public override void Execute(object parameter)
+        public override async void Execute(object parameter)
         {
             UInt16 p = 0;
             try
@@ -39,6 +40,9 @@ namespace I2CBoardApplication.Commands
                 p = 0;
             }
 
+            mainModel.CurrentState = MainModel.State.Busy;
+            try
+            {
             switch (p)
             {
                 case 0:
@@ -48,7 +52,7 @@ namespace I2CBoardApplication.Commands
                     {
                         aDQ_CDI_AB.SelectChannel_K0_to_K7(i0);
                         fortyChannelSelect_Model.Channel = (ABChannels)(i0 + (p * 8));
-                        Thread.Sleep(400);
+                        await Task.Delay(400);
                     }
                     break;
 
@@ -59,7 +63,7 @@ namespace I2CBoardApplication.Commands
                     {
                         aDQ_CDI_AB.SelectChannel_K8_to_K15(i0);
                         fortyChannelSelect_Model.Channel = (ABChannels)(i0 + (p * 8));
-                        Thread.Sleep(400);
+                        await Task.Delay(400);
                     }
                     break;
 
@@ -70,7 +74,7 @@ namespace I2CBoardApplication.Commands
                     {
                         aDQ_CDI_AB.SelectChannel_K16_to_K23(i0);
                         fortyChannelSelect_Model.Channel = (ABChannels)(i0 + (p * 8));
-                        Thread.Sleep(400);
+                        await Task.Delay(400);
                     }
                     break;
 
@@ -81,7 +85,7 @@ namespace I2CBoardApplication.Commands
                     {
                         aDQ_CDI_AB.SelectChannel_K24_to_K31(i0);
                         fortyChannelSelect_Model.Channel = (ABChannels)(i0 + (p * 8));
-                        Thread.Sleep(400);
+                        await Task.Delay(400);
                     }
                     break;
 
@@ -92,13 +96,18 @@ namespace I2CBoardApplication.Commands
                     {
                         aDQ_CDI_AB.SelectChannel_K32_to_K39(i0);
                         fortyChannelSelect_Model.Channel = (ABChannels)(i0 + (p * 8));
-                        Thread.Sleep(400);
+                        await Task.Delay(400);
                     }
                     break;
             }
 
             selectChannelGroup(ADQ_CDI_AB.ChannelGroup.Off);
             fortyChannelSelect_Model.Channel = ABChannels.Off;
+            }
+            finally
+            {
+                mainModel.CurrentState = MainModel.State.Idle;
+            }
 
         }
 
