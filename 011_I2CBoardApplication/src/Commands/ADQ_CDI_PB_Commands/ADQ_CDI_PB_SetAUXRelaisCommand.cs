@@ -62,6 +62,7 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_PB_Commands
                 }
                 catch (Exception e)
                 {
+                    model.AUXRelais[index] = !model.AUXRelais[index];
                     mainModel.AddInfo(ExceptionToString.Message(e));
                 }
             }
