@@ -46,10 +46,17 @@ namespace I2CBoardApplication.Commands.ADQ_CDI_TCU_Commands
         {
             mainModel.CurrentState = MainModel.State.Busy;
             // Putting the reset in a task to ensure UI responsiveness.
-            await Task.Run(() =>
+            try
             {
-                tcu.Reset();
-            });
+                await Task.Run(() =>
+                {
+                    tcu.Reset();
+                });
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
 
             mainModel.CurrentState = MainModel.State.Idle;
             viewModel.Sync(); // Force syncronize the values in view with the actual states in hardware.
