@@ -19,7 +19,14 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_Commands
             this.mainModel = mainModel;
             this.aDQ_LB_BB = aDQ_LB_BB;
             this.aDQ_LB_BM_Model = aDQ_LB_BM_Model;
-            aDQ_LB_BB.BypassLM(aDQ_LB_BM_Model.Module, aDQ_LB_BM_Model.BypassLM);
+            try
+            {
+                aDQ_LB_BB.BypassLM(aDQ_LB_BM_Model.Module, aDQ_LB_BM_Model.BypassLM);
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
         }
 
         public override bool CanExecute(object parameter)
