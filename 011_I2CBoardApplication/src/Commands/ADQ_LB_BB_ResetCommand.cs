@@ -45,7 +45,7 @@ namespace I2CBoardApplication.Commands
                         bMViewModels[i].ADQ_LB_BM_Model.VLM_ViewModel0.ADQ_LB_VLM_Model.VariableLoad_ChannelViewModel0.ChannelModel.UintResistorValue = 0;
                         bMViewModels[i].ADQ_LB_BM_Model.VLM_ViewModel0.ADQ_LB_VLM_Model.VariableLoad_ChannelViewModel1.ChannelModel.UintResistorValue = 0;
                     }
-                    if (aDQ_LB_BB_Model.ADQ_LB_BB.VLMModuleConnected(i, true))
+                    if (aDQ_LB_BB_Model.ADQ_LB_BB.VLMModuleConnected(i, false))
                     {
                         bMViewModels[i].ADQ_LB_BM_Model.VLM_ViewModel1.ADQ_LB_VLM_Model.VariableLoad_ChannelViewModel0.ChannelModel.UintResistorValue = 0;
                         bMViewModels[i].ADQ_LB_BM_Model.VLM_ViewModel1.ADQ_LB_VLM_Model.VariableLoad_ChannelViewModel1.ChannelModel.UintResistorValue = 0;
