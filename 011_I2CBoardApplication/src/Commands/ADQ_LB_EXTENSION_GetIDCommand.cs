@@ -25,8 +25,15 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            aDQ_LB_UCM.GetPhysicalID(4, out double[] voltages, out double voltageReference);
-            aDQ_LB_EXT1_ModuleModel.Voltage = voltages;
+            try
+            {
+                aDQ_LB_UCM.GetPhysicalID(4, out double[] voltages, out double voltageReference);
+                aDQ_LB_EXT1_ModuleModel.Voltage = voltages;
+            }
+            catch (System.Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
         }
     }
 }
