@@ -1,3 +1,4 @@
+using System;
 using PELRERIO.Cards;
 using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Models;
@@ -27,7 +28,14 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            aDQ_LB_UCM.SetCustomPort(aDQ_LB_EXT1_ModuleModel.Module, aDQ_LB_EXT1_ChannelModel.Channel, aDQ_LB_EXT1_ChannelModel.RelayValueCustom);
+            try
+            {
+                aDQ_LB_UCM.SetCustomPort(aDQ_LB_EXT1_ModuleModel.Module, aDQ_LB_EXT1_ChannelModel.Channel, aDQ_LB_EXT1_ChannelModel.RelayValueCustom);
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
         }
     }
 }
