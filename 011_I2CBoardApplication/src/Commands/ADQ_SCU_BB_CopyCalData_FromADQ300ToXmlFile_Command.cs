@@ -69,10 +69,15 @@ namespace I2CBoardApplication.Commands
                     device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_3, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
                     device.ReadCalibrationDataFromAdq300(PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.USER_4, ref adq_scu_userAdq300CalDatas, uint.MaxValue);
 
-                    Microsoft.Win32.SaveFileDialog fileDialog = new Microsoft.Win32.SaveFileDialog();
-                    fileDialog.Filter = "xml files (*.xml)|*.xml";
+                    Microsoft.Win32.SaveFileDialog fileDialog = null;
+                    bool? dialogResult = System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        fileDialog = new Microsoft.Win32.SaveFileDialog();
+                        fileDialog.Filter = "xml files (*.xml)|*.xml";
+                        return fileDialog.ShowDialog();
+                    });
 
-                    if (fileDialog.ShowDialog() == true)
+                    if (dialogResult == true)
                     {
                         adq_scu_userAdq300CalDatas.Serialize(fileDialog.FileName);
 
