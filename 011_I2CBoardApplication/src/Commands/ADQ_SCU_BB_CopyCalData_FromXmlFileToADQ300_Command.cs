@@ -57,7 +57,7 @@ namespace I2CBoardApplication.Commands
                     Microsoft.Win32.OpenFileDialog fileDialog = new Microsoft.Win32.OpenFileDialog();
                     fileDialog.Filter = "xml files (*.xml)|*.xml";
 
-                    if (fileDialog.ShowDialog() == true)
+                    if (System.Windows.Application.Current.Dispatcher.Invoke(() => fileDialog.ShowDialog()) == true)
                     {
                         // The constructor that takes the file name fills the object from the XML.
                         // If it throws, no write to the card happens.
