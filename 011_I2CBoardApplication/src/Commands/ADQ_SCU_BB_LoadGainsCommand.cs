@@ -1,5 +1,7 @@
+using System;
 using PELRERIO.Cards;
 using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -70,7 +72,16 @@ namespace I2CBoardApplication.Commands
 
             uint userId = ADQ_SCU_UserGains.GetUserIdFromCalibrationId(this.aDQ_SCU_BB_AIModel.SelectedUserId);
 
-            this.aDQ_SCU_BB.ReadGainsFromEEPROM(out ADQ_SCU_UserGains.StructADQ_SCU_Gains gains, userId);
+            ADQ_SCU_UserGains.StructADQ_SCU_Gains gains;
+            try
+            {
+                this.aDQ_SCU_BB.ReadGainsFromEEPROM(out gains, userId);
+            }
+            catch (Exception e)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(e));
+                return;
+            }
 
             for (uint channel = 0; channel <= 31; channel++)
             {
