@@ -1,5 +1,6 @@
 using PELRERIO.Cards;
 using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Utilities;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -81,9 +82,16 @@ namespace I2CBoardApplication.Commands
             if (this.aDQ_SCU_BB_AIModel.SelectedUserId == PELRERIO.Cards.Constants.GlobalEnums.CalibrationId.FACTORY)
                 return;
 
-            uint userId = ADQ_SCU_UserGains.GetUserIdFromCalibrationId(this.aDQ_SCU_BB_AIModel.SelectedUserId);
+            try
+            {
+                uint userId = ADQ_SCU_UserGains.GetUserIdFromCalibrationId(this.aDQ_SCU_BB_AIModel.SelectedUserId);
 
-            this.aDQ_SCU_BB.WriteGainsToEEPROM(gains, userId);
+                this.aDQ_SCU_BB.WriteGainsToEEPROM(gains, userId);
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
         }
     }
 }
