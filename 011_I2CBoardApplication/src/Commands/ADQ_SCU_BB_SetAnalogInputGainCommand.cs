@@ -69,6 +69,9 @@ namespace I2CBoardApplication.Commands
             {
                 if (aDQ_SCU_BB_AIChannelModel.Indexes.Count() == 1)
                 {
+                    if (aDQ_SCU_BB_AIChannelModel.SelectedGain == null)
+                        return;
+
                     aDQ_SCU_BB.SetAnalogInputGain(
                         aDQ_SCU_BB_AIChannelModel.AIChannel,
                         (ADQ_SCU_BB.Gain)
