@@ -1,6 +1,6 @@
 /*
  * Connects the chosen test voltage to the selected bus. It then sets the TempToBNC relay model to
- * ON whenever a test voltage is applied. Choosing OFF first resets the bus selection to A, so the
+ * OFF whenever a test voltage is applied. Choosing OFF first resets the bus selection to A, so the
  * board always receives OFF paired with bus A. The command runs only in IDLE, and any exception
  * stops the sequence and goes to the info log.
  */
@@ -49,12 +49,12 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
                 // This check runs only if SetConnectionVoltageToI2CLink returned without throwing.
                 // Because OFF has already forced bus A, the condition is true exactly when a
                 // voltage other than OFF was applied. For example, OFF leaves TempToBNC as it is,
-                // while any other voltage on bus A or B sets it to ON.
+                // while any other voltage on bus A or B sets it to OFF.
                 if (this.aDQ_SCU_LC_BB_TA_Model.BusTestVoltage != BusTestVoltage.OFF || this.aDQ_SCU_LC_BB_TA_Model.BusSelectForVoltage != BusSelect.A)
-                    if(this.aDQ_SCU_LC_BB_TA_Model.TempToBNC != RelayValue.ON)
+                    if(this.aDQ_SCU_LC_BB_TA_Model.TempToBNC != RelayValue.OFF)
                     {
                         this.mainModel.AddInfo("ADQ SCU LC BB TA safety turn off 'temp to BNC'");
-                        this.aDQ_SCU_LC_BB_TA_Model.TempToBNC = RelayValue.ON;
+                        this.aDQ_SCU_LC_BB_TA_Model.TempToBNC = RelayValue.OFF;
                         
                     }
             }
