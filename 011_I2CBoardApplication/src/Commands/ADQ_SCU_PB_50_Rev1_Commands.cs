@@ -93,15 +93,22 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
 
-            if (isVoltage)
+            try
             {
-                aDQ_SCU_PB_50_Rev2.GetVoltageMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime, out INA226.AlertFunction alertFunction, out double limit);
-                SetView(averagingMode, conversionTime, alertFunction, limit);
+                if (isVoltage)
+                {
+                    aDQ_SCU_PB_50_Rev2.GetVoltageMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime, out INA226.AlertFunction alertFunction, out double limit);
+                    SetView(averagingMode, conversionTime, alertFunction, limit);
+                }
+                else
+                {
+                    aDQ_SCU_PB_50_Rev2.GetCurrentMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime, out INA226.AlertFunction alertFunction, out double limit);
+                    SetView(averagingMode, conversionTime, alertFunction, limit);
+                }
             }
-            else
+            catch (System.Exception e)
             {
-                aDQ_SCU_PB_50_Rev2.GetCurrentMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime, out INA226.AlertFunction alertFunction, out double limit);
-                SetView(averagingMode, conversionTime, alertFunction, limit);
+                mainModel.AddInfo(ExceptionToString.Message(e));
             }
 
         }
