@@ -44,8 +44,9 @@ namespace I2CBoardApplication.Commands
                                                                 aDQ_UCM_X_Model.PortFourOutStructureConfig,
                                                                 PCA9698.OutConfig.Output);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
             }
         }
     }
