@@ -25,19 +25,32 @@ namespace I2CBoardApplication.Commands
         private async Task<int> measure()
         {
             cDI_BoardTempModel.EnterPath();
-            cDI_BoardTempModel.ChipLM75A.GetTemperature(out double ret);
-            cDI_BoardTempModel.Temp = ret.ToString("0.0");
-            cDI_BoardTempModel.LeavePath();
+            try
+            {
+                cDI_BoardTempModel.ChipLM75A.GetTemperature(out double ret);
+                cDI_BoardTempModel.Temp = ret.ToString("0.0");
+            }
+            finally
+            {
+                cDI_BoardTempModel.LeavePath();
+            }
             return 1;
         }
 
         async public override void Execute(object parameter)
         {
-            do
+            try
             {
-                measure();
-                await Task.Delay(cDI_BoardTempModel.MILLISECONDS_IDLE_TIME);
-            } while (cDI_BoardTempModel.Stream);
+                do
+                {
+                    await measure();
+                    await Task.Delay(cDI_BoardTempModel.MILLISECONDS_IDLE_TIME);
+                } while (cDI_BoardTempModel.Stream);
+            }
+            catch (System.Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
         }
     }
 }
