@@ -11,6 +11,7 @@ namespace I2CBoardApplication.Commands
         private readonly MainModel mainModel;
         private readonly DutPowerModel DutPowerModel;
         private readonly ADQ_CDI_BB aDQ_CDI_BB;
+        private int streamGeneration;
 
         public CDI_Power_StreamCommand(MainModel mainModel,
                                         DutPowerModel DutPowerModel,
@@ -50,12 +51,22 @@ namespace I2CBoardApplication.Commands
             if (DutPowerModel.StrButtonContent.Equals("run"))
             {
                 DutPowerModel.StrButtonContent = "stop";
+                int generation = ++streamGeneration;
 
                 do
                 {
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        DutPowerModel.StrButtonContent = "run";
+                        mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+                        break;
+                    }
                     await Task.Delay(2000);
-                } while (DutPowerModel.StrButtonContent.Equals("stop"));
+                } while (generation == streamGeneration && DutPowerModel.StrButtonContent.Equals("stop"));
 
 
             }
