@@ -55,10 +55,17 @@ namespace I2CBoardApplication.Commands
         {
             // The range is passed by ref, so any value the board call writes back stays in the
             // field and starts the next reading.
-            aDQ_CDI_BB_Rev2.GetPowerValues(out double current, ref currentRange, out double busVoltage, calibrationId);
-            // Values are rounded to four decimals; for example, 0.12345 is shown as "0.1235".
-            model.CurrentValue = current.ToString("0.0000");
-            model.VoltageValue = busVoltage.ToString("0.0000");
+            try
+            {
+                aDQ_CDI_BB_Rev2.GetPowerValues(out double current, ref currentRange, out double busVoltage, calibrationId);
+                // Values are rounded to four decimals; for example, 0.12345 is shown as "0.1235".
+                model.CurrentValue = current.ToString("0.0000");
+                model.VoltageValue = busVoltage.ToString("0.0000");
+            }
+            catch (System.Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
         }
     }
 }
