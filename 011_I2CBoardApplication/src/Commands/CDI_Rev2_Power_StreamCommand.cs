@@ -1,6 +1,7 @@
 using PELRERIO.Cards;
 using PELRERIO.WPF_Components.Commands;
 using I2CBoardApplication.Models;
+using System;
 using System.Threading.Tasks;
 
 namespace I2CBoardApplication.Commands
@@ -10,6 +11,7 @@ namespace I2CBoardApplication.Commands
         private readonly PELRERIO.WPF_Components.Models.MainModel mainModel;
         private readonly PowerModel powerModel;
         private readonly ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2;
+        private int runId;
 
         public CDI_Rev2_Power_StreamCommand(PELRERIO.WPF_Components.Models.MainModel mainModel, PowerModel PowerModel,
             ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2)
@@ -52,13 +54,25 @@ namespace I2CBoardApplication.Commands
             {
 
                 powerModel.StrButtonContent = "stop";
+                int myRun = ++runId;
 
                 do //vrednosti se update-aju dok je u ovom stanju, cak i kad se prebaci u drugi view
                 {
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (Exception ex)
+                    {
+                        mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+                        powerModel.VoltageValue = "";
+                        powerModel.CurrentValue = "";
+                        powerModel.StrButtonContent = "run";
+                        break;
+                    }
                     await Task.Delay(2000);
                 }
-                while (powerModel.StrButtonContent.Equals("stop"));
+                while (powerModel.StrButtonContent.Equals("stop") && myRun == runId);
             }
             else if (powerModel.StrButtonContent.Equals("stop"))
             {
