@@ -13,6 +13,7 @@ namespace I2CBoardApplication.Commands
         private readonly ADQ_CDI_BB_Rev2 aDQ_CDI_BB_Rev2;
         private readonly MCP960XModel mCP960XModel;
         private object guard = new object();
+        private int streamGeneration;
         Stopwatch sw = new Stopwatch();
 
         public CDI_Rev2_Temp_StreamCommand(MainModel mainModel, MCP960XModel mCP960XModel,
@@ -57,12 +58,22 @@ namespace I2CBoardApplication.Commands
             if (mCP960XModel.StringButtonContent.Equals("run"))
             {
                 mCP960XModel.StringButtonContent = "stop";
+                int generation = ++streamGeneration;
                 do //vrednosti se update-aju dok je u ovom stanju, cak i kad se prebaci u drugi view
                 {
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        mCP960XModel.StringButtonContent = "run";
+                        mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+                        break;
+                    }
                     await Task.Delay(2000);
                 }
-                while (mCP960XModel.StringButtonContent.Equals("stop"));
+                while (generation == streamGeneration && mCP960XModel.StringButtonContent.Equals("stop"));
             }
             else if (mCP960XModel.StringButtonContent.Equals("stop"))
             {
