@@ -31,6 +31,8 @@ namespace I2CBoardApplication.Commands
 
         public override async void Execute(object parameter)
         {
+            try
+            {
             // In dieser Methode werden die Spannung am Shunt Widerstand
             // und am Bus ausgelesen
 
@@ -58,6 +60,11 @@ namespace I2CBoardApplication.Commands
             // culture.
             aDQ_CDI_BB_Rev2.GetDiffVoltage(model.Num, out diffV);
             model.UDiffValue = diffV.ToString("0.000000");
+            }
+            catch (System.Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
         }
     }
 }
