@@ -30,8 +30,18 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             mCP960XModel.EnterPath();
-            aDQ_CDI_BB.SetTemperatureConfig(mCP960XModel.Dut, mCP960XModel.TCType, mCP960XModel.FilterCoefficient, mCP960XModel.ADCMeasurementResolution);
-            mCP960XModel.LeavePath();
+            try
+            {
+                aDQ_CDI_BB.SetTemperatureConfig(mCP960XModel.Dut, mCP960XModel.TCType, mCP960XModel.FilterCoefficient, mCP960XModel.ADCMeasurementResolution);
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
+            finally
+            {
+                mCP960XModel.LeavePath();
+            }
         }
     }
 }
