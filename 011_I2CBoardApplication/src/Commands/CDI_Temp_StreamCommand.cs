@@ -15,6 +15,7 @@ namespace I2CBoardApplication.Commands
         private readonly MCP960XModel mCP960XModel;
         private object guard = new object();
         private Stopwatch sw = new Stopwatch();
+        private int streamGeneration;
 
         public CDI_Temp_StreamCommand(MainModel mainModel, MCP960XModel mCP960XModel,ADQ_CDI_BB aDQ_CDI_BB)
         {
@@ -57,12 +58,22 @@ namespace I2CBoardApplication.Commands
             if (mCP960XModel.StringButtonContent.Equals("run"))
             {
                 mCP960XModel.StringButtonContent = "stop";
+                int generation = ++streamGeneration;
 
                 do
                 {
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        mCP960XModel.StringButtonContent = "run";
+                        mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+                        break;
+                    }
                     await Task.Delay(2000);
-                } while (mCP960XModel.StringButtonContent.Equals("stop"));
+                } while (generation == streamGeneration && mCP960XModel.StringButtonContent.Equals("stop"));
             }
             else if (mCP960XModel.StringButtonContent.Equals("stop"))
             {
