@@ -25,8 +25,15 @@ namespace I2CBoardApplication.Commands
 
         public override async void Execute(object parameter)
         {
-            aDQ_CDI_BB.GetBusVoltage(model.Dut, model.Num, out double voltage);
-            model.UBusValue = voltage.ToString("0.0000");
+            try
+            {
+                aDQ_CDI_BB.GetBusVoltage(model.Dut, model.Num, out double voltage);
+                model.UBusValue = voltage.ToString("0.0000");
+            }
+            catch (System.Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
         }
     }
 }
