@@ -12,6 +12,7 @@ namespace I2CBoardApplication.Commands
         private readonly CDI_UBusUDiffModel model;
         private readonly ADQ_CDI_BB aDQ_CDI_BB;
         private object guard = new object();
+        private int streamGeneration;
 
         public CDI_UBus_StreamINACommand(PELRERIO.WPF_Components.Models.MainModel mainModel, CDI_UBusUDiffModel model, PELRERIO.Cards.ADQ_CDI_BB aDQ_CDI_BB)
         {
@@ -45,12 +46,22 @@ namespace I2CBoardApplication.Commands
             if (model.StrButtonContent.Equals("run"))
             {
                 model.StrButtonContent = "stop";
+                int generation = ++streamGeneration;
                 do
                 {
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        model.StrButtonContent = "run";
+                        mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+                        break;
+                    }
                     await Task.Delay(1000);
                 }
-                while (model.StrButtonContent.Equals("stop"));
+                while (generation == streamGeneration && model.StrButtonContent.Equals("stop"));
             }
             else if (model.StrButtonContent.Equals("stop"))
             {
