@@ -65,6 +65,8 @@ namespace I2CBoardApplication.Commands
 
 		public override async void Execute(object parameter)
 		{
+			try
+			{
 			await System.Threading.Tasks.Task.Run(() =>
 			{
 				mainModel.CurrentState = MainModel.State.Busy;
@@ -186,6 +188,15 @@ namespace I2CBoardApplication.Commands
 
 				mainModel.CurrentState = MainModel.State.Ready;
 			});
+			}
+			catch (Exception ex)
+			{
+				mainModel.AddInfo(ex.Message);
+			}
+			finally
+			{
+				mainModel.CurrentState = MainModel.State.Ready;
+			}
 		}
 
 		private void CreateViews()
