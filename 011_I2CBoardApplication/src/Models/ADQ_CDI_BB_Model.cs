@@ -27,6 +27,7 @@ namespace I2CBoardApplication.Models
 
         public ADQ_CDI_BB_Model(MainModel mainModel, ADQ_CDI_BB aDQ_CDI_BB)
         {
+            ADQ_CDI_BB = aDQ_CDI_BB;
             ADQ_CDI_BB_GeneralViewModel = new ADQ_CDI_BB_GeneralViewModel(mainModel, aDQ_CDI_BB);
             ADQ_CDI_BB_RelaysViewModel = new ADQ_CDI_BB_RelaysViewModel(mainModel, aDQ_CDI_BB);
             ADQ_CDI_BB_DOViewModel = new ADQ_CDI_BB_DOViewModel(mainModel, aDQ_CDI_BB);
