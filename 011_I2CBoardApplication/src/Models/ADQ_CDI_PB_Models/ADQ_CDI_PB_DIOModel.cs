@@ -42,11 +42,11 @@ namespace I2CBoardApplication.Models.ADQ_CDI_PB_Models
             }
             set
             {
-                // Unpacks bit i into index i, so a value of 0x01 sets only tmp[0].
+                // Unpacks bit 7-i into index i, so a value of 0x80 sets only tmp[0].
                 bool[] tmp = new bool[8];
                 for (int i = 0; i < 8; i++)
                 {
-                    if ((value & (byte)(1 << i)) != 0)
+                    if ((value & (byte)(1 << (7 - i))) != 0)
                     {
                         tmp[i] = true;
                     }
