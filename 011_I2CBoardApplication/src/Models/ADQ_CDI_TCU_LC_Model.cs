@@ -244,7 +244,7 @@ namespace I2CBoardApplication.Models
         public Views.MpxChannels Channel
         {
             get { return channel; }
-            set { channel = value; OnPropertyChanged(nameof(Channel)); }
+            set { channel = value; OnPropertyChanged(nameof(Channel)); OnPropertyChanged(nameof(StrChannel)); }
         }
 
         public string StrChannel
