@@ -74,6 +74,7 @@ namespace I2CBoardApplication.Models
             {
                 exactVoltages = value;
                 OnPropertyChanged(nameof(ExactVoltages));
+                OnPropertyChanged(nameof(StringExactVoltages));
             }
         }
 
@@ -87,7 +88,8 @@ namespace I2CBoardApplication.Models
             set
             {
                 adjustmentDate = value;
-                OnPropertyChanged("Date");
+                OnPropertyChanged(nameof(AdjustmentDate));
+                OnPropertyChanged(nameof(StringAdjustmentDate));
             }
         }
         public string StringAdjustmentDate
@@ -101,6 +103,8 @@ namespace I2CBoardApplication.Models
         {
             get
             {
+                if (exactVoltages == null)
+                    return null;
                 return new string[]
                 {
                 $"{exactVoltages[0]:0.000000}" + " mV",
