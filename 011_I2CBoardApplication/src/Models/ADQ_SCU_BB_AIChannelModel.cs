@@ -282,7 +282,7 @@ namespace I2CBoardApplication.Models
                 CouplingAC = aDQ_SCU_BB_AIModel.Couplings[Indexes.First()] == ADQ_SCU_BB.Coupling.Ac;
                 CouplingDC = !CouplingAC;
             }
-            else if (AllSame(aDQ_SCU_BB_AIModel.Couplings.Skip(Indexes.First()).Take(Indexes.Count()).ToArray()))
+            else if (AllSame(Indexes.Select(i => aDQ_SCU_BB_AIModel.Couplings[i]).ToArray()))
             {
                 CouplingAC = aDQ_SCU_BB_AIModel.Couplings[Indexes.First()] == ADQ_SCU_BB.Coupling.Ac;
                 CouplingDC = !CouplingAC;
@@ -304,7 +304,7 @@ namespace I2CBoardApplication.Models
                 AttenuationLow = aDQ_SCU_BB_AIModel.Attenuations[Indexes.First()] == ADQ_SCU_BB.Attenuation.Low;
                 AttenuationHigh = !AttenuationLow;
             }
-            else if (AllSame(aDQ_SCU_BB_AIModel.Attenuations.Skip(Indexes.First()).Take(Indexes.Count()).ToArray()))
+            else if (AllSame(Indexes.Select(i => aDQ_SCU_BB_AIModel.Attenuations[i]).ToArray()))
             {
                 AttenuationLow = aDQ_SCU_BB_AIModel.Attenuations[Indexes.First()] == ADQ_SCU_BB.Attenuation.Low;
                 AttenuationHigh = !AttenuationLow;
@@ -326,7 +326,7 @@ namespace I2CBoardApplication.Models
                 AIGainLow = aDQ_SCU_BB_AIModel.AIGains[Indexes.First()] == ADQ_SCU_BB.AIGain.Low;
                 AIGainHigh = !AIGainLow;
             }
-            else if (AllSame(aDQ_SCU_BB_AIModel.AIGains.Skip(Indexes.First()).Take(Indexes.Count()).ToArray()))
+            else if (AllSame(Indexes.Select(i => aDQ_SCU_BB_AIModel.AIGains[i]).ToArray()))
             {
                 AIGainLow = aDQ_SCU_BB_AIModel.AIGains[Indexes.First()] == ADQ_SCU_BB.AIGain.Low;
                 AIGainHigh = !AIGainLow;
@@ -351,7 +351,7 @@ namespace I2CBoardApplication.Models
                         break;
                     }
             }
-            else if (AllSame(aDQ_SCU_BB_AIModel.Gains.Skip(Indexes.First()).Take(Indexes.Count()).ToArray())) //All same
+            else if (AllSame(Indexes.Select(i => aDQ_SCU_BB_AIModel.Gains[i]).ToArray())) //All same
             {
                 foreach (var gain in Gains)
                     if ((ADQ_SCU_BB.Gain)gain.EnumValue == aDQ_SCU_BB_AIModel.Gains[Indexes.First()])
@@ -378,7 +378,7 @@ namespace I2CBoardApplication.Models
                         break;
                     }
             }
-            else if (AllSame(aDQ_SCU_BB_AIModel.Filters.Skip(Indexes.First()).Take(Indexes.Count()).ToArray())) //All same
+            else if (AllSame(Indexes.Select(i => aDQ_SCU_BB_AIModel.Filters[i]).ToArray())) //All same
             {
                 foreach (var filter in Filters)
                     if ((ADQ_SCU_BB.Filter)filter.EnumValue == aDQ_SCU_BB_AIModel.Filters[Indexes.First()])
