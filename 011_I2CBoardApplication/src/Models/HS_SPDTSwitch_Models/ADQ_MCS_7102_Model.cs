@@ -89,7 +89,7 @@ namespace I2CBoardApplication.Models.HS_SPDTSwitch_Models
                 {
                     return new SolidColorBrush(Colors.MistyRose);
                 }
-                return new SolidColorBrush(OFF_COLOR);
+                return new SolidColorBrush(BG_OFF_COLOR);
             }
             set { }
         }
