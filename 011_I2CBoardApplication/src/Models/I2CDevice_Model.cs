@@ -13,6 +13,7 @@ namespace I2CBoardApplication.Models
             {
                 adjustmentDate = value;
                 OnPropertyChanged(nameof(AdjustmentDate));
+                OnPropertyChanged(nameof(StringAdjustmentDate));
             }
         }
         public String StringAdjustmentDate 
