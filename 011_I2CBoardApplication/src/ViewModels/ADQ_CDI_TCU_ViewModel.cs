@@ -85,11 +85,11 @@ namespace I2CBoardApplication.ViewModels
             {
 
                 tcu.GetMultiplexerChannel(ADQ_CDI_TCU.MultiplexerChip.Chip_0_U3, out int ina0_val);
-                var ina0_channel = new ADQ_CDI_TCU_Model.MUXChannel(tcu.MuxPortNames[0][i], (ina0_val & i) != 0);
+                var ina0_channel = new ADQ_CDI_TCU_Model.MUXChannel(tcu.MuxPortNames[0][i], ina0_val == i);
                 Model.INA0Channels.Add(ina0_channel);
 
                 tcu.GetMultiplexerChannel(ADQ_CDI_TCU.MultiplexerChip.Chip_1_U9, out int ina1_val);
-                var ina1_channel = new ADQ_CDI_TCU_Model.MUXChannel(tcu.MuxPortNames[1][i], (ina1_val & i) != 0);
+                var ina1_channel = new ADQ_CDI_TCU_Model.MUXChannel(tcu.MuxPortNames[1][i], ina1_val == i);
                 Model.INA1Channels.Add(ina1_channel);
             }
 
