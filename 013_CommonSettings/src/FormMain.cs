@@ -424,8 +424,8 @@ namespace CommonSettings
         private void BtnInfo_Click(object sender, EventArgs e)
         {
             // Shown modally, so the main form is blocked until the box is closed.
-            AboutBox aboutBox = new AboutBox();
-            aboutBox.ShowDialog();
+            using (AboutBox aboutBox = new AboutBox())
+                aboutBox.ShowDialog();
         }
 
         private void BtnClear_Click(object sender, EventArgs e)
