@@ -44,8 +44,8 @@ namespace Interrupt.Models
         /// </summary>
         private GCHandle _objectHandle;
         /// <summary>
-        /// Created on the first wait-mode enable and reused afterwards, so its handlers are
-        /// attached only once.
+        /// Created on the first wait-mode enable and reused afterwards while it is not busy, so
+        /// its handlers are attached only once per worker.
         /// </summary>
         private BackgroundWorker _worker;
         private bool _isModuleIdle = true;
@@ -514,14 +514,14 @@ namespace Interrupt.Models
         }
 
         /// <summary>
-        /// The worker and its handlers are created only on first use, so repeated enables do not
-        /// attach DoWork or RunWorkerCompleted twice.
+        /// The worker and its handlers are created on first use or when the previous worker is
+        /// still busy, so repeated enables do not attach DoWork or RunWorkerCompleted twice.
         /// </summary>
         private void StartBackgroundWorker()
         {
             this.ModuleInfoText = string.Format("Starting IRQ-Wait thread, time-out {0} milliseconds", this.TimeoutMilliseconds);
 
-            if (_worker == null)
+            if (_worker == null || _worker.IsBusy)
             {
                 _worker = new BackgroundWorker();
                 _worker.DoWork += new DoWorkEventHandler(this.Worker_DoWork);
@@ -560,11 +560,16 @@ namespace Interrupt.Models
         }
 
         /// <summary>
-        /// Runs after DoWork returns and disables the module, which also sets it idle again, so a
-        /// wait-mode session ends by itself after the loop stops.
+        /// Runs after DoWork returns and, for the current worker only, disables the module, which
+        /// also sets it idle again, so a wait-mode session ends by itself after the loop stops.
         /// </summary>
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (sender != _worker)
+            {
+                return;
+            }
+
             this.DisableInterrupt();
             this.ModuleInfoText = "IRQ-Wait thread ended";
         }
