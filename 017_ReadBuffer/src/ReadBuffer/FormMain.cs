@@ -170,8 +170,10 @@ namespace ReadBuffer
 
     void BtnInfo_Click(object sender, EventArgs e)
     {
-      AboutBox aboutBox = new AboutBox();
-      aboutBox.ShowDialog();
+      using (AboutBox aboutBox = new AboutBox())
+      {
+        aboutBox.ShowDialog();
+      }
     }
 
     #endregion Form events
@@ -452,6 +454,7 @@ namespace ReadBuffer
         textBoxInfo.AppendText("Acquisition stopped by user.");
         StopRunningAcquisition();
         btnStartStop.Text = "Start";
+        btnStartStop.Enabled = false;
       }
       else
       {
@@ -1158,12 +1161,17 @@ namespace ReadBuffer
       // acquisition is still running.
       if (_isFormClosing) return;
 
-      IInputModule adqModule = e.Result as IInputModule;
+      // A read that threw has no result; its message is shown instead.
+      IInputModule adqModule = e.Error == null ? e.Result as IInputModule : null;
       _isModuleBusy = false;
 
+      if (adqModule == null)
+      {
+        textBoxInfo.AppendText(e.Error.Message);
+      }
       // Values are drawn only when the read reported success; otherwise the error code is written
       // out under the read function's name.
-      if (adqModule.AdqError == AdqErrors.ADQ_ERROR_NONE)
+      else if (adqModule.AdqError == AdqErrors.ADQ_ERROR_NONE)
       {
         DisplayValues(adqModule);
       }
@@ -1174,6 +1182,7 @@ namespace ReadBuffer
 
       EnableUI(true);
       btnStartStop.Text = "Start";
+      btnStartStop.Enabled = true;
     }
 
 
@@ -1301,7 +1310,10 @@ namespace ReadBuffer
         // The chart is rendered as PNG into memory, and a Bitmap built from that stream is put on
         // the clipboard before the stream is disposed.
         chart1.SaveImage(ms, ChartImageFormat.Png);
-        Clipboard.SetImage(new Bitmap(ms));
+        using (Bitmap bitmap = new Bitmap(ms))
+        {
+          Clipboard.SetImage(bitmap);
+        }
       }
     }
 
