@@ -710,6 +710,14 @@ namespace WriteBufferDO.ViewModels
                 return;
             }
 
+            if (e.Error != null)
+            {
+                AppendInfoText(AdqCommon.FormatOutputText($"Error: Writing the buffer failed: {e.Error.Message}"));
+                IsModuleIdle = true;
+                CommandManager.InvalidateRequerySuggested();
+                return;
+            }
+
             AppendInfoValuesWritten(_selectedModule.AdqError);
             // Polling starts only after the buffer write has returned. Output may still be running
             // on the module at that point.
