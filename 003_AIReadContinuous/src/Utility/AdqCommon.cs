@@ -190,7 +190,7 @@ namespace AIReadContinuous.Utility
 			String sampleTime;
 			if(seconds < _oneMicrosecond)
 			{
-				sampleTime = $"{(seconds * 1e9):0##}ns";
+				sampleTime = $"{(seconds * 1e9).ToString("0.#######", System.Globalization.CultureInfo.InvariantCulture)}ns";
 			}
 			else if(seconds < _oneMillisecond)
 			{
