@@ -174,7 +174,7 @@ namespace AIReadInterval.Utility
 
             if (seconds < _oneMicrosecond)
             {
-                result = string.Format("{0:0##}ns", seconds * 1000000000.0);
+                result = string.Format(CultureInfo.InvariantCulture, "{0:0.#######}ns", seconds * 1000000000.0);
             }
             else if (seconds < _oneMillisecond)
             {
