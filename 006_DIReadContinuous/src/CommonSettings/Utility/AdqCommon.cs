@@ -101,7 +101,7 @@ namespace CommonSettings.Utility
 
             var smallestSampleTime = "";
             if (seconds < _oneMicrosecond)
-                smallestSampleTime = $"{seconds * 1e9:0##}ns";
+                smallestSampleTime = string.Format(CultureInfo.InvariantCulture, "{0:0.#######}ns", seconds * 1e9);
             else if (seconds < _oneMillisecond)
                 smallestSampleTime = string.Format(CultureInfo.InvariantCulture, "{0:0.#######}µs", seconds * 1e6);
             else if (seconds < _oneMinute)
