@@ -202,7 +202,7 @@ namespace ReadBuffer.Utility
             var strReturn = "";
             if (seconds < _oneMicrosecond)
             {
-                strReturn = string.Format("{0:0##}ns", seconds * 1e9);
+                strReturn = string.Format(CultureInfo.InvariantCulture, "{0:0.#######}ns", seconds * 1e9);
             }
             else if (seconds < _oneMillisecond)
             {
