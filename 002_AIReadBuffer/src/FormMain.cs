@@ -317,8 +317,10 @@ namespace AIReadBuffer
 
         private void BtnInfo_Click(object sender, EventArgs e)
         {
-            var aboutBox = new AboutBox();
-            aboutBox.ShowDialog();
+            using (var aboutBox = new AboutBox())
+            {
+                aboutBox.ShowDialog();
+            }
         }
 
         private void BtnClose_Click(object sender, EventArgs e)
