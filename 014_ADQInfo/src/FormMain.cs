@@ -1620,8 +1620,10 @@ namespace ADQInfo
         /// </summary>
         private void BtnInfo_Click(object sender, EventArgs e)
         {
-            AboutBox info = new AboutBox();
-            info.ShowDialog();
+            using (AboutBox info = new AboutBox())
+            {
+                info.ShowDialog();
+            }
         }
 
         /// <summary>
