@@ -65,6 +65,8 @@ namespace PELRERIO.Modules.Tests
                 var remote = f.ADQBoards.Where(b => b.Remote && b.RemoteIPAddressOrHostName == "simhost").ToList();
                 Assert.Contains(remote, b => b.SerialNumber == 1003);   // served to remote hosts only
                 Assert.Contains(f.Modules, m => m.ADQBoard.SerialNumber == 1003 && m is AIModule);
+                uint lan = remote.First(b => b.SerialNumber == 1003).BoardIndex;   // a local board had this index before
+                Assert.Equal(1003u, f.GetModule<AIModule>(lan, 2).ADQBoard.SerialNumber);
 
                 f.HostNameOrIPAddress.Add("simhost2");                  // a host added after a first open
                 f.OpenRemote();
@@ -106,11 +108,13 @@ namespace PELRERIO.Modules.Tests
             }
         }
 
-        /// <summary>Back to the local boards, whose module objects were listed first.</summary>
+        /// <summary>Back to the local boards: OpenRemote without hosts lists the boards of the driver as opened.</summary>
         private static void Reopen()
         {
             AdqDriver.adqClose();
             Assert.Equal(0u, AdqDriver.adqOpen());
+            Sim.Factory.HostNameOrIPAddress.Remove("");
+            Sim.Factory.OpenRemote();
         }
     }
 }
