@@ -85,7 +85,6 @@ namespace PELRERIO.Cards.Path
 		public override int GetHashCode()
 		{
 			int hashCode = 999480277;
-			hashCode = hashCode * -1521134295 + EqualityComparer<PCA9546A>.Default.GetHashCode(muxer);
 			hashCode = hashCode * -1521134295 + leave.GetHashCode();
 			hashCode = hashCode * -1521134295 + enter.GetHashCode();
 			hashCode = hashCode * -1521134295 + EqualityComparer<II2CModule>.Default.GetHashCode(i2CModule);
