@@ -108,6 +108,7 @@ namespace I2CBoardsB.Tests
             cdi.SetTemperatureAlert(MCP960X.Alerts.Alert1, true, 60.0, 2.0, MCP960X.TemperatureDirection.Rising, true);
             cdi.GetTemperatureAlert(MCP960X.Alerts.Alert1, out bool enabled, out double limit, out double alertHyst, out MCP960X.TemperatureDirection dir, out bool activeHi);
             Assert.Equal((true, 60.0, 2.0, MCP960X.TemperatureDirection.Rising, true), (enabled, limit, alertHyst, dir, activeHi));
+            Assert.Equal(0x09, Bus.Peek(Path, 0x67, 0x09)[0]);   // bit 3 set: the alert watches rising temperature
             cdi.GetTempAndAlertValues(out double hot, out double cold, out double delta, out bool open, out bool shortCircuit,
                 out bool a0, out bool a1, out bool a2, out bool a3, out _, out _, out _, out _);
             Assert.Equal((24.0, 25.0), (hot, cold));
@@ -128,6 +129,13 @@ namespace I2CBoardsB.Tests
             Assert.Throws<ArgumentException>(() => cdi.GetPowerVoltage(out _, CalibrationId.USER_4));
         }
     
+
+        [Fact]
+        public void AColdJunctionBelowZeroIsNegative()
+        {
+            MCP960X.ConvertDigitalToAnalog(unchecked((short)0xFFE0), out double cold, MCP960X.TemperatureType.Cold);
+            Assert.Equal(-2.0, cold);
+        }
 
         [Fact]
         public void Revision23MeasuresWithINA226AndTheCalibrationBlock()
