@@ -35,7 +35,7 @@ namespace I2CBoardApplication.Models
         public String Text7 { get; private set; }
 
         // Selected channel
-        public MpxChannels Channel { get => channel; set { channel = value; OnPropertyChanged("Channel"); } }
+        public MpxChannels Channel { get => channel; set { channel = value; OnPropertyChanged("Channel"); OnPropertyChanged("StrChannel"); } }
         public string StrChannel { get { return ((uint)channel).ToString(); } }
         
         public MultiplexerChip MpxNr { get; private set; }
