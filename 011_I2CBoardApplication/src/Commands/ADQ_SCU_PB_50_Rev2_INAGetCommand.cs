@@ -44,17 +44,22 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            // Execute has no catch, so an exception from either board read reaches whoever invoked
-            // the command.
-            if (isVoltage)
+            try
             {
-                aDQ_SCU_PB_50_Rev2.GetVoltageMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out var averagingMode, out var conversionTime, out var alertFunction, out var alertLimit);
-                SetView(averagingMode, conversionTime, alertFunction, alertLimit);
+                if (isVoltage)
+                {
+                    aDQ_SCU_PB_50_Rev2.GetVoltageMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out var averagingMode, out var conversionTime, out var alertFunction, out var alertLimit);
+                    SetView(averagingMode, conversionTime, alertFunction, alertLimit);
+                }
+                else
+                {
+                    aDQ_SCU_PB_50_Rev2.GetCurrentMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out var averagingMode, out var conversionTime, out var alertFunction, out var alertLimit);
+                    SetView(averagingMode, conversionTime, alertFunction, alertLimit);
+                }
             }
-            else
+            catch (System.Exception e)
             {
-                aDQ_SCU_PB_50_Rev2.GetCurrentMeasurementConfig(aDQ_SCU_PB_50_Rev2_AuxRelayModel.Relay, out var averagingMode, out var conversionTime, out var alertFunction, out var alertLimit);
-                SetView(averagingMode, conversionTime, alertFunction, alertLimit);
+                mainModel.AddInfo(ExceptionToString.Message(e));
             }
         }
     }
