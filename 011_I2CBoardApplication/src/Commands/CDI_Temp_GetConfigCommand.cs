@@ -31,11 +31,21 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             mCP960XModel.EnterPath();
-            aDQ_CDI_BB.GetTemperatureConfig(mCP960XModel.Dut, out MCP960X.ThermoCoupleType tcType, out MCP960X.FilterCoefficient filterCoefficient, out MCP960X.ADCMeasurementResolution adcResolution);
-            mCP960XModel.TCType = tcType;
-            mCP960XModel.FilterCoefficient = filterCoefficient;
-            mCP960XModel.ADCMeasurementResolution = adcResolution;
-            mCP960XModel.LeavePath();
+            try
+            {
+                aDQ_CDI_BB.GetTemperatureConfig(mCP960XModel.Dut, out MCP960X.ThermoCoupleType tcType, out MCP960X.FilterCoefficient filterCoefficient, out MCP960X.ADCMeasurementResolution adcResolution);
+                mCP960XModel.TCType = tcType;
+                mCP960XModel.FilterCoefficient = filterCoefficient;
+                mCP960XModel.ADCMeasurementResolution = adcResolution;
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
+            finally
+            {
+                mCP960XModel.LeavePath();
+            }
         }
     }
 }
