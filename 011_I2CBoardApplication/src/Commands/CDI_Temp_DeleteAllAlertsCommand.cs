@@ -30,16 +30,26 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             mCP960XModel.EnterPath();
-            aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert0, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
-            aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert1, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
-            aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert2, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
-            aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert3, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
+            try
+            {
+                aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert0, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
+                aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert1, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
+                aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert2, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
+                aDQ_CDI_BB.SetTemperatureAlert(mCP960XModel.Dut, MCP960X.Alerts.Alert3, false, 0.0, 0.0, MCP960X.TemperatureDirection.Falling);
 
-            mCP960XModel.Mcp960XAlert0Model.StrButtonContent = "set alert";
-            mCP960XModel.Mcp960XAlert1Model.StrButtonContent = "set alert";
-            mCP960XModel.Mcp960XAlert2Model.StrButtonContent = "set alert";
-            mCP960XModel.Mcp960XAlert3Model.StrButtonContent = "set alert";
-            mCP960XModel.LeavePath();
+                mCP960XModel.Mcp960XAlert0Model.StrButtonContent = "set alert";
+                mCP960XModel.Mcp960XAlert1Model.StrButtonContent = "set alert";
+                mCP960XModel.Mcp960XAlert2Model.StrButtonContent = "set alert";
+                mCP960XModel.Mcp960XAlert3Model.StrButtonContent = "set alert";
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
+            finally
+            {
+                mCP960XModel.LeavePath();
+            }
         }
     }
 }
