@@ -556,8 +556,8 @@ namespace PELRERIO.Cards
 
             // ADQ_63_153
             //
-            List<ADQ_63_153> list8 = this.ADQ_63s.Where(m => m.ConnectedViaModule(i2cModule)).ToList();
-            foreach (ADQ_63_153 element in list8)
+            List<ADQ_63_153> lstElementsToRemove8 = this.ADQ_63s.Where(m => m.ConnectedViaModule(i2cModule)).ToList();
+            foreach (ADQ_63_153 element in lstElementsToRemove8)
             {
                 this.ADQ_63s.Remove(element);
             }
@@ -636,10 +636,10 @@ namespace PELRERIO.Cards
 
             // generic I2C container
             //
-            List<I2CDevice> list17 = this.I2CDevices.Where(m => m.ConnectedViaModule(i2cModule)).ToList();
+            List<I2CDevice> lstElementsToRemove17 = this.I2CDevices.Where(m => m.ConnectedViaModule(i2cModule)).ToList();
             // The generic I2CDevices container is filtered in the same way, so it stays in step
             // with the typed lists. UnidentifiedDevices is left unchanged by this overload.
-            foreach (I2CDevice element in list17)
+            foreach (I2CDevice element in lstElementsToRemove17)
             {
                 this.I2CDevices.Remove(element);
                 this.deviceSignatures.Remove(element);
@@ -960,7 +960,7 @@ namespace PELRERIO.Cards
             }
 
             //DEBUG ADQ-LB-UCM
-            List<ADQ_UCM_X> list2 = new List<ADQ_UCM_X>();
+            List<ADQ_UCM_X> adqLbUcmList = new List<ADQ_UCM_X>();
 
             // Each multiplexer found on this level is searched channel by channel.
             foreach (byte currentMuxAdd in listAdd)
@@ -991,7 +991,7 @@ namespace PELRERIO.Cards
                     {
                         // Collects the controller that CreateI2CBoard flagged during the read
                         // above, and resets the field so it is counted only once.
-                        list2.Add(temp_ADQ_UCM_X);
+                        adqLbUcmList.Add(temp_ADQ_UCM_X);
                         temp_ADQ_UCM_X = null;
                     }
 
@@ -1011,11 +1011,11 @@ namespace PELRERIO.Cards
             // at most 2. The two controllers become one ADQ_LB_UCM and are removed from the single
             // UCM list. With one or three controllers, they all stay as separate ADQ_UCM_X
             // entries.
-            if (list2.Count() % 2 == 0 && list2.Count() > 1 && list2.Count() <= 2)
+            if (adqLbUcmList.Count() % 2 == 0 && adqLbUcmList.Count() > 1 && adqLbUcmList.Count() <= 2)
             {
-                this.ADQ_LB_UCMs.Add(new ADQ_LB_UCM(list2[0], list2[1]));
-                this.ADQ_UCM_Xes.Remove(list2[0]);
-                this.ADQ_UCM_Xes.Remove(list2[1]);
+                this.ADQ_LB_UCMs.Add(new ADQ_LB_UCM(adqLbUcmList[0], adqLbUcmList[1]));
+                this.ADQ_UCM_Xes.Remove(adqLbUcmList[0]);
+                this.ADQ_UCM_Xes.Remove(adqLbUcmList[1]);
             }
 
             i2CPath.Enter();

@@ -33,19 +33,19 @@ namespace AIReadInterval.Utility
 
         public static string GetModelName(string boardName)
         {
-            int num = boardName.IndexOf("ADQ");
-            if (num < 0)
+            int start = boardName.IndexOf("ADQ");
+            if (start < 0)
             {
-                num = 0;
+                start = 0;
             }
 
-            int num2 = boardName.IndexOf(" ", num);
-            if (num2 < 0)
+            int end = boardName.IndexOf(" ", start);
+            if (end < 0)
             {
-                num2 = boardName.Length;
+                end = boardName.Length;
             }
 
-            return boardName.Substring(num, num2 - num);
+            return boardName.Substring(start, end - start);
         }
 
         public static string FormatFrequency(double frequency)

@@ -27,25 +27,25 @@ namespace I2CBoardApplication.ViewModels.ADQ_SCU_LC_BB_TA_ViewModels
 
         public void Sync()
         {
-            bool flag = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == aIChannel;
-            bool flag2 = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == (~aIChannel & aIChannel);
-            if (!flag && !flag2 && aIChannel == unchecked((ADQ_SCU_BB.AIChannel)(-1)))
+            bool allSelected = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == aIChannel;
+            bool noneSelected = (aDQ_SCU_LC_BB_TA_Model.AIChannel & aIChannel) == (~aIChannel & aIChannel);
+            if (!allSelected && !noneSelected && aIChannel == unchecked((ADQ_SCU_BB.AIChannel)(-1)))
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
-            else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)255)
+            else if (!allSelected && !noneSelected && aIChannel == (ADQ_SCU_BB.AIChannel)255)
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
-            else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)65280)
+            else if (!allSelected && !noneSelected && aIChannel == (ADQ_SCU_BB.AIChannel)65280)
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
-            else if (!flag && !flag2 && aIChannel == (ADQ_SCU_BB.AIChannel)16711680)
+            else if (!allSelected && !noneSelected && aIChannel == (ADQ_SCU_BB.AIChannel)16711680)
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
-            else if (!flag && !flag2 && aIChannel == unchecked((ADQ_SCU_BB.AIChannel)(-16777216)))
+            else if (!allSelected && !noneSelected && aIChannel == unchecked((ADQ_SCU_BB.AIChannel)(-16777216)))
             {
                 ADQ_SCU_LC_BB_TA_AIChannelModel.Mode = GlobalEnums.Mode.On;
             }
