@@ -23,6 +23,11 @@ namespace PELRERIO.Cards.Modules
 		public const uint TypeConst = AdqConstants.ADQ_MODULE_TYPE_AO;
 
 		/// <summary>
+		/// Keeps the callback passed to a continuous write reachable while the driver may call it.
+		/// </summary>
+		private adqWriteContinuousCallback continuousCallback;
+
+		/// <summary>
 		/// Filled only by InitializeInfo, so it stays null until that method has run; element i
 		/// holds the range whose index is i.
 		/// </summary>
@@ -124,6 +129,7 @@ namespace PELRERIO.Cards.Modules
 		{
 			UInt32 adqret = 0;
 
+			continuousCallback = callback;
 			adqret = AdqDriver.adqWriteContinuousStart(BoardIndex, ModuleIndex, numValues, values, 1, false, notifyAfterValues,
 				out numValuesWritten, callback, userContext);
 
@@ -318,6 +324,7 @@ namespace PELRERIO.Cards.Modules
 
 			// Queues the first copy of values; numRepeats counts this copy, which is why the loop
 			// below decrements before it tests.
+			continuousCallback = delWcbFunc;
 			adqret = AdqDriver.adqWriteContinuousStart(BoardIndex, ModuleIndex, (uint)values.Length, values, 1, false, numValuesNotify,
 								   out numValuesWritten, delWcbFunc, IntPtr.Zero);
 
