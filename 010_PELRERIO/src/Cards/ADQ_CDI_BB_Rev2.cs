@@ -1625,12 +1625,12 @@ namespace PELRERIO.Cards
                 Tools.WaitAccurate(10);
                 double sum = 0;
                 uint number = (uint)swaModes[(int)num];
-                uint num2 = number;
+                uint remainingReadings = number;
                 do
                 {
                     cdiINA.GetBusVoltage(num, out double reading);
                     sum += reading;
-                } while (--num2 > 0);
+                } while (--remainingReadings > 0);
                 sum /= number;
                 // Calibration is looked up after averaging; a null array, from a slot id outside
                 // the switch, returns the raw average.
@@ -1680,12 +1680,12 @@ namespace PELRERIO.Cards
                 Tools.WaitAccurate(10);
                 double sum = 0;
                 uint number = (uint)swaModes[(int)num];
-                uint num2 = number;
+                uint remainingReadings = number;
                 do
                 {
                     cdiINA.GetDiffVoltage(num, out double reading, false);
                     sum += reading;
-                } while (--num2 > 0);
+                } while (--remainingReadings > 0);
                 sum /= number;
                 GetLocalCalibrationData(calibrationId, out ADQ_CDI.CalibrationData[] aDQ_CDI);
                 voltageValue = sum;
