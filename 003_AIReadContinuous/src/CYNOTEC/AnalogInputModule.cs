@@ -391,14 +391,14 @@ namespace AIReadContinuous.CYNOTEC
 				TotalFramesAcquired += framesReturned;
 				if(_adqError != AdqErrors.ADQ_ERROR_NONE)
 				{
+					if(framesReturned > 0)
+					{
+						ProcessAcquiredFrames(worker, framesReturned);
+					}
 					if((StopAfterFrames > 0) && (StopAfterFrames == TotalFramesAcquired))
 					{
 						_adqError = AdqErrors.ADQ_ERROR_NONE;
 						break;
-					}
-					if(framesReturned > 0)
-					{
-						ProcessAcquiredFrames(worker, framesReturned);
 					}
 					_errorFunctionName = nameof(AdqDriver.adqAIReadContinuous);
 					break;

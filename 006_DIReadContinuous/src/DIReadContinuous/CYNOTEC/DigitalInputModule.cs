@@ -281,16 +281,16 @@ namespace DIReadContinuous.CYNOTEC
 
                 if(_adqError != 0)
                 {
+                    if(numberOfValuesReturned > 0)
+                    {
+                        ProcessAcquiredValues(worker, numberOfValuesReturned);
+                    }
+
                     if(StopAfterValues > 0
                       && StopAfterValues == TotalValuesAcquired)
                     {
                         _adqError = AdqErrors.ADQ_ERROR_NONE;
                         break;
-                    }
-
-                    if(numberOfValuesReturned > 0)
-                    {
-                        ProcessAcquiredValues(worker, numberOfValuesReturned);
                     }
 
                     _errorFunctionName = "adqReadContinuous";
