@@ -93,11 +93,11 @@ namespace PELRERIO.Cards.Modules
         /// <summary>
         /// The function adqDIGetFilterPicoseconds reads the glitch filter parameter for the specified digital input module.
         /// </summary>
-        public void GetFilterPicoseconds()
+        public void GetFilterPicoseconds(out ulong filterPicoseconds)
         {
             try
             {
-                base.GetFilterPicoseconds();
+                base.GetFilterPicoseconds(out filterPicoseconds);
             }
             catch (Exception exc)
             {

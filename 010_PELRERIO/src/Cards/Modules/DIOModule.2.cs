@@ -214,13 +214,11 @@ namespace PELRERIO.Cards.Modules
         /// <summary>
         /// Gets the filter picoseconds.
         /// </summary>
-        public void GetFilterPicoseconds()
+        public void GetFilterPicoseconds(out ulong filterPicoseconds)
         {
             try
             {
-                // This method returns nothing, so the only thing a caller can observe is a failure
-                // of the base query, rewrapped like in the other methods.
-                base.GetFilterPicoseconds();
+                base.GetFilterPicoseconds(out filterPicoseconds);
             }
             catch (Exception exception)
             {

@@ -549,9 +549,8 @@ namespace PELRERIO.Cards.Modules
             }
         }
 
-        protected void GetFilterPicoseconds()
+        protected void GetFilterPicoseconds(out ulong filterPicoseconds)
         {
-            ulong filterPicoseconds;
             uint ret = global::PELRERIO.Devices.Boards.AdqDriver.adqDIOGetFilterPicoseconds(BoardIndex, ModuleIndex, out filterPicoseconds);
             if (ret != AdqReturnCodes.ADQ_EOK)
             {
