@@ -233,6 +233,12 @@ namespace PELRERIO.Modules.Tests
             Assert.InRange(seconds, 0.05, 1.0);                                     // 600 values at 4 kHz
             Assert.Throws<AdqDriverException>(() => ao.WriteContinuous(new uint[] { 1 }, 1, out _));  // not running
             Assert.Throws<ArgumentOutOfRangeException>(() => ao.WriteContinuousStartAsync(new uint[10], 1, 11, null, 1000, out _));
+
+            // zero repeats: the values go out once and the call returns
+            var zero = System.Threading.Tasks.Task.Run(() => ao.WriteContinuousStartAsync(new uint[100], 0, 50, null, 4000, out _));
+            bool returned = zero.Wait(3000);
+            ao.Stop();
+            Assert.True(returned);
         }
 
         [Fact]

@@ -323,7 +323,7 @@ namespace PELRERIO.Cards.Modules
 			UInt32 numValuesWritten = 0;
 
 			// Queues the first copy of values; numRepeats counts this copy, which is why the loop
-			// below decrements before it tests.
+			// below writes only while more than one is left (0 and 1 queue this copy alone).
 			continuousCallback = delWcbFunc;
 			adqret = AdqDriver.adqWriteContinuousStart(BoardIndex, ModuleIndex, (uint)values.Length, values, 1, false, numValuesNotify,
 								   out numValuesWritten, delWcbFunc, IntPtr.Zero);
@@ -334,10 +334,10 @@ namespace PELRERIO.Cards.Modules
 
 
 			//Write awaiting continuation impulses to analog out from second pulse period
-			while (adqret == 0 && (--numRepeats) != 0)
+			while (adqret == 0 && numRepeats-- > 1)
 			{
 				// Worked example: with numRepeats 3, one copy is queued at start, then the loop
-				// writes with the counter at 2 and at 1 and stops at 0, three copies in all; a
+				// writes with the counter at 3 and at 2 and stops at 1, three copies in all; a
 				// failing write ends the loop and is thrown below.
 				adqret = AdqDriver.adqWriteContinuous(BoardIndex, ModuleIndex, (uint)values.Length, values, 1, true, out numValuesWritten);
 			}
