@@ -86,6 +86,8 @@ namespace I2CBoardsB.Tests
             cdi.GetMonitorVoltage(out double m5, out double m12, out double ubat);
             Assert.Equal((5.01, 12.02), (Math.Round(m5, 3), Math.Round(m12, 3)));
             Assert.Equal(9.5 * 1.4189046340006441, ubat, 3);
+            foreach (uint monitor in new uint[] { 0x40, 0x45, 0x41 })
+                Assert.Equal(0b110, Bus.Peek("/71.2/74.3", monitor, 0, 2)[1] & 0x07);   // bus voltage continuous
         }
 
         [Fact]

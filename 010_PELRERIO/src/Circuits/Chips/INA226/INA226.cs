@@ -567,14 +567,13 @@ namespace PELRERIO.Circuits.Chips.INA226
         }
 
         /// <summary>
-        /// Sets mode bits 2..0 to 0b110 through the same read-modify-write. The method does not
-        /// select the slave address, so the module must already be addressed to this chip, for
-        /// example by an earlier call on this instance.
+        /// Selects the chip and sets mode bits 2..0 to 0b110 through the same read-modify-write.
         /// </summary>
         public void StartContinuousBusVoltage()
         {
             try
             {
+                I2CModule.SetSlaveAddress(I2CAddress);
                 I2CModule.Write(new byte[] { configurationRegister });
                 I2CModule.Read(2, out byte[] result);
                 result[1] = (byte)(result[1] & 0xFE);   // clear shunt measurement bit B0
