@@ -548,6 +548,8 @@ namespace PELRERIO.Cards
             
                 voltage = valueVoltage * arrCalData[channel].corrFactorVoltageSlope + arrCalData[channel].corrFactorVoltageIntercept;
                 current = valueCurrent * arrCalData[channel].corrFactorINASlope + arrCalData[channel].corrFactorINAIntercept;
+
+                this.LeavePathWithChannel(channel);
             }
             finally
             {
@@ -815,6 +817,9 @@ namespace PELRERIO.Cards
             arrCalData = null;
             switch (calibrationId)
             {
+                case GlobalEnums.CalibrationId.NONE:
+                    this.GetCalibrationData(out arrCalData, GlobalEnums.CalibrationId.NONE);
+                    break;
                 case GlobalEnums.CalibrationId.FACTORY:
                     arrCalData = this._FactoryArrCalData;
                     break;
