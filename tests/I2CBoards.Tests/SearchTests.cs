@@ -172,6 +172,17 @@ namespace I2CBoards.Tests
         }
 
         [Fact]
+        public void EepromWithoutPathWritesTheRawAreaOnTheCallersPath()
+        {
+            var path = Signatures.PathOf(Module, "/71.2/75.0");
+            path.Enter();
+            try { new Eeprom(Module, 0x50).Write(0x3FD0, new byte[] { 1, 2, 3 }); }
+            finally { path.Leave(); }
+            new Eeprom(Module, 0x50, path).Read(0x3FD0, 3, out byte[] back);
+            Assert.Equal(new byte[] { 1, 2, 3 }, back);
+        }
+
+        [Fact]
         public void CounterAndCalibrationBlockAreKeptOnTheBoard()
         {
             Write(Module, "/71.1/74.0");

@@ -55,7 +55,7 @@ namespace PELRERIO.Cards.Components
         private IStorage storageUser;
         private IStorage storageFactory;
         /// <summary>
-        /// Only the constructor that takes a path creates this view, and Write goes through it.
+        /// The view from 0x3FC0 on; Write goes through it.
         /// </summary>
         private IStorage storageUserUnmanaged;
 
@@ -66,6 +66,7 @@ namespace PELRERIO.Cards.Components
             // cannot run into the user area and the user chain cannot run into the raw area.
             storageFactory = new M24256(i2CModule, i2CAddress) { MinMemoryAddress = factoryHeaderAddress, MaxMemoryAddress = userHeaderAddress - 1 };
             storageUser = new M24256(i2CModule, i2CAddress) { MinMemoryAddress = userHeaderAddress, MaxMemoryAddress = minMemoryAddress - 1 };
+            storageUserUnmanaged = new M24256(i2CModule, i2CAddress) { MinMemoryAddress = minMemoryAddress };
         }
 
         public Eeprom(II2CModule i2CModule, byte i2CAddress, I2CPath path)
