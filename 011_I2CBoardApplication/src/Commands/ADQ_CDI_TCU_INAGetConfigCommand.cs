@@ -2,7 +2,7 @@
  * Reads the averaging mode and the shunt and bus conversion times of one INA chip on the
  * ADQ_CDI_TCU card and copies them into the configuration model passed to the base constructor, so
  * anything bound to that model shows the chip's current settings. CanExecute allows this only
- * while the main model is in the Viewing state.
+ * while the main model is in the Idle state.
  */
 namespace I2CBoardApplication.Commands
 {
@@ -33,11 +33,11 @@ namespace I2CBoardApplication.Commands
 
         #region Methods
         /// <summary>
-        /// This returns true only in the Viewing state, and Execute does not check the state again.
+        /// This returns true only in the Idle state, and Execute does not check the state again.
         /// </summary>
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Viewing;
+            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
