@@ -1,4 +1,6 @@
 using PELRERIO.Cards;
+using PELRERIO.Utilities;
+using System;
 using static PELRERIO.Cards.ADQ_LB_UCM;
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
@@ -29,15 +31,22 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            int _int = System.Convert.ToInt32((string)parameter, 16);
-            ChannelLB relays = (ChannelLB)0;
-            for (int i = 0; i <= 7; i++)
+            try
             {
-                relays |= ((_int & (1 << i)) == 0 ? ((ChannelLB)0) : ((ChannelLB)((byte)(1 << i))));
+                int _int = System.Convert.ToInt32((string)parameter, 16);
+                ChannelLB relays = (ChannelLB)0;
+                for (int i = 0; i <= 7; i++)
+                {
+                    relays |= ((_int & (1 << i)) == 0 ? ((ChannelLB)0) : ((ChannelLB)((byte)(1 << i))));
+                }
+                loadBoxDevice.SetRefRelay(module, ChannelLB.All, RelayValue.Off);
+                loadBoxDevice.SetRefRelay(module, relays, RelayValue.On);
+                moduleModel.RefRelays = relays;
             }
-            loadBoxDevice.SetRefRelay(module, ChannelLB.All, RelayValue.Off);
-            loadBoxDevice.SetRefRelay(module, relays, RelayValue.On);
-            moduleModel.RefRelays = relays;
+            catch (Exception exception)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(exception));
+            }
         }
     }
 }
