@@ -1,7 +1,7 @@
 /*
  * Writes the averaging mode and the shunt and bus conversion times held in the configuration model
  * to one INA chip on the ADQ_CDI_TCU card, which is the reverse of the get command. It is enabled
- * only while the main model is in the Viewing state.
+ * only while the main model is in the Idle state.
  */
 namespace I2CBoardApplication.Commands
 {
@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands
         #region Methods
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Viewing;
+            return mainModel.CurrentState == PELRERIO.WPF_Components.Models.MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
