@@ -28,14 +28,22 @@ namespace I2CBoardApplication.Commands
 
         public override void Execute(object parameter)
         {
-            aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert0, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
-            aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert2, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
+            try
+            {
+                aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert0, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
+                aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert1, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
+                aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert2, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
+                aDQ_CDI_BB_Rev2.SetTemperatureAlert(MCP960X.Alerts.Alert3, false, -255, 0, MCP960X.TemperatureDirection.Falling, true);
 
-            mCP960XModel.Mcp960XAlert0Model.StrButtonContent = "set alert";
-            mCP960XModel.Mcp960XAlert1Model.StrButtonContent = "set alert";
-            mCP960XModel.Mcp960XAlert2Model.StrButtonContent = "set alert";
-            mCP960XModel.Mcp960XAlert3Model.StrButtonContent = "set alert";
-
+                mCP960XModel.Mcp960XAlert0Model.StrButtonContent = "set alert";
+                mCP960XModel.Mcp960XAlert1Model.StrButtonContent = "set alert";
+                mCP960XModel.Mcp960XAlert2Model.StrButtonContent = "set alert";
+                mCP960XModel.Mcp960XAlert3Model.StrButtonContent = "set alert";
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(PELRERIO.Utilities.ExceptionToString.Message(ex));
+            }
         }
     }
 }
