@@ -2,7 +2,7 @@
  * Reads the averaging mode and the shunt and bus conversion times that the card holds for one
  * channel. These values go into the configuration model handed to the base class, where the view
  * picks them up. The channel number is fixed when the command is built. The command is enabled
- * only while the main model is Initialized, and any exception from the card call or the model
+ * only while the main model is Idle, and any exception from the card call or the model
  * updates becomes a message on the main model instead of propagating.
  */
 using PELRERIO.Cards;
