@@ -35,6 +35,10 @@ namespace I2CBoardsA.Tests
             lb.SetCustomPort(2, ChannelCustom.C0 | ChannelCustom.C9, RelayValue.On);
             lb.GetCustomPort(2, out ChannelCustom custom);
             Assert.Equal(ChannelCustom.C0 | ChannelCustom.C9, custom);
+            lb.SetCustomPort(1, ChannelCustom.C8, RelayValue.On);   // slot 1's load C0, as SetLoadRelay drives it
+            lb.GetLoadRelay(1, out load1);
+            lb.GetCustomPort(1, out custom);
+            Assert.Equal((ChannelLB.C0 | ChannelLB.C1, ChannelCustom.C8 | ChannelCustom.C9 | ChannelCustom.C0 | ChannelCustom.C7), (load1, custom));
             Assert.Throws<ArgumentException>(() => lb.GetRefRelay(5, out _));
 
             lb.GetID(0, out double[] r0, out double[] p0);

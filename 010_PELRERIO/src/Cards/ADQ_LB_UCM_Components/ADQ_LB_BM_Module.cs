@@ -361,8 +361,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 			bitsPortRef = (ADQ_LB_UCM.ChannelLB)bitsRef;
 
 			byte bitsLoad = 0;
-			// The load half uses the same pin orders as the reference half. GetLoadRelay and
-			// SetLoadRelay use different orders for the same load port.
+			// The load half uses the pin orders of GetLoadRelay, the inverse of SetLoadRelay's.
 			aDQ_UCM_X_B.GetPorts(
 				out var valuePortA_2,
 				out var valuePortB_2,
@@ -372,65 +371,86 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 			switch (portLoad)
 			{
 				case Port.Zero:
-					bitsLoad = valuePortA_2;
+					bitsLoad = bitsLoad.SetBit(0, valuePortA_2.GetBit(3));
+					bitsLoad = bitsLoad.SetBit(1, valuePortA_2.GetBit(2));
+					bitsLoad = bitsLoad.SetBit(2, valuePortA_2.GetBit(1));
+					bitsLoad = bitsLoad.SetBit(3, valuePortA_2.GetBit(0));
+					bitsLoad = bitsLoad.SetBit(4, valuePortA_2.GetBit(7));
+					bitsLoad = bitsLoad.SetBit(5, valuePortA_2.GetBit(6));
+					bitsLoad = bitsLoad.SetBit(6, valuePortA_2.GetBit(5));
+					bitsLoad = bitsLoad.SetBit(7, valuePortA_2.GetBit(4));
 					break;
 				case Port.One:
-					bitsLoad = valuePortB_2;
+					bitsLoad = bitsLoad.SetBit(0, valuePortB_2.GetBit(3));
+					bitsLoad = bitsLoad.SetBit(1, valuePortB_2.GetBit(2));
+					bitsLoad = bitsLoad.SetBit(2, valuePortB_2.GetBit(1));
+					bitsLoad = bitsLoad.SetBit(3, valuePortB_2.GetBit(0));
+					bitsLoad = bitsLoad.SetBit(4, valuePortB_2.GetBit(7));
+					bitsLoad = bitsLoad.SetBit(5, valuePortB_2.GetBit(6));
+					bitsLoad = bitsLoad.SetBit(6, valuePortB_2.GetBit(5));
+					bitsLoad = bitsLoad.SetBit(7, valuePortB_2.GetBit(4));
 					break;
 				case Port.Two:
 					bitsLoad = bitsLoad.SetBit(
 						0,
-						valuePortC_2.GetBit(0));
-					bitsLoad = bitsLoad.SetBit(
-						1,
-						valuePortC_2.GetBit(1));
-					bitsLoad = bitsLoad.SetBit(
-						2,
-						valuePortC_2.GetBit(2));
-					bitsLoad = bitsLoad.SetBit(
-						3,
 						valuePortC_2.GetBit(3));
 					bitsLoad = bitsLoad.SetBit(
+						1,
+						valuePortC_2.GetBit(2));
+					bitsLoad = bitsLoad.SetBit(
+						2,
+						valuePortC_2.GetBit(1));
+					bitsLoad = bitsLoad.SetBit(
+						3,
+						valuePortC_2.GetBit(0));
+					bitsLoad = bitsLoad.SetBit(
 						4,
-						valuePortC_2.GetBit(7));
+						valuePortC_2.GetBit(4));
 					bitsLoad = bitsLoad.SetBit(
 						5,
-						valuePortC_2.GetBit(6));
-					bitsLoad = bitsLoad.SetBit(
-						6,
 						valuePortC_2.GetBit(5));
 					bitsLoad = bitsLoad.SetBit(
+						6,
+						valuePortC_2.GetBit(6));
+					bitsLoad = bitsLoad.SetBit(
 						7,
-						valuePortC_2.GetBit(4));
+						valuePortC_2.GetBit(7));
 					break;
 				case Port.Three:
 					bitsLoad = bitsLoad.SetBit(
 						0,
-						valuePortD_2.GetBit(7));
-					bitsLoad = bitsLoad.SetBit(
-						1,
-						valuePortD_2.GetBit(6));
-					bitsLoad = bitsLoad.SetBit(
-						2,
-						valuePortD_2.GetBit(5));
-					bitsLoad = bitsLoad.SetBit(
-						3,
 						valuePortD_2.GetBit(4));
 					bitsLoad = bitsLoad.SetBit(
+						1,
+						valuePortD_2.GetBit(5));
+					bitsLoad = bitsLoad.SetBit(
+						2,
+						valuePortD_2.GetBit(6));
+					bitsLoad = bitsLoad.SetBit(
+						3,
+						valuePortD_2.GetBit(7));
+					bitsLoad = bitsLoad.SetBit(
 						4,
-						valuePortD_2.GetBit(3));
+						valuePortD_2.GetBit(0));
 					bitsLoad = bitsLoad.SetBit(
 						5,
-						valuePortD_2.GetBit(2));
-					bitsLoad = bitsLoad.SetBit(
-						6,
 						valuePortD_2.GetBit(1));
 					bitsLoad = bitsLoad.SetBit(
+						6,
+						valuePortD_2.GetBit(2));
+					bitsLoad = bitsLoad.SetBit(
 						7,
-						valuePortD_2.GetBit(0));
+						valuePortD_2.GetBit(3));
 					break;
 				case Port.Four:
-					bitsLoad = valuePortE_2;
+					bitsLoad = bitsLoad.SetBit(0, valuePortE_2.GetBit(3));
+					bitsLoad = bitsLoad.SetBit(1, valuePortE_2.GetBit(2));
+					bitsLoad = bitsLoad.SetBit(2, valuePortE_2.GetBit(1));
+					bitsLoad = bitsLoad.SetBit(3, valuePortE_2.GetBit(0));
+					bitsLoad = bitsLoad.SetBit(4, valuePortE_2.GetBit(7));
+					bitsLoad = bitsLoad.SetBit(5, valuePortE_2.GetBit(6));
+					bitsLoad = bitsLoad.SetBit(6, valuePortE_2.GetBit(5));
+					bitsLoad = bitsLoad.SetBit(7, valuePortE_2.GetBit(4));
 					break;
 			}
 
@@ -541,7 +561,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 						valuePortA2,
 						new byte[]
 						{
-							0, 1, 2, 3, 4, 5, 6, 7
+							3, 2, 1, 0, 7, 6, 5, 4
 						},
 						relayOn);
 					break;
@@ -551,7 +571,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 						valuePortB2,
 						new byte[]
 						{
-							0, 1, 2, 3, 4, 5, 6, 7
+							3, 2, 1, 0, 7, 6, 5, 4
 						},
 						relayOn);
 					break;
@@ -561,7 +581,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 						valuePortC2,
 						new byte[]
 						{
-							0, 1, 2, 3, 7, 6, 5, 4
+							3, 2, 1, 0, 4, 5, 6, 7
 						},
 						relayOn);
 					break;
@@ -571,7 +591,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 						valuePortD2,
 						new byte[]
 						{
-							7, 6, 5, 4, 3, 2, 1, 0
+							4, 5, 6, 7, 0, 1, 2, 3
 						},
 						relayOn);
 					break;
@@ -581,7 +601,7 @@ namespace PELRERIO.Cards.ADQ_LB_UCM_Components
 						valuePortE2,
 						new byte[]
 						{
-							0, 1, 2, 3, 4, 5, 6, 7
+							3, 2, 1, 0, 7, 6, 5, 4
 						},
 						relayOn);
 					break;
