@@ -59,6 +59,10 @@ namespace I2CBoardsB.Tests
             pb.Reset();
             pb.GetRelays(out relays);
             Assert.Equal(ADQ_SCU_PB_50_Rev2.RelayPB.None, relays);
+            pb.SetRelays(ADQ_SCU_PB_50_Rev2.RelayPB.RUSink0, Mode.On);
+            pb.SetRelays(ADQ_SCU_PB_50_Rev2.RelayPB.All, Mode.Off);
+            pb.GetRelays(out relays);
+            Assert.Equal(ADQ_SCU_PB_50_Rev2.RelayPB.None, relays);
         }
 
         [Fact]

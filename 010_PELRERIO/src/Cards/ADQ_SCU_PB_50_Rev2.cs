@@ -79,7 +79,7 @@ namespace PELRERIO.Cards
             RUSink1 = 0x200,
 
             [Description("All")]
-            All = RUAux2 | RUAux3 | RUAux4 | RUAux5 | RUSense0 | RUSense1 | RUMain0 | RUMain1 | RUSink1
+            All = RUAux2 | RUAux3 | RUAux4 | RUAux5 | RUSense0 | RUSense1 | RUMain0 | RUMain1 | RUSink0 | RUSink1
         }
 
        /// <summary>
