@@ -8,6 +8,7 @@
 using PELRERIO.Cards;
 using PELRERIO.Cards.ADQ_CDI_TCU_Components;
 using PELRERIO.Cards.Constants.Structures;
+using PELRERIO.Circuits.Chips.PCA9698;
 using System;
 using System.Linq;
 using Xunit;
@@ -44,6 +45,10 @@ namespace I2CBoardsB.Tests
             tcu.GetMultiplexerChannel(MultiplexerChip.Chip_1_U9, out int u9);
             Assert.Equal((6, 5), (u3, u9));
             Assert.Equal(0x1E, Out("/71.2/77.0", 0x20, 3));
+            var path = tcu.I2CPath;
+            path.RemoveLast();   // down to the TCU's own switch 0x77
+            new GALLETEC_CDI_TCU(Bus.Module, 0x77, tcu.BoardInformation, path).SetFortyBitChipPort(GALLETEC_CDI_TCU.FortyBitChip.Chip_1_U1, PCA9698.Port.Two, 0x5A);
+            Assert.Equal(0x5A, Out("/71.2/77.0", 0x23, 2));
             tcu.Reset();
             Assert.Equal(new byte[5], Enumerable.Range(0, 5).Select(p => Out("/71.2/77.0", 0x23, (uint)p)));
         }

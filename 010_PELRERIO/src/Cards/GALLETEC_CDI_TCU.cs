@@ -168,8 +168,8 @@ namespace PELRERIO.Cards
         /// <param name="i2CPath"></param>
         public GALLETEC_CDI_TCU(II2CModule i2CModule, byte i2CAddressMuxer, List<ItemHeader> data, I2CPath i2CPath = null)
         {
-            // IC2Path
-            this.I2CPath = i2CPath;
+            // IC2Path, a new path on the same module without one
+            this.I2CPath = i2CPath ?? new I2CPath(i2CModule);
 
             // Data wich contains InfoData and IDData as byte
             this.data = data;
@@ -198,7 +198,9 @@ namespace PELRERIO.Cards
             // Create path
             this.pathCommon = new I2CPath(this.i2CModule);
             this.pathCommon.InsertLast(i2CAddressMuxer, 0x01, 0);
-            this.pathCommon.InsertFront(i2CPath);
+            this.pathCommon.InsertFront(this.I2CPath);
+            // From here on I2CPath runs through the card's muxer to its chips
+            this.I2CPath = this.pathCommon;
 
             // EEPROM access
             this.eeprom = new Eeprom(this.i2CModule, 0x50, this.pathCommon);
