@@ -6,12 +6,14 @@
  * EEPROM and an XML file.
  */
 using PELRERIO.Cards;
+using PELRERIO.Cards.ADQ_SCU_Components;
 using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Circuits.Chips.LM75A;
 using PELRERIO.Circuits.Chips.MAX9723;
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 using static PELRERIO.Cards.ADQ_SCU_BB;
 using static PELRERIO.Cards.Constants.GlobalEnums;
@@ -64,6 +66,9 @@ namespace I2CBoardsB.Tests
             scu.SetAnalogOutputSeDiff(AOChannel.Ch02, SeDiff.Differential);
             scu.SetAnalogOutputCommonMode(AOChannel.Ch02, CommonMode.On);
             scu.SetAnalogOutputToAnalogInput(AOChannel.Ch07, RelayValue.On);
+            ((ScuAnalogOutput)typeof(ADQ_SCU_BB).GetField("scuAnalogOutput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scu)).SetAIGndToAOGndConnection(RelayValue.On);
+            scu.GetAOtoAIGNDRelay(out RelayValue gnd);
+            Assert.Equal(RelayValue.On, gnd);
             scu.GetAnalogOutputEnable(out Enable[] enables);
             scu.GetAnalogOutputGain(out AOGain[] gains);
             scu.GetAnalogOutputMute(out Mute[] mutes);

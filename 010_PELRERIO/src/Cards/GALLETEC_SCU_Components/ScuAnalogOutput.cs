@@ -257,7 +257,9 @@ namespace PELRERIO.Cards.ADQ_SCU_Components
             EnterSCU();
 
             byte bits;
-            pCA9698AoMuteSingleOrDiffVccOrAOGainOrAOToAI.GetPort(PCA9698.Port.Four, out bits);
+            // Bit 2 of port Four of the headphone relay chip, as ScuHeadphoneRelay.SetAOtoAIGNDRelay
+            PCA9698 pCA9698AOtoAIGND = new PCA9698(I2CModule, 41);
+            pCA9698AOtoAIGND.GetPort(PCA9698.Port.Four, out bits);
 
             if (value == GlobalEnums.RelayValue.Off)
             {
@@ -268,7 +270,7 @@ namespace PELRERIO.Cards.ADQ_SCU_Components
                 bits = BitOperations.SetBit(bits, 2, true);
             }
 
-            pCA9698AoMuteSingleOrDiffVccOrAOGainOrAOToAI.SetPort(PCA9698.Port.Four, bits);
+            pCA9698AOtoAIGND.SetPort(PCA9698.Port.Four, bits);
 
             LeaveSCU();
         }
