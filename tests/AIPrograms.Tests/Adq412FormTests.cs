@@ -88,6 +88,28 @@ namespace AIPrograms.Tests
         }
 
         [Fact]
+        public void RangeCheck_ReadsTheHardwareChannelOfEachFramePosition()
+        {
+            RunOnUiThread(form =>
+            {
+                var module = (AIReadContinuous.CYNOTEC.AnalogInputModule)typeof(FormMain)
+                    .GetField("_selectedAiModule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                var start = Find<Button>(form, "btnStartStop");
+                Find<ListView>(form, "lvChannelList").Items["Channel 0"].Checked = false;   // channel 1 alone, at frame position 0
+                module.SetRange(0, 1);
+                module.SetRange(1, 0);
+
+                start.PerformClick();
+                bool measured = Pump(() => module.ValueRangeDown[1] != 0, 3000);
+                start.PerformClick();
+                Assert.True(Pump(() => start.Text == "Start", 3000), "stop ends the acquisition");
+
+                Assert.True(measured, "channel 1's 15 mA is averaged for its range check");
+                Assert.Equal(0, module.ValueRangeDown[0]);
+            });
+        }
+
+        [Fact]
         public void Autorange_SwitchesBothChannelsToThe25mARangeForSmallCurrents()
         {
             RunOnUiThread(form =>

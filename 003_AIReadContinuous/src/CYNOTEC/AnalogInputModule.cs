@@ -481,7 +481,9 @@ namespace AIReadContinuous.CYNOTEC
 				// Chech range to auto-switch
 				if(ModelName.Equals("ADQ-412"))
 				{
-					GetRange(channel, out var rangeIndex);
+					// The frame position names the channel setting; the hardware channel is its index
+					var hardwareChannel = GetChannelSetting(channel).ChannelIndex;
+					GetRange(hardwareChannel, out var rangeIndex);
 					if(rangeIndex == 0)
 					{
 						var j = channel;
@@ -510,7 +512,7 @@ namespace AIReadContinuous.CYNOTEC
 							j = j + FrameLength;
 						}
 						double ratio = (Double)((valueSum * 1000.0) / pointsForAverage);
-						ValueRangeDown[channel] = ratio;
+						ValueRangeDown[hardwareChannel] = ratio;
 					}
 				}
 			}
