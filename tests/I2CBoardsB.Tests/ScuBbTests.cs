@@ -52,6 +52,7 @@ namespace I2CBoardsB.Tests
             Assert.Equal(0.004004 * 49.26 * Math.Pow(10, 12.0 / 20), overall[30], 6);
             scu.GetAIOverallGain(Attenuation.Low, AIGain.Low, Gain.G0Dot0dB, out double g);
             Assert.Equal(4.0, g, 6);
+            Assert.Equal(2.0, LinearValue(DecibelValue(Gain.G6Dot0dB)), 2);   // 6 dB: voltage times 2
             scu.Reset();
         }
 

@@ -744,7 +744,7 @@ namespace PELRERIO.Cards
         /// <returns></returns>
         public static double LinearValue(double decibelValue)
         {
-            return Math.Pow(10.0, decibelValue / 10);
+            return Math.Pow(10.0, decibelValue / 20);
         }
 
         /// <summary>
