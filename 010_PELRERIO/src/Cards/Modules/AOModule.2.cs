@@ -287,7 +287,7 @@ namespace PELRERIO.Cards.Modules
                                           false, 
                                           numValuesNotify, 
                                           out _, 
-                                          null, 
+                                          delWcbFunc, 
                                           IntPtr.Zero);
 
             if (ret != 0)
