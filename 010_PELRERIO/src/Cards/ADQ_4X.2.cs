@@ -289,7 +289,7 @@ namespace PELRERIO.Cards
                 byte port1;
                 this.pCA9698.GetPort(PCA9698.Port.One, out port1);
 
-                if(value == GlobalEnums.RelayValue.Off)
+                if(value == GlobalEnums.RelayValue.On)
                 {
                     port1 &= unchecked((byte)~0x01);
                 }
@@ -559,9 +559,17 @@ namespace PELRERIO.Cards
 
         public void GetTemperature(out double temperature)
         {
-            this.pathCommon.Enter();
-            this.temp.GetTemperature(out temperature);
-            this.pathCommon.Leave();
+            try
+            {
+                this.i2CModule.Acquire();
+                this.pathCommon.Enter();
+                this.temp.GetTemperature(out temperature);
+                this.pathCommon.Leave();
+            }
+            finally
+            {
+                this.i2CModule.Release();
+            }
         }
 
         public void ReadEeprom(ushort address, uint bytesToRead, out byte[] values)
@@ -690,22 +698,27 @@ namespace PELRERIO.Cards
             {
                 case GlobalEnums.CalibrationId.FACTORY:
                     d.Data.factoryCalibrationData = arrCalData;
+                    this._FactoryArrCalData = arrCalData;
                     d.Data.dateFactory = DateTime.Today.ToString("yyyyMMdd");
                     break;
                 case GlobalEnums.CalibrationId.USER_1:
                     d.Data.user1CalibrationData = arrCalData;
+                    this._User1ArrCalData = arrCalData;
                     d.Data.dateUser1 = DateTime.Today.ToString("yyyyMMdd");
                     break;
                 case GlobalEnums.CalibrationId.USER_2:
                     d.Data.user2CalibrationData = arrCalData;
+                    this._User2ArrCalData = arrCalData;
                     d.Data.dateUser2 = DateTime.Today.ToString("yyyyMMdd");
                     break;
                 case GlobalEnums.CalibrationId.USER_3:
                     d.Data.user3CalibrationData = arrCalData;
+                    this._User3ArrCalData = arrCalData;
                     d.Data.dateUser3 = DateTime.Today.ToString("yyyyMMdd");
                     break;
                 case GlobalEnums.CalibrationId.USER_4:
                     d.Data.user4CalibrationData = arrCalData;
+                    this._User4ArrCalData = arrCalData;
                     d.Data.dateUser4 = DateTime.Today.ToString("yyyyMMdd");
                     break;
             }
