@@ -48,7 +48,7 @@ namespace PELRERIO.Cards
             [Description("Relay 7")]
             Relay7 = 0x80000000,
             [Description("All relays")]
-            All = 0x0F000000
+            All = 0xFF000000
         }
 
         #endregion
