@@ -112,6 +112,12 @@ namespace I2CBoardsB.Tests
             Assert.Equal((INA226.AveragingMode.A4, INA226.ConversionTime.CT204MicroSec, INA226.AlertFunction.SUL), (avg, ct, alert));
             Assert.Equal(10, limit, 2);
             Assert.Equal(0x40, Bus.Peek("/71.3/76.0", 0x47, 6)[0]);   // SUL on the voltage INA of U5
+
+            // a limit at the voltage U3 measures lands on the count its voltage INA reads there
+            pb.GetMeasurement(ADQ_SCU_PB_50_Rev2.RelayPB.RUAux3, out double voltage, out _, CalibrationId.NONE);
+            Assert.Equal(5.0, voltage, 2);
+            pb.SetVoltageMeasurementConfig(ADQ_SCU_PB_50_Rev2.RelayPB.RUAux3, INA226.AveragingMode.A4, INA226.ConversionTime.CT204MicroSec, INA226.AlertFunction.SOL, 5.0);
+            Assert.Equal(new byte[] { 0x14, 0xB2 }, Bus.Peek("/71.3/76.0", 0x43, 7, 2));   // 5298: the 13.245 mV the INA reads, in 2.5 uV
         }
     }
 }

@@ -463,7 +463,7 @@ namespace PELRERIO.Cards
                 inaVoltage.GetConfig(out alertFunction, out config);
 
                 //Calculate trigger level
-                limit = (double)(config * 2.5E-6 / voltageFactor);
+                limit = (double)(voltageHardwareCorrectionFactor * config * 2.5E-6 / voltageFactor);
 
                 //Leave the path
                 pathBoard.Leave();
@@ -496,7 +496,7 @@ namespace PELRERIO.Cards
 
                 inaVoltage.SetConfig(averagingMode, conversionTime, INA226.ConversionTime.CT140MicroSec);
 
-                short config = (short)(limit * voltageFactor / 2.5E-6);
+                short config = (short)(limit / voltageHardwareCorrectionFactor * voltageFactor / 2.5E-6);
                 inaVoltage.SetConfig(alertFunction, config);
 
                 //Leave the path

@@ -464,10 +464,10 @@ namespace PELRERIO.Cards {
 
                 iinaVoltage.GetConfig(out alertFunction, out short temp);
 
-                // The limit uses only 0.0000025 and voltageFactor; the hardware correction factor
-                // and calibration applied in GetMeasurement are not part of it. Example on a 20 V
-                // board: register 8000 gives 8000 * 0.0000025 / 0.004 = 5 V.
-                limit = temp * 0.0000025 / voltageFactor;
+                // The limit takes the hardware correction factor as GetMeasurement does, but not
+                // the calibration. Example on a 20 V board: register 8000 gives 1.51 * 8000 *
+                // 0.0000025 / 0.004 = 7.55 V.
+                limit = voltageHardwareCorrectionFactor * temp * 0.0000025 / voltageFactor;
 
                 pathBoard.Leave();
             }
@@ -495,9 +495,9 @@ namespace PELRERIO.Cards {
                 INAFromRelay(relay, out iinaVoltage, out inaCurrent);
                 iinaVoltage.SetConfig(averagingMode, conversionTime, INA226.ConversionTime.CT140MicroSec);
 
-                // Inverse of GetVoltageMeasurementConfig's scaling: 5 V on a 40 V board gives 5 *
-                // 0.002 / 0.0000025 = 4000 counts, and the cast drops any fraction.
-                short alertTemp = (short)(limit * voltageFactor / 0.0000025);
+                // Inverse of GetVoltageMeasurementConfig's scaling: 5 V on a 40 V board gives 5 /
+                // 1.51 * 0.002 / 0.0000025 = 2649.007 counts, and the cast drops the fraction.
+                short alertTemp = (short)(limit / voltageHardwareCorrectionFactor * voltageFactor / 0.0000025);
                 iinaVoltage.SetConfig(alertFunction, alertTemp);
 
                 pathBoard.Leave();
@@ -719,9 +719,8 @@ namespace PELRERIO.Cards {
 
         /// <summary>
         /// Defaults that the constructor overwrites in every branch of its version switch.
-        /// voltageFactor and voltageHardwareCorrectionFactor scale voltage readings, and
-        /// voltageFactor alone scales voltage limits; currentRange maps the current chip's count
-        /// range.
+        /// voltageFactor and voltageHardwareCorrectionFactor scale voltage readings and voltage
+        /// limits; currentRange maps the current chip's count range.
         /// </summary>
         private double voltageFactor = 0.004;
         private double voltageHardwareCorrectionFactor = 1.51;
