@@ -157,6 +157,7 @@ namespace I2CBoardsB.Tests
             string xml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "adq300cal.xml");
             fromEeprom.Serialize(xml);
             var fromXml = new ADQ_SCU_UserAdq300CalDatas(xml);
+            fromXml.Serialize(xml);   // the file read is closed again, so it can be saved over
             scu.WriteCalibrationDataToAdq300(CalibrationId.USER_2, fromXml, 5);
 
             var again = new ADQ_SCU_UserAdq300CalDatas();

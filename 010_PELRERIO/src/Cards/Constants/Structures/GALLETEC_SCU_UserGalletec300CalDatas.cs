@@ -26,11 +26,14 @@ namespace PELRERIO.Cards.Constants.Structures
         public StructADQ_SCU_UserAdq300CalDatas Data;
 
         public ADQ_SCU_UserAdq300CalDatas(string xmlFileName)
+            : this()
         {
-            XmlReader reader = XmlReader.Create(xmlFileName);
-            XmlSerializer xs = new XmlSerializer(typeof(ADQ_SCU_UserAdq300CalDatas));
-            ADQ_SCU_UserAdq300CalDatas temp = (ADQ_SCU_UserAdq300CalDatas)xs.Deserialize(reader);
-            Data = temp.Data;
+            using (XmlReader reader = XmlReader.Create(xmlFileName))
+            {
+                XmlSerializer xs = new XmlSerializer(typeof(ADQ_SCU_UserAdq300CalDatas));
+                ADQ_SCU_UserAdq300CalDatas temp = (ADQ_SCU_UserAdq300CalDatas)xs.Deserialize(reader);
+                Data = temp.Data;
+            }
         }
 
         public ADQ_SCU_UserAdq300CalDatas()
