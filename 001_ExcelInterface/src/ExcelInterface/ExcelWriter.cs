@@ -19,8 +19,8 @@ namespace ExcelInterface
         Excel.Range _range;
 
         /// <summary>
-        /// Null after the parameterless constructor, which sets no workbook or sheet, and Save then
-        /// writes nothing.
+        /// Null after the parameterless constructor, which creates a workbook but names no file, and
+        /// Save then writes nothing.
         /// </summary>
         string _pathAndFileName;
 
@@ -32,6 +32,9 @@ namespace ExcelInterface
             {
                 throw new Exception("execl sheet could not be created !");
             }
+
+            _wb = _execlApp.Workbooks.Add(Excel.XlWBATemplate.xlWBATWorksheet);
+            _ws = _wb.Worksheets[1];
         }
 
         public ExcelWriter(string pathAndFileName, string sheetName = "Data")
