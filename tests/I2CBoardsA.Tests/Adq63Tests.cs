@@ -50,6 +50,10 @@ namespace I2CBoardsA.Tests
             Assert.Equal(new[] { FUNCTION.AdqLink, FUNCTION.AdqLink, FUNCTION.AdqLink }, Functions(Adq("A1530001")));
             Assert.Equal(0, Latch153 & 0x7E);
 
+            // the box's boards were removed; the I2C module, searched again, still lists its own once
+            Bus.Factory.SearchI2CBoards(Bus.Module);
+            Assert.Single(Bus.Factory.ADQ_63s, b => b.FactorySignature.StringSerialNumber == "AD630001");
+
             ADQ_63_153 adq63 = Adq("AD630001");
 
             adq63.Activate(new[] { FUNCTION.I2C, FUNCTION.AdqLink, FUNCTION.I2CWithPullup });
