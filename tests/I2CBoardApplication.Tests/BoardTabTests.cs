@@ -12,6 +12,7 @@ using I2CBoardApplication.Models;
 using I2CBoardApplication.ViewModels;
 using PELRERIO.Cards;
 using PELRERIO.Cards.Constants;
+using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Modules;
 using PELRERIO.Cards.Modules.USB_Modules;
 using System;
@@ -36,9 +37,9 @@ namespace I2CBoardApplication.Tests
         internal static readonly ADQ_SCU_BB ScuBb;
         internal static readonly ADQ_SCU_BB_AIViewModel ScuBbAi, ScuBbAiShown;
         internal static readonly ADQ_CDI_BB_Rev2 CdiBb;
-        internal static readonly PowerModel CdiPower, CdiPowerShown;
+        internal static readonly PowerModel CdiPower, CdiPowerShown, CdiPowerShownUser1;
         internal static readonly CDI_Rev2_Power_SetRangeCommand CdiSetRange;
-        internal static readonly CDI_Rev2_Power_GetSingleValueINACommand CdiGetPower;
+        internal static readonly CDI_Rev2_Power_GetSingleValueINACommand CdiGetPower, CdiGetPowerUser1;
         internal static readonly ADQ_CDI_AB CdiAb;
         internal static readonly ADQ_CDI_AB_ViewModel CdiAbTab;
 
@@ -71,6 +72,8 @@ namespace I2CBoardApplication.Tests
             CdiSetRange = new CDI_Rev2_Power_SetRangeCommand(null, CdiPower, CdiBb);
             CdiPowerShown = new PowerModel("Power");
             CdiGetPower = new CDI_Rev2_Power_GetSingleValueINACommand(null, CdiPowerShown, CdiBb, GlobalEnums.CalibrationId.FACTORY);
+            CdiPowerShownUser1 = new PowerModel("Power");
+            CdiGetPowerUser1 = new CDI_Rev2_Power_GetSingleValueINACommand(null, CdiPowerShownUser1, CdiBb, GlobalEnums.CalibrationId.USER_1);
             CdiAb = ADQ_Factory.Factory.ADQ_CDI_ABs.Single();
             CdiAbTab = new ADQ_CDI_AB_ViewModel(null, CdiAb);
         }
@@ -146,6 +149,13 @@ namespace I2CBoardApplication.Tests
             // 12 V supply, 10 mV on the 4 mOhm shunt in the 10 A range (as the board's own read gives)
             Assert.Equal("12.0000", Tabs.CdiPowerShown.VoltageValue);
             Assert.Equal("2.5000", Tabs.CdiPowerShown.CurrentValue);
+
+            // a command made for the user 1 calibration reads with it: its power voltage curve doubles
+            var user = new ADQ_CDI_2_5().ADQCDI25;
+            user.powerVoltage = new ADQ_Calibration_MXT(2, 0);
+            Tabs.CdiBb.SetCalibration(user, GlobalEnums.CalibrationId.USER_1);
+            Tabs.CdiGetPowerUser1.Execute(null);
+            Assert.Equal("24.0000", Tabs.CdiPowerShownUser1.VoltageValue);
         }
 
         [Theory]

@@ -260,15 +260,15 @@ namespace I2CBoardApplication.Commands
             try
             {
                 aDQ_CDI_BB_Rev2.SetPolarityOverTemperatureShutdown(lM75AModel.Polarity);
-                // The model keeps the hysteresis as a distance below the threshold, so the
-                // absolute hysteresis point passed on is their difference. With an
-                // over-temperature of 80 and a hysteresis of 5, the board receives 80 and 75.
+                // The model keeps the absolute hysteresis point, as the get command reads it, and
+                // the board takes a distance below the threshold, so their difference is passed on.
+                // With an over-temperature of 80 and a hysteresis of 75, the board receives 80 and 5.
                 aDQ_CDI_BB_Rev2.SetOverTemperatureAndHysteresis(lM75AModel.OverTemperature, lM75AModel.OverTemperature - lM75AModel.HysteresisTemperature, out double tSet, out double tHyst);
                 
 
                 // The model is refreshed from tSet and tHyst rather than from the entered values,
-                // so it shows what the board accepted. If the board returned 80 and 75.5, the
-                // model would show 80 and a hysteresis of 4.5.
+                // so it shows what the board accepted. If the board returned 80 and a distance of
+                // 4.5, the model would show 80 and a hysteresis of 75.5.
                 lM75AModel.HysteresisTemperature = tSet - tHyst;
                 lM75AModel.OverTemperature = tSet;
             }
@@ -402,8 +402,8 @@ namespace I2CBoardApplication.Commands
             {
               
 
-                aDQ_CDI_BB_Rev2.GetPowerVoltage(out double voltage, GlobalEnums.CalibrationId.FACTORY);
-                aDQ_CDI_BB_Rev2.GetPowerCurrent(out double current, out currentRange, GlobalEnums.CalibrationId.FACTORY);
+                aDQ_CDI_BB_Rev2.GetPowerVoltage(out double voltage, calibrationId);
+                aDQ_CDI_BB_Rev2.GetPowerCurrent(out double current, out currentRange, calibrationId);
 
 
                 // Overflow is reported only for this one combination: the model's range is 8 mA
