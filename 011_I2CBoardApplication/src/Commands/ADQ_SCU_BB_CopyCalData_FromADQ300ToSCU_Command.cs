@@ -59,8 +59,12 @@ namespace I2CBoardApplication.Commands
                     device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_2, adq300BbUserAdq300CalDatas);
                     device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_3, adq300BbUserAdq300CalDatas);
                     device.WriteCalibrationDataToEEPROM(GlobalEnums.CalibrationId.USER_4, adq300BbUserAdq300CalDatas);
+                    mainModel.AddInfo("Calibration data has been written from the ADQ-300 card to the EEProm of the SCU !\n");
                 }
-                mainModel.AddInfo("Calibration data has been written from the ADQ-300 card to the EEProm of the SCU !\n");
+                else
+                {
+                    mainModel.AddInfo("Could not write from ADQ-300 card to SCU Eeprom: I2CModule of ADQ-SCU-BB is not a ADQ-300 card");
+                }
             }
             catch (Exception ex)
             {
