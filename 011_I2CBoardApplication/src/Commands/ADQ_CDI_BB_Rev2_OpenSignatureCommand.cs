@@ -1,7 +1,7 @@
 /*
  * Shows the board's factory signature in a modal pop-up. The board information is wrapped in a
  * signature model with a fixed header, handed to a view model and set as the content of a new
- * pop-up window. The command is enabled only while the main model reports Ready.
+ * pop-up window. The command is enabled only while the main model is in the Idle state.
  */
 using PELRERIO.Cards;
 using PELRERIO.WPF_Components.Commands;

@@ -1,6 +1,6 @@
 /*
  * Reads the analog output enable states from the ADQ SCU BB board and stores them in the AO model.
- * It takes no input from the model, yet it is gated to main state NONE like the write commands.
+ * It takes no input from the model, yet it is gated to the Idle state like the write commands.
  * Board errors are logged as text instead of being thrown.
  */
 using System;
