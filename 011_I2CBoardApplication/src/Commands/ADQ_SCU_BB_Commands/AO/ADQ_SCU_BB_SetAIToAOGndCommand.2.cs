@@ -22,7 +22,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_BB_Commands.AO
 
 		public override bool CanExecute(object parameter)
 		{
-			return mainModel.CurrentState == MainModel.State.Ready;
+			return mainModel.CurrentState == MainModel.State.Idle;
 		}
 
 		public override void Execute(object parameter)
