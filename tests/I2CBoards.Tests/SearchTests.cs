@@ -154,6 +154,7 @@ namespace I2CBoards.Tests
             var counter = new IDCounter();
             counter.Counter.id = 7;
             eeprom.SaveData(new List<ItemHeader> { Signatures.Signature("ADQ-TEST", 1, 2, "X1"), counter });
+            eeprom.SaveData(new List<ItemHeader>());   // nothing to append: the chain stays closed
 
             eeprom.LoadUserData(out List<ItemHeader> items);
             Assert.Equal("ADQ-TEST", Assert.IsType<FactorySignature>(items[0]).Signature.StringProductFamily);

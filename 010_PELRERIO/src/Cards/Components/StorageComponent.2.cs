@@ -42,6 +42,8 @@ namespace PELRERIO.Cards.Components
                 throw new ArgumentNullException(nameof(storage));
             if (data == null)
                 throw new ArgumentNullException(nameof(data));
+            if (data.Count == 0)
+                return;
 
             uint ActSaveAddress = StartAddress;
             uint LastAddress = StartAddress;
