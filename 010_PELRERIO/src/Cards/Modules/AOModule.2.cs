@@ -14,6 +14,9 @@ namespace PELRERIO.Cards.Modules
 
         public ADQDIModuleInfo AnalogModuleInfo;
 
+        // Keeps the callback passed to a continuous write reachable while the driver may call it.
+        private adqWriteContinuousCallback continuousCallback;
+
         /// <param name="digitalMax">Digital Output, normally UInt16 resolution</param>
         internal AOModule(ADQBoard board, uint moduleIndex, ANALOG_RANGE range = ANALOG_RANGE.PLUSMINUS_10V24, uint digitalMax = 65535)
             : base(board, moduleIndex)
@@ -40,6 +43,7 @@ namespace PELRERIO.Cards.Modules
 
         public new void WriteContinuousStart(uint[] values, uint numValues, uint notifyAfterValues, out uint numValuesWritten, adqWriteContinuousCallback callback, IntPtr userContext)
         {
+            continuousCallback = callback;
             try
             {
                 base.WriteContinuousStart(values, numValues, notifyAfterValues, out numValuesWritten, callback, userContext);
@@ -279,6 +283,7 @@ namespace PELRERIO.Cards.Modules
 
             uint ret;
 
+            continuousCallback = delWcbFunc;
             ret = adqWriteContinuousStart(this.BoardIndex, 
                                           this.ModuleIndex, 
                                           (uint)values.Length, 
