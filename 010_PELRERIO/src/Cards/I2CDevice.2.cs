@@ -10,7 +10,7 @@ using PELRERIO.Cards.Constants.Structures;
 using PELRERIO.Cards.Constants;
 using PELRERIO.Devices;
 using ADQ_LB_UCM;
-using PELRERIO.Devices.AdqDriverInternal;
+using static PELRERIO.Devices.AdqDriverInternal;
 using System.Xml.Linq;
 using System.IO;
 

@@ -7,7 +7,7 @@ using PELRERIO.Circuits.Chips.INA226;
 using System;
 using System.Linq;
 using System.Text;
-using PELRERIO.Devices.AdqDriverInternal;
+using static PELRERIO.Devices.AdqDriverInternal;
 using PELRERIO.Devices.Boards;
 
 namespace PELRERIO.Cards
@@ -64,7 +64,7 @@ namespace PELRERIO.Cards
                 module.AnalogSelectCalibration((uint)calId);
                 try
                 {
-                    PELRERIO.Devices.AdqDriverInternal.AdqDriverInternal.adqGetBoardHandle(module.BoardIndex, out IntPtr deviceHandle);
+                    PELRERIO.Devices.AdqDriverInternal.adqGetBoardHandle(module.BoardIndex, out IntPtr deviceHandle);
                     for (int sensor = 0; sensor < 4; sensor++)
                     {
                         for (int channel = 0; channel < 8; channel++)
@@ -110,7 +110,7 @@ namespace PELRERIO.Cards
 
                 try
                 {
-                    PELRERIO.Devices.AdqDriverInternal.AdqDriverInternal.adqGetBoardHandle(module.BoardIndex, out IntPtr deviceHandle);
+                    PELRERIO.Devices.AdqDriverInternal.adqGetBoardHandle(module.BoardIndex, out IntPtr deviceHandle);
                     for (int sensor = 0; sensor < 4; sensor++)
                     {
                         for (int channel = 0; channel < 8; channel++)

@@ -1,6 +1,6 @@
 using System;
 using PELRERIO.Cards.Exceptions;
-using PELRERIO.Devices.AdqDriverInternal;
+using static PELRERIO.Devices.AdqDriverInternal;
 using PELRERIO.Devices.Boards;
 using static PELRERIO.Devices.Boards.AdqDriver;
 

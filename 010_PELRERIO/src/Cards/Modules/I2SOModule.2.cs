@@ -1,5 +1,5 @@
 using System;
-using PELRERIO.Devices.AdqDriverInternal;
+using static PELRERIO.Devices.AdqDriverInternal;
 using PELRERIO.Devices.Boards;
 using static PELRERIO.Devices.Boards.AdqDriver;
 

@@ -1,5 +1,5 @@
 using System;
-using PELRERIO.Devices.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqDriver;
 
 namespace PELRERIO.Cards.Modules.USB_Modules
 {

@@ -1,4 +1,4 @@
-using PELRERIO.Devices.Boards.AdqDriver;
+using static PELRERIO.Devices.Boards.AdqDriver;
 using System.Threading;
 
 namespace PELRERIO.Cards.Modules.USB_Modules
