@@ -32,7 +32,7 @@ namespace PELRERIO.WPF_Components.Commands.AdqOpenExCommands
 
                 foreach (string ip in Cards.ADQ_Factory.Factory.HostNameOrIPAddress)
                 {
-                    if (!configRemoteModel.HostNameOrIPAddress.Contains(new ConfigRemoteModel.StringValue(ip)))
+                    if (!configRemoteModel.HostNameOrIPAddress.Any(v => v.Value == ip))
                     {
                         configRemoteModel.HostNameOrIPAddress.Add(new ConfigRemoteModel.StringValue(ip));
                     }

@@ -37,7 +37,7 @@ namespace PELRERIO.WPF_Components.Commands.AdqOpenExCommands
                 ADQ_Factory factory = ADQ_Factory.Factory;
                 foreach (string ip in factory.HostNameOrIPAddress)
                 {
-                    if (!remoteConfigModel.HostNameOrIPAddress.Contains(new ConfigRemoteModel.StringValue(ip)))
+                    if (!remoteConfigModel.HostNameOrIPAddress.Any(v => v.Value == ip))
                     {
                         remoteConfigModel.HostNameOrIPAddress.Add(new ConfigRemoteModel.StringValue(ip));
                     }
