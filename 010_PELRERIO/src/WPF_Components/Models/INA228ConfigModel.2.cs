@@ -1,5 +1,5 @@
 using PELRERIO.Cards.Constants;
-using PELRERIO.Cards.Constants.GlobalEnums;
+using static PELRERIO.Cards.Constants.GlobalEnums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using PELRERIO.WPF_Components.Constants.Enums;
+using static PELRERIO.WPF_Components.Constants.Enums;
 using System.Windows.Media;
 
 namespace PELRERIO.WPF_Components.Models

@@ -1,5 +1,5 @@
 /*
- * Drives the main window of a card tool. It loads the available modules from the GALLETEC_Factory
+ * Drives the main window of a card tool. It loads the available modules from the ADQ_Factory
  * singleton into MainModel, selects the first one, and builds the about, clear-info, reset and
  * remote-configuration commands. The caller supplies the command that reacts to module selection.
  * Driver errors while listing modules are written to the model's info log instead of being thrown.
@@ -72,7 +72,7 @@ namespace PELRERIO.WPF_Components.ViewModels
         {
             try
             {
-                GALLETEC_Factory factory = GALLETEC_Factory.Factory;
+                ADQ_Factory factory = ADQ_Factory.Factory;
 
                 if (moduleType == typeof(I2CModule))
                 {
@@ -88,7 +88,7 @@ namespace PELRERIO.WPF_Components.ViewModels
                 // FirstOrDefault leaves SelectedModule null when no module exists.
                 MainModel.SelectedModule = MainModel.Modules.FirstOrDefault();
             }
-            catch (GalletecDriverException e)
+            catch (AdqDriverException e)
             {
                 MainModel.AddInfo(e.Message);
             }
