@@ -22,7 +22,7 @@ namespace I2CBoardApplication.Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
 
         public override void Execute(object parameter)
@@ -39,11 +39,11 @@ namespace I2CBoardApplication.Commands
 
             switch (portSelect_Model.Input)
             {
-                case ADQ_CDI_AB.DiffToSEInput.InputA:
+                case ADQ_CDI_AB.DiffToSEInput.A:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputA((ADQ_CDI_AB.ChannelGroup)p);
                     break;
 
-                case ADQ_CDI_AB.DiffToSEInput.InputB:
+                case ADQ_CDI_AB.DiffToSEInput.B:
                     aDQ_CDI_AB.SelectChannelGroup_ForInputB((ADQ_CDI_AB.ChannelGroup)p);
                     break;
             }

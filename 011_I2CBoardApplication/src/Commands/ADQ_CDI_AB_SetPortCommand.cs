@@ -2,7 +2,7 @@
  * Switches the channel group of one differential-to-single-ended input on the board. The command
  * parameter is read as the group number, and the input chosen in the shared port selection model
  * decides whether the board's input A or input B routine receives it. The command is enabled only
- * while the main model is Ready.
+ * while the main model is Idle.
  */
 using System;
 using PELRERIO.Cards;

@@ -1,7 +1,7 @@
 /*
  * Shows the factory signature of an ADQ-LB-BB-UCM-TA board in a modal pop-up window. It wraps the
  * board's information in a signature model with a fixed header and binds it to the view through a
- * view model. Runs only while connected.
+ * view model. Runs only while the main model is Idle.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
@@ -25,7 +25,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

@@ -1,8 +1,8 @@
 /*
  * Reads one of two measurement pairs from an ADQ-LB-BB-UCM-TA board into its model, with the pair
  * fixed when the command is built. Target One measures CAL_P_N together with the 5 V TA supply,
- * and Target Two measures the 12 V connector together with the 12 V TA supply. Runs only while
- * connected, and board failures are logged as messages.
+ * and Target Two measures the 12 V connector together with the 12 V TA supply. Runs only while the
+ * main model is Idle, and board failures are logged as messages.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
@@ -37,7 +37,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

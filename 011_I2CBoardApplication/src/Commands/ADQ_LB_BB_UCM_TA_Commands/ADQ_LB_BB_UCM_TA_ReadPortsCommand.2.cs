@@ -1,8 +1,8 @@
 /*
  * Reads all relay and port states of an ADQ-LB-BB-UCM-TA board in one call, then copies only the
  * ones chosen by a flag mask into the model. The mask is fixed at construction, so one command can
- * refresh a single port or any combination. Runs only while connected. A read failure is logged,
- * and the selected model arrays are still assigned afterwards.
+ * refresh a single port or any combination. Runs only while the main model is Idle. A read failure
+ * is logged, and the selected model arrays are still assigned afterwards.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
@@ -47,7 +47,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
 
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

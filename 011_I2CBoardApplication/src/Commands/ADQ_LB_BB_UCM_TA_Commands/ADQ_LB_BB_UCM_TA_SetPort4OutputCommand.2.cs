@@ -1,6 +1,6 @@
 /*
  * Switches port 4's output on the ADQ-LB-BB-UCM-TA board to match the relay value selected in the
- * model. Runs only while connected and logs any failure as a message.
+ * model. Runs only while the main model is Idle and logs any failure as a message.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.WPF_Components.Models;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.ADQ_LB_BB_UCM_TA_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

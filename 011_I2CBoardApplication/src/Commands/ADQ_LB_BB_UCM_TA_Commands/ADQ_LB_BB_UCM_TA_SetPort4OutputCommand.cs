@@ -1,6 +1,6 @@
 /*
  * Writes the model's Port4Output relay setting to port 4 of the ADQ LB BB UCM TA board. It is
- * enabled only in main state NONE and logs any board exception through ExceptionToString.Message
+ * enabled only in the main state Idle and logs any board exception through ExceptionToString.Message
  * instead of rethrowing it.
  */
 using System;
