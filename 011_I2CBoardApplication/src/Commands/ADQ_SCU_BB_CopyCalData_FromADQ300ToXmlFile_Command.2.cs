@@ -49,16 +49,20 @@ namespace I2CBoardApplication.Commands
 
             try
             {
-                if (device.i2CModule.GetType() == typeof(PELRERIO.Cards.Modules.I2CModule))
+                if (device.i2CModule is PELRERIO.Cards.Modules.DriverModules.DriverI2CModule)
                 {
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.HEADPHONE_ADC_AMP_OUTPUT_GAIN, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.HEADPHONE_DAC_INPUT_GAIN, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.AI_AMP_OUTPUT_GAIN, ref adq300BbUserAdq300CalDatas);
-                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.AO_DA_ATTEN_RELAY_OUTPUT_GAIN, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_1, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_2, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_3, ref adq300BbUserAdq300CalDatas);
+                    device.ReadCalibrationDataFromAdq300(GlobalEnums.CalibrationId.USER_4, ref adq300BbUserAdq300CalDatas);
 
-                    SaveFileDialog saveFileDialog = new SaveFileDialog();
-                    saveFileDialog.Filter = "xml files (*.xml)|*.xml";
-                    if (saveFileDialog.ShowDialog() == true)
+                    SaveFileDialog saveFileDialog = null;
+                    if (System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        saveFileDialog = new SaveFileDialog();
+                        saveFileDialog.Filter = "xml files (*.xml)|*.xml";
+                        return saveFileDialog.ShowDialog();
+                    }) == true)
                     {
                         adq300BbUserAdq300CalDatas.Serialize(saveFileDialog.FileName);
                         mainModel.AddInfo("Calibration data has been written from the ADQ-300 card to a xml file !\n");

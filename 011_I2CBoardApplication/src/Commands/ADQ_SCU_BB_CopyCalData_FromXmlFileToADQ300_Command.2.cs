@@ -48,17 +48,21 @@ namespace I2CBoardApplication.Commands
             try
             {
                 ADQ_SCU_UserAdq300CalDatas adq300BbUserAdq300CalDatas = null;
-                if (device.i2CModule.GetType() == typeof(PELRERIO.Cards.Modules.I2CModule))
+                if (device.i2CModule is PELRERIO.Cards.Modules.DriverModules.DriverI2CModule)
                 {
-                    OpenFileDialog openFileDialog = new OpenFileDialog();
-                    openFileDialog.Filter = "xml files (*.xml)|*.xml";
-                    if (openFileDialog.ShowDialog() == true)
+                    OpenFileDialog openFileDialog = null;
+                    if (System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        openFileDialog = new OpenFileDialog();
+                        openFileDialog.Filter = "xml files (*.xml)|*.xml";
+                        return openFileDialog.ShowDialog();
+                    }) == true)
                     {
                         adq300BbUserAdq300CalDatas = new ADQ_SCU_UserAdq300CalDatas(openFileDialog.FileName);
-                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.HEADPHONE_ADC_AMP_OUTPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
-                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.HEADPHONE_DAC_INPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
-                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.AI_AMP_OUTPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
-                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.AO_DA_ATTEN_RELAY_OUTPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_1, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_2, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_3, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                        device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_4, adq300BbUserAdq300CalDatas, uint.MaxValue);
                         mainModel.AddInfo("Calibration data has been written from a xml file to the ADQ-300 card !\n");
                     }
                     else throw new Exception("Choose a valid xml file first ! Adq300 calibration data could not be imported !");

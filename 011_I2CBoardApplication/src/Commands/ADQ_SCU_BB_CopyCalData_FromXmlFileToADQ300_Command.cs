@@ -54,10 +54,15 @@ namespace I2CBoardApplication.Commands
                 // gets an info message without a prompt.
                 if (device.i2CModule is PELRERIO.Cards.Modules.DriverModules.DriverI2CModule) // so we are using ADQ-300 card
                 {
-                    Microsoft.Win32.OpenFileDialog fileDialog = new Microsoft.Win32.OpenFileDialog();
-                    fileDialog.Filter = "xml files (*.xml)|*.xml";
+                    Microsoft.Win32.OpenFileDialog fileDialog = null;
+                    bool? dialogResult = System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        fileDialog = new Microsoft.Win32.OpenFileDialog();
+                        fileDialog.Filter = "xml files (*.xml)|*.xml";
+                        return fileDialog.ShowDialog();
+                    });
 
-                    if (System.Windows.Application.Current.Dispatcher.Invoke(() => fileDialog.ShowDialog()) == true)
+                    if (dialogResult == true)
                     {
                         // The constructor that takes the file name fills the object from the XML.
                         // If it throws, no write to the card happens.
