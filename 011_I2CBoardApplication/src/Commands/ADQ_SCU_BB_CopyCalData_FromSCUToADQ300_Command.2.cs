@@ -47,14 +47,14 @@ namespace I2CBoardApplication.Commands
         {
             try
             {
-                if (device.i2CModule.GetType() == typeof(PELRERIO.Cards.Modules.I2CModule))
+                if (device.i2CModule is PELRERIO.Cards.Modules.DriverModules.DriverI2CModule)
                 {
                     ADQ_SCU_UserAdq300CalDatas adq300BbUserAdq300CalDatas;
                     device.ReadCalibrationDataFromEEPROM(out adq300BbUserAdq300CalDatas);
-                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.HEADPHONE_ADC_AMP_OUTPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
-                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.HEADPHONE_DAC_INPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
-                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.AI_AMP_OUTPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
-                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.AO_DA_ATTEN_RELAY_OUTPUT_GAIN, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_1, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_2, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_3, adq300BbUserAdq300CalDatas, uint.MaxValue);
+                    device.WriteCalibrationDataToAdq300(GlobalEnums.CalibrationId.USER_4, adq300BbUserAdq300CalDatas, uint.MaxValue);
 
                     mainModel.AddInfo("Calibration data has been written from the EEProm of the SCU to the ADQ-300 card !\n");
                 }
