@@ -124,7 +124,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 //
                 I2CModule.Write(new byte[] { configurationRegister, configurationData[0], configurationData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"SetConfig({EnumDescription.GetDescription(averagingMode)},{EnumDescription.GetDescription(shuntVoltageConversionTime)},{EnumDescription.GetDescription(busVoltageConversionTime)})", ex);
             }
@@ -181,7 +181,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 byte highByte = (byte)((alertLimit & 0xff00) >> 8);
                 I2CModule.Write(new byte[] { alertLimitRegister, highByte, lowByte });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"SetConfig({EnumDescription.GetDescription(alertFunktion)},{alertLimit})", ex);
             }
@@ -203,7 +203,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 shuntConversionTime = (ConversionTime)((configurationData[1] & (byte)((1 << 5) | (1 << 4) | (1 << 3))) >> 3);
                 busConversionTime = (ConversionTime)(((configurationData[0] & (byte)((1 << 0))) << 2) | ((configurationData[1] & (byte)((1 << 7) | (1 << 6))) >> 6));
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"GetConfig", ex);
             }
@@ -252,7 +252,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 byte test = readData[0];
                 alertLimit |= (short)(test << 8);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"GetConfig", ex);
             }
@@ -276,7 +276,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 test <<= 8;
                 shuntValue |= test;
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"GetShuntVoltageRegister", ex);
             }
@@ -300,7 +300,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 test <<= 8;
                 busValue |= test;
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"GetBusVoltageRegister", ex);
             }
@@ -320,7 +320,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                     ms += 15;
                 } while (ready == false);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"WaitOnConversionReady", ex);
             }
@@ -347,7 +347,7 @@ namespace PELRERIO.Circuits.Chips.INA226
                 configurationData[1] = (byte)(configurationData[1] | (1 << 1));
                 I2CModule.Write(new byte[] { configurationRegister, configurationData[0], configurationData[1] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"TriggerMeasurement", ex);
             }

@@ -64,7 +64,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                 //
                 temperature = TemperatureConverter.ConvertToCelsius(rawData);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "GetTemperature", ex);
             }
@@ -96,7 +96,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                     I2CModule.Write(new byte[] { commandTos, temperatureBinary[0], temperatureBinary[1] });
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "SetOverTemperatureShutdown", ex);
             }
@@ -132,7 +132,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                     I2CModule.Write(new byte[] { commandThyst, hTemperature[0], hTemperature[1] });
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "SetHysteresisTemperature", ex);
             }
@@ -186,7 +186,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                 //
                 realHysteresisTemperature = realOverTemperature - lowHTemperature;
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "SetOverTemperatureAndHysteresis", ex);
             }
@@ -217,7 +217,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                 }
                 I2CModule.Write(new byte[] { commandConf, temperatureBinary[0] });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "SetPolarityOverTemperatureShutdown", ex);
             }
@@ -250,7 +250,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                 //
                 overTemperature = TemperatureConverter.ConvertToOsOrHystTemperature(rawData);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "GetOverTemperatureShutdown", ex);
             }
@@ -280,7 +280,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                 //
                 hysteresisTemperature = TemperatureConverter.ConvertToOsOrHystTemperature(rawData);
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "GetHysteresisTemperature", ex);
             }
@@ -304,7 +304,7 @@ namespace PELRERIO.Circuits.Chips.LM75A
                     polarity = PolarityOvertemperatureShutdown.Low;
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "GetPolarityOverTemperatureShutdown", ex);
             }

@@ -47,7 +47,7 @@ namespace PELRERIO.Circuits.Chips.LTC2606
                 I2CModule.SetSlaveAddress(I2CAddress);
                 I2CModule.Write(new byte[] { command, highData, lowData });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"Set({current})", ex);
             }
@@ -71,7 +71,7 @@ namespace PELRERIO.Circuits.Chips.LTC2606
                 I2CModule.SetSlaveAddress(I2CAddress);
                 I2CModule.Write(new byte[] { command, highData, lowData });
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, $"Set({current})", ex);
             }

@@ -151,7 +151,7 @@ namespace PELRERIO.Circuits.Chips.M24256
                     address += bytesToWrite;
                 }
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "Save", ex);
             }
@@ -228,7 +228,7 @@ namespace PELRERIO.Circuits.Chips.M24256
                 //
                 data = readData.ToArray();
             }
-            catch (GalletecDriverException ex)
+            catch (AdqDriverException ex)
             {
                 throw new ChipException(this.chipName, this.I2CAddress, "Load", ex);
             }
