@@ -60,7 +60,7 @@ namespace I2CBoardApplication.Commands
         ///   <see langword="true" /> if this command can be executed; otherwise, <see langword="false" />.
         /// </returns>
         /// <inheritdoc />
-        public override bool CanExecute(object parameter) => this.mainModel.CurrentState == MainModel.State.Connected;
+        public override bool CanExecute(object parameter) => this.mainModel.CurrentState == MainModel.State.Idle;
 
         /// <summary>
         /// Defines the method to be called when the command is invoked.

@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands
 		{
 			try
 			{
-				mainModel.CurrentState = MainModel.State.Ready;
+				mainModel.CurrentState = MainModel.State.Idle;
 				Thread t = new Thread(() =>
 				{
 					SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(Dispatcher.CurrentDispatcher));
@@ -60,7 +60,7 @@ namespace I2CBoardApplication.Commands
 
 		public override bool CanExecute(object parameter)
 		{
-			return mainModel.CurrentState == MainModel.State.Ready;
+			return mainModel.CurrentState == MainModel.State.Idle;
 		}
 
 		public override async void Execute(object parameter)
@@ -186,7 +186,7 @@ namespace I2CBoardApplication.Commands
 
 				Application.Current.Dispatcher.Invoke(new Action(() => CreateViews())); // Make tabs
 
-				mainModel.CurrentState = MainModel.State.Ready;
+				mainModel.CurrentState = MainModel.State.Idle;
 			});
 			}
 			catch (Exception ex)
@@ -195,7 +195,7 @@ namespace I2CBoardApplication.Commands
 			}
 			finally
 			{
-				mainModel.CurrentState = MainModel.State.Ready;
+				mainModel.CurrentState = MainModel.State.Idle;
 			}
 		}
 

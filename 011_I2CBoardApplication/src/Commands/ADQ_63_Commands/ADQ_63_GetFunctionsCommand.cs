@@ -18,7 +18,7 @@ namespace I2CBoardApplication.Commands.ADQ_63_Commands
 		}
 		public override bool CanExecute(object parameter)
 		{
-			return mainModel.CurrentState == MainModel.State.Ready;
+			return mainModel.CurrentState == MainModel.State.Idle;
 		}
 
 		public override void Execute(object parameter)

@@ -1,7 +1,7 @@
 /*
  * Reads the digital input byte from the MCS-1301 link board into the byte model. It then queries
  * the board's input and output error flags and copies both into the card model. Enabled only while
- * connected, and any exception is written to the info log in full via ToString.
+ * Idle, and any exception is written to the info log in full via ToString.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.Cards;
@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands.ADQ_MCS_1301_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

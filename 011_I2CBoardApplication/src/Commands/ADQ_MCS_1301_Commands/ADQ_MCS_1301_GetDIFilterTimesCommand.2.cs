@@ -1,6 +1,6 @@
 /*
  * Reads the digital input filter time from the MCS-1301 link board and stores it in the card
- * model. Execution is allowed only while connected, and any failure is logged as a message.
+ * model. Execution is allowed only while Idle, and any failure is logged as a message.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.Cards;
@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.ADQ_MCS_1301_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

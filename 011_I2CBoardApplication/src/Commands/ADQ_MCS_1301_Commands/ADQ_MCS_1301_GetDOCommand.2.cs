@@ -1,7 +1,7 @@
 /*
  * Reads the digital output byte back from the MCS-1301 link board into the byte model. It then
  * refreshes the card model's input and output error flags from the board. Enabled only while
- * connected, and exceptions are logged in full using ToString.
+ * Idle, and exceptions are logged in full using ToString.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.Cards;
@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands.ADQ_MCS_1301_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

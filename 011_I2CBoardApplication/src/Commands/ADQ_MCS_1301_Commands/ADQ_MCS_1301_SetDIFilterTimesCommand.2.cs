@@ -1,6 +1,6 @@
 /*
  * Writes the filter time held in the card model to the MCS-1301 link board's digital inputs when
- * executed. Runs only while connected and logs failures as messages.
+ * executed. Runs only while Idle and logs failures as messages.
  */
 using PELRERIO.WPF_Components.Commands;
 using PELRERIO.Cards;
@@ -27,7 +27,7 @@ namespace I2CBoardApplication.Commands.ADQ_MCS_1301_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

@@ -1,6 +1,6 @@
 /*
  * Writes the byte model's value to the MCS-1301 link board's digital outputs, then reads the
- * board's input and output error flags back into the card model. Executes only while connected,
+ * board's input and output error flags back into the card model. Executes only while Idle,
  * and any exception is logged in full via ToString.
  */
 using PELRERIO.WPF_Components.Commands;
@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands.ADQ_MCS_1301_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {

@@ -23,7 +23,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return (mainModel.CurrentState == MainModel.State.Connected);
+            return (mainModel.CurrentState == MainModel.State.Idle);
         }
         public override void Execute(object parameter)
         {

@@ -1,7 +1,7 @@
 /*
  * Writes the model's temperature-to-BNC selection to the board and, when that selection is
  * switched off, also clears any test-voltage routing onto a bus in the model. Runs only while
- * connected, and failures from the board are logged as messages.
+ * Idle, and failures from the board are logged as messages.
  */
 using PELRERIO.Cards.ADQ_SCU_LC_BB_TA;
 using PELRERIO.WPF_Components.Commands;
@@ -24,7 +24,7 @@ namespace I2CBoardApplication.Commands.ADQ_SCU_LC_BB_TA_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return (mainModel.CurrentState == MainModel.State.Connected);
+            return (mainModel.CurrentState == MainModel.State.Idle);
         }
         public override void Execute(object parameter)
         {

@@ -1,7 +1,7 @@
 /*
  * Keeps the MCS-1301 link-out enable state and the card model in step in both directions. Execute
  * writes the model's LinkEnabled value to the board, and Sync reads the board's state back into
- * the model. Execute is allowed only while connected, and both paths log any exception in full via
+ * the model. Execute is allowed only while Idle, and both paths log any exception in full via
  * ToString.
  */
 using PELRERIO.WPF_Components.Commands;
@@ -26,7 +26,7 @@ namespace I2CBoardApplication.Commands.MCS_1301_Commands
         }
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Connected;
+            return mainModel.CurrentState == MainModel.State.Idle;
         }
         public override void Execute(object parameter)
         {
