@@ -114,7 +114,8 @@ namespace WpfSamples.Tests
 
             vm.EnableDisableIrqCommand.Execute(null);
 
-            Assert.True(WaitFor(() => vm.ExternalIrqViewModel.StatusExtIrqRisingEdges == 1, 3));
+            // the IRQ thread sets the status before the bit indicators, so wait for both
+            Assert.True(WaitFor(() => vm.ExternalIrqViewModel.StatusExtIrqRisingEdges == 1 && vm.ExternalIrqViewModel.BitEdgeIndicatorItems[0].RisingEdge, 3));
             Assert.True(vm.ExternalIrqViewModel.BitEdgeIndicatorItems[0].RisingEdge);
             vm.EnableDisableIrqCommand.Execute(null);
         }
